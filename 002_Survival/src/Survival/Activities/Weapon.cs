@@ -1,0 +1,26 @@
+using Other;
+using Survival.Models;
+using Survival.Weapon.Models;
+using Zenject;
+
+namespace Survival.Activities
+{
+    public class Weapon : AudioActivity
+    {
+        [Inject] private WeaponModels _weaponsDB;
+        
+        protected Weapon(ArmsData armsData, AudioPlayer audioPlayer) : base(armsData, audioPlayer)
+        {
+        }
+
+        /// <summary>
+        /// Returns a clone so callers can change the model without altering the shared database
+        /// entry.
+        /// </summary>
+        protected WeaponModel GetWeapon(string uid)
+        {
+            var model = _weaponsDB.Get(uid).Clone();
+            return model;
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using Survival.Widgets.UI.Button;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Survival.Controllers.Processes.Windows.BuyMore
+{
+    public class BuyMoreButton : UISimpleButton
+    {
+        [SerializeField] private GameObject _videoButton;
+        [SerializeField] private GameObject _moneyButton;
+        [SerializeField] private Text _cost;
+
+        /// <summary>
+        /// A cost of 0 shows the video button; any positive cost shows the money button.
+        /// </summary>
+        public void Set(int cost)
+        {
+            _videoButton.SetActive(cost == 0);
+            _moneyButton.SetActive(cost > 0);
+            _cost.text = cost.ToString();
+        }
+    }
+}

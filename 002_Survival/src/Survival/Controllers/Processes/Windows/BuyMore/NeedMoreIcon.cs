@@ -1,0 +1,31 @@
+using Survival.Other.UISupport;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Survival.Controllers.Processes.Windows.BuyMore
+{
+    [RequireComponent(typeof(Image))]
+    public class NeedMoreIcon : MonoBehaviour
+    {
+        [SerializeField] private BuyMorePrintTime _printTime;
+        [SerializeField] private Text _timer;
+
+        private Image _icon;
+
+        /// <summary>
+        /// Sprite name is built from the settings index, so an icon must exist for each timer
+        /// option.
+        /// </summary>
+        public void Set(int index, int timeInSeconds, string[] hours, string[] days)
+        {
+            _icon = GetComponent<Image>();
+            _icon.SetSprite($"Cell-{index}");
+            _printTime.Set(timeInSeconds, hours, days);
+        }
+
+        public void SetTimer(string remainingTime)
+        {
+            _timer.text = remainingTime;
+        }
+    }
+}

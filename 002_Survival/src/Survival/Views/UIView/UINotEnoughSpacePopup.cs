@@ -1,0 +1,49 @@
+using System;
+using Survival.Widgets.UI.Button;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Survival.Views.UIView {
+    /// <summary>
+    /// Popup for a full inventory that offers either plain confirmation or a paid extension.
+    /// </summary>
+    public class UINotEnoughSpacePopup : SlidingWindowPrefab {
+        [SerializeField] private Text _description;
+
+        [SerializeField] private UISimpleButton _okButton;
+        [SerializeField] private UISimpleButton _cancelButton;
+        [SerializeField] private UISimpleButton _extendButton;
+        [SerializeField] private UISimpleButton _closeButton;
+        [SerializeField] private Text _cost;
+
+        public void Listen(Action onOk, Action onCancel, Action onExtend, Action onClose) {
+            _okButton.Listen(onOk);
+            _cancelButton.Listen(onCancel);
+            _extendButton.Listen(onExtend);
+            _closeButton.Listen(onClose);
+            ListenClose(onClose);
+        }
+
+        /// <summary>
+        /// A full inventory shows only OK; otherwise cancel and extend show instead.
+        /// </summary>
+        public void InventoryFull(bool isFull) {
+            _okButton.gameObject.SetActive(isFull);
+            _cancelButton.gameObject.SetActive(!isFull);
+            _extendButton.gameObject.SetActive(!isFull);
+        }
+        public void Refresh(string description, int cost) {
+            _description.text = description;
+            _cost.text = cost.ToString();
+        }
+
+        /// <summary>
+        /// The close button is left listening here.
+        /// </summary>
+        public override void Unlisten() {
+            _okButton.Unlisten();
+            _cancelButton.Unlisten();
+            _extendButton.Unlisten();
+        }
+    }
+}
