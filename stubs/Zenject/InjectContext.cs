@@ -1,0 +1,24 @@
+// Stand-in for Zenject.InjectContext (Zenject 5 DI library): what is being resolved (type, id) and for
+// which object type, as handed to FromMethod and checked by WhenInjectedInto.
+using System;
+
+namespace Zenject
+{
+	public class InjectContext
+	{
+		public InjectContext(DiContainer container, Type memberType, object identifier, Type objectType, bool optional)
+		{
+			Container = container;
+			MemberType = memberType;
+			Identifier = identifier;
+			ObjectType = objectType;
+			Optional = optional;
+		}
+
+		public DiContainer Container { get; }
+		public Type MemberType { get; }
+		public object Identifier { get; }
+		public Type ObjectType { get; }
+		public bool Optional { get; }
+	}
+}
