@@ -1,0 +1,13 @@
+namespace Advertising.Enums
+{
+	/// <summary>
+	/// Load state of a fullscreen ad.
+	/// </summary>
+	public enum AdState
+	{
+		Loading,
+		Ready,
+		Idle,
+		NotReady
+	}
+}

@@ -1,0 +1,13 @@
+namespace Advertising.Interfaces
+{
+	/// <summary>
+	/// One ad backend: hands out its providers, each created once.
+	/// </summary>
+	public interface IAdvertiseController
+	{
+		IAdvertiseProvider Video();
+		IAdvertiseProvider Interstitial();
+		IBannerProvider Banner();
+		INativeProvider Native();
+	}
+}
