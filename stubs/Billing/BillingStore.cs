@@ -1,0 +1,58 @@
+// Stand-in for the app store's billing service (Google Play Billing) behind Acme.Market.MarketController:
+// a sandbox store that takes no money. Every purchase is answered unpaid; only a test's own call to
+// ApproveNextPurchase makes the next one answer paid, with a purchase token. Prices come from the store
+// catalog (StoreCatalog.json: product id -> localized price) in the game's Assets folder.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Newtonsoft.Json;
+
+namespace Billing
+{
+	public static class BillingStore
+	{
+		private static Dictionary<string, string> _catalog;
+		private static int _approved;
+
+		/// <summary>The catalog file; a test may point it elsewhere.</summary>
+		public static string CatalogFile { get; set; } = Path.Combine(AppContext.BaseDirectory, "Assets", "StoreCatalog.json");
+
+		/// <summary>Tests only: the next purchase is answered paid.</summary>
+		public static void ApproveNextPurchase()
+		{
+			_approved++;
+		}
+
+		/// <summary>The localized price of a product in the catalog, null for an unknown product.</summary>
+		public static string GetPrice(string productId)
+		{
+			if (_catalog == null)
+			{
+				_catalog = File.Exists(CatalogFile)
+					? JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(CatalogFile))
+					: new Dictionary<string, string>();
+			}
+
+			return _catalog.TryGetValue(productId, out var price) ? price : null;
+		}
+
+		/// <summary>Answers the purchase of a product: unpaid, unless a test approved it.</summary>
+		public static void Purchase(string productId, Action<PurchaseAnswer> onAnswer)
+		{
+			if (GetPrice(productId) == null)
+			{
+				onAnswer(new PurchaseAnswer(productId, null, "unknown product"));
+				return;
+			}
+
+			if (_approved > 0)
+			{
+				_approved--;
+				onAnswer(new PurchaseAnswer(productId, Guid.NewGuid().ToString("N"), null));
+				return;
+			}
+
+			onAnswer(new PurchaseAnswer(productId, null, "not paid"));
+		}
+	}
+}
