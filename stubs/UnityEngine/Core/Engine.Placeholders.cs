@@ -1,0 +1,74 @@
+// Engine stand-in internals (not in Unity): the blank placeholders that stand for the references a scene,
+// prefab or asset would have set in the editor. A null serialized field of a concrete Component type gets a
+// new child GameObject (named after the field) holding that component, a GameObject field an empty child, a
+// ScriptableObject field the asset of its type; filled recursively, each type once on a path, to a fixed depth.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	public static partial class Engine
+	{
+		private const int MaxFillDepth = 6;
+
+		private static void FillHierarchy(GameObject go, List<Type> path, int depth)
+		{
+			foreach (Component c in go._components.ToArray())
+				if (!(c is Transform))
+					Fill(c, path, depth);
+		}
+
+		private static void Fill(Object owner, List<Type> path, int depth)
+		{
+			if (depth >= MaxFillDepth)
+				return;
+			path.Add(owner.GetType());
+			try
+			{
+				foreach (FieldInfo f in SerializedFields(owner.GetType()))
+				{
+					if (f.GetValue(owner) != null)
+						continue;
+					Type type = f.FieldType;
+					if (type == typeof(GameObject))
+						f.SetValue(owner, NewChild(owner, f.Name));
+					else if (typeof(Component).IsAssignableFrom(type))
+					{
+						if (type.IsAbstract || path.Contains(type))
+							continue;
+						GameObject child = NewChild(owner, f.Name);
+						f.SetValue(owner, AddComponent(child, type));
+						FillHierarchy(child, path, depth + 1);
+					}
+					else if (typeof(ScriptableObject).IsAssignableFrom(type) && !type.IsAbstract)
+						f.SetValue(owner, Asset(type));
+				}
+			}
+			finally
+			{
+				path.RemoveAt(path.Count - 1);
+			}
+		}
+
+		/// <summary>A child of a component's GameObject, or for a ScriptableObject a new root prefab GameObject.</summary>
+		private static GameObject NewChild(Object owner, string name)
+		{
+			if (owner is Component component)
+			{
+				var go = new GameObject(name);
+				go.transform.SetParent(component.transform, false);
+				return go;
+			}
+			_assetDepth++;
+			try
+			{
+				return new GameObject(name);
+			}
+			finally
+			{
+				_assetDepth--;
+			}
+		}
+	}
+}

@@ -1,0 +1,157 @@
+// Host-facing driver of the engine stand-in (not in Unity): runs one player-loop frame at a time, makes prefab
+// assets, ScriptableObject assets and scene objects (with their serialized references filled by placeholders),
+// holds the scene table and resets everything between tests.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine.SceneManagement;
+
+namespace UnityEngine
+{
+	public static partial class Engine
+	{
+		private static readonly Dictionary<Type, ScriptableObject> _assets = new Dictionary<Type, ScriptableObject>();
+
+		/// <summary>Where ScriptableObject assets are read from, as `TypeName.json`.</summary>
+		public static string AssetsFolder { get; set; } = Path.Combine(AppContext.BaseDirectory, "Assets");
+
+		/// <summary>Set by Application.Quit after OnApplicationQuit was sent; the host ends its loop.</summary>
+		public static bool QuitRequested { get; private set; }
+
+		/// <summary>Raised each frame after FixedUpdate (physics trigger checks subscribe).</summary>
+		public static event Action FixedStep;
+
+		/// <summary>One player-loop frame.</summary>
+		public static void Frame(float deltaTime = 1f / 60f)
+		{
+			Time.unscaledDeltaTime = deltaTime;
+			Time.deltaTime = deltaTime * Time.timeScale;
+			RunStarts();
+			if (Time.deltaTime > 0f)
+			{
+				Broadcast("FixedUpdate");
+				FixedStep?.Invoke();
+				StepCoroutines(false, true);
+				Time.fixedTime += Time.deltaTime;
+			}
+			Broadcast("Update");
+			AsyncOperation.PollWatched();
+			StepCoroutines(false, false);
+			RunInvokes();
+			Broadcast("LateUpdate");
+			StepCoroutines(true, false);
+			RunDestroys();
+			SceneManager.RunPendingLoad();
+			Time.time += Time.deltaTime;
+			Time.unscaledTime += deltaTime;
+			Time.frameCount++;
+		}
+
+		/// <summary>Destroys every object and clears scenes, time, assets and queues (between tests).</summary>
+		public static void Reset()
+		{
+			foreach (GameObject go in _gameObjects.ToArray())
+				if (!go._destroyed && go.transform._parent == null)
+					DestroyNow(go);
+			foreach (ScriptableObject so in _scriptables.ToArray())
+				DestroyNow(so);
+			_gameObjects.Clear();
+			_scriptables.Clear();
+			_assets.Clear();
+			_behaviours.Clear();
+			_startQueue.Clear();
+			_coroutines.Clear();
+			_invokes.Clear();
+			_destroyQueue.Clear();
+			_timedDestroys.Clear();
+			_pendingWake.Clear();
+			_deferDepth = 0;
+			_assetDepth = 0;
+			FixedStep = null;
+			QuitRequested = false;
+			Time.Clear();
+			SceneManager.Clear();
+			Resources.Clear();
+			AsyncOperation.ClearWatched();
+			PlayerPrefs.Forget();
+			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		}
+
+		/// <summary>A prefab asset: not in a scene, gets no messages, references filled.</summary>
+		public static T Prefab<T>() where T : Component => (T)Prefab(typeof(T));
+
+		/// <summary>The ScriptableObject asset of this type (one per type), read from its JSON if present.</summary>
+		public static T Asset<T>() where T : ScriptableObject => (T)Asset(typeof(T));
+
+		/// <summary>A scene object in the active scene with its references filled; Awake/OnEnable run after filling.</summary>
+		public static T SceneObject<T>() where T : Component
+		{
+			BeginDefer();
+			try
+			{
+				var go = new GameObject(typeof(T).Name);
+				T component = (T)AddComponent(go, typeof(T));
+				FillHierarchy(go, new List<Type>(), 0);
+				return component;
+			}
+			finally
+			{
+				EndDefer();
+			}
+		}
+
+		/// <summary>Adds a scene to the table SceneManager.LoadScene reads; build creates the scene's objects.</summary>
+		public static void AddScene(string name, int buildIndex, Action build) => SceneManager.AddScene(name, buildIndex, build);
+
+		internal static Component Prefab(Type type)
+		{
+			_assetDepth++;
+			try
+			{
+				var go = new GameObject(type.Name);
+				Component component = AddComponent(go, type);
+				FillHierarchy(go, new List<Type>(), 0);
+				return component;
+			}
+			finally
+			{
+				_assetDepth--;
+			}
+		}
+
+		internal static ScriptableObject Asset(Type type)
+		{
+			if (_assets.TryGetValue(type, out ScriptableObject existing) && existing)
+				return existing;
+			ScriptableObject asset;
+			_assetDepth++;
+			try
+			{
+				asset = NewScriptableObject(type);
+				asset.name = type.Name;
+				string path = Path.Combine(AssetsFolder ?? string.Empty, type.Name + ".json");
+				if (File.Exists(path))
+					JsonUtility.FromJsonOverwrite(File.ReadAllText(path), asset);
+				_assets[type] = asset;
+				Fill(asset, new List<Type>(), 0);
+			}
+			finally
+			{
+				_assetDepth--;
+			}
+			WakeScriptableObject(asset);
+			return asset;
+		}
+
+		internal static void Quit()
+		{
+			foreach (GameObject go in LiveGameObjects())
+				foreach (Component c in go._components.ToArray())
+					if (c is MonoBehaviour && !c._destroyed)
+						Message(c, "OnApplicationQuit", null, false);
+			foreach (ScriptableObject so in _scriptables.ToArray())
+				Message(so, "OnApplicationQuit", null, false);
+			QuitRequested = true;
+		}
+	}
+}

@@ -1,0 +1,20 @@
+// Stand-in for UnityEngine.UnityException (Unity engine): the error the engine throws on a misuse.
+using System;
+
+namespace UnityEngine
+{
+	public class UnityException : Exception
+	{
+		public UnityException()
+		{
+		}
+
+		public UnityException(string message) : base(message)
+		{
+		}
+
+		public UnityException(string message, Exception innerException) : base(message, innerException)
+		{
+		}
+	}
+}
