@@ -22,10 +22,12 @@ namespace UnityEngine
 
 		internal static void Register(GameObject go) => _gameObjects.Add(go);
 
+		private static void ForgetDestroyedGameObjects() => _gameObjects.RemoveAll(go => go._destroyed);
+
 		internal static IEnumerable<GameObject> LiveGameObjects()
 		{
 			foreach (GameObject go in _gameObjects.ToArray())
-				if (go.IsLive)
+				if (!go._destroyed && go.IsLive)
 					yield return go;
 		}
 
@@ -254,7 +256,6 @@ namespace UnityEngine
 				foreach (Component c in go._components.ToArray())
 					Forget(c);
 				go._destroyed = true;
-				_gameObjects.Remove(go);
 			}
 			root.transform._parent?._children.Remove(root.transform);
 		}

@@ -199,6 +199,7 @@ namespace UnityEngine
 					DestroyNow(o);
 				}
 			}
+			ForgetDestroyedGameObjects();
 		}
 	}
 }

@@ -55,7 +55,7 @@ namespace UnityEngine
 		}
 
 		private static bool IsSerializedField(FieldInfo f)
-			=> !f.IsStatic && !f.IsInitOnly && !f.IsLiteral && !f.IsNotSerialized
+			=> !f.IsStatic && !f.IsInitOnly && !f.IsLiteral && !f.IsDefined(typeof(NonSerializedAttribute), false)
 				&& (f.IsPublic || f.IsDefined(typeof(SerializeField), false))
 				&& IsSerializableType(f.FieldType);
 
@@ -94,6 +94,8 @@ namespace UnityEngine
 		{
 			foreach (GameObject go in _gameObjects)
 			{
+				if (go._destroyed)
+					continue;
 				if (go.GetInstanceID() == id)
 					return go;
 				foreach (Component c in go._components)

@@ -47,7 +47,8 @@ namespace UnityEngine
 			Time.frameCount++;
 		}
 
-		/// <summary>Destroys every object and clears scenes, time, assets and queues (between tests).</summary>
+		/// <summary>Destroys every object and clears scenes, time, assets and queues (between tests); the folders
+		/// (AssetsFolder, Application.persistentDataPath) and FixedStep subscribers stay.</summary>
 		public static void Reset()
 		{
 			foreach (GameObject go in _gameObjects.ToArray())
@@ -67,7 +68,6 @@ namespace UnityEngine
 			_pendingWake.Clear();
 			_deferDepth = 0;
 			_assetDepth = 0;
-			FixedStep = null;
 			QuitRequested = false;
 			Time.Clear();
 			SceneManager.Clear();

@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.Serialization.FormerlySerializedAsAttribute (Unity engine): the old name of a
-// serialized field; JsonUtility reads a value stored under that name too.
+// Stand-in for UnityEngine.Serialization.FormerlySerializedAsAttribute (Unity engine): carries the old name of a
+// serialized field (editor data migration; nothing here reads it).
 using System;
 
 namespace UnityEngine.Serialization
