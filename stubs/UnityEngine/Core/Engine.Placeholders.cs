@@ -12,6 +12,20 @@ namespace UnityEngine
 	{
 		private const int MaxFillDepth = 6;
 
+		/// <summary>Fills a ScriptableObject read from JSON (an element of an asset's list) as an asset.</summary>
+		internal static void FillAsset(ScriptableObject asset)
+		{
+			_assetDepth++;
+			try
+			{
+				Fill(asset, new List<Type>(), 0);
+			}
+			finally
+			{
+				_assetDepth--;
+			}
+		}
+
 		private static void FillHierarchy(GameObject go, List<Type> path, int depth)
 		{
 			foreach (Component c in go._components.ToArray())
@@ -35,13 +49,13 @@ namespace UnityEngine
 						f.SetValue(owner, NewChild(owner, f.Name));
 					else if (typeof(Component).IsAssignableFrom(type))
 					{
-						if (type.IsAbstract || path.Contains(type))
+						if (type.IsAbstract || type == typeof(Component) || type == typeof(Behaviour) || type == typeof(MonoBehaviour) || path.Contains(type))
 							continue;
 						GameObject child = NewChild(owner, f.Name);
 						f.SetValue(owner, AddComponent(child, type));
 						FillHierarchy(child, path, depth + 1);
 					}
-					else if (typeof(ScriptableObject).IsAssignableFrom(type) && !type.IsAbstract)
+					else if (typeof(ScriptableObject).IsAssignableFrom(type) && !type.IsAbstract && type != typeof(ScriptableObject))
 						f.SetValue(owner, Asset(type));
 				}
 			}

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.JsonUtility (Unity engine): JSON of an object's serialized fields (public and
 // [SerializeField], no properties) through Newtonsoft.Json; object references are written as {"instanceID":n};
-// a JSON object read into a ScriptableObject field becomes a new instance of that type.
+// a JSON object read into a ScriptableObject field becomes a new asset of that type (references filled).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -66,6 +66,7 @@ namespace UnityEngine
 				asset.name = objectType.Name;
 				using (JsonReader inner = json.CreateReader())
 					serializer.Populate(inner, asset);
+				Engine.FillAsset(asset);
 				Engine.WakeScriptableObject(asset);
 				return asset;
 			}
