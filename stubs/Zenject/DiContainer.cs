@@ -223,6 +223,9 @@ namespace Zenject
 					case BindSource.Factory:
 						instance = info.FactoryCreate(owner.Instantiate(info.FactoryType));
 						break;
+					case BindSource.NewPrefab:
+						instance = owner.CreateFromPrefab(info);
+						break;
 					default:
 						instance = owner.Construct(info.ConcreteType, new List<object>());
 						break;
