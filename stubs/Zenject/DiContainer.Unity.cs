@@ -39,6 +39,13 @@ namespace Zenject
 			return clone;
 		}
 
+		/// <summary>Clones the prefab through the container and returns the T component of the clone.</summary>
+		public T InstantiatePrefabForComponent<T>(Object prefab, Transform parentTransform)
+		{
+			var clone = InstantiatePrefab(prefab, parentTransform);
+			return (T)(object)FindComponent(clone, typeof(T));
+		}
+
 		/// <summary>Injects every MonoBehaviour under the GameObject (inactive ones too), children before parents.</summary>
 		public void InjectGameObject(GameObject gameObject)
 		{
@@ -62,10 +69,14 @@ namespace Zenject
 
 		private object CreateFromPrefab(BindInfo info)
 		{
-			var clone = InstantiatePrefab((Object)info.Prefab);
-			var component = clone.GetComponentInChildren(info.ConcreteType, true);
+			return FindComponent(InstantiatePrefab((Object)info.Prefab), info.ConcreteType);
+		}
+
+		private static Component FindComponent(GameObject clone, System.Type type)
+		{
+			var component = clone.GetComponentInChildren(type, true);
 			if (component == null)
-				throw new ZenjectException("Could not find component '" + info.ConcreteType.Name + "' in prefab '" + clone.name + "'");
+				throw new ZenjectException("Could not find component '" + type.Name + "' in prefab '" + clone.name + "'");
 			return component;
 		}
 	}
