@@ -1,0 +1,12 @@
+// Stand-in for AppodealAds.Unity.Common.IInterstitialAdListener (Appodeal Unity plugin 2.x): the interstitial callbacks.
+namespace AppodealAds.Unity.Common
+{
+	public interface IInterstitialAdListener
+	{
+		void onInterstitialLoaded(bool isPrecache);
+		void onInterstitialFailedToLoad();
+		void onInterstitialShown();
+		void onInterstitialClosed();
+		void onInterstitialClicked();
+	}
+}
