@@ -3,6 +3,7 @@
 // reset), in which case the tweens of the old world are dropped.
 using System;
 using System.Collections.Generic;
+using DG.Tweening.Core;
 using UnityEngine;
 
 namespace DG.Tweening
@@ -12,10 +13,24 @@ namespace DG.Tweening
 		private static readonly List<Tween> Tweens = new List<Tween>();
 		private static Runner _runner;
 
+		/// <summary>Moves a float from what getter reads when the tween starts to endValue. The tween has no target.</summary>
+		public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
+		{
+			return new Tweener(null, duration, Ease.OutQuad, () =>
+			{
+				var from = getter();
+				return e => setter(from + (endValue - from) * e);
+			});
+		}
+
 		/// <summary>Kills every tween whose target is targetOrId; complete first sets their end values and runs OnComplete.</summary>
 		public static int Kill(object targetOrId, bool complete = false)
 		{
 			var count = 0;
+			if (targetOrId == null)
+			{
+				return count;
+			}
 			foreach (var tween in Of(targetOrId))
 			{
 				tween.Kill(complete);
