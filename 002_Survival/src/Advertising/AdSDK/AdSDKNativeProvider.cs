@@ -54,8 +54,7 @@ namespace Advertising.AdSDK
 
 		public bool IsPackageExists(string package)
 		{
-			// The package argument is not passed to the native call.
-			return _bridge.Invoke<bool>("isPackageExists");
+			return _bridge.Invoke<bool>("isPackageExists", package);
 		}
 	}
 }

@@ -12,7 +12,7 @@ namespace Plugins.Extensions.CrossPromoModule
         public static CrossPromoManager Instance;
         [HideInInspector] public bool IsLoaded;
         
-        private string folderPath = "http://203.0.113.10/crosspromo/";
+        public string folderPath = "http://127.0.0.1:8791/crosspromo/";
         private string formatImage = ".png";
         private readonly Sprite[] _sprite = new Sprite[MAX_APPS];
         private int _countLoadingSprites;
@@ -61,7 +61,7 @@ namespace Plugins.Extensions.CrossPromoModule
             {
                 for (var x = 0; x < GetCount(); x++)
                 {
-                    _crossPromoArray.SetEnabled(x, !IsAppInstalled(_crossPromoArray.GetPackage(x)));
+                    _crossPromoArray.SetEnabled(x, _crossPromoArray.IsEnabled(x) && !IsAppInstalled(_crossPromoArray.GetPackage(x)));
                 }
 
                 _crossPromoArray.RemoveAllDisabled();

@@ -13,8 +13,8 @@ namespace RalsaVel.Modules.CheckingPurchase
 
 		private static Settings _instance;
 
-		public string _checkAPI = "https://billing.example/gameserver/check-in-app";
-		public string _archiveAPI = "https://billing.example/gameserver/archive-in-app";
+		public string _checkAPI = "http://127.0.0.1:8790/gameserver/check-in-app";
+		public string _archiveAPI = "http://127.0.0.1:8790/gameserver/archive-in-app";
 
 		public string keyPackageName = "package_name";
 		public string keyProductId = "product_id";

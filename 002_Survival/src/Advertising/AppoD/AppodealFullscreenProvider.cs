@@ -1,0 +1,111 @@
+using System;
+using Advertising.Enums;
+using Advertising.Interfaces;
+using AppodealAds.Unity.Api;
+using UnityEngine;
+
+namespace Advertising.AppoD
+{
+	/// <summary>
+	/// A fullscreen Appodeal ad of one type. The listener reports load states and show results; a
+	/// show passes on only its first result, as Appodeal reports a finished video and then its close.
+	/// </summary>
+	public abstract class AppodealFullscreenProvider : IAdvertiseProvider
+	{
+		private readonly int _adType;
+		private readonly bool _autopreload;
+		private AdState _currentState;
+		private Action<Result> _onShowResult;
+		private Action<Result> _preloadAction;
+
+		protected AppodealFullscreenProvider(int adType, bool autopreload)
+		{
+			_adType = adType;
+			_autopreload = autopreload;
+			// An ad cached while the SDK started, before the listener was attached, is ready already.
+			_currentState = Appodeal.isLoaded(_adType) ? AdState.Ready : _autopreload ? AdState.Loading : AdState.NotReady;
+		}
+
+		public void Show(Action<Result> onShowResult)
+		{
+			if (_currentState != AdState.Ready)
+			{
+				if (onShowResult != null)
+				{
+					onShowResult(Result.NoAdvertise);
+				}
+				return;
+			}
+
+			_currentState = _autopreload ? AdState.Loading : AdState.Idle;
+			_onShowResult = onShowResult;
+			if (!Appodeal.show(_adType))
+			{
+				OnShowResult(Result.Fail);
+			}
+		}
+
+		/// <summary>
+		/// With autopreload on, Appodeal caches by itself and manual preloads are refused with
+		/// GlobalError, as is a load already running or done.
+		/// </summary>
+		public void Preload(Action<Result> onPreloadResult)
+		{
+			if (_autopreload || _currentState == AdState.Loading || _currentState == AdState.Ready)
+			{
+				if (onPreloadResult != null)
+				{
+					onPreloadResult(Result.GlobalError);
+				}
+				return;
+			}
+			if (Application.internetReachability == NetworkReachability.NotReachable)
+			{
+				if (onPreloadResult != null)
+				{
+					onPreloadResult(Result.NoInternet);
+				}
+				return;
+			}
+
+			_preloadAction = onPreloadResult;
+			_currentState = AdState.Loading;
+			Appodeal.cache(_adType);
+		}
+
+		public bool IsReady()
+		{
+			return _currentState == AdState.Ready;
+		}
+
+		public AdState GetState()
+		{
+			return _currentState;
+		}
+
+		protected void OnStateChange(AdState state)
+		{
+			_currentState = state;
+			if (_preloadAction == null)
+			{
+				return;
+			}
+
+			var preloadAction = _preloadAction;
+			_preloadAction = null;
+			preloadAction(state == AdState.Ready ? Result.Success : Result.Fail);
+		}
+
+		protected void OnShowResult(Result result)
+		{
+			if (_onShowResult == null)
+			{
+				return;
+			}
+
+			var onShowResult = _onShowResult;
+			_onShowResult = null;
+			onShowResult(result);
+		}
+	}
+}
