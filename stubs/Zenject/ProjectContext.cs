@@ -16,11 +16,6 @@ namespace Zenject
 
 		private static ProjectContext _instance;
 
-		public static bool HasInstance
-		{
-			get { return _instance != null; }
-		}
-
 		public static ProjectContext Instance
 		{
 			get
