@@ -125,15 +125,18 @@ namespace UnityEngine
 		internal static void Refresh(Component c)
 		{
 			GameObject go = c._gameObject;
-			if (c._destroyed || go == null || !go.IsLive)
+			if (c._destroyed || go == null)
 				return;
-			if (_deferDepth > 0)
+			bool live = go.IsLive;
+			if (!live && !c._onEnabled)
+				return;
+			if (live && _deferDepth > 0)
 			{
 				if (!_pendingWake.Contains(c))
 					_pendingWake.Add(c);
 				return;
 			}
-			bool active = go.activeInHierarchy;
+			bool active = live && go.activeInHierarchy;
 			if (active && !c._awoken)
 			{
 				c._awoken = true;
@@ -142,7 +145,7 @@ namespace UnityEngine
 				Message(c, "Awake", null, false);
 				if (c._destroyed)
 					return;
-				active = go.activeInHierarchy;
+				active = live && go.activeInHierarchy;
 			}
 			if (!(c is Behaviour b))
 				return;
@@ -161,7 +164,7 @@ namespace UnityEngine
 			{
 				b._onEnabled = false;
 				Message(b, "OnDisable", null, false);
-				if (!go.activeInHierarchy && b is MonoBehaviour stopped)
+				if (!active && b is MonoBehaviour stopped)
 					StopCoroutines(stopped, co => true);
 			}
 		}
