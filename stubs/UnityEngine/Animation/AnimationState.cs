@@ -1,0 +1,15 @@
+// Stand-in for UnityEngine.AnimationState (Unity engine): one clip of an Animation; placeholder clips last 0 s.
+namespace UnityEngine
+{
+	public partial class AnimationState
+	{
+		internal AnimationState(string name)
+		{
+			this.name = name;
+		}
+
+		public string name { get; }
+
+		public float length => 0f;
+	}
+}

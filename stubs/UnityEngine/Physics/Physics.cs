@@ -1,0 +1,160 @@
+// Stand-in for UnityEngine.Physics (Unity engine): ray, sphere-cast and overlap queries over the live colliders by
+// layer mask, and the trigger messages (OnTriggerEnter/Stay/Exit) checked once a frame. Any overlapping pair in
+// which one collider is a trigger reports, with no Rigidbody needed; no bodies move.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public static class Physics
+	{
+		public const int IgnoreRaycastLayer = 1 << 2;
+		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
+		public const int AllLayers = ~0;
+
+		private static readonly Dictionary<(int, int), (Collider, Collider)> _touching = new Dictionary<(int, int), (Collider, Collider)>();
+
+		public static bool queriesHitTriggers { get; set; } = true;
+
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity,
+			int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+		{
+			return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask, queryTriggerInteraction);
+		}
+
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity,
+			int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+		{
+			return SphereCast(ray, 0f, out hitInfo, maxDistance, layerMask, queryTriggerInteraction);
+		}
+
+		public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity,
+			int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+		{
+			hitInfo = default;
+			bool found = false;
+			foreach (RaycastHit hit in Cast(ray, radius, maxDistance, layerMask, queryTriggerInteraction))
+			{
+				if (!found || hit.distance < hitInfo.distance)
+				{
+					hitInfo = hit;
+					found = true;
+				}
+			}
+			return found;
+		}
+
+		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers,
+			QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+		{
+			List<RaycastHit> hits = Cast(ray, 0f, maxDistance, layerMask, queryTriggerInteraction);
+			hits.Sort((a, b) => a.distance.CompareTo(b.distance));
+			return hits.ToArray();
+		}
+
+		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers,
+			QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+		{
+			var result = new List<Collider>();
+			foreach (Collider collider in Live(layerMask, queryTriggerInteraction))
+			{
+				if (collider.OverlapsSphere(position, radius))
+				{
+					result.Add(collider);
+				}
+			}
+			return result.ToArray();
+		}
+
+		public static bool CheckSphere(Vector3 position, float radius, int layerMask = DefaultRaycastLayers,
+			QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+		{
+			return OverlapSphere(position, radius, layerMask, queryTriggerInteraction).Length > 0;
+		}
+
+		private static List<RaycastHit> Cast(Ray ray, float radius, float maxDistance, int layerMask, QueryTriggerInteraction query)
+		{
+			var hits = new List<RaycastHit>();
+			foreach (Collider collider in Live(layerMask, query))
+			{
+				if (collider.Cast(ray, radius, out float distance, out Vector3 normal) && distance <= maxDistance)
+				{
+					hits.Add(new RaycastHit(collider, ray.GetPoint(distance) - normal * radius, normal, distance));
+				}
+			}
+			return hits;
+		}
+
+		private static IEnumerable<Collider> Live(int layerMask, QueryTriggerInteraction query)
+		{
+			bool triggers = query == QueryTriggerInteraction.Collide || query == QueryTriggerInteraction.UseGlobal && queriesHitTriggers;
+			foreach (Collider collider in Object.FindObjectsOfType<Collider>())
+			{
+				if (collider.IsActive && (layerMask & (1 << collider.gameObject.layer)) != 0 && (triggers || !collider.isTrigger))
+				{
+					yield return collider;
+				}
+			}
+		}
+
+		/// <summary>Called by each new collider: joins the trigger check to the engine's frame, once (Engine.Reset drops it).</summary>
+		internal static void WatchTriggers()
+		{
+			Engine.FixedStep -= CheckTriggers;
+			Engine.FixedStep += CheckTriggers;
+		}
+
+		private static void CheckTriggers()
+		{
+			var all = new List<Collider>();
+			foreach (Collider collider in Object.FindObjectsOfType<Collider>())
+			{
+				if (collider.IsActive)
+				{
+					all.Add(collider);
+				}
+			}
+			var now = new Dictionary<(int, int), (Collider, Collider)>();
+			for (int i = 0; i < all.Count; i++)
+			{
+				for (int j = i + 1; j < all.Count; j++)
+				{
+					Collider a = all[i];
+					Collider b = all[j];
+					if ((a.isTrigger || b.isTrigger) && a.gameObject != b.gameObject && a.Overlaps(b))
+					{
+						int ia = a.GetInstanceID();
+						int ib = b.GetInstanceID();
+						now[ia < ib ? (ia, ib) : (ib, ia)] = (a, b);
+					}
+				}
+			}
+			var previous = new Dictionary<(int, int), (Collider, Collider)>(_touching);
+			_touching.Clear();
+			foreach (KeyValuePair<(int, int), (Collider, Collider)> pair in now)
+			{
+				_touching[pair.Key] = pair.Value;
+				Send(pair.Value, previous.ContainsKey(pair.Key) ? "OnTriggerStay" : "OnTriggerEnter");
+			}
+			// A pair that parted while both stay active reports the exit; a destroyed or deactivated one does not.
+			foreach (KeyValuePair<(int, int), (Collider, Collider)> pair in previous)
+			{
+				(Collider a, Collider b) = pair.Value;
+				if (!now.ContainsKey(pair.Key) && a != null && b != null && a.IsActive && b.IsActive)
+				{
+					Send(pair.Value, "OnTriggerExit");
+				}
+			}
+		}
+
+		private static void Send((Collider, Collider) pair, string message)
+		{
+			(Collider a, Collider b) = pair;
+			if (a == null || b == null)
+			{
+				return;
+			}
+			a.gameObject.SendMessage(message, b, SendMessageOptions.DontRequireReceiver);
+			b.gameObject.SendMessage(message, a, SendMessageOptions.DontRequireReceiver);
+		}
+	}
+}
