@@ -1,4 +1,3 @@
-using Fishing;
 using UnityEngine;
 using Acme.Gui.Signals;
 using Object = UnityEngine.Object;

@@ -3,7 +3,6 @@ using UnityEngine;
 using Survival.Widgets;
 using Acme.Gui.Abstractions;
 using Zenject;
-using Widgets.LocalizedText;
 using Acme.Gui.Signals;
 using Survival.UIController;
 using Survival.Widgets.UI.Button;

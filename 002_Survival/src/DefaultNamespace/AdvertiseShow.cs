@@ -4,7 +4,6 @@ using Acme.Analytics;
 using Acme.Cloud.DataService.Interfaces;
 using Acme.Gui;
 using Acme.Gui.Controllers;
-using Acme.Gui.Model;
 using Acme.Gui.Signals;
 using Advertising;
 using Advertising.Enums;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Survival.Controllers;
-using Acme.Indoor;
 using System.Linq;
 using System;
 

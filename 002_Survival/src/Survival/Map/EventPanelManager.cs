@@ -3,6 +3,7 @@ using Acme.Analytics;
 using Acme.Gui;
 using Acme.Gui.Controllers;
 using Acme.Gui.Interfaces;
+using Acme.Gui.Signals;
 using Acme.Localization.Interfaces;
 using Advertising.Enums;
 using Dublons.Signals;

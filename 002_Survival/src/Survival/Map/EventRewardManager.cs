@@ -1,6 +1,5 @@
 using Acme.Analytics;
 using Acme.Gui.Abstractions;
-using Acme.Gui.Commands;
 using Acme.Gui.Interfaces;
 using Containers.Controllers;
 using Newtonsoft.Json.Linq;

@@ -1,4 +1,3 @@
-using Acme.Tasks;
 using Other.UISupport;
 using System;
 using UnityEngine;

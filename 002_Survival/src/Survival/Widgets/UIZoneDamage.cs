@@ -1,5 +1,4 @@
 namespace Survival.Widgets {
-  using Acme.Controllers;
   using Acme.Gui.Signals;
   using Signals;
   using UnityEngine;

@@ -1,7 +1,7 @@
 using Survival.Controllers;
 using Survival.Signals;
-using Survival.UI.Abstractions;
-using Survival.UI.Interfaces;
+using Acme.Gui.Abstractions;
+using Acme.Gui.Interfaces;
 using Survival.Views;
 using Survival.Windows.Panels;
 using System.Collections.Generic;

@@ -7,12 +7,10 @@ using Zenject;
 using Survival.Widgets;
 using Acme.Gui.Signals;
 using Survival.UIController;
-using Widgets.LocalizedText;
 using Survival.Widgets.UI.Button;
 using Other;
 using Acme.Gui.Controllers;
 using Dublons.Signals;
-using Acme.Indoor;
 
 namespace Survival.Views.Panels {
     /// <summary>

@@ -1,6 +1,5 @@
 using Acme.Analytics;
 using Acme.Gui.Interfaces;
-using Acme.Gui.Widgets;
 using Acme.Localization.Controllers;
 using Advertising.Enums;
 using Containers;
@@ -17,6 +16,7 @@ using DefaultNamespace;
 using Dublons.Signals;
 using Acme.Gui.Abstractions;
 using Acme.Gui.Controllers;
+using Acme.Gui.Signals;
 using UnityEngine;
 
 namespace Survival.Windows.Panels

@@ -1,6 +1,5 @@
 using Acme.Analytics;
 using Acme.Gui.Interfaces;
-using Acme.Gui.Widgets;
 using Acme.Localization.Controllers;
 using Advertising.Enums;
 using Construct.Model;

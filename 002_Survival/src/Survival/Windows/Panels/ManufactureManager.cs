@@ -3,9 +3,7 @@ namespace Survival.Windows.Panels
 
 	using System.Collections.Generic;
 	using System.Linq;
-	using Acme.Dispatcher.Signals;
 	using Acme.Localization.Controllers;
-	using Acme.Squadron.Signals;
 	using Advertising.Enums;
 	using Containers;
 	using Containers.Controllers;

@@ -4,7 +4,6 @@ namespace Survival.Windows.Panels
 	using System;
 	using System.Collections.Generic;
 	using System.Linq;
-	using Acme.Dispatcher.Stores;
 	using Observer;
 	using Observer.Interfaces;
 	using Save.Constants;

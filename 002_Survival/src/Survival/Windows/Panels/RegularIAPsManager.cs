@@ -4,9 +4,7 @@ namespace Survival.Windows.Panels
 	using System.Collections.Generic;
 	using System.Linq;
 	using Acme.Cloud.DataService.Interfaces;
-	using Acme.Dispatcher.Signals;
 	using Acme.Market;
-	using Acme.Squadron.Signals;
 	using Advertising.Enums;
 	using DefaultNamespace;
 	using Dublons.Models;

@@ -1,4 +1,4 @@
-using Survival.Other.UISupport;
+using Other.UISupport;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,0 +1,63 @@
+using System;
+using System.IO;
+using Acme.Gui;
+using Installers;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using Zenject;
+
+// The engine stand-in is one static world: tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Survival.Tests
+{
+	/// <summary>
+	/// Starts the Game scene as the host does: a fresh engine with its saves in a folder of the test's
+	/// own, the scene table holding the game's SceneContext, "Game" loaded and its first frame run.
+	/// Container is that scene's container. A second GameScene on the same folder is a restart.
+	/// </summary>
+	public sealed class GameScene : IDisposable
+	{
+		private SceneContext _context;
+
+		public GameScene(string saveFolder = null)
+		{
+			SaveFolder = saveFolder ?? Path.Combine(Path.GetTempPath(), "survival-tests", Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(SaveFolder);
+			Engine.Reset();
+			Application.persistentDataPath = SaveFolder;
+			Engine.AssetsFolder = Path.Combine(AppContext.BaseDirectory, "Assets");
+			Engine.AddScene("Game", 0, BuildGame);
+			SceneManager.LoadScene("Game");
+			Frames(1);
+		}
+
+		public string SaveFolder { get; private set; }
+
+		public DiContainer Container
+		{
+			get { return _context.Container; }
+		}
+
+		public void Frames(int count)
+		{
+			for (var i = 0; i < count; i++)
+				Engine.Frame();
+		}
+
+		public void Dispose()
+		{
+			Engine.Reset();
+		}
+
+		private void BuildGame()
+		{
+			Engine.SceneObject<UIHudController>();
+			Engine.SceneObject<UIHudInterface>();
+			_context = Engine.SceneObject<SceneContext>();
+			_context.Installers.Add(Engine.SceneObject<SurvivalInstaller>());
+			_context.Installers.Add(Engine.SceneObject<StatisticInstaller>());
+		}
+	}
+}
