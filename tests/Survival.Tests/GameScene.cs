@@ -27,7 +27,7 @@ namespace Survival.Tests
 			Directory.CreateDirectory(SaveFolder);
 			Engine.Reset();
 			Application.persistentDataPath = SaveFolder;
-			Engine.AssetsFolder = Path.Combine(AppContext.BaseDirectory, "Assets");
+			Engine.AssetsFolder = Path.Combine(AppContext.BaseDirectory, "002_Survival", "Assets");
 			Engine.AddScene("Game", 0, BuildGame);
 			SceneManager.LoadScene("Game");
 			Frames(1);
