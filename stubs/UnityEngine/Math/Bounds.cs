@@ -46,43 +46,6 @@ namespace UnityEngine
 			return a.x <= d.x && b.x >= c.x && a.y <= d.y && b.y >= c.y && a.z <= d.z && b.z >= c.z;
 		}
 
-		// Slab test: distance along the ray to the box (0 when the ray starts inside).
-		public bool IntersectRay(Ray ray, out float distance)
-		{
-			distance = 0f;
-			float near = float.NegativeInfinity;
-			float far = float.PositiveInfinity;
-			Vector3 o = ray.origin;
-			Vector3 dir = ray.direction;
-			Vector3 lo = min;
-			Vector3 hi = max;
-			for (int i = 0; i < 3; i++)
-			{
-				float oi = i == 0 ? o.x : i == 1 ? o.y : o.z;
-				float di = i == 0 ? dir.x : i == 1 ? dir.y : dir.z;
-				float l = i == 0 ? lo.x : i == 1 ? lo.y : lo.z;
-				float h = i == 0 ? hi.x : i == 1 ? hi.y : hi.z;
-				if (Mathf.Abs(di) < 1e-9f)
-				{
-					if (oi < l || oi > h)
-					{
-						return false;
-					}
-					continue;
-				}
-				float t1 = (l - oi) / di;
-				float t2 = (h - oi) / di;
-				near = Mathf.Max(near, Mathf.Min(t1, t2));
-				far = Mathf.Min(far, Mathf.Max(t1, t2));
-			}
-			if (far < 0f || near > far)
-			{
-				return false;
-			}
-			distance = Mathf.Max(near, 0f);
-			return true;
-		}
-
 		public override string ToString() => $"Center: {center}, Extents: {extents}";
 	}
 }

@@ -7,13 +7,11 @@ namespace UnityEngine
 {
 	public static class Physics
 	{
-		public const int IgnoreRaycastLayer = 1 << 2;
-		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
+		/// <summary>Every layer but "Ignore Raycast" (2).</summary>
+		public const int DefaultRaycastLayers = ~(1 << 2);
 		public const int AllLayers = ~0;
 
 		private static readonly Dictionary<(int, int), (Collider, Collider)> _touching = new Dictionary<(int, int), (Collider, Collider)>();
-
-		public static bool queriesHitTriggers { get; set; } = true;
 
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity,
 			int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
@@ -86,7 +84,8 @@ namespace UnityEngine
 
 		private static IEnumerable<Collider> Live(int layerMask, QueryTriggerInteraction query)
 		{
-			bool triggers = query == QueryTriggerInteraction.Collide || query == QueryTriggerInteraction.UseGlobal && queriesHitTriggers;
+			// UseGlobal follows Unity's default project setting: queries hit triggers.
+			bool triggers = query != QueryTriggerInteraction.Ignore;
 			foreach (Collider collider in Object.FindObjectsOfType<Collider>())
 			{
 				if (collider.IsActive && (layerMask & (1 << collider.gameObject.layer)) != 0 && (triggers || !collider.isTrigger))
