@@ -39,8 +39,6 @@ namespace UnityEngine
 			y = newY;
 		}
 
-		public void Normalize() => this = normalized;
-
 		public static float Dot(Vector2 a, Vector2 b) => a.x * b.x + a.y * b.y;
 		public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
 		public static Vector2 Scale(Vector2 a, Vector2 b) => new Vector2(a.x * b.x, a.y * b.y);
