@@ -27,7 +27,7 @@ namespace Survival.Windows.Panels
 	    private readonly List<Recipe> _recipes;
 	    private readonly Save.Models.PlayerJson _player;
 	    
-	    private IObserver<bool> _isCrafting;
+	    private Observer.Interfaces.IObserver<bool> _isCrafting;
 	    
 	    /// <summary>
 	    /// A focus request from FocusOnRecipie waits here until the next Listen, which uses it once
