@@ -24,6 +24,7 @@ namespace UnityEngine
 		/// <summary>One player-loop frame.</summary>
 		public static void Frame(float deltaTime = 1f / 60f)
 		{
+			Time.frameCount++;
 			Time.unscaledDeltaTime = deltaTime;
 			Time.deltaTime = deltaTime * Time.timeScale;
 			RunStarts();
@@ -44,7 +45,6 @@ namespace UnityEngine
 			SceneManager.RunPendingLoad();
 			Time.time += Time.deltaTime;
 			Time.unscaledTime += deltaTime;
-			Time.frameCount++;
 		}
 
 		/// <summary>Destroys every object and clears scenes, time, assets and queues (between tests); the folders

@@ -88,14 +88,10 @@ namespace UnityEngine
 		{
 			if (obj == null)
 				return string.Empty;
-			var settings = new JsonSerializerSettings
-			{
-				ContractResolver = Settings.ContractResolver,
-				ReferenceLoopHandling = Settings.ReferenceLoopHandling,
-				Culture = Settings.Culture,
-				Formatting = prettyPrint ? Formatting.Indented : Formatting.None
-			};
-			return JsonConvert.SerializeObject(obj, settings);
+			var text = new System.IO.StringWriter(System.Globalization.CultureInfo.InvariantCulture);
+			using (var writer = new JsonTextWriter(text) { Formatting = prettyPrint ? Formatting.Indented : Formatting.None, Indentation = 4 })
+				JsonSerializer.Create(Settings).Serialize(writer, obj);
+			return text.ToString();
 		}
 
 		public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
