@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Markers.Models;
 using Markers.Signals;
 using Object = UnityEngine.Object;
-using Quests.Id;
 using Quests.Signals;
 using Survival.Components;
 using Survival.Controllers;

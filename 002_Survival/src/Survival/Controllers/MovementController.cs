@@ -33,12 +33,12 @@ namespace Survival.Controllers
             _screenState.Listen(OnScreenStateChange);
         }
 
-        private void OnScreenStateChange(Windows.ScreenState state)
+        private void OnScreenStateChange(ScreenState state)
         {
             _opened = state;
             // Any state other than Object stops the player at once, so leaving the game view does
             // not carry momentum over.
-            if (_opened == Windows.ScreenState.Object) return;
+            if (_opened == ScreenState.Object) return;
             _velocity = Vector3.zero;
             _view.Move(ref _velocity);
         }
@@ -66,14 +66,14 @@ namespace Survival.Controllers
         private bool _isPause;
         private float _swimDistance; // Состояние преодоленного про плавания пути
         private Vector3 _oldPosition; // Старая позиция
-        private Windows.ScreenState _opened; // Состояние открытости показа
+        private ScreenState _opened; // Состояние открытости показа
         private float _sqrIslandDistance; // Расстояние до острова
         private bool _disableMove;
         private float _waterLevel; // Уровень воды
         private void Move() // Метод передвижения
         {
             // Input is ignored unless the game view itself is active.
-            if (_opened != Windows.ScreenState.Object) return;
+            if (_opened != ScreenState.Object) return;
             
             float current = _swimming && !_view.UseLadder ? _settings.Swiming : _settings.Walk;
             // Beyond 200 units from the origin, walking becomes running; swimming speed is never
@@ -275,7 +275,7 @@ namespace Survival.Controllers
                 // Distance is measured from where swimming started, not from the last position
                 // before entering the water.
                 _oldPosition = _view.transform.position;
-                Windows.EventMessageType eventMessageType = swimming ? Windows.EventMessageType.DayLight : Windows.EventMessageType.MoonLight;
+                EventMessageType eventMessageType = swimming ? EventMessageType.DayLight : EventMessageType.MoonLight;
                 _eventMessage.Fire("Swimming", eventMessageType);
             }
 

@@ -16,7 +16,6 @@ using UnityEngine;
 using Zenject;
 using Object = System.Object;
 using Statistics.Signals;
-using Survival.Levels;
 using LoadLevelManager.Signals;
 
 namespace Survival.Controllers

@@ -1,0 +1,11 @@
+using Zenject;
+
+namespace Quests.Signals
+{
+	/// <summary>
+	/// A quest (uid) starts.
+	/// </summary>
+	public class QuestAwake : Signal<string, QuestAwake>
+	{
+	}
+}

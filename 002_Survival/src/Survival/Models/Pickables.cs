@@ -1,0 +1,19 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Survival.Models
+{
+	/// <summary>
+	/// The fixed pickables by uid (asset Pickables.json).
+	/// </summary>
+	[CreateAssetMenu(menuName = "Survival/Pickables", fileName = "Pickables")]
+	public class Pickables : ScriptableObject
+	{
+		public List<PickableRandom> List = new List<PickableRandom>();
+
+		public IPickable Get(string uid)
+		{
+			return List.Find(p => p.Uid == uid);
+		}
+	}
+}

@@ -1,0 +1,11 @@
+using Zenject;
+
+namespace Survival.Signals
+{
+	/// <summary>
+	/// The HUD is built.
+	/// </summary>
+	public class OnInterfaceInitialized : Signal<OnInterfaceInitialized>
+	{
+	}
+}

@@ -1,0 +1,11 @@
+using Zenject;
+
+namespace Survival.Signals
+{
+	/// <summary>
+	/// Stops the building mode.
+	/// </summary>
+	public class ResetBuilding : Signal<ResetBuilding>
+	{
+	}
+}

@@ -1,0 +1,11 @@
+namespace Survival.Widgets.Enums
+{
+	/// <summary>
+	/// Which vital a restore button refills.
+	/// </summary>
+	public enum RestoringType
+	{
+		Hunger,
+		Thirst
+	}
+}
