@@ -14,6 +14,25 @@ using LoadLevelManager;
 using LoadLevelManager.Signals;
 using Other;
 using Spreadsheets.Stepables;
+using Acme.Market;
+using Construct.Model;
+using Containers;
+using Containers.Controllers;
+using DefaultNamespace.Markers;
+using InteractableInterface.Signals;
+using InteractableTutorial;
+using Markers.Signals;
+using Quests;
+using Quests.Signals;
+using Stories.Signals.StoriesSignals;
+using Survival.Ai.Vehicles;
+using Survival.Controllers;
+using Survival.Map;
+using Survival.Models;
+using Survival.Signals;
+using Survival.Weapon.Models;
+using Survival.Windows;
+using Things.Models;
 using UnityEngine;
 using Zenject;
 
@@ -29,6 +48,20 @@ namespace Installers
 
 		[SerializeField] private Language _language;
 		[SerializeField] private JoysPlayerSettings _joys;
+
+		[SerializeField] private Items _items;
+		[SerializeField] private Constructions _constructions;
+		[SerializeField] private Stations _stations;
+		[SerializeField] private StartIngridients _startIngridients;
+		[SerializeField] private ItemGenerator _itemGenerator;
+		[SerializeField] private Pickables _pickables;
+		[SerializeField] private ChristmasGifts _christmasGifts;
+		[SerializeField] private ArmsData _armsData;
+		[SerializeField] private WeaponModels _weaponModels;
+		[SerializeField] private EventParams _eventParams;
+		[SerializeField] private QuestsDataBase _quests;
+		[SerializeField] private GoodsList _goods;
+		[SerializeField] private IAPsDataBase _iaps;
 
 		public override void InstallBindings()
 		{
@@ -49,6 +82,114 @@ namespace Installers
 			Container.BindInstance(_joys);
 			Container.BindInstance(new GameObject("UnityHelper").AddComponent<UnityHelper>());
 			Container.BindInterfacesTo<Stepper>().AsSingle();
+
+			InstallModel();
+		}
+
+		/// <summary>
+		/// The game's model: data bases, the player's storages and vitals, the raft, quests, markers
+		/// and the signals they fire.
+		/// </summary>
+		private void InstallModel()
+		{
+			// Signals.
+			Container.DeclareSignal<AddItem>();
+			Container.DeclareSignal<AddItemMessage>();
+			Container.DeclareSignal<AddExpirience>();
+			Container.DeclareSignal<AddMessage>();
+			Container.DeclareSignal<AddSpecialItem>();
+			Container.DeclareSignal<RemoveSpecialItem>();
+			Container.DeclareSignal<TestSpawnPickable>();
+			Container.DeclareSignal<ItemCrafted>();
+			Container.DeclareSignal<Consume>();
+			Container.DeclareSignal<CollectItems>();
+			Container.DeclareSignal<HideBeltBar>();
+			Container.DeclareSignal<Swimming>();
+			Container.DeclareSignal<ScreenStateChange>();
+			Container.DeclareSignal<EventMessage>();
+			Container.DeclareSignal<ScreenMessage>();
+			Container.DeclareSignal<BackpackClose>();
+			Container.DeclareSignal<InventoryNext>();
+			Container.DeclareSignal<LowStatusSignal>();
+			Container.DeclareSignal<Damage>();
+			Container.DeclareSignal<DamageWithPosition>();
+			Container.DeclareSignal<PlayerLookAt>();
+			Container.DeclareSignal<ResetBuilding>();
+			Container.DeclareSignal<FindConstructionPlace>();
+			Container.DeclareSignal<BuildComplete>();
+			Container.DeclareSignal<RecipeSelect>();
+			Container.DeclareSignal<RemoveDropContainer>();
+			Container.DeclareSignal<OpenDropContainer>();
+			Container.DeclareSignal<RenewSpawnFloatingItems>();
+			Container.DeclareSignal<OnInterfaceInitialized>();
+			Container.DeclareSignal<GetPickable>();
+			Container.DeclareSignal<DoPickup>();
+			Container.DeclareSignal<EnemyActionDone>();
+			Container.DeclareSignal<TestAdvSwitch>();
+			Container.DeclareSignal<TutorialStepDone>();
+			Container.DeclareSignal<TutorialDone>();
+			Container.DeclareSignal<TutorialQuestStart>();
+			Container.DeclareSignal<ShowTextMessage>();
+			Container.DeclareSignal<HideTextMessage>();
+			Container.DeclareSignal<QuestAwake>();
+			Container.DeclareSignal<QuestDone>();
+			Container.DeclareSignal<Story>();
+			Container.DeclareSignal<ListenMarker>();
+			Container.DeclareSignal<UnlistenMarker>();
+			Container.DeclareSignal<UpdateInterfaceTree>();
+			Container.DeclareSignal<MapSignals.ZoomIn>();
+			Container.DeclareSignal<MapSignals.Misclick>();
+			Container.DeclareSignal<VehicleArrivedToPoint>();
+			Container.DeclareSignal<VehiclePause>();
+			Container.DeclareSignal<VehicleDestroy>();
+			Container.Bind<QuestSignals>().AsSingle();
+			Container.Bind<TextMessageSignals>().AsSingle();
+
+			// Data bases.
+			Container.BindInstance(_items);
+			Container.BindInstance(_constructions);
+			Container.BindInstance(_stations);
+			Container.BindInstance(_startIngridients);
+			Container.BindInstance(_itemGenerator);
+			Container.BindInstance(_pickables);
+			Container.BindInstance(_christmasGifts);
+			Container.BindInstance(_armsData);
+			Container.BindInstance(_weaponModels);
+			Container.BindInstance(_eventParams);
+			Container.BindInstance(_quests);
+			Container.BindInstance(_goods);
+			Container.BindInstance(_iaps);
+
+			// The player's storages: backpack and belt (the inventory pile), worn clothes and accessories.
+			Container.Bind<ContainersFactory>().AsSingle();
+			Container.Bind<StackContainer>().AsSingle();
+			Container.Bind<IStorage>().WithId("backpack").FromMethod(c => c.Container.Resolve<ContainersFactory>().Container(StackContainer.BackpackUid, StackContainer.BackpackSize));
+			Container.Bind<IStorage>().WithId("belt").FromMethod(c => c.Container.Resolve<ContainersFactory>().Container(StackContainer.BeltUid, StackContainer.BeltSize));
+			Container.Bind<IStorage>().WithId("equipment").FromMethod(c => c.Container.Resolve<ContainersFactory>().Container("Equipment", 4));
+			Container.Bind<IStorage>().WithId("accessories").FromMethod(c => c.Container.Resolve<ContainersFactory>().Container("Accessories", 2));
+			Container.Bind<CellContainer>().FromMethod(c => c.Container.Resolve<ContainersFactory>().Cell(c.Container.ResolveId<IStorage>("belt")));
+			Container.Bind<PlayerManager>().AsSingle();
+			Container.Bind<Consumator>().AsSingle();
+			Container.Bind<PickablesManager>().AsSingle();
+
+			// The player's vitals and the world clock.
+			Container.Bind<Status>().FromInstance(new Status("Health", 100, 0f, 0f, 0.5f, 0.25f));
+			Container.Bind<Status>().FromInstance(new Status("Hunger", 100, 300f, 6f));
+			Container.Bind<Status>().FromInstance(new Status("Thirst", 100, 300f, 4f));
+			Container.BindInterfacesAndSelfTo<PlayerStatus>().AsSingle();
+			Container.BindInterfacesAndSelfTo<WorldTimeManager>().AsSingle();
+
+			// The raft.
+			Container.Bind<Coordinates>().AsSingle();
+			Container.Bind<Builder>().AsSingle();
+			Container.Bind<Building>().AsSingle();
+			Container.Bind<HorizontalPlane>().AsSingle();
+
+			// Quests, tutorial and markers.
+			Container.Bind<QuestManager>().AsSingle();
+			Container.Bind<InteractableTutorialManager>().AsSingle();
+			Container.Bind<TutorialManager>().AsSingle().NonLazy();
+			Container.Bind<HudMarkerManager>().AsSingle().NonLazy();
 		}
 
 		private void OnApplicationQuit()

@@ -5,7 +5,6 @@ namespace Survival.Windows {
   using Acme.Gui.Controllers;
   using Acme.Gui.Interfaces;
   using Acme.Gui.Signals;
-  using Constants;
   using Statistics.Signals;
   using Signals;
   using System.Collections.Generic;

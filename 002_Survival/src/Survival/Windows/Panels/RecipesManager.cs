@@ -6,7 +6,6 @@ namespace Survival.Windows.Panels
 	using System.Linq;
 	using Observer;
 	using Observer.Interfaces;
-	using Save.Constants;
 	using Survival.Interfaces;
 	using Survival.Signals;
 	using Survival.Views.Panels;

@@ -9,7 +9,6 @@ namespace Survival.Windows.Panels
 	using DefaultNamespace;
 	using Dublons.Models;
 	using Dublons.Signals;
-	using Save.Constants;
 	using Save.Models;
 	using Spreadsheets.Stepables;
 	using Survival.Controllers;

@@ -1,0 +1,158 @@
+using System.Collections.Generic;
+using Construct;
+using Construct.Model;
+using Containers;
+using Containers.Controllers;
+using DefaultNamespace.Markers;
+using Markers.Models;
+using Markers.Signals;
+using Quests;
+using Quests.Signals;
+using Statistics.Signals;
+using Survival.Controllers;
+using Survival.Models;
+using Survival.Signals;
+using Things.Models;
+using UnityEngine;
+using Xunit;
+
+namespace Survival.Tests
+{
+	public class ModelTests
+	{
+		[Fact]
+		public void FullInventoryRefusesItemsAndKeepsWhatItHas()
+		{
+			using (var game = new GameScene())
+			{
+				var inventory = game.Container.Resolve<StackContainer>();
+				var plank = new ThingType("Plank");
+				Assert.True(inventory.Put(plank, 25 * 20));
+
+				Assert.False(inventory.IsEnoughSpace(plank, 1));
+				Assert.False(inventory.Put(new ThingType("Thatch"), 1));
+				Assert.Equal(500, inventory.Count("Plank"));
+				Assert.All(game.Container.ResolveId<IStorage>("backpack").Cells, c => Assert.Equal(20, c.Quantity));
+			}
+		}
+
+		[Fact]
+		public void DroppedStacksCombineUpToStackSizeOrSwap()
+		{
+			using (var game = new GameScene())
+			{
+				var factory = game.Container.Resolve<ContainersFactory>();
+				CellContainer backpack = factory.Cell(game.Container.ResolveId<IStorage>("backpack"));
+				CellContainer belt = factory.Cell(game.Container.ResolveId<IStorage>("belt"));
+				backpack.Put(0, new ThingType("Plank"), 15);
+				backpack.Put(1, new ThingType("Plank"), 10);
+				belt.Put(0, new ThingType("Hook"), 1);
+
+				backpack.SwapOrCombine(0, backpack.Storage.Cells[1], backpack);
+				Assert.Equal(20, backpack.Storage.Cells[0].Quantity);
+				Assert.Equal(5, backpack.Storage.Cells[1].Quantity);
+
+				belt.SwapOrCombine(0, backpack.Storage.Cells[1], backpack);
+				Assert.Equal("Plank", belt.Storage.Cells[0].Thing.Uid.Uid);
+				Assert.Equal(5, belt.Storage.Cells[0].Quantity);
+				Assert.Equal("Hook", backpack.Storage.Cells[1].Thing.Uid.Uid);
+			}
+		}
+
+		[Fact]
+		public void RaftIsSavedAndLoadedBack()
+		{
+			string folder;
+			using (var game = new GameScene())
+			{
+				folder = game.SaveFolder;
+				var builder = game.Container.Resolve<Builder>();
+				var foundation = game.Container.Resolve<Constructions>().Find("ThatchFoundation");
+				for (var x = 0; x < 3; x++)
+					builder.Create(foundation, Air.Ground, new Vector3(x, 0, 0), Quaternion.identity);
+				builder.Create(game.Container.Resolve<Constructions>().Find("Campfire"), Air.Center, new Vector3(1, 0, 0), Quaternion.identity);
+				builder.Save();
+			}
+			using (var game = new GameScene(folder))
+			{
+				var builder = game.Container.Resolve<Builder>();
+				builder.Load();
+
+				Assert.True(builder.IsBuild("ThatchFoundation", 3));
+				Assert.True(builder.IsItemAlreadyBuilded("Campfire"));
+				Assert.Equal(3f, builder.GetRaftLengthByCoordX());
+				Assert.NotEqual(new Vector3(1, 0, 0), builder.GetFreeSectionAir(Air.Ground, Air.Center));
+			}
+		}
+
+		[Fact]
+		public void PlayerItemsAreSavedAndLoadedBack()
+		{
+			string folder;
+			using (var game = new GameScene())
+			{
+				folder = game.SaveFolder;
+				game.Container.Resolve<StackContainer>().Put(new ThingType("FishFresh"), 3);
+				var player = game.Container.Resolve<PlayerManager>();
+				player.Create();
+				player.Save();
+			}
+			using (var game = new GameScene(folder))
+			{
+				Assert.False(game.Container.Resolve<PlayerManager>().IsNewPlayer);
+				Assert.Equal(3, game.Container.Resolve<StackContainer>().Count("FishFresh"));
+			}
+		}
+
+		[Fact]
+		public void HungerDecaysAndEatingRestoresIt()
+		{
+			using (var game = new GameScene())
+			{
+				var status = game.Container.Resolve<PlayerStatus>();
+				Engine.Frame(60f);
+				Assert.Equal(90, status.Hunger.Value);
+
+				var inventory = game.Container.Resolve<StackContainer>();
+				inventory.Put(new ThingType("FishFried"), 1);
+				game.Container.Resolve<Survival.Windows.Consumator>().Consume(game.Container.ResolveId<IStorage>("belt").Cells[0]);
+
+				Assert.Equal(100, status.Hunger.Value);
+				Assert.Equal(0, inventory.Count("FishFried"));
+			}
+		}
+
+		[Fact]
+		public void QuestIsDoneWhenItsGoalIsReached()
+		{
+			using (var game = new GameScene())
+			{
+				var done = new List<string>();
+				var signals = game.Container.Resolve<QuestSignals>();
+				signals.Done.Listen(done.Add);
+				signals.Awake.Fire("Tutorial01");
+				var quests = game.Container.Resolve<QuestManager>();
+				Assert.Contains(quests.Started, q => q.Uid == "Tutorial01");
+
+				game.Container.Resolve<StatisticsAdd>().Fire("resource.collected.all", 3);
+
+				Assert.Equal(new[] { "Tutorial01" }, done);
+				Assert.Empty(quests.Started);
+			}
+		}
+
+		[Fact]
+		public void ShownMarkerChangesItsSprite()
+		{
+			using (var game = new GameScene())
+			{
+				var marker = new Marker("Island1", null, Vector3.zero, Color.white, Color.white, () => { }, 0.5f);
+				game.Container.Resolve<ListenMarker>().Fire(marker);
+
+				game.Container.Resolve<HudMarkerManager>().ChangeMarker("Island1", "island_marker");
+
+				Assert.Equal("island_marker", marker.NewRomb);
+			}
+		}
+	}
+}
