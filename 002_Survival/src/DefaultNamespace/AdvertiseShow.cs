@@ -7,12 +7,10 @@ using Acme.Gui.Controllers;
 using Acme.Gui.Signals;
 using Advertising;
 using Advertising.Enums;
-using Survival.Cloud.DataService.Services.SaveDataServices;
 using Survival.Signals;
 using Survival.Windows;
 using UnityEngine;
 using UnityEngine.Audio;
-using UnityEngine.Purchasing;
 using Zenject;
 
 namespace DefaultNamespace
