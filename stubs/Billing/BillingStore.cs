@@ -1,21 +1,18 @@
 // Stand-in for the app store's billing service (Google Play Billing) behind Acme.Market.MarketController:
 // a sandbox store that takes no money. Every purchase is answered unpaid; only a test's own call to
 // ApproveNextPurchase makes the next one answer paid, with a purchase token. Prices come from the store
-// catalog (StoreCatalog.json: product id -> localized price) in the game's Assets folder.
+// catalog (StoreCatalog.json: product id -> localized price) in the engine's Assets folder.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using Newtonsoft.Json;
+using UnityEngine;
 
 namespace Billing
 {
 	public static class BillingStore
 	{
-		private static Dictionary<string, string> _catalog;
 		private static int _approved;
-
-		/// <summary>The catalog file; a test may point it elsewhere.</summary>
-		public static string CatalogFile { get; set; } = Path.Combine(AppContext.BaseDirectory, "Assets", "StoreCatalog.json");
 
 		/// <summary>Tests only: the next purchase is answered paid.</summary>
 		public static void ApproveNextPurchase()
@@ -26,14 +23,11 @@ namespace Billing
 		/// <summary>The localized price of a product in the catalog, null for an unknown product.</summary>
 		public static string GetPrice(string productId)
 		{
-			if (_catalog == null)
-			{
-				_catalog = File.Exists(CatalogFile)
-					? JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(CatalogFile))
-					: new Dictionary<string, string>();
-			}
-
-			return _catalog.TryGetValue(productId, out var price) ? price : null;
+			var file = Path.Combine(Engine.AssetsFolder, "StoreCatalog.json");
+			var catalog = File.Exists(file)
+				? JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(file))
+				: new Dictionary<string, string>();
+			return catalog.TryGetValue(productId, out var price) ? price : null;
 		}
 
 		/// <summary>Answers the purchase of a product: unpaid, unless a test approved it.</summary>

@@ -21,6 +21,12 @@ namespace Survival.Tests
 	{
 		private SceneContext _context;
 
+		static GameScene()
+		{
+			// The ProjectContext's installers, as the host names them: the app-wide ads and store.
+			ProjectContext.Installers.Add(go => go.AddComponent<AdvertiseInstaller>());
+		}
+
 		public GameScene(string saveFolder = null)
 		{
 			SaveFolder = saveFolder ?? Path.Combine(Path.GetTempPath(), "survival-tests", Guid.NewGuid().ToString("N"));

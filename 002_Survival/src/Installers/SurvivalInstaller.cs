@@ -10,11 +10,16 @@ using Acme.Localization.Controllers;
 using Acme.Localization.Signals;
 using Acme.Models.Localization;
 using Acme.Utils;
+using DefaultNamespace;
 using LoadLevelManager;
 using LoadLevelManager.Signals;
 using Other;
 using Spreadsheets.Stepables;
+using Survival.Helpers;
+using Survival.Signals;
+using Survival.Windows;
 using UnityEngine;
+using UnityEngine.Audio;
 using Zenject;
 
 namespace Installers
@@ -49,6 +54,15 @@ namespace Installers
 			Container.BindInstance(_joys);
 			Container.BindInstance(new GameObject("UnityHelper").AddComponent<UnityHelper>());
 			Container.BindInterfacesTo<Stepper>().AsSingle();
+
+			// Ads (helper ads): AdvertiseShow over the app-wide AdvertiseManager (AdvertiseInstaller),
+			// its attention popup and the audio mixer whose volume it sets; interstitials on window close.
+			Container.DeclareSignal<TestAdvSwitch>();
+			Container.BindInstance(new AudioMixer());
+			Container.Bind<AlertAttentionPopupManager>().AsSingle();
+			Container.Bind<AdvertiseShow.Transitions>().AsSingle();
+			Container.BindInterfacesAndSelfTo<AdvertiseShow>().AsSingle();
+			Container.Bind<InterstitialController>().AsSingle();
 		}
 
 		private void OnApplicationQuit()
