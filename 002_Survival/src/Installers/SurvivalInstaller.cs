@@ -10,6 +10,7 @@ using Acme.Localization.Controllers;
 using Acme.Localization.Signals;
 using Acme.Models.Localization;
 using Acme.Utils;
+using DefaultNamespace;
 using LoadLevelManager;
 using LoadLevelManager.Signals;
 using Other;
@@ -33,7 +34,9 @@ using Survival.Signals;
 using Survival.Weapon.Models;
 using Survival.Windows;
 using Things.Models;
+using Survival.Helpers;
 using UnityEngine;
+using UnityEngine.Audio;
 using Zenject;
 
 namespace Installers
@@ -84,6 +87,15 @@ namespace Installers
 			Container.BindInterfacesTo<Stepper>().AsSingle();
 
 			InstallModel();
+
+			// Ads (helper ads): AdvertiseShow over the app-wide AdvertiseManager (AdvertiseInstaller),
+			// its attention popup and the audio mixer whose volume it sets; interstitials on window close.
+			Container.DeclareSignal<TestAdvSwitch>();
+			Container.BindInstance(new AudioMixer());
+			Container.Bind<AlertAttentionPopupManager>().AsSingle();
+			Container.Bind<AdvertiseShow.Transitions>().AsSingle();
+			Container.BindInterfacesAndSelfTo<AdvertiseShow>().AsSingle();
+			Container.Bind<InterstitialController>().AsSingle();
 		}
 
 		/// <summary>
@@ -125,7 +137,6 @@ namespace Installers
 			Container.DeclareSignal<GetPickable>();
 			Container.DeclareSignal<DoPickup>();
 			Container.DeclareSignal<EnemyActionDone>();
-			Container.DeclareSignal<TestAdvSwitch>();
 			Container.DeclareSignal<TutorialStepDone>();
 			Container.DeclareSignal<TutorialDone>();
 			Container.DeclareSignal<TutorialQuestStart>();
