@@ -3,6 +3,8 @@ using Acme.Gui.Abstractions;
 using Acme.Gui.Controllers;
 using Acme.Gui.Interfaces;
 using Acme.Gui.Signals;
+using Survival.Views.UIView;
+using Survival.Windows;
 using UnityEngine;
 using Xunit;
 
@@ -16,19 +18,24 @@ namespace Survival.Tests
 			using (var game = new GameScene())
 			{
 				var log = new WindowLog();
+				var popupView = Engine.SceneObject<UIAlertAttentionPopup>();
+				game.Container.BindInstance(popupView);
 				game.Container.BindInstance(log);
 				game.Container.BindInstance(Engine.SceneObject<PlainView>());
 				game.Container.Bind<RootWindow>().AsSingle();
 				game.Container.Bind<MainWindow>().AsSingle();
-				game.Container.Bind<Popup>().AsSingle();
 				var windows = game.Container.Resolve<WindowsController>();
-				var back = game.Container.Resolve<OnBack>();
 
 				windows.Window<RootWindow>().Fire();
 				windows.Window<MainWindow>().Fire();
-				windows.Window<Popup, string>().Fire("NoInternet");
+				windows.Window<AlertAttentionPopupManager, string>().Fire("NoInternet");
 				Assert.Equal(3, windows.OpenWindows());
+				Assert.True(popupView.gameObject.activeSelf);
+
+				var back = game.Container.Resolve<OnBack>();
 				back.Fire();
+				Assert.False(popupView.gameObject.activeSelf);
+				Assert.Equal(2, windows.OpenWindows());
 				back.Fire();
 				back.Fire();
 
@@ -37,8 +44,8 @@ namespace Survival.Tests
 				{
 					"RootWindow listen",
 					"RootWindow unlisten", "MainWindow listen",
-					"MainWindow unlisten", "Popup open NoInternet", "Popup listen",
-					"Popup unlisten", "MainWindow listen",
+					"MainWindow unlisten",
+					"MainWindow listen",
 					"MainWindow unlisten", "RootWindow listen"
 				}, log.Lines);
 			}
@@ -55,21 +62,21 @@ namespace Survival.Tests
 
 		public abstract class LoggedWindow : AbstractWindowManager
 		{
-			protected readonly List<string> Log;
+			private readonly WindowLog _log;
 
 			protected LoggedWindow(PlainView view, WindowLog log) : base(view)
 			{
-				Log = log.Lines;
+				_log = log;
 			}
 
 			public override void Listen()
 			{
-				Log.Add(GetType().Name + " listen");
+				_log.Lines.Add(GetType().Name + " listen");
 			}
 
 			public override void Unlisten()
 			{
-				Log.Add(GetType().Name + " unlisten");
+				_log.Lines.Add(GetType().Name + " unlisten");
 			}
 		}
 
@@ -84,18 +91,6 @@ namespace Survival.Tests
 		{
 			public MainWindow(PlainView view, WindowLog log) : base(view, log)
 			{
-			}
-		}
-
-		public class Popup : LoggedWindow, IOpen<string>, IPopUp
-		{
-			public Popup(PlainView view, WindowLog log) : base(view, log)
-			{
-			}
-
-			public void Open(string value)
-			{
-				Log.Add("Popup open " + value);
 			}
 		}
 	}
