@@ -21,7 +21,7 @@ namespace UnityEngine
 			return frame == Time.frameCount;
 		}
 
-		/// <summary>Host-facing: the key is let go in the next frame Engine.Frame runs (or in this one, if called from it).</summary>
-		public static void ReleaseKey(KeyCode key) => _releasedInFrame[key] = Time.frameCount;
+		/// <summary>Host-facing: the key is let go in the next frame Engine.Frame runs.</summary>
+		public static void ReleaseKey(KeyCode key) => _releasedInFrame[key] = Time.frameCount + 1;
 	}
 }
