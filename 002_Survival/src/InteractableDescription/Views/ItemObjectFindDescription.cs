@@ -1,0 +1,32 @@
+using Survival.Signals;
+using Things.Models;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Zenject;
+
+namespace InteractableDescription.Views
+{
+	/// <summary>
+	/// Shows where the item in this cell is found when it is pressed.
+	/// </summary>
+	public class ItemObjectFindDescription : MonoBehaviour, IPointerDownHandler
+	{
+		[Inject] private TextMessageSignals _textMessage;
+
+		private Item _item;
+
+		/// <summary>
+		/// The item to describe; null clears it.
+		/// </summary>
+		public void SetItem(Item item)
+		{
+			_item = item;
+		}
+
+		public void OnPointerDown(PointerEventData eventData)
+		{
+			if (enabled && _item != null && _textMessage != null)
+				_textMessage.Show.Fire(_item.Uid.Uid + ".Find", null);
+		}
+	}
+}
