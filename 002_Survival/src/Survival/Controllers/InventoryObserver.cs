@@ -132,11 +132,11 @@ namespace Survival.Controllers
 
         public class Transitions
         {
-            public readonly OpenSignal<Windows.NotEnoughSpacePopupManager, Action[]> NotEnoughSpace;
+            public readonly OpenSignal<Survival.Windows.NotEnoughSpacePopupManager, Action[]> NotEnoughSpace;
 
             public Transitions(WindowsController window)
             {
-                NotEnoughSpace = window.Window<Windows.NotEnoughSpacePopupManager, Action[]>();
+                NotEnoughSpace = window.Window<Survival.Windows.NotEnoughSpacePopupManager, Action[]>();
             }
         }
     }
