@@ -32,10 +32,13 @@ namespace Survival.Tests
 				Assert.Equal(3, windows.OpenWindows());
 				Assert.True(popupView.gameObject.activeSelf);
 
-				var back = game.Container.Resolve<OnBack>();
-				back.Fire();
+				// The device back key closes the popup through its close hook (OnBack).
+				Input.ReleaseKey(KeyCode.Escape);
+				game.Frames(1);
 				Assert.False(popupView.gameObject.activeSelf);
 				Assert.Equal(2, windows.OpenWindows());
+
+				var back = game.Container.Resolve<OnBack>();
 				back.Fire();
 				back.Fire();
 
