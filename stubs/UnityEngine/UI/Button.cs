@@ -3,7 +3,7 @@ using UnityEngine.Events;
 
 namespace UnityEngine.UI
 {
-	public partial class Button : Selectable
+	public partial class Button : MonoBehaviour
 	{
 		public class ButtonClickedEvent : UnityEvent
 		{

@@ -4,7 +4,7 @@ using UnityEngine.Events;
 namespace UnityEngine.UI
 {
 	[RequireComponent(typeof(RectTransform))]
-	public partial class Slider : Selectable
+	public partial class Slider : MonoBehaviour
 	{
 		public class SliderEvent : UnityEvent<float>
 		{
