@@ -60,6 +60,28 @@ namespace Survival.Tests
 		}
 
 		[Fact]
+		public void SelectedStackIsSplitThenDraggedOntoAnother()
+		{
+			using (var game = new GameScene())
+			{
+				var selection = game.Container.Resolve<SelectionManager>();
+				IStorage backpack = game.Container.ResolveId<IStorage>("backpack");
+				selection.Register(backpack);
+				game.Container.Resolve<ContainersFactory>().Cell(backpack).Put(0, new ThingType("Plank"), 5);
+
+				selection.OnClick(0, backpack);
+				selection.OnSplit();
+				Assert.Equal(3, backpack.Cells[0].Quantity);
+				Assert.Equal(2, System.Array.Find(backpack.Cells, c => c != backpack.Cells[0] && !c.IsEmpty()).Quantity);
+
+				selection.OnClick(0, backpack);
+				selection.OnDrag(19, backpack);
+				Assert.Equal(5, backpack.Cells[19].Quantity);
+				Assert.True(backpack.Cells[0].IsEmpty());
+			}
+		}
+
+		[Fact]
 		public void RaftIsSavedAndLoadedBack()
 		{
 			string folder;

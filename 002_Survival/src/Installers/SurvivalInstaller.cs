@@ -170,6 +170,7 @@ namespace Installers
 			Container.Bind<CellContainer>().FromMethod(c => c.Container.Resolve<ContainersFactory>().Cell(c.Container.ResolveId<IStorage>("belt")));
 			Container.Bind<PlayerManager>().AsSingle();
 			Container.Bind<Consumator>().AsSingle();
+			Container.Bind<SelectionManager>().AsSingle();
 			Container.Bind<PickablesManager>().AsSingle();
 
 			// The player's vitals and the world clock.
