@@ -14,7 +14,7 @@ namespace Servers
 
 		private readonly string _folder;
 
-		public CrossPromoServer(string folder, int port = 0) : base(port)
+		public CrossPromoServer(string folder, int port) : base(port)
 		{
 			_folder = Path.GetFullPath(folder);
 		}
@@ -22,7 +22,7 @@ namespace Servers
 		/// <summary>The folder address the game's setting points at.</summary>
 		public string FolderUrl => BaseUrl + Root.TrimStart('/');
 
-		protected override (int status, string contentType, byte[] body) Answer(string path, string query)
+		protected override (int status, string contentType, byte[] body) Answer(string path)
 		{
 			if (!path.StartsWith(Root, StringComparison.Ordinal))
 			{

@@ -12,22 +12,20 @@ namespace Servers
 	public abstract class LocalHttpServer : IDisposable
 	{
 		private readonly TcpListener _listener;
+		private readonly int _port;
 
-		/// <summary>Port 0 takes a free port; the one taken is in Port.</summary>
 		protected LocalHttpServer(int port)
 		{
 			_listener = new TcpListener(IPAddress.Loopback, port);
 			_listener.Start();
-			Port = ((IPEndPoint)_listener.LocalEndpoint).Port;
+			_port = port;
 			Task.Run(AcceptLoop);
 		}
 
-		public int Port { get; }
+		public string BaseUrl => "http://127.0.0.1:" + _port + "/";
 
-		public string BaseUrl => "http://127.0.0.1:" + Port + "/";
-
-		/// <summary>The answer to GET pathAndQuery: HTTP status, content type, body.</summary>
-		protected abstract (int status, string contentType, byte[] body) Answer(string path, string query);
+		/// <summary>The answer to GET path: HTTP status, content type, body.</summary>
+		protected abstract (int status, string contentType, byte[] body) Answer(string path);
 
 		private async Task AcceptLoop()
 		{
@@ -54,8 +52,8 @@ namespace Servers
 			{
 				var reader = new StreamReader(stream, Encoding.ASCII);
 				var requestLine = reader.ReadLine() ?? string.Empty;
-				string header;
-				while (!string.IsNullOrEmpty(header = reader.ReadLine()))
+				// The headers are read past; no answer depends on them.
+				while (!string.IsNullOrEmpty(reader.ReadLine()))
 				{
 				}
 
@@ -63,10 +61,9 @@ namespace Servers
 				var target = parts.Length > 1 ? parts[1] : "/";
 				var queryAt = target.IndexOf('?');
 				var path = Uri.UnescapeDataString(queryAt < 0 ? target : target.Substring(0, queryAt));
-				var query = queryAt < 0 ? string.Empty : target.Substring(queryAt + 1);
 
 				var (status, contentType, body) = parts[0] == "GET"
-					? Answer(path, query)
+					? Answer(path)
 					: (405, "text/plain", Encoding.ASCII.GetBytes("GET only"));
 
 				var head = "HTTP/1.1 " + status + " " + (status == 200 ? "OK" : "Error") + "\r\n" +
