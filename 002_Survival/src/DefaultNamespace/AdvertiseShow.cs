@@ -13,7 +13,6 @@ using Survival.Signals;
 using Survival.Windows;
 using UnityEngine;
 using UnityEngine.Audio;
-using UnityEngine.Purchasing;
 using Zenject;
 
 namespace DefaultNamespace

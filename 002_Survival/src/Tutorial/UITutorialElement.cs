@@ -1,7 +1,6 @@
 using System;
 using Acme.Analytics;
 using Acme.Helpers;
-using MoreMountains.Feedbacks;
 using Survival.Signals;
 using UnityEngine;
 using UnityEngine.UI;

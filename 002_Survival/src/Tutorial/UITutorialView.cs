@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Acme.Analytics;
 using Acme.Helpers;
 using Acme.Localization.Controllers;
-using MoreMountains.Feedbacks;
 using Statistics;
 using Survival.Signals;
 using UnityEngine;

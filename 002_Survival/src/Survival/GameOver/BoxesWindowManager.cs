@@ -15,7 +15,6 @@ using Survival.Controllers;
 using Survival.Windows;
 using Things.Models;
 using UnityEngine;
-using UnityEngine.Assertions;
 using Cell = Containers.Models.CellData;
 using Cells = Containers.Models.CellsData;
 using Storage = Containers.Models.StorageJson;

@@ -9,7 +9,6 @@ using Save.Models;
 using Statistics;
 using Survival.Windows;
 using UnityEngine;
-using UnityEngine.Diagnostics;
 using Zenject;
 
 namespace Survival.GameOver

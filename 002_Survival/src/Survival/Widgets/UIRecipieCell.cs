@@ -6,7 +6,6 @@ using Survival.Widgets.UI.Button;
 using System;
 using Things.Models;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 using UnityEngine.UI;
 using Zenject;
 

@@ -3,8 +3,6 @@ using Acme.Gui.Abstractions;
 using Acme.Gui.Commands;
 using Acme.Gui.Controllers;
 using Acme.Gui.Interfaces;
-using Animancer;
-using Cysharp.Threading.Tasks;
 using DefaultNamespace.Survival.Islands.Windows.View;
 using Survival.Components.CraftSystem;
 using Survival.Singleton;

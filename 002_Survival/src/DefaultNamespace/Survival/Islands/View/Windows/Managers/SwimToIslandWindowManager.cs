@@ -5,7 +5,6 @@ using Acme.Gui.Abstractions;
 using Acme.Gui.Interfaces;
 using DefaultNamespace.Survival.Islands.Windows.View;
 using Installers;
-using PathologicalGames;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Survival.Models;

@@ -10,7 +10,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Zenject;
 using Acme.Gui;
-using Cysharp.Threading.Tasks;
 using Quests;
 namespace DefaultNamespace.Survival.Islands.View.Windows.View
 {
