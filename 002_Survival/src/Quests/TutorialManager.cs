@@ -10,7 +10,6 @@ using Quests.Signals;
 using Save.Models;
 using Statistics;
 using Stories.Signals.StoriesSignals;
-using Survival.Debug;
 using Survival.Signals;
 using UnityEngine;
 using Zenject;
