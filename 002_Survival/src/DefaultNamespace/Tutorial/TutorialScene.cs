@@ -2,7 +2,6 @@ using Acme.Analytics;
 using Construct.Model;
 using DefaultNamespace;
 using DefaultNamespace.Markers;
-using DefaultNamespace.Survival.Electronics;
 using DefaultNamespace.Survival.Islands;
 using DefaultNamespace.Things.Models;
 using DG.Tweening;

@@ -16,7 +16,6 @@ using Things.Models;
 using UnityEngine;
 using UnityEngine.UI;
 using Acme.Localization.Interfaces;
-using DefaultNamespace.Survival.Bonuses;
 
 namespace Survival.Map
 {

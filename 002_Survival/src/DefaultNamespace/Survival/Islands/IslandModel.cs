@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using DefaultNamespace.Survival;
-using DefaultNamespace.Survival.Islands.Indicator;
 using UnityEngine;
 
 namespace DefaultNamespace.Survival.Islands

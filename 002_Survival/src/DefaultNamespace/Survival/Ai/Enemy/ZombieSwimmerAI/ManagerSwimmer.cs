@@ -1,0 +1,68 @@
+using System.Collections.Generic;
+using Survival.Signals;
+
+namespace DefaultNamespace.Survival.Ai.Enemy.ZombieSwimmerAI
+{
+	/// <summary>
+	/// A zombie that swims up to the raft on its own and attacks until killed; its remains stay in
+	/// the water as loot.
+	/// </summary>
+	public class ManagerSwimmer : BaseEnemyManager
+	{
+		/// <summary>
+		/// Step 0 swims to the nearest raft piece, step 1 attacks and repeats on Done; a Fail (the
+		/// target is gone) swims again.
+		/// </summary>
+		public override void ActionStart()
+		{
+			if (_sequence == null)
+			{
+				_sequence = new List<Step>
+				{
+					new Step(0, 1, 0),
+					new Step(1, 1, 0),
+				};
+			}
+
+			if (_isDie) return;
+
+			switch (_markerForSequence)
+			{
+				case 0:
+					_damageable.CreateEnemyMarker(false);
+					_move.MoveToNearObject(1f, OnEndMove);
+					break;
+				case 1:
+					_attack.MeleeAttack(_model.AttackRange.ToString(), ScoreDamage().ToString(),
+						_model.AttackSpeed.ToString(), _model.Icon);
+					break;
+			}
+		}
+
+		private void OnEndMove()
+		{
+			_actionDone.Fire(GetUid, TypeEndAction.Done);
+		}
+
+		/// <summary>
+		/// The body is not removed: it becomes a drop container with a loot marker and sinks a
+		/// little. Looting it removes the enemy through the fabric.
+		/// </summary>
+		protected override void OnDie()
+		{
+			if (_isDie) return;
+			_isDie = true;
+			_barPanel.Show(false);
+			_barPanel.AvailableToShow = false;
+			_damageable.DestroyEnemyMarker();
+			_damageable.OnDie();
+			_attack.Stop();
+			_attack.Unlisten();
+			_move.Stop();
+			_addExpirience.Fire(GetModel.Exp);
+			MakeDropContainer();
+			_damageable.CreateMarkerForPickUp();
+			_damageable.DrownShallowly();
+		}
+	}
+}
