@@ -4,7 +4,6 @@ using Acme.Gui.Interfaces;
 using Acme.Gui.Signals;
 using Dublons.Signals;
 using Survival.Controllers;
-using Survival.Keepers;
 using Survival.Map;
 using Survival.Windows.Panels;
 using Things;

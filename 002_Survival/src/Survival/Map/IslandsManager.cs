@@ -6,8 +6,6 @@ using Acme.Gui.Controllers;
 using Acme.Gui.Interfaces;
 using Acme.Joys;
 using Dublons.Signals;
-using Survival.Components.Extensions;
-using Survival.Components.TouchFeedbacks;
 using Survival.Controllers;
 using Survival.Windows;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using System.Linq;
-using Survival.Survival.Islands.UI;
 using Things.Models;
 using UnityEngine;
 

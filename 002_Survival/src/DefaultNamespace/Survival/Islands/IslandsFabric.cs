@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using DefaultNamespace.Survival.Islands.Data;
 using Survival;
 using Survival.Controllers;
-using Survival.Quests;
 using UnityEngine;
 using Zenject;
 

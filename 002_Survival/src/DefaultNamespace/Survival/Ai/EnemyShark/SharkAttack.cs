@@ -10,7 +10,6 @@ using Setting.Models;
 using Survival.Ai.Enemy.Interfaces;
 using Survival.Controllers;
 using Survival.Signals;
-using UI.Signals;
 using UnityEngine;
 using Zenject;
 using Random = UnityEngine.Random;

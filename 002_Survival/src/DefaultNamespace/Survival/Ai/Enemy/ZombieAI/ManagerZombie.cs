@@ -3,7 +3,6 @@ using DefaultNamespace.Survival.Ai.Enemy.Interfaces;
 using DG.Tweening;
 using Markers.Models;
 using Survival.Ai.Vehicles;
-using Survival.Core;
 using Survival.Signals;
 using Survival.Windows;
 using UnityEngine;

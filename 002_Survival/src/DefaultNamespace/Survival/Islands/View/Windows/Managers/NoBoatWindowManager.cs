@@ -3,8 +3,6 @@ using Acme.Gui.Abstractions;
 using Acme.Gui.Controllers;
 using Acme.Gui.Interfaces;
 using DefaultNamespace.Survival.Islands.Windows.View;
-using Survival.Components.CraftSystem;
-using Survival.Singleton;
 using Survival.Views.UIPanels;
 using Survival.Windows.Panels;
 using TMPro;

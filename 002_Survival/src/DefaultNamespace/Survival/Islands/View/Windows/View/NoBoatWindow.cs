@@ -1,5 +1,4 @@
 using DefaultNamespace.Survival.Islands.Windows.View;
-using Survival.Components.CraftSystem;
 using UnityEngine;
 using UnityEngine.UI;
 
