@@ -7,7 +7,6 @@ using Acme.Gui.Controllers;
 using Acme.Gui.Signals;
 using Advertising;
 using Advertising.Enums;
-using Survival.Cloud.DataService.Services.SaveDataServices;
 using Survival.Signals;
 using Survival.Windows;
 using UnityEngine;
