@@ -10,6 +10,7 @@ using Acme.Localization.Controllers;
 using Acme.Localization.Signals;
 using Acme.Models.Localization;
 using Acme.Utils;
+using DefaultNamespace;
 using LoadLevelManager;
 using LoadLevelManager.Signals;
 using Other;
@@ -33,7 +34,9 @@ using Survival.Signals;
 using Survival.Weapon.Models;
 using Survival.Windows;
 using Things.Models;
+using Survival.Helpers;
 using UnityEngine;
+using UnityEngine.Audio;
 using Zenject;
 
 namespace Installers
@@ -82,6 +85,14 @@ namespace Installers
 			Container.BindInstance(_joys);
 			Container.BindInstance(new GameObject("UnityHelper").AddComponent<UnityHelper>());
 			Container.BindInterfacesTo<Stepper>().AsSingle();
+
+			// Ads (helper ads): AdvertiseShow over the app-wide AdvertiseManager (AdvertiseInstaller),
+			// its attention popup and the audio mixer whose volume it sets; interstitials on window close.
+			Container.BindInstance(new AudioMixer());
+			Container.Bind<AlertAttentionPopupManager>().AsSingle();
+			Container.Bind<AdvertiseShow.Transitions>().AsSingle();
+			Container.BindInterfacesAndSelfTo<AdvertiseShow>().AsSingle();
+			Container.Bind<InterstitialController>().AsSingle();
 
 			InstallModel();
 		}
