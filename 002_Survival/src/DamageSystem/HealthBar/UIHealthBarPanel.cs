@@ -3,15 +3,13 @@ using UnityEngine;
 namespace DamageSystem.HealthBar
 {
 	/// <summary>
-	/// One enemy's health bar on the HUD. It follows its target on screen and is shown only while
-	/// the enemy allows it (AvailableToShow, set after the first hit) and stands in front of the
-	/// camera.
+	/// One enemy's health bar on the HUD, shown only while the enemy allows it (AvailableToShow,
+	/// set after the first hit).
 	/// </summary>
 	public class UIHealthBarPanel : MonoBehaviour
 	{
 		[SerializeField] private GameObject _content;
 		[SerializeField] private Transform _fill;
-		[SerializeField] private float _height = 2f;
 
 		public bool AvailableToShow { get; set; }
 
@@ -30,18 +28,12 @@ namespace DamageSystem.HealthBar
 			_content.SetActive(show);
 		}
 
+		/// <summary>
+		/// The bar shows once the enemy allows it and hides when its enemy is gone.
+		/// </summary>
 		private void LateUpdate()
 		{
-			Camera camera = Camera.main;
-			if (Target == null || camera == null)
-			{
-				Show(false);
-				return;
-			}
-
-			Vector3 screen = camera.WorldToScreenPoint(Target.position + Vector3.up * _height);
-			Show(AvailableToShow && screen.z > 0f);
-			transform.position = screen;
+			Show(AvailableToShow && Target != null);
 		}
 	}
 }

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 namespace Survival.Map
 {
 	/// <summary>
-	/// A location's pin on the map: a button that can be turned on or off.
+	/// A location's pin on the map: a button that can be turned off (then a tap does nothing).
 	/// </summary>
 	public class LocationView : MonoBehaviour
 	{
@@ -24,7 +24,10 @@ namespace Survival.Map
 
 		public void Listen(Action onButton)
 		{
-			_button.onClick.AddListener(() => onButton());
+			_button.onClick.AddListener(() =>
+			{
+				if (_button.enabled) onButton();
+			});
 		}
 
 		public void Unlisten()
@@ -39,7 +42,7 @@ namespace Survival.Map
 
 		public void SetState(bool state)
 		{
-			_button.interactable = state;
+			_button.enabled = state;
 		}
 	}
 }
