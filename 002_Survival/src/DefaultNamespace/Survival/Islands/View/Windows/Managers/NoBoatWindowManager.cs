@@ -5,7 +5,6 @@ using Acme.Gui.Interfaces;
 using DefaultNamespace.Survival.Islands.Windows.View;
 using Survival.Views.UIPanels;
 using Survival.Windows.Panels;
-using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
