@@ -1,4 +1,5 @@
 using Acme.Gui.Interfaces;
+using DefaultNamespace.Survival.Islands.Windows.View;
 using Acme.Localization.Controllers;
 using Newtonsoft.Json.Linq;
 using Other.UISupport;
