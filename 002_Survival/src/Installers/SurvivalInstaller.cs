@@ -86,15 +86,16 @@ namespace Installers
 			Container.BindInstance(new GameObject("UnityHelper").AddComponent<UnityHelper>());
 			Container.BindInterfacesTo<Stepper>().AsSingle();
 
+			InstallModel();
+
 			// Ads (helper ads): AdvertiseShow over the app-wide AdvertiseManager (AdvertiseInstaller),
 			// its attention popup and the audio mixer whose volume it sets; interstitials on window close.
+			Container.DeclareSignal<TestAdvSwitch>();
 			Container.BindInstance(new AudioMixer());
 			Container.Bind<AlertAttentionPopupManager>().AsSingle();
 			Container.Bind<AdvertiseShow.Transitions>().AsSingle();
 			Container.BindInterfacesAndSelfTo<AdvertiseShow>().AsSingle();
 			Container.Bind<InterstitialController>().AsSingle();
-
-			InstallModel();
 		}
 
 		/// <summary>
@@ -136,7 +137,6 @@ namespace Installers
 			Container.DeclareSignal<GetPickable>();
 			Container.DeclareSignal<DoPickup>();
 			Container.DeclareSignal<EnemyActionDone>();
-			Container.DeclareSignal<TestAdvSwitch>();
 			Container.DeclareSignal<TutorialStepDone>();
 			Container.DeclareSignal<TutorialDone>();
 			Container.DeclareSignal<TutorialQuestStart>();
