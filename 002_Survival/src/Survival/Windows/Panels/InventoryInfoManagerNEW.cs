@@ -5,7 +5,7 @@ using Containers.Models;
 using Save.Models;
 using Survival.Controllers;
 using Survival.Models;
-using Survival.Views.Other.ClothDragRelease;
+using static Survival.Views.Other.ClothDragRelease;
 using Survival.Views.Panels;
 using Survival.Widgets;
 using Things.Enums;
