@@ -3,37 +3,27 @@ using UnityEngine;
 namespace Other
 {
 	/// <summary>
-	/// Plays the sound effects of the player's tools on one audio source.
+	/// One sound channel for the tools: plays a clip and tells which clip it is and whether it is
+	/// still sounding.
 	/// </summary>
-	[RequireComponent(typeof(AudioSource))]
-	public class AudioPlayer : MonoBehaviour
+	public class AudioPlayer
 	{
-		private AudioSource _source;
+		private readonly AudioSource _source;
 
-		public string ClipName
+		public AudioPlayer()
 		{
-			get { return Source.clip == null ? null : Source.clip.name; }
+			var go = new GameObject("AudioPlayer");
+			_source = go.AddComponent<AudioSource>();
 		}
 
-		public bool IsPlay
-		{
-			get { return Source.isPlaying; }
-		}
+		public string ClipName => _source.clip != null ? _source.clip.name : string.Empty;
+
+		public bool IsPlay => _source.isPlaying;
 
 		public void Play(AudioClip clip)
 		{
-			Source.clip = clip;
-			Source.Play();
-		}
-
-		private AudioSource Source
-		{
-			get
-			{
-				if (_source == null)
-					_source = GetComponent<AudioSource>();
-				return _source;
-			}
+			_source.clip = clip;
+			_source.Play();
 		}
 	}
 }

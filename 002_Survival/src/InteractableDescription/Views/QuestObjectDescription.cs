@@ -1,28 +1,22 @@
-using Survival.Signals;
-using UnityEngine;
+using InteractableInterface.StandartView;
 using UnityEngine.EventSystems;
-using Zenject;
 
 namespace InteractableDescription.Views
 {
 	/// <summary>
-	/// Shows the description of a quest when its button is pressed.
+	/// Names a quest button in the interface tree after its quest; pressing it opens its description
+	/// (the interface marker moves onto it).
 	/// </summary>
-	public class QuestObjectDescription : MonoBehaviour, IPointerDownHandler
+	public class QuestObjectDescription : InteractableComponent, IPointerDownHandler
 	{
-		[Inject] private TextMessageSignals _textMessage;
-
-		private string _quest;
-
 		public void SetName(string questUid)
 		{
-			_quest = questUid;
+			SetComponentUid(questUid);
 		}
 
 		public void OnPointerDown(PointerEventData eventData)
 		{
-			if (!string.IsNullOrEmpty(_quest) && _textMessage != null)
-				_textMessage.Show.Fire("Quest." + _quest, null);
+			OnPointerClick(eventData);
 		}
 	}
 }
