@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using Acme.Gui;
+using Dublons;
 using Installers;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -64,6 +65,7 @@ namespace Survival.Tests
 			_context = Engine.SceneObject<SceneContext>();
 			_context.Installers.Add(Engine.SceneObject<SurvivalInstaller>());
 			_context.Installers.Add(Engine.SceneObject<StatisticInstaller>());
+			_context.Installers.Add(Engine.SceneObject<DublonsInstaller>());
 		}
 	}
 }
