@@ -65,32 +65,18 @@ namespace Zenject
 
 		public T Resolve<T>()
 		{
-			return (T)Resolve(new InjectContext(this, typeof(T), null, null, false));
+			return (T)Resolve(new InjectContext(typeof(T), null, null, false));
 		}
 
 		public T ResolveId<T>(object id)
 		{
-			return (T)Resolve(new InjectContext(this, typeof(T), id, null, false));
-		}
-
-		/// <summary>Builds a T with its constructor, filling its parameters from extraArgs first, then injects it.</summary>
-		public T Instantiate<T>(IEnumerable<object> extraArgs = null)
-		{
-			return (T)Instantiate(typeof(T), extraArgs);
-		}
-
-		public object Instantiate(Type type, IEnumerable<object> extraArgs = null)
-		{
-			var extra = extraArgs == null ? new List<object>() : extraArgs.ToList();
-			var instance = Construct(type, extra);
-			InjectMembers(instance, extra);
-			return instance;
+			return (T)Resolve(new InjectContext(typeof(T), id, null, false));
 		}
 
 		/// <summary>Fills the [Inject] fields, properties and methods of an existing object.</summary>
 		public void Inject(object injectable)
 		{
-			InjectMembers(injectable, new List<object>());
+			InjectMembers(injectable);
 		}
 
 		internal void QueueForInject(object instance)
@@ -103,11 +89,11 @@ namespace Zenject
 		internal void ResolveRoots()
 		{
 			while (_injectQueue.Count > 0)
-				InjectMembers(_injectQueue[0], new List<object>());
+				InjectMembers(_injectQueue[0]);
 			foreach (var info in _bindings.ToList())
 			{
 				if (info.NonLazy)
-					GetInstance(info, new InjectContext(this, info.Contracts[0], info.Id, null, false));
+					GetInstance(info, new InjectContext(info.Contracts[0], info.Id, null, false));
 			}
 		}
 
@@ -115,7 +101,7 @@ namespace Zenject
 		internal List<T> ResolveAllLocal<T>()
 		{
 			return _bindings.Where(x => x.Contracts.Contains(typeof(T)) && x.WhenInjectedInto == null)
-				.Select(x => (T)GetInstance(x, new InjectContext(this, typeof(T), x.Id, null, false)))
+				.Select(x => (T)GetInstance(x, new InjectContext(typeof(T), x.Id, null, false)))
 				.ToList();
 		}
 
@@ -147,7 +133,7 @@ namespace Zenject
 		{
 			var elementType = listType.GetGenericArguments()[0];
 			var list = (IList)Activator.CreateInstance(listType);
-			var elementContext = new InjectContext(this, elementType, context.Identifier, context.ObjectType, true);
+			var elementContext = new InjectContext(elementType, context.Identifier, context.ObjectType, true);
 			for (var container = this; container != null; container = container.ParentContainer)
 			{
 				foreach (var info in container.Matches(elementContext))
@@ -227,7 +213,7 @@ namespace Zenject
 						instance = owner.CreateFromPrefab(info);
 						break;
 					default:
-						instance = owner.Construct(info.ConcreteType, new List<object>());
+						instance = owner.Construct(info.ConcreteType);
 						break;
 				}
 			}
@@ -237,17 +223,25 @@ namespace Zenject
 			}
 			keep(instance);
 			if (info.Source == BindSource.New)
-				owner.InjectMembers(instance, new List<object>());
+				owner.InjectMembers(instance);
 			return instance;
 		}
 
 		private void LazyInject(object instance)
 		{
 			if (_injectQueue.Contains(instance))
-				InjectMembers(instance, new List<object>());
+				InjectMembers(instance);
 		}
 
-		private object Construct(Type type, List<object> extraArgs)
+		/// <summary>Builds the type with its constructor, then injects its members.</summary>
+		private object Instantiate(Type type)
+		{
+			var instance = Construct(type);
+			InjectMembers(instance);
+			return instance;
+		}
+
+		private object Construct(Type type)
 		{
 			if (type.IsAbstract || type.IsInterface)
 				throw new ZenjectException("Cannot instantiate abstract type '" + type.Name + "'");
@@ -258,7 +252,7 @@ namespace Zenject
 			if (constructor == null)
 				return Activator.CreateInstance(type);
 			var args = constructor.GetParameters().Select(x => ResolveMember(x.ParameterType,
-				x.GetCustomAttribute<InjectAttribute>(), type, x.HasDefaultValue, extraArgs, x.DefaultValue)).ToArray();
+				x.GetCustomAttribute<InjectAttribute>(), type, x.HasDefaultValue, x.DefaultValue)).ToArray();
 			try
 			{
 				return constructor.Invoke(args);
@@ -271,24 +265,15 @@ namespace Zenject
 		}
 
 		private object ResolveMember(Type type, InjectAttribute attribute, Type objectType, bool optional,
-			List<object> extraArgs, object defaultValue = null)
+			object defaultValue = null)
 		{
 			var id = attribute == null ? null : attribute.Id;
-			if (id == null)
-			{
-				var extra = extraArgs.FirstOrDefault(x => x != null && type.IsInstanceOfType(x));
-				if (extra != null)
-				{
-					extraArgs.Remove(extra);
-					return extra;
-				}
-			}
-			var value = Resolve(new InjectContext(this, type, id, objectType, optional));
+			var value = Resolve(new InjectContext(type, id, objectType, optional));
 			return value == null && optional ? defaultValue : value;
 		}
 
 		/// <summary>Fills [Inject] fields and properties (base class first), then calls [Inject] methods (base class first).</summary>
-		private void InjectMembers(object instance, List<object> extraArgs)
+		private void InjectMembers(object instance)
 		{
 			_injectQueue.Remove(instance);
 			var type = instance.GetType();
@@ -301,13 +286,13 @@ namespace Zenject
 				{
 					var attribute = field.GetCustomAttribute<InjectAttribute>();
 					if (attribute != null)
-						field.SetValue(instance, ResolveMember(field.FieldType, attribute, type, false, extraArgs));
+						field.SetValue(instance, ResolveMember(field.FieldType, attribute, type, false));
 				}
 				foreach (var property in t.GetProperties(InstanceMembers))
 				{
 					var attribute = property.GetCustomAttribute<InjectAttribute>();
 					if (attribute != null)
-						property.SetValue(instance, ResolveMember(property.PropertyType, attribute, type, false, extraArgs));
+						property.SetValue(instance, ResolveMember(property.PropertyType, attribute, type, false));
 				}
 			}
 			foreach (var t in chain)
@@ -315,7 +300,7 @@ namespace Zenject
 				foreach (var method in t.GetMethods(InstanceMembers).Where(x => x.IsDefined(typeof(InjectAttribute), false)))
 				{
 					var args = method.GetParameters().Select(x => ResolveMember(x.ParameterType,
-						x.GetCustomAttribute<InjectAttribute>(), type, x.HasDefaultValue, extraArgs, x.DefaultValue)).ToArray();
+						x.GetCustomAttribute<InjectAttribute>(), type, x.HasDefaultValue, x.DefaultValue)).ToArray();
 					try
 					{
 						method.Invoke(instance, args);

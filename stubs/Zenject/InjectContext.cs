@@ -6,16 +6,14 @@ namespace Zenject
 {
 	public class InjectContext
 	{
-		public InjectContext(DiContainer container, Type memberType, object identifier, Type objectType, bool optional)
+		internal InjectContext(Type memberType, object identifier, Type objectType, bool optional)
 		{
-			Container = container;
 			MemberType = memberType;
 			Identifier = identifier;
 			ObjectType = objectType;
 			Optional = optional;
 		}
 
-		public DiContainer Container { get; }
 		public Type MemberType { get; }
 		public object Identifier { get; }
 		public Type ObjectType { get; }
