@@ -115,9 +115,11 @@ namespace Zenject
 
 			for (var container = this; container != null; container = container.ParentContainer)
 			{
+				// Of several matches, the ones with a condition (WhenInjectedInto) are the more specific.
 				var matches = container.Matches(context);
-				if (matches.Count > 1)
-					matches = matches.Where(x => x.WhenInjectedInto != null).ToList();
+				var conditional = matches.Where(x => x.WhenInjectedInto != null).ToList();
+				if (matches.Count > 1 && conditional.Count > 0)
+					matches = conditional;
 				if (matches.Count == 1)
 					return GetInstance(matches[0], context);
 				if (matches.Count > 1)
