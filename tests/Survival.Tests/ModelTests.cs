@@ -108,6 +108,29 @@ namespace Survival.Tests
 		}
 
 		[Fact]
+		public void PlayerFallsOntoTheRaftAndWalksOnIt()
+		{
+			using (var game = new GameScene())
+			{
+				var builder = game.Container.Resolve<Builder>();
+				var foundation = game.Container.Resolve<Constructions>().Find("ThatchFoundation");
+				for (var z = 0; z < 3; z++)
+					builder.Create(foundation, Air.Ground, new Vector3(0, 0, z), Quaternion.identity);
+				var player = game.Container.Resolve<Survival.Views.Movement>();
+				player.SetPosition(new Vector3(0, 1.5f, 0));
+
+				game.Frames(60);
+				Assert.Equal(0f, player.Position.y, 3);
+				Assert.False(player.IsSwimming());
+
+				game.Container.Resolve<Acme.Joys.JoysPlayerSettings>().Joys.Straight.Set(1f);
+				game.Frames(30);
+				Assert.True(player.Position.z > 0.5f);
+				Assert.Equal(0f, player.Position.y, 3);
+			}
+		}
+
+		[Fact]
 		public void PlayerItemsAreSavedAndLoadedBack()
 		{
 			string folder;

@@ -31,6 +31,7 @@ using Survival.Controllers;
 using Survival.Map;
 using Survival.Models;
 using Survival.Signals;
+using Survival.Views;
 using Survival.Weapon.Models;
 using Survival.Windows;
 using Things.Models;
@@ -65,6 +66,8 @@ namespace Installers
 		[SerializeField] private QuestsDataBase _quests;
 		[SerializeField] private GoodsList _goods;
 		[SerializeField] private IAPsDataBase _iaps;
+		[SerializeField] private MovementControllerSettings _movementSettings;
+		[SerializeField] private Movement _player;
 
 		public override void InstallBindings()
 		{
@@ -190,6 +193,9 @@ namespace Installers
 			Container.Bind<Status>().FromInstance(new Status("Thirst", 100, 300f, 4f));
 			Container.BindInterfacesAndSelfTo<PlayerStatus>().AsSingle();
 			Container.BindInterfacesAndSelfTo<WorldTimeManager>().AsSingle();
+			Container.BindInstance(_player);
+			Container.BindInstance(_movementSettings);
+			Container.BindInterfacesAndSelfTo<MovementController>().AsSingle();
 
 			// The raft.
 			Container.Bind<Coordinates>().AsSingle();

@@ -14,6 +14,7 @@ namespace Construct.Model
 	{
 		private const string DataKey = "Builder.Data";
 		private const string TutorialKey = "Builder.Tutorial";
+		private const float FloorThickness = 0.3f;
 
 		private readonly IDataService _data;
 		private readonly Constructions _constructions;
@@ -39,6 +40,14 @@ namespace Construct.Model
 			var gameObject = new GameObject(construction.Uid);
 			gameObject.transform.position = section.Position;
 			gameObject.transform.rotation = _coordinates.Orientation(section.Grid);
+			// Floor pieces are what the player and the sharks find as the raft; the rest is a plain block.
+			var collider = gameObject.AddComponent<BoxCollider>();
+			if (section.Orientation == Air.Ground)
+			{
+				gameObject.layer = LayerMask.NameToLayer("Foundation");
+				collider.size = new Vector3(1f, FloorThickness, 1f);
+				collider.center = new Vector3(0f, -FloorThickness / 2f, 0f);
+			}
 			var instance = gameObject.AddComponent<ConstructionInstance>();
 			instance.Uid = section.Uid;
 			instance.Element = section.Element;
