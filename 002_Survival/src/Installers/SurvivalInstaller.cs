@@ -28,6 +28,7 @@ using Quests.Signals;
 using Stories.Signals.StoriesSignals;
 using Survival.Ai.Vehicles;
 using Survival.Controllers;
+using Survival.Drag;
 using Survival.Map;
 using Survival.Models;
 using Survival.Signals;
@@ -67,6 +68,8 @@ namespace Installers
 		[SerializeField] private GoodsList _goods;
 		[SerializeField] private IAPsDataBase _iaps;
 		[SerializeField] private MovementControllerSettings _movementSettings;
+		[SerializeField] private ExtendableBackpackSettings _backpackSettings;
+		[SerializeField] private DropContainers _dropContainers;
 		[SerializeField] private Movement _player;
 
 		public override void InstallBindings()
@@ -173,6 +176,8 @@ namespace Installers
 			Container.BindInstance(_quests);
 			Container.BindInstance(_goods);
 			Container.BindInstance(_iaps);
+			Container.BindInstance(_backpackSettings);
+			Container.BindInstance(_dropContainers);
 
 			// The player's storages: backpack and belt (the inventory pile), worn clothes and accessories.
 			Container.Bind<ContainersFactory>().AsSingle();
