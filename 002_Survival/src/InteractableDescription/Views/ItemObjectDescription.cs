@@ -1,32 +1,19 @@
-using Survival.Signals;
+using InteractableInterface.StandartView;
 using Things.Models;
-using UnityEngine;
-using UnityEngine.EventSystems;
-using Zenject;
 
 namespace InteractableDescription.Views
 {
 	/// <summary>
-	/// Shows the description of the item in this cell when it is pressed.
+	/// Names an item cell in the interface tree after the item it holds (no uid when empty).
 	/// </summary>
-	public class ItemObjectDescription : MonoBehaviour, IPointerDownHandler
+	public class ItemObjectDescription : InteractableComponent
 	{
-		[Inject] private TextMessageSignals _textMessage;
+		public Item Item { get; private set; }
 
-		private Item _item;
-
-		/// <summary>
-		/// The item to describe; null clears it.
-		/// </summary>
 		public void SetItem(Item item)
 		{
-			_item = item;
-		}
-
-		public void OnPointerDown(PointerEventData eventData)
-		{
-			if (enabled && _item != null && _textMessage != null)
-				_textMessage.Show.Fire(_item.Uid.Uid + ".Description", null);
+			Item = item;
+			SetComponentUid(item == null ? null : item.Uid.Uid);
 		}
 	}
 }
