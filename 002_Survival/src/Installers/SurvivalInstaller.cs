@@ -182,11 +182,11 @@ namespace Installers
 			// The player's storages: backpack and belt (the inventory pile), worn clothes and accessories.
 			Container.Bind<ContainersFactory>().AsSingle();
 			Container.Bind<StackContainer>().AsSingle();
-			Container.Bind<IStorage>().WithId("backpack").FromMethod(c => c.Container.Resolve<ContainersFactory>().Container(StackContainer.BackpackUid, StackContainer.BackpackSize));
-			Container.Bind<IStorage>().WithId("belt").FromMethod(c => c.Container.Resolve<ContainersFactory>().Container(StackContainer.BeltUid, StackContainer.BeltSize));
-			Container.Bind<IStorage>().WithId("equipment").FromMethod(c => c.Container.Resolve<ContainersFactory>().Container("Equipment", 4));
-			Container.Bind<IStorage>().WithId("accessories").FromMethod(c => c.Container.Resolve<ContainersFactory>().Container("Accessories", 2));
-			Container.Bind<CellContainer>().FromMethod(c => c.Container.Resolve<ContainersFactory>().Cell(c.Container.ResolveId<IStorage>("belt")));
+			Container.Bind<IStorage>().WithId("backpack").FromMethod(c => Container.Resolve<ContainersFactory>().Container(StackContainer.BackpackUid, StackContainer.BackpackSize));
+			Container.Bind<IStorage>().WithId("belt").FromMethod(c => Container.Resolve<ContainersFactory>().Container(StackContainer.BeltUid, StackContainer.BeltSize));
+			Container.Bind<IStorage>().WithId("equipment").FromMethod(c => Container.Resolve<ContainersFactory>().Container("Equipment", 4));
+			Container.Bind<IStorage>().WithId("accessories").FromMethod(c => Container.Resolve<ContainersFactory>().Container("Accessories", 2));
+			Container.Bind<CellContainer>().FromMethod(c => Container.Resolve<ContainersFactory>().Cell(Container.ResolveId<IStorage>("belt")));
 			Container.Bind<PlayerManager>().AsSingle();
 			Container.Bind<Consumator>().AsSingle();
 			Container.Bind<SelectionManager>().AsSingle();
