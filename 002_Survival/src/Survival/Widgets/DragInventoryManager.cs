@@ -2,7 +2,6 @@ using Containers;
 using Containers.Models;
 using Survival.Controllers;
 using Survival.Interfaces;
-using Survival.Levels;
 using Survival.Signals;
 using Survival.Views.Panels;
 using UnityEngine;

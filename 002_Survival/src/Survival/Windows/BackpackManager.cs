@@ -9,7 +9,6 @@ namespace Survival.Windows {
   using Signals;
   using System.Collections.Generic;
   using Views;
-  using Patterns.Inventory;
   using Drag;
   using System.Linq;
   using Panels;
@@ -37,7 +36,6 @@ namespace Survival.Windows {
     private readonly DragInventoryManagerExtendable _inventoryManager;
     private readonly LowStatusSignal _lowStatus;
     private readonly InterstitialController _interstitialController;
-    private readonly DropContainerManager _containerManager;
     private bool _bool;
 
     private IBackpack _active;

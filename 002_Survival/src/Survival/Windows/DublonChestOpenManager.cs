@@ -13,7 +13,6 @@ using Survival.Windows.Panels;
 using Survival.Views;
 using System;
 using Statistics.Signals;
-using Survival.Eventlings.Controllers;
 using Survival.Views.PrimitiveView.Models;
 using Other.UISupport;
 using DefaultNamespace;
@@ -36,7 +35,7 @@ namespace Survival.Windows
         private readonly SaveGameManager _saveGame;
         private readonly UIHudControlsPanel _uiHud;
         private readonly LocalizationManager _localization;
-        private readonly DropContainerManager _containerManager;
+        private readonly Controllers.DropContainerManager _containerManager;
         private readonly RemoveDropContainer _removeDropContainer;
 
         private bool _isAdvEnable;
@@ -46,7 +45,7 @@ namespace Survival.Windows
                                       StatisticsInc statisticsInc, InterstitialController interstitialController,
                                       ScreenStateChange stateChange, StatisticsAdd statisticsAdd,
                                       SaveGameManager saveGame, UIHudControlsPanel uiHud,
-                                      LocalizationManager localization, DropContainerManager containerManager,
+                                      LocalizationManager localization, Controllers.DropContainerManager containerManager,
                                       RemoveDropContainer removeDropContainer,
                                       Transitions transitions) : base(view)
         {

@@ -5,7 +5,6 @@ using Containers.Controllers;
 using Containers.Models;
 using Survival.Controllers;
 using Survival.Helpers;
-using Survival.Installers;
 using Survival.Models;
 using Survival.Signals;
 using Survival.Views.UIPanels;

@@ -13,7 +13,6 @@ namespace Survival.Windows.Panels
 	using Quests;
 	using Save.Models;
 	using Spreadsheets.Stepables;
-	using Survival.Animations;
 	using Survival.Controllers;
 	using Survival.Models;
 	using Survival.Views.Panels;

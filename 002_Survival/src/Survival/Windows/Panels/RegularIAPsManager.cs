@@ -7,7 +7,6 @@ namespace Survival.Windows.Panels
 	using Acme.Market;
 	using Advertising.Enums;
 	using DefaultNamespace;
-	using Dublons.Models;
 	using Dublons.Signals;
 	using Save.Models;
 	using Spreadsheets.Stepables;

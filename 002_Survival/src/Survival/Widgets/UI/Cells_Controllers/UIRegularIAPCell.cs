@@ -46,7 +46,7 @@ namespace Survival.Widgets.UI.Cells_Controllers
             _cost.text = cost;
             _sale.text = sale;
             // The count goes through Helpers.SetSpaces before display.
-            _count.text = Helpers.SetSpaces(dublonCount);
+            _count.text = Utils.Helpers.SetSpaces(dublonCount);
         }
 
         /// <summary>

@@ -1,0 +1,11 @@
+using Acme.Gui.Abstractions;
+
+namespace Survival.Views.UIPanels
+{
+	/// <summary>
+	/// A station panel of the backpack window; it is attached and detached as any panel.
+	/// </summary>
+	public class UIStationBonfirePanel : AbstractPanel
+	{
+	}
+}
