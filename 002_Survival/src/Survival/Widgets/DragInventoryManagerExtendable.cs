@@ -244,7 +244,7 @@ namespace Survival.Widgets {
         /// Opens the not-enough-space popup and passes on the continuation it was given.
         /// </summary>
         private void OnEnoughDublons(Action onNext) {
-            _transitions.NotEnoughSpace.Fire(onNext);
+            _transitions.NotEnoughSpace.Fire(new Action[] { onNext });
         }
 
         /// <summary>

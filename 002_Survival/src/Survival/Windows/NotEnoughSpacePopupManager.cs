@@ -85,7 +85,7 @@ namespace Survival.Windows
         private void OnExtend()
         {
             // The coin subtraction calls OnEnoughDublons only when the balance covers _nextCost.
-            _dublonSignals.DublonSubtract.Fire(_nextCost, OnEnoughDublons);
+            _dublonSignals.DublonSubtract.Fire(_nextCost, OnEnoughDublons, null);
         }
 
         private void OnEnoughDublons()

@@ -16,6 +16,7 @@ using Survival.Widgets.UI.Controll;
 using Survival.Windows;
 using Tutorial;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Zenject;
 
@@ -64,11 +65,39 @@ namespace Survival.Views.UIView {
         private Action _onBackpack;
         private ScreenState _opened;
         private bool _listenStep;
+        private bool _tutorialListened;
         private Animator _actionButtonAnimator;
 
         private void Start() {
             // The aim is moved to the end of its parent so it draws above the other HUD children.
             _aim.SetAsLastSibling();
+        }
+
+        /// <summary>
+        /// The look touchpad turns the player (yaw, pitch) and the move stick walks (sideways,
+        /// straight); the action button reports presses and taps; the first start also runs the
+        /// tutorial hooks.
+        /// </summary>
+        public void Listen(JoysPlayer player, Action onPause, Action onMap, Action onBackpack, Action onCrafting,
+            Action onAction, Action<bool, PointerEventData> onPress, Action onDubli, Action onHome, Action onExitGame) {
+            LookTouchpad = _joystickLook.GetComponent<UITouchpad>();
+            MoveTouchpad = _joystickMove.GetComponent<UIStick>();
+            LookTouchpad.Listen(player.Yaw.Set, player.Pitch.Set);
+            MoveTouchpad.Listen(player.Sideways.Set, player.Straight.Set);
+            _onBackpack = onBackpack;
+            _exitGame = onExitGame;
+            _pauseButton.Listen(onPause);
+            _mapButton.Listen(onMap);
+            _homeButton.Listen(onHome);
+            _backpackButton.Listen(onBackpack);
+            _craftingButton.Listen(onCrafting);
+            _actionButton.Listen(onAction);
+            _actionButton.ListenPress(onPress);
+            _buttonDubli.Listen(onDubli);
+            if (!_tutorialListened) {
+                _tutorialListened = true;
+                ListenTutorial();
+            }
         }
 
         public override void Unlisten() {

@@ -192,7 +192,7 @@ namespace Survival.Windows.Panels
 
         private void OnDublons()
         {
-            _dublonSignals.DublonSubtract.Fire(_cost, OnEnough);
+            _dublonSignals.DublonSubtract.Fire(_cost, OnEnough, null);
         }
 
         private void OnEnough()
