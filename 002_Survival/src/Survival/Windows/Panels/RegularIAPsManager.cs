@@ -4,14 +4,11 @@ namespace Survival.Windows.Panels
 	using System.Collections.Generic;
 	using System.Linq;
 	using Acme.Cloud.DataService.Interfaces;
-	using Acme.Dispatcher.Signals;
 	using Acme.Market;
-	using Acme.Squadron.Signals;
 	using Advertising.Enums;
 	using DefaultNamespace;
 	using Dublons.Models;
 	using Dublons.Signals;
-	using Save.Constants;
 	using Save.Models;
 	using Spreadsheets.Stepables;
 	using Survival.Controllers;
