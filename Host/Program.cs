@@ -1,12 +1,34 @@
 using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
 
 namespace Host
 {
+	/// <summary>
+	/// Plays Unity's part: fills the scene table, loads "Game", runs the player loop for the frames asked
+	/// (the first argument, 600 by default) and quits the way Unity does.
+	/// </summary>
 	public static class Program
 	{
 		public static int Main(string[] args)
 		{
-			Console.WriteLine("Survival host");
+			var frames = args.Length > 0 ? int.Parse(args[0]) : 600;
+			Engine.AssetsFolder = Path.Combine(AppContext.BaseDirectory, "002_Survival", "Assets");
+			Scenes.Fill();
+			SceneManager.LoadScene("Game");
+			var frame = 0;
+			while (frame < frames && !Engine.QuitRequested)
+			{
+				Engine.Frame();
+				frame++;
+			}
+
+			Console.WriteLine("Ran {0} frames ({1:0.0} s of game time) in scene \"{2}\", {3} objects alive.",
+				frame, Time.time, SceneManager.GetActiveScene().name, UnityEngine.Object.FindObjectsOfType<GameObject>().Length);
+			if (!Engine.QuitRequested)
+				Application.Quit();
+			Engine.Reset();
 			return 0;
 		}
 	}
