@@ -56,12 +56,11 @@ namespace Dublons
 		}
 
 		/// <summary>
-		/// The value is added, so a cost must be passed as a negative number: balance 30 with value
-		/// -50 gives -20, which is short.
+		/// The value is a cost and is subtracted: balance 30 with value 50 gives -20, which is short.
 		/// </summary>
 		private void OnSubtractDublons(int value, Action onEnough, Action onNotEnough)
 		{
-			var count = _player.Dublon + value;
+			var count = _player.Dublon - value;
 			if (count < 0) {
 				_transitions.YesNoPopup.Fire(new System.Collections.Generic.KeyValuePair<string, System.Action[]>("NotEnoughDublons", new Action[] {OpenBank}));
 				if (onNotEnough != null) {
@@ -77,12 +76,12 @@ namespace Dublons
 		}
 		
 		/// <summary>
-		/// Same sign rule as OnSubtractDublons: Buy(-50) on a balance of 30 fails and offers the
-		/// bank; a positive value always succeeds.
+		/// Same sign rule as OnSubtractDublons: Buy(50) on a balance of 30 fails and offers the
+		/// bank.
 		/// </summary>
 		public bool Buy(int value)
 		{
-			var count = _player.Dublon + value;
+			var count = _player.Dublon - value;
 			if (count < 0) {
 				_transitions.YesNoPopup.Fire(new System.Collections.Generic.KeyValuePair<string, System.Action[]>("NotEnoughDublons", new Action[] {OpenBank}));
 				return false;
@@ -99,8 +98,8 @@ namespace Dublons
 		}
 		
 		/// <summary>
-		/// Unlike the other paths the value here is subtracted, so a cost is positive. Balance 30
-		/// with value 50 gives -20.
+		/// As on the other paths the value is subtracted, so a cost is positive. Balance 30 with
+		/// value 50 gives -20.
 		/// </summary>
 		private void OnDelayedSubstractDublons(int value, Action<Action> onEnough, Action onYes)
 		{

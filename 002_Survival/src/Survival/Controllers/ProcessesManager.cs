@@ -182,7 +182,7 @@ namespace Survival.Controllers
             // The index is kept in a field because OnEnough is a callback that receives no
             // arguments.
             _index = index;
-            _dublonSignals.DublonSubtract.Fire(_settings.GetTimer(index).Cost, OnEnough);
+            _dublonSignals.DublonSubtract.Fire(_settings.GetTimer(index).Cost, OnEnough, null);
         }
         /// <summary>
         /// Called once enough currency has been subtracted: adds a slot and starts the timer that

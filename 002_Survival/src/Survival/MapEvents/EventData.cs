@@ -4,8 +4,8 @@ using System.Collections.Generic;
 namespace Survival.MapEvents
 {
 	/// <summary>
-	/// A timed journey on the map: what it costs to start (a negative amount of coins, as the
-	/// coin signal adds it), how long it takes in seconds and the item uids it rewards.
+	/// A timed journey on the map: what it costs to start in coins, how long it takes in seconds
+	/// and the item uids it rewards.
 	/// </summary>
 	[Serializable]
 	public class EventData
