@@ -16,6 +16,7 @@ using Other;
 using Spreadsheets.Stepables;
 using Acme.Market;
 using Construct.Model;
+using DamageSystem;
 using Containers;
 using Containers.Controllers;
 using DefaultNamespace.Markers;
@@ -23,13 +24,16 @@ using InteractableInterface.Signals;
 using InteractableTutorial;
 using Markers.Signals;
 using Quests;
+using Push.Local;
 using Quests.Signals;
 using Stories.Signals.StoriesSignals;
 using Survival.Ai.Vehicles;
 using Survival.Controllers;
 using Survival.Map;
+using Survival.MapEvents;
 using Survival.Models;
 using Survival.Signals;
+using Survival.Ux;
 using Survival.Weapon.Models;
 using Survival.Windows;
 using Things.Models;
@@ -63,6 +67,9 @@ namespace Installers
 		[SerializeField] private GoodsList _goods;
 		[SerializeField] private IAPsDataBase _iaps;
 
+		[SerializeField] private MapEvents _mapEvents;
+		[SerializeField] private LocalPushManager.Settings _localPush = new LocalPushManager.Settings();
+
 		public override void InstallBindings()
 		{
 			// Acme framework: windows, saves, texts, analytics, A/B test, timers, scenes, inputs, stepping.
@@ -84,6 +91,7 @@ namespace Installers
 			Container.BindInterfacesTo<Stepper>().AsSingle();
 
 			InstallModel();
+			InstallWorld();
 		}
 
 		/// <summary>
@@ -190,6 +198,24 @@ namespace Installers
 			Container.Bind<InteractableTutorialManager>().AsSingle();
 			Container.Bind<TutorialManager>().AsSingle().NonLazy();
 			Container.Bind<HudMarkerManager>().AsSingle().NonLazy();
+		}
+
+		/// <summary>
+		/// The world: the rafts that bring enemies, the player's death, resource nodes, the tools'
+		/// sound channel, and the map's events, pushes and locations.
+		/// </summary>
+		private void InstallWorld()
+		{
+			Container.DeclareSignal<VehicleManagement>();
+			Container.BindInterfacesAndSelfTo<VehiclesSpawingManager>().AsSingle();
+			Container.BindInterfacesAndSelfTo<PlayerDeath>().AsSingle();
+			Container.Bind<ResourcesManager>().AsSingle();
+			Container.Bind<AudioPlayer>().AsSingle();
+			Container.BindInstance(_mapEvents);
+			Container.Bind<MapEventsManager>().AsSingle();
+			Container.BindInstance(_localPush);
+			Container.Bind<LocalPushManager>().AsSingle();
+			Container.Bind<LocationFactory>().AsSingle();
 		}
 
 		private void OnApplicationQuit()
