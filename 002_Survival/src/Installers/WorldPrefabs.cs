@@ -1,0 +1,162 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using DefaultNamespace.Survival.Ai.Enemy;
+using DefaultNamespace.Survival.Ai.Enemy.ZombieAI;
+using DefaultNamespace.Survival.Ai.EnemyShark;
+using DefaultNamespace.Survival.Islands;
+using Other;
+using Survival.Ai.Enemy;
+using Survival.Components;
+using Survival.Controllers;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+namespace Installers
+{
+	/// <summary>
+	/// The world's prefabs, which the editor keeps in the enemy and island assets: here inactive
+	/// template bodies (no art) carrying the components each one runs on, put into the assets'
+	/// prefab lists by reference. They are made anew with each Game scene.
+	/// </summary>
+	public static class WorldPrefabs
+	{
+		private static readonly string[] Zombies =
+		{
+			"ZombieSwimmer", "ZombieCommando", "ZombieSwimmerOnRaft", "ZombieCommandoOnRaft", "ZombieSoldier",
+			"ZombieSoldierWalking"
+		};
+
+		public static void FillEnemies(UIModelEnemy enemies)
+		{
+			GameObject shark = Template("Shark", typeof(SharkMove), typeof(SharkAttack), typeof(Waypoints),
+				typeof(BaseDamageableView));
+			string raft = Json(LayerMask.GetMask("Foundation"));
+			Overwrite(shark.GetComponent<SharkMove>(), "{\"_normalDeep\":3,\"_layerForAttack\":" + raft + "}");
+			Overwrite(shark.GetComponent<SharkAttack>(),
+				"{\"_delayForNextAttack\":60,\"_timeForDestroyRaft\":20,\"_layerForAttack\":" + raft + "}");
+
+			var prefabs = new List<GameObject> { shark, Zombie("ZombieTutorial", typeof(ZombieAdamagable)) };
+			prefabs.AddRange(Zombies.Select(uid => Zombie(uid, typeof(BaseDamageableView))));
+			Overwrite(enemies, "{\"EnemyPrefabs\":[" + string.Join(",",
+				prefabs.Select(p => "{\"Uid\":\"" + p.name + "\",\"Prefab\":" + Reference(p) + "}")) + "]}");
+		}
+
+		/// <summary>
+		/// One island body for every kind: a player point, a hidden return boat and the places for
+		/// loot, enemies, trash and resources. Two kinds of loot box, three of trash and two floating
+		/// resources.
+		/// </summary>
+		public static void FillIslands(IslandPrefabs islands, IslandsEnvironmentObjects environment, TrashPrefabs trash)
+		{
+			GameObject island = Template("Island", typeof(IslandGameObject), typeof(EnvironmentModel));
+			island.GetComponent<IslandGameObject>().PlayerPoint = Child(island, "PlayerPoint", new Vector3(0f, 1f, 0f)).transform;
+			Child(island, "Boat", new Vector3(0f, 0f, -20f)).AddComponent<BoatView>();
+			Overwrite(island.GetComponent<EnvironmentModel>(), "{" +
+				"\"_placesForDropContainers\":" + Places(island, "Loot", 4, 8f) + "," +
+				"\"_placesForEnemy\":" + Places(island, "Enemy", 2, 12f) + "," +
+				"\"_placesForTrash\":" + Places(island, "Trash", 3, 16f) + "," +
+				"\"_placesForResources\":" + Places(island, "Resource", 3, 10f) + "}");
+			Overwrite(islands, "{\"_prefabs\":[" + string.Join(",", Enum.GetValues(typeof(IslandTypes)).Cast<int>()
+				.Select(type => "{\"Type\":" + type + ",\"Prefab\":" + Reference(island.GetComponent<IslandGameObject>()) + "}")) + "]}");
+
+			var boxes = new[]
+			{
+				Box("IslandBox", DropContainerManager.Container.ContainerType.StorageOpen),
+				Box("IslandChest", DropContainerManager.Container.ContainerType.StorageClose)
+			};
+			var resources = new[] { Resource("FloatingPlank"), Resource("FloatingThatch") };
+			Overwrite(environment, "{\"_dropContainers\":[" + string.Join(",", boxes.Select(b =>
+					"{\"Container\":" + Reference(b) + ",\"AvailableForIslands\":[" +
+					string.Join(",", Enum.GetValues(typeof(IslandTypes)).Cast<int>()) + "]}")) + "]," +
+				"\"_resourcesOnIsland\":[" + string.Join(",", resources.Select(Reference)) + "]}");
+
+			Overwrite(trash, "{\"Prefabs\":[" + string.Join(",", new[] { "Barrel", "Crate", "Tire" }.Select(uid =>
+				"{\"Uid\":\"" + uid + "\",\"Prefab\":" + Reference(Template(uid, typeof(BoxCollider))) + "}")) + "]}");
+		}
+
+		private static GameObject Zombie(string uid, Type view)
+		{
+			return Template(uid, typeof(ZombieMove), typeof(ZombieAttack), view);
+		}
+
+		private static DropContainerComponent Box(string uid, DropContainerManager.Container.ContainerType type)
+		{
+			var box = Template(uid, typeof(BoxCollider), typeof(DropContainerComponent)).GetComponent<DropContainerComponent>();
+			box.Uid = uid;
+			box.Type = type;
+			return box;
+		}
+
+		private static PickableComponent Resource(string uid)
+		{
+			var resource = Template(uid + "OnIsland", typeof(SphereCollider), typeof(PickableComponent)).GetComponent<PickableComponent>();
+			resource.Uid = uid;
+			return resource;
+		}
+
+		/// <summary>
+		/// An inactive body with the given components; an enemy body also gets its animator, sound
+		/// source, collider, and its view's base transform.
+		/// </summary>
+		private static GameObject Template(string name, params Type[] components)
+		{
+			var template = new GameObject(name);
+			template.SetActive(false);
+			foreach (Type type in components)
+			{
+				template.AddComponent(type);
+			}
+
+			var view = template.GetComponent<BaseDamageableView>();
+			if (view != null)
+			{
+				template.AddComponent<Animator>();
+				template.AddComponent<AudioSource>();
+				template.AddComponent<CapsuleCollider>();
+				view.BaseTransform = template.transform;
+			}
+
+			return template;
+		}
+
+		private static GameObject Child(GameObject parent, string name, Vector3 position)
+		{
+			var child = new GameObject(name);
+			child.transform.SetParent(parent.transform, false);
+			child.transform.localPosition = position;
+			return child;
+		}
+
+		/// <summary>
+		/// Count child points spread on a circle of the radius, as a JSON array of references.
+		/// </summary>
+		private static string Places(GameObject parent, string name, int count, float radius)
+		{
+			var places = new List<string>();
+			for (int i = 0; i < count; i++)
+			{
+				float angle = Mathf.PI * 2f * i / count;
+				places.Add(Reference(Child(parent, name + i,
+					new Vector3(Mathf.Cos(angle) * radius, 0f, Mathf.Sin(angle) * radius)).transform));
+			}
+
+			return "[" + string.Join(",", places) + "]";
+		}
+
+		private static string Reference(Object target)
+		{
+			return "{\"instanceID\":" + target.GetInstanceID() + "}";
+		}
+
+		private static string Json(LayerMask mask)
+		{
+			return JsonUtility.ToJson(mask);
+		}
+
+		private static void Overwrite(object target, string json)
+		{
+			JsonUtility.FromJsonOverwrite(json, target);
+		}
+	}
+}
