@@ -10,6 +10,7 @@ using Acme.Localization.Controllers;
 using Acme.Localization.Signals;
 using Acme.Models.Localization;
 using Acme.Utils;
+using DefaultNamespace;
 using LoadLevelManager;
 using LoadLevelManager.Signals;
 using Other;
@@ -37,7 +38,9 @@ using Survival.Ux;
 using Survival.Weapon.Models;
 using Survival.Windows;
 using Things.Models;
+using Survival.Helpers;
 using UnityEngine;
+using UnityEngine.Audio;
 using Zenject;
 
 namespace Installers
@@ -92,6 +95,15 @@ namespace Installers
 
 			InstallModel();
 			InstallWorld();
+
+			// Ads (helper ads): AdvertiseShow over the app-wide AdvertiseManager (AdvertiseInstaller),
+			// its attention popup and the audio mixer whose volume it sets; interstitials on window close.
+			Container.DeclareSignal<TestAdvSwitch>();
+			Container.BindInstance(new AudioMixer());
+			Container.Bind<AlertAttentionPopupManager>().AsSingle();
+			Container.Bind<AdvertiseShow.Transitions>().AsSingle();
+			Container.BindInterfacesAndSelfTo<AdvertiseShow>().AsSingle();
+			Container.Bind<InterstitialController>().AsSingle();
 		}
 
 		/// <summary>
@@ -133,7 +145,6 @@ namespace Installers
 			Container.DeclareSignal<GetPickable>();
 			Container.DeclareSignal<DoPickup>();
 			Container.DeclareSignal<EnemyActionDone>();
-			Container.DeclareSignal<TestAdvSwitch>();
 			Container.DeclareSignal<TutorialStepDone>();
 			Container.DeclareSignal<TutorialDone>();
 			Container.DeclareSignal<TutorialQuestStart>();

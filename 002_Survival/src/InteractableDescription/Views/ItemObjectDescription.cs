@@ -1,19 +1,32 @@
-using InteractableInterface.StandartView;
+using Survival.Signals;
 using Things.Models;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Zenject;
 
 namespace InteractableDescription.Views
 {
 	/// <summary>
-	/// Names an item cell in the interface tree after the item it holds (no uid when empty).
+	/// Shows the description of the item in this cell when it is pressed.
 	/// </summary>
-	public class ItemObjectDescription : InteractableComponent
+	public class ItemObjectDescription : MonoBehaviour, IPointerDownHandler
 	{
-		public Item Item { get; private set; }
+		[Inject] private TextMessageSignals _textMessage;
 
+		private Item _item;
+
+		/// <summary>
+		/// The item to describe; null clears it.
+		/// </summary>
 		public void SetItem(Item item)
 		{
-			Item = item;
-			SetComponentUid(item == null ? null : item.Uid.Uid);
+			_item = item;
+		}
+
+		public void OnPointerDown(PointerEventData eventData)
+		{
+			if (enabled && _item != null && _textMessage != null)
+				_textMessage.Show.Fire(_item.Uid.Uid + ".Description", null);
 		}
 	}
 }

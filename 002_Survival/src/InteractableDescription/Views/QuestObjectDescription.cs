@@ -1,22 +1,28 @@
-using InteractableInterface.StandartView;
+using Survival.Signals;
+using UnityEngine;
 using UnityEngine.EventSystems;
+using Zenject;
 
 namespace InteractableDescription.Views
 {
 	/// <summary>
-	/// Names a quest button in the interface tree after its quest; pressing it opens its description
-	/// (the interface marker moves onto it).
+	/// Shows the description of a quest when its button is pressed.
 	/// </summary>
-	public class QuestObjectDescription : InteractableComponent, IPointerDownHandler
+	public class QuestObjectDescription : MonoBehaviour, IPointerDownHandler
 	{
+		[Inject] private TextMessageSignals _textMessage;
+
+		private string _quest;
+
 		public void SetName(string questUid)
 		{
-			SetComponentUid(questUid);
+			_quest = questUid;
 		}
 
 		public void OnPointerDown(PointerEventData eventData)
 		{
-			OnPointerClick(eventData);
+			if (!string.IsNullOrEmpty(_quest) && _textMessage != null)
+				_textMessage.Show.Fire("Quest." + _quest, null);
 		}
 	}
 }
