@@ -4,7 +4,7 @@ using Zenject;
 namespace Survival.Signals
 {
 	/// <summary>
-	/// An enemy has been spawned and started.
+	/// An enemy came into the game.
 	/// </summary>
 	public class EnemyCreate : Signal<BaseEnemyManager, EnemyCreate>
 	{

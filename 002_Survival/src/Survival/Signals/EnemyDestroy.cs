@@ -4,7 +4,7 @@ using Zenject;
 namespace Survival.Signals
 {
 	/// <summary>
-	/// An enemy is out of the fight: killed (its remains may stay as loot) or removed.
+	/// An enemy left the game (killed or removed).
 	/// </summary>
 	public class EnemyDestroy : Signal<BaseEnemyManager, EnemyDestroy>
 	{
