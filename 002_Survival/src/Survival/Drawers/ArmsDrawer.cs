@@ -2,7 +2,6 @@ using Survival.Components;
 using UnityEngine;
 using Zenject;
 using Survival.Components.Tags;
-using Survival.Services;
 using System.Collections.Generic;
 using Things.Enums;
 using System;
