@@ -213,7 +213,7 @@ namespace Installers
 
 		/// <summary>
 		/// The world: the rafts that bring enemies, the player's death, resource nodes, the tools'
-		/// sound channel, and the map's events, pushes and locations.
+		/// sound channel, and the map events and pushes (the Map scene's own classes: MapInstaller).
 		/// </summary>
 		private void InstallWorld()
 		{
@@ -226,7 +226,6 @@ namespace Installers
 			Container.Bind<MapEventsManager>().AsSingle();
 			Container.BindInstance(_localPush);
 			Container.Bind<LocalPushManager>().AsSingle();
-			Container.Bind<LocationFactory>().AsSingle();
 		}
 
 		private void OnApplicationQuit()
