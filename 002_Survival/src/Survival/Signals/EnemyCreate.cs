@@ -4,7 +4,7 @@ using Zenject;
 namespace Survival.Signals
 {
 	/// <summary>
-	/// An enemy came into the game.
+	/// An enemy has been spawned and started.
 	/// </summary>
 	public class EnemyCreate : Signal<BaseEnemyManager, EnemyCreate>
 	{
