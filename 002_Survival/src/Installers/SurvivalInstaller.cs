@@ -30,11 +30,13 @@ using Quests.Signals;
 using Stories.Signals.StoriesSignals;
 using Survival.Ai.Vehicles;
 using Survival.Controllers;
+using Survival.Drag;
 using Survival.Map;
 using Survival.MapEvents;
 using Survival.Models;
 using Survival.Signals;
 using Survival.Ux;
+using Survival.Views;
 using Survival.Weapon.Models;
 using Survival.Windows;
 using Things.Models;
@@ -69,6 +71,10 @@ namespace Installers
 		[SerializeField] private QuestsDataBase _quests;
 		[SerializeField] private GoodsList _goods;
 		[SerializeField] private IAPsDataBase _iaps;
+		[SerializeField] private MovementControllerSettings _movementSettings;
+		[SerializeField] private ExtendableBackpackSettings _backpackSettings;
+		[SerializeField] private DropContainers _dropContainers;
+		[SerializeField] private Movement _player;
 
 		[SerializeField] private MapEvents _mapEvents;
 		[SerializeField] private LocalPushManager.Settings _localPush = new LocalPushManager.Settings();
@@ -178,15 +184,17 @@ namespace Installers
 			Container.BindInstance(_quests);
 			Container.BindInstance(_goods);
 			Container.BindInstance(_iaps);
+			Container.BindInstance(_backpackSettings);
+			Container.BindInstance(_dropContainers);
 
 			// The player's storages: backpack and belt (the inventory pile), worn clothes and accessories.
 			Container.Bind<ContainersFactory>().AsSingle();
 			Container.Bind<StackContainer>().AsSingle();
-			Container.Bind<IStorage>().WithId("backpack").FromMethod(c => c.Container.Resolve<ContainersFactory>().Container(StackContainer.BackpackUid, StackContainer.BackpackSize));
-			Container.Bind<IStorage>().WithId("belt").FromMethod(c => c.Container.Resolve<ContainersFactory>().Container(StackContainer.BeltUid, StackContainer.BeltSize));
-			Container.Bind<IStorage>().WithId("equipment").FromMethod(c => c.Container.Resolve<ContainersFactory>().Container("Equipment", 4));
-			Container.Bind<IStorage>().WithId("accessories").FromMethod(c => c.Container.Resolve<ContainersFactory>().Container("Accessories", 2));
-			Container.Bind<CellContainer>().FromMethod(c => c.Container.Resolve<ContainersFactory>().Cell(c.Container.ResolveId<IStorage>("belt")));
+			Container.Bind<IStorage>().WithId("backpack").FromMethod(c => Container.Resolve<ContainersFactory>().Container(StackContainer.BackpackUid, StackContainer.BackpackSize));
+			Container.Bind<IStorage>().WithId("belt").FromMethod(c => Container.Resolve<ContainersFactory>().Container(StackContainer.BeltUid, StackContainer.BeltSize));
+			Container.Bind<IStorage>().WithId("equipment").FromMethod(c => Container.Resolve<ContainersFactory>().Container("Equipment", 4));
+			Container.Bind<IStorage>().WithId("accessories").FromMethod(c => Container.Resolve<ContainersFactory>().Container("Accessories", 2));
+			Container.Bind<CellContainer>().FromMethod(c => Container.Resolve<ContainersFactory>().Cell(Container.ResolveId<IStorage>("belt")));
 			Container.Bind<PlayerManager>().AsSingle();
 			Container.Bind<Consumator>().AsSingle();
 			Container.Bind<SelectionManager>().AsSingle();
@@ -198,6 +206,9 @@ namespace Installers
 			Container.Bind<Status>().FromInstance(new Status("Thirst", 100, 300f, 4f));
 			Container.BindInterfacesAndSelfTo<PlayerStatus>().AsSingle();
 			Container.BindInterfacesAndSelfTo<WorldTimeManager>().AsSingle();
+			Container.BindInstance(_player);
+			Container.BindInstance(_movementSettings);
+			Container.BindInterfacesAndSelfTo<MovementController>().AsSingle();
 
 			// The raft.
 			Container.Bind<Coordinates>().AsSingle();
