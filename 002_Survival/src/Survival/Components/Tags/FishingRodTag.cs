@@ -3,7 +3,7 @@ using UnityEngine;
 namespace Survival.Components.Tags
 {
 	/// <summary>
-	/// Marks the tip of the fishing rod in the scene: the float is cast from there.
+	/// Marks the tip of the fishing rod, where the fishing line starts.
 	/// </summary>
 	public class FishingRodTag : MonoBehaviour
 	{

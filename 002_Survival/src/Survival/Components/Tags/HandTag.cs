@@ -3,7 +3,7 @@ using UnityEngine;
 namespace Survival.Components.Tags
 {
 	/// <summary>
-	/// Marks the player's hand in the scene: the hook's line starts there.
+	/// Marks the player's hand, where the hook line starts.
 	/// </summary>
 	public class HandTag : MonoBehaviour
 	{
