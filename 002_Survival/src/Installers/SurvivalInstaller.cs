@@ -28,9 +28,11 @@ using Quests.Signals;
 using Stories.Signals.StoriesSignals;
 using Survival.Ai.Vehicles;
 using Survival.Controllers;
+using Survival.Drag;
 using Survival.Map;
 using Survival.Models;
 using Survival.Signals;
+using Survival.Views;
 using Survival.Weapon.Models;
 using Survival.Windows;
 using Things.Models;
@@ -65,6 +67,10 @@ namespace Installers
 		[SerializeField] private QuestsDataBase _quests;
 		[SerializeField] private GoodsList _goods;
 		[SerializeField] private IAPsDataBase _iaps;
+		[SerializeField] private MovementControllerSettings _movementSettings;
+		[SerializeField] private ExtendableBackpackSettings _backpackSettings;
+		[SerializeField] private DropContainers _dropContainers;
+		[SerializeField] private Movement _player;
 
 		public override void InstallBindings()
 		{
@@ -170,6 +176,8 @@ namespace Installers
 			Container.BindInstance(_quests);
 			Container.BindInstance(_goods);
 			Container.BindInstance(_iaps);
+			Container.BindInstance(_backpackSettings);
+			Container.BindInstance(_dropContainers);
 
 			// The player's storages: backpack and belt (the inventory pile), worn clothes and accessories.
 			Container.Bind<ContainersFactory>().AsSingle();
@@ -190,6 +198,9 @@ namespace Installers
 			Container.Bind<Status>().FromInstance(new Status("Thirst", 100, 300f, 4f));
 			Container.BindInterfacesAndSelfTo<PlayerStatus>().AsSingle();
 			Container.BindInterfacesAndSelfTo<WorldTimeManager>().AsSingle();
+			Container.BindInstance(_player);
+			Container.BindInstance(_movementSettings);
+			Container.BindInterfacesAndSelfTo<MovementController>().AsSingle();
 
 			// The raft.
 			Container.Bind<Coordinates>().AsSingle();
