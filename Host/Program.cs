@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using Servers;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -15,6 +16,9 @@ namespace Host
 		{
 			var frames = args.Length > 0 ? int.Parse(args[0]) : 600;
 			Engine.AssetsFolder = Path.Combine(AppContext.BaseDirectory, "002_Survival", "Assets");
+			// The outside servers the game calls (purchase check, cross-promo), as stand-ins at the addresses its settings name.
+			var purchaseCheck = new PurchaseCheckServer(8790);
+			var crossPromo = new CrossPromoServer(Path.Combine(Engine.AssetsFolder, "CrossPromo"), 8791);
 			Scenes.Fill();
 			SceneManager.LoadScene("Game");
 			var frame = 0;
@@ -29,6 +33,8 @@ namespace Host
 			if (!Engine.QuitRequested)
 				Application.Quit();
 			Engine.Reset();
+			purchaseCheck.Dispose();
+			crossPromo.Dispose();
 			return 0;
 		}
 	}
