@@ -32,7 +32,12 @@ using Survival.Map;
 using Survival.Models;
 using Survival.Signals;
 using Survival.Weapon.Models;
+using Survival.Interfaces;
+using Survival.Views.Other;
+using Survival.Widgets;
 using Survival.Windows;
+using Survival.Windows.Panels;
+using Acme.Gui.Interfaces;
 using Things.Models;
 using Survival.Helpers;
 using UnityEngine;
@@ -87,6 +92,7 @@ namespace Installers
 			Container.BindInterfacesTo<Stepper>().AsSingle();
 
 			InstallModel();
+			InstallWindows();
 
 			// Ads (helper ads): AdvertiseShow over the app-wide AdvertiseManager (AdvertiseInstaller),
 			// its attention popup and the audio mixer whose volume it sets; interstitials on window close.
@@ -96,6 +102,61 @@ namespace Installers
 			Container.Bind<AdvertiseShow.Transitions>().AsSingle();
 			Container.BindInterfacesAndSelfTo<AdvertiseShow>().AsSingle();
 			Container.Bind<InterstitialController>().AsSingle();
+		}
+
+		/// <summary>
+		/// Views (helper views): the managers of the windows and of their panels; their views are
+		/// bound by PrefabsInstaller. Bound on demand: a window's manager is made when it first opens.
+		/// </summary>
+		private void InstallWindows()
+		{
+			Container.DeclareSignal<ClothDragRelease.PutCloth>();
+
+			// Popups.
+			Container.Bind<AlertPopupManager>().AsSingle();
+			Container.Bind<YesNoPopupManager>().AsSingle();
+			Container.Bind<PurchaseDonePopupManager>().AsSingle();
+			Container.Bind<NotEnoughSpacePopupManager>().AsSingle();
+			Container.Bind<ChangeNamePopupManager>().AsSingle();
+			Container.Bind<BackpackInfoManager>().AsSingle();
+			Container.Bind<HpAlertManager>().AsSingle();
+			Container.Bind<HpAlertManager.Transitions>().AsSingle();
+
+			// The backpack window and its panels.
+			Container.Bind<BackpackManager>().AsSingle();
+			Container.Bind<BackpackManager.Transitions>().AsSingle();
+			Container.Bind<DragInventoryManagerExtendable>().AsSingle();
+			Container.Bind<DragInventoryManagerExtendable.Transitions>().AsSingle();
+			Container.Bind<IBackpack>().FromMethod(c => c.Container.Resolve<DragInventoryManagerExtendable>());
+			Container.Bind<InventoryInfoManagerNEW>().AsSingle();
+			Container.Bind<InventoryInfoManagerNEW.Transitions>().AsSingle();
+			Container.Bind<IBackpack>().FromMethod(c => c.Container.Resolve<InventoryInfoManagerNEW>());
+
+			// The crafting window and its panels.
+			Container.Bind<CraftingManager>().AsSingle();
+			Container.Bind<RecipesManager>().AsSingle();
+			Container.Bind<ICrafting>().FromMethod(c => c.Container.Resolve<RecipesManager>());
+			Container.Bind<CraftInfoManager>().AsSingle();
+			Container.Bind<ICrafting>().FromMethod(c => c.Container.Resolve<CraftInfoManager>());
+
+			// The shop window and its panel.
+			Container.Bind<BankManager>().AsSingle();
+			Container.Bind<RegularIAPsManager>().AsSingle();
+			Container.Bind<RegularIAPsManager.Transitions>().AsSingle();
+			Container.Bind<IBank>().FromMethod(c => c.Container.Resolve<RegularIAPsManager>());
+
+			// The HUD and its panels.
+			Container.Bind<HudPanelManager>().AsSingle();
+			Container.Bind<HealthManager>().AsSingle();
+			Container.Bind<IHud>().FromMethod(c => c.Container.Resolve<HealthManager>());
+			Container.Bind<HudBeltManager>().AsSingle();
+			Container.Bind<IHud>().FromMethod(c => c.Container.Resolve<HudBeltManager>());
+			Container.Bind<HudDamageManager>().AsSingle();
+			Container.Bind<IHud>().FromMethod(c => c.Container.Resolve<HudDamageManager>());
+			Container.Bind<ConsoleManager>().AsSingle();
+			Container.Bind<IHud>().FromMethod(c => c.Container.Resolve<ConsoleManager>());
+			Container.Bind<LowStatusManager>().AsSingle();
+			Container.Bind<LowStatusManager.Transitions>().AsSingle();
 		}
 
 		/// <summary>

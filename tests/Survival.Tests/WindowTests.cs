@@ -1,0 +1,61 @@
+using System;
+using System.Collections.Generic;
+using Acme.Gui;
+using Acme.Gui.Controllers;
+using Acme.Gui.Signals;
+using Survival.Views;
+using Survival.Views.Panels;
+using Survival.Views.UIView;
+using Survival.Widgets;
+using Survival.Widgets.UI.Button;
+using Survival.Windows;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using Zenject;
+
+namespace Survival.Tests
+{
+	public class WindowTests
+	{
+		[Fact]
+		public void YesOnAQuestionOverAnAlertClosesItAndRunsItsAction()
+		{
+			using (var game = new GameScene())
+			{
+				BindView<UIAlertPopup>(game.Container);
+				BindView<YesNoPopup>(game.Container);
+				var windows = game.Container.Resolve<WindowsController>();
+				var answers = new List<string>();
+
+				windows.Window<AlertPopupManager, string>().Fire("FullInventory");
+				windows.Window<YesNoPopupManager, KeyValuePair<string, Action[]>>()
+					.Fire(new KeyValuePair<string, Action[]>("NotEnoughDublons", new Action[] { () => answers.Add("bank") }));
+				var popup = game.Container.Resolve<YesNoPopup>();
+				Assert.True(popup.gameObject.activeSelf);
+				Tap(popup, "_yes");
+
+				Assert.Equal(new[] { "bank" }, answers);
+				Assert.False(popup.gameObject.activeSelf);
+				Assert.Equal(1, windows.OpenWindows());
+				Assert.True(game.Container.Resolve<UIAlertPopup>().gameObject.activeSelf);
+			}
+		}
+
+		/// <summary>
+		/// Binds a view as PrefabsInstaller does: one clone of its prefab, made by the interface factory.
+		/// </summary>
+		private static void BindView<T>(DiContainer container) where T : MonoBehaviour
+		{
+			var prefab = Engine.Prefab<T>();
+			prefab.gameObject.SetActive(false);
+			container.Bind<T>().FromMethod(x => prefab).WhenInjectedInto<UiInterfaceFactory<T>>();
+			container.Bind<T>().FromFactory<UiInterfaceFactory<T>>().AsSingle();
+		}
+
+		private static void Tap(Component view, string button)
+		{
+			view.transform.Find(button).GetComponent<Button>().onClick.Invoke();
+		}
+	}
+}
