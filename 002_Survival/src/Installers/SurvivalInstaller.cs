@@ -17,6 +17,7 @@ using Other;
 using Spreadsheets.Stepables;
 using Acme.Market;
 using Construct.Model;
+using DamageSystem;
 using Containers;
 using Containers.Controllers;
 using DefaultNamespace.Markers;
@@ -24,14 +25,17 @@ using InteractableInterface.Signals;
 using InteractableTutorial;
 using Markers.Signals;
 using Quests;
+using Push.Local;
 using Quests.Signals;
 using Stories.Signals.StoriesSignals;
 using Survival.Ai.Vehicles;
 using Survival.Controllers;
 using Survival.Drag;
 using Survival.Map;
+using Survival.MapEvents;
 using Survival.Models;
 using Survival.Signals;
+using Survival.Ux;
 using Survival.Views;
 using Survival.Weapon.Models;
 using Survival.Interfaces;
@@ -77,6 +81,9 @@ namespace Installers
 		[SerializeField] private DropContainers _dropContainers;
 		[SerializeField] private Movement _player;
 
+		[SerializeField] private MapEvents _mapEvents;
+		[SerializeField] private LocalPushManager.Settings _localPush = new LocalPushManager.Settings();
+
 		public override void InstallBindings()
 		{
 			// Acme framework: windows, saves, texts, analytics, A/B test, timers, scenes, inputs, stepping.
@@ -99,6 +106,7 @@ namespace Installers
 
 			InstallModel();
 			InstallWindows();
+			InstallWorld();
 
 			// Ads (helper ads): AdvertiseShow over the app-wide AdvertiseManager (AdvertiseInstaller),
 			// its attention popup and the audio mixer whose volume it sets; interstitials on window close.
@@ -274,6 +282,23 @@ namespace Installers
 			Container.Bind<InteractableTutorialManager>().AsSingle();
 			Container.Bind<TutorialManager>().AsSingle().NonLazy();
 			Container.Bind<HudMarkerManager>().AsSingle().NonLazy();
+		}
+
+		/// <summary>
+		/// The world: the rafts that bring enemies, the player's death, resource nodes, the tools'
+		/// sound channel, and the map events and pushes (the Map scene's own classes: MapInstaller).
+		/// </summary>
+		private void InstallWorld()
+		{
+			Container.DeclareSignal<VehicleManagement>();
+			Container.BindInterfacesAndSelfTo<VehiclesSpawingManager>().AsSingle();
+			Container.BindInterfacesAndSelfTo<PlayerDeath>().AsSingle();
+			Container.Bind<ResourcesManager>().AsSingle();
+			Container.Bind<AudioPlayer>().AsSingle();
+			Container.BindInstance(_mapEvents);
+			Container.Bind<MapEventsManager>().AsSingle();
+			Container.BindInstance(_localPush);
+			Container.Bind<LocalPushManager>().AsSingle();
 		}
 
 		private void OnApplicationQuit()
