@@ -141,34 +141,34 @@ namespace Installers
 			Container.Bind<BackpackManager.Transitions>().AsSingle();
 			Container.Bind<DragInventoryManagerExtendable>().AsSingle();
 			Container.Bind<DragInventoryManagerExtendable.Transitions>().AsSingle();
-			Container.Bind<IBackpack>().FromMethod(c => c.Container.Resolve<DragInventoryManagerExtendable>());
+			Container.Bind<IBackpack>().FromMethod(c => Container.Resolve<DragInventoryManagerExtendable>());
 			Container.Bind<InventoryInfoManagerNEW>().AsSingle();
 			Container.Bind<InventoryInfoManagerNEW.Transitions>().AsSingle();
-			Container.Bind<IBackpack>().FromMethod(c => c.Container.Resolve<InventoryInfoManagerNEW>());
+			Container.Bind<IBackpack>().FromMethod(c => Container.Resolve<InventoryInfoManagerNEW>());
 
 			// The crafting window and its panels.
 			Container.Bind<CraftingManager>().AsSingle();
 			Container.Bind<RecipesManager>().AsSingle();
-			Container.Bind<ICrafting>().FromMethod(c => c.Container.Resolve<RecipesManager>());
+			Container.Bind<ICrafting>().FromMethod(c => Container.Resolve<RecipesManager>());
 			Container.Bind<CraftInfoManager>().AsSingle();
-			Container.Bind<ICrafting>().FromMethod(c => c.Container.Resolve<CraftInfoManager>());
+			Container.Bind<ICrafting>().FromMethod(c => Container.Resolve<CraftInfoManager>());
 
 			// The shop window and its panel.
 			Container.Bind<BankManager>().AsSingle();
 			Container.Bind<RegularIAPsManager>().AsSingle();
 			Container.Bind<RegularIAPsManager.Transitions>().AsSingle();
-			Container.Bind<IBank>().FromMethod(c => c.Container.Resolve<RegularIAPsManager>());
+			Container.Bind<IBank>().FromMethod(c => Container.Resolve<RegularIAPsManager>());
 
 			// The HUD and its panels.
 			Container.Bind<HudPanelManager>().AsSingle();
 			Container.Bind<HealthManager>().AsSingle();
-			Container.Bind<IHud>().FromMethod(c => c.Container.Resolve<HealthManager>());
+			Container.Bind<IHud>().FromMethod(c => Container.Resolve<HealthManager>());
 			Container.Bind<HudBeltManager>().AsSingle();
-			Container.Bind<IHud>().FromMethod(c => c.Container.Resolve<HudBeltManager>());
+			Container.Bind<IHud>().FromMethod(c => Container.Resolve<HudBeltManager>());
 			Container.Bind<HudDamageManager>().AsSingle();
-			Container.Bind<IHud>().FromMethod(c => c.Container.Resolve<HudDamageManager>());
+			Container.Bind<IHud>().FromMethod(c => Container.Resolve<HudDamageManager>());
 			Container.Bind<ConsoleManager>().AsSingle();
-			Container.Bind<IHud>().FromMethod(c => c.Container.Resolve<ConsoleManager>());
+			Container.Bind<IHud>().FromMethod(c => Container.Resolve<ConsoleManager>());
 			Container.Bind<LowStatusManager>().AsSingle();
 			Container.Bind<LowStatusManager.Transitions>().AsSingle();
 		}
