@@ -1,5 +1,6 @@
 using Survival.Controllers;
 using Survival.Map;
+using Survival.Views;
 using Survival.Windows;
 using UnityEngine;
 using Zenject;

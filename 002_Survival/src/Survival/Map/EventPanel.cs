@@ -61,7 +61,7 @@ namespace Survival.Map
 			gameObject.SetActive(true);
 			_name.text = name;
 			_description.text = description;
-			_price.text = Mathf.Abs(data.DublonPrice).ToString();
+			_price.text = data.DublonPrice.ToString();
 			bool finished = _events.IsEventFinished(data.Uid);
 			_start.gameObject.SetActive(canStart);
 			_speedUp.gameObject.SetActive(!canStart && !finished);
