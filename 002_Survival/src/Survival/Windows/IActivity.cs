@@ -1,8 +1,9 @@
 namespace Survival.Windows
 {
 	/// <summary>
-	/// Something the player can do with the action button (or the use button of the backpack):
-	/// offered while IsActual for the screen, highest Priority first; Act does it.
+	/// Something the player can do now (hit, pick up, build, fish...): its icon on the action
+	/// button, its priority among the actual ones, whether it is actual on a screen, the act, and
+	/// whether it would succeed now (the button blinks).
 	/// </summary>
 	public interface IActivity
 	{
