@@ -14,13 +14,6 @@ namespace Zenject
 		NewPrefab
 	}
 
-	internal enum BindScope
-	{
-		Transient,
-		Cached,
-		Single
-	}
-
 	internal class BindInfo
 	{
 		public BindInfo(DiContainer owner)
@@ -33,7 +26,7 @@ namespace Zenject
 		public object Id { get; set; }
 		public Type ConcreteType { get; set; }
 		public BindSource Source { get; set; }
-		public BindScope Scope { get; set; }
+		public bool Single { get; set; }
 		public Func<InjectContext, object> Method { get; set; }
 		public object Instance { get; set; }
 		public Type FactoryType { get; set; }
@@ -41,8 +34,6 @@ namespace Zenject
 		public object Prefab { get; set; }
 		public Type WhenInjectedInto { get; set; }
 		public bool NonLazy { get; set; }
-		public bool HasCached { get; set; }
-		public object Cached { get; set; }
 
 		/// <summary>AsSingle shares one instance per concrete type and source across the container.</summary>
 		public object SingletonKey()

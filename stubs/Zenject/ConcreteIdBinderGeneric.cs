@@ -1,5 +1,5 @@
 // Stand-in for Zenject's fluent binder (Zenject 5 DI library): Bind<T>() and its chain
-// (WithId, To, From..., As..., WhenInjectedInto, NonLazy), all writing one binding record.
+// (WithId, To, From..., AsSingle, WhenInjectedInto, NonLazy), all writing one binding record.
 using System;
 
 namespace Zenject
@@ -23,12 +23,6 @@ namespace Zenject
 		{
 			Info.ConcreteType = typeof(TConcrete);
 			return new ConcreteIdBinderGeneric<TConcrete>(Info);
-		}
-
-		public ConcreteIdBinderGeneric<TContract> FromNew()
-		{
-			Info.Source = BindSource.New;
-			return this;
 		}
 
 		public ConcreteIdBinderGeneric<TContract> FromInstance(TContract instance)
@@ -57,19 +51,7 @@ namespace Zenject
 
 		public ConcreteIdBinderGeneric<TContract> AsSingle()
 		{
-			Info.Scope = BindScope.Single;
-			return this;
-		}
-
-		public ConcreteIdBinderGeneric<TContract> AsCached()
-		{
-			Info.Scope = BindScope.Cached;
-			return this;
-		}
-
-		public ConcreteIdBinderGeneric<TContract> AsTransient()
-		{
-			Info.Scope = BindScope.Transient;
+			Info.Single = true;
 			return this;
 		}
 

@@ -173,22 +173,12 @@ namespace Zenject
 				info.Owner.LazyInject(info.Instance);
 				return info.Instance;
 			}
-			switch (info.Scope)
-			{
-				case BindScope.Single:
-					var key = info.SingletonKey();
-					if (!info.Owner._singletons.TryGetValue(key, out var single))
-						single = Create(info, context, x => info.Owner._singletons[key] = x);
-					return single;
-				case BindScope.Cached:
-					return info.HasCached ? info.Cached : Create(info, context, x =>
-					{
-						info.HasCached = true;
-						info.Cached = x;
-					});
-				default:
-					return Create(info, context, x => { });
-			}
+			if (!info.Single)
+				return Create(info, context, x => { });
+			var key = info.SingletonKey();
+			if (!info.Owner._singletons.TryGetValue(key, out var single))
+				single = Create(info, context, x => info.Owner._singletons[key] = x);
+			return single;
 		}
 
 		/// <summary>
