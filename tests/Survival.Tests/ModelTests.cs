@@ -115,6 +115,7 @@ namespace Survival.Tests
 			{
 				folder = game.SaveFolder;
 				game.Container.Resolve<StackContainer>().Put(new ThingType("FishFresh"), 3);
+				game.Container.Resolve<ContainersFactory>().Entry("Cell2" + "chest1", new LongEntry { Key = "Cell2" }).Value = 1;
 				var player = game.Container.Resolve<PlayerManager>();
 				player.Create();
 				player.Save();
@@ -123,6 +124,9 @@ namespace Survival.Tests
 			{
 				Assert.False(game.Container.Resolve<PlayerManager>().IsNewPlayer);
 				Assert.Equal(3, game.Container.Resolve<StackContainer>().Count("FishFresh"));
+				LongEntry entry = game.Container.Resolve<ContainersFactory>().Entry("Cell2" + "chest1", new LongEntry { Key = "Cell2" });
+				Assert.Equal("Cell2", entry.Key);
+				Assert.Equal(1, entry.Value);
 			}
 		}
 

@@ -56,14 +56,15 @@ namespace Containers.Controllers
 		}
 
 		/// <summary>
-		/// The saved entry under key, starting from the value of the given definition.
+		/// The saved entry stored under key (the definition's key plus its owner's uid); it keeps the
+		/// definition's key and starts from its value.
 		/// </summary>
 		public LongEntry Entry(string key, LongEntry definition)
 		{
 			LongEntry entry;
 			if (!_entries.TryGetValue(key, out entry))
 			{
-				entry = new LongEntry { Key = key, Value = definition.Value };
+				entry = new LongEntry { Key = definition.Key, Value = definition.Value };
 				_entries.Add(key, entry);
 			}
 			return entry;
@@ -102,9 +103,9 @@ namespace Containers.Controllers
 					}
 					storage.Fire();
 				}
-			if (player.Entries != null)
-				foreach (LongEntry saved in player.Entries)
-					Entry(saved.Key, saved).Value = saved.Value;
+			if (player.Entries != null && player.UidEntries != null)
+				for (int i = 0; i < player.Entries.Length && i < player.UidEntries.Length; i++)
+					Entry(player.UidEntries[i], player.Entries[i]).Value = player.Entries[i].Value;
 		}
 
 		public void Save(PlayerJson player)
@@ -116,6 +117,7 @@ namespace Containers.Controllers
 					? new CellData()
 					: new CellData { U = c.Thing.Uid.Uid, Q = c.Quantity }).ToList()
 			}).ToList();
+			player.UidEntries = _entries.Keys.ToArray();
 			player.Entries = _entries.Values.ToArray();
 		}
 
