@@ -37,7 +37,7 @@ namespace Installers
         {
         }
 
-        public void CreateMarkers(List<DropContainerComponent> pickables, bool tutorial)
+        public void CreateMarkers(List<DropContainerComponent> pickables, bool tutorial = false)
         {
             // Tutorial drops use radius 7 instead of 5.
             var radius = tutorial ? 7 : 5;
