@@ -14,6 +14,9 @@ namespace Billing
 	{
 		private static int _approved;
 
+		/// <summary>How many purchases were asked for, as the sandbox's order history shows.</summary>
+		public static int Orders { get; private set; }
+
 		/// <summary>Tests only: the next purchase is answered paid.</summary>
 		public static void ApproveNextPurchase()
 		{
@@ -33,6 +36,7 @@ namespace Billing
 		/// <summary>Answers the purchase of a product: unpaid, unless a test approved it.</summary>
 		public static void Purchase(string productId, Action<PurchaseAnswer> onAnswer)
 		{
+			Orders++;
 			if (GetPrice(productId) == null)
 			{
 				onAnswer(new PurchaseAnswer(productId, null, "unknown product"));

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using Acme.Gui;
 using Acme.Gui.Controllers;
 using Acme.Market;
 using Advertising.Enums;
@@ -12,7 +13,11 @@ using DefaultNamespace;
 using Plugins.Extensions.CrossPromoModule;
 using RalsaVel.Modules.CheckingPurchase;
 using Servers;
+using Survival.Controllers;
 using Survival.Views.UIView;
+using Survival.Widgets.UI.Button;
+using Survival.Widgets.UI.Cells_Controllers;
+using Survival.Windows.Panels;
 using UnityEngine;
 using Xunit;
 
@@ -21,19 +26,20 @@ namespace Survival.Tests
 	public class AdsTests
 	{
 		[Fact]
-		public void RewardedVideoIsWatchedOnce()
+		public void BankVideoPaysCoinsOnce()
 		{
-			using (var game = new GameScene())
+			using (var game = ReturningPlayer())
 			{
-				var advertise = game.Container.Resolve<AdvertiseShow>();
-				game.Frames(2);
-				Assert.True(advertise.IsVideoReady());
-
-				var results = new List<Result>();
-				advertise.ShowVideo("bank", results.Add);
+				var panel = OpenShop(game);
+				var player = game.Container.Resolve<PlayerManager>().GetPlayerJson();
+				var coins = player.Dublon;
+				var reward = Engine.Asset<GoodsList>().All.First(x => x.Uid == "coins_video").Reward[0].Amount;
 				game.Frames(2);
 
-				Assert.Equal(new[] { Result.Watched }, results);
+				Tap(panel.VideoCell.GetComponentInChildren<UISimpleButton>());
+				game.Frames(3);
+
+				Assert.Equal(coins + reward, player.Dublon);
 			}
 		}
 
@@ -64,19 +70,23 @@ namespace Survival.Tests
 		}
 
 		[Fact]
-		public void PurchaseAnsweredUnpaidGrantsNothing()
+		public void PurchasesAnsweredUnpaidGrantNothing()
 		{
-			using (var game = new GameScene())
+			using (var game = ReturningPlayer())
 			{
-				var market = game.Container.Resolve<MarketController>();
-				var goods = Engine.Asset<GoodsList>().All.First(x => x.Uid == "nuclear_coins_1");
-				var completed = new List<Goods>();
+				var panel = OpenShop(game);
+				var player = game.Container.Resolve<PlayerManager>().GetPlayerJson();
+				var coins = player.Dublon;
+				var windows = game.Container.Resolve<WindowsController>().OpenWindows();
+				var orders = BillingStore.Orders;
 
-				market.Buy(goods, completed.Add);
+				foreach (var cell in panel.GetComponentsInChildren<UIRegularIAPCell>())
+					cell.Click();
 				game.Frames(5);
 
-				Assert.Equal("$0.99", market.Price(goods));
-				Assert.Empty(completed);
+				Assert.Equal(orders + 7, BillingStore.Orders);
+				Assert.Equal(coins, player.Dublon);
+				Assert.Equal(windows, game.Container.Resolve<WindowsController>().OpenWindows());
 			}
 		}
 
@@ -117,6 +127,41 @@ namespace Survival.Tests
 				Assert.Equal("Survival island", promo.GetTitle(0));
 				Assert.Equal(1, promo.GetPicture(0).texture.width);
 			}
+		}
+
+		/// <summary>The Game scene restarted over the save of a player made on the first start.</summary>
+		private static GameScene ReturningPlayer()
+		{
+			string folder;
+			using (var game = new GameScene())
+			{
+				folder = game.SaveFolder;
+				var player = game.Container.Resolve<PlayerManager>();
+				player.Create();
+				player.Save();
+			}
+			return new GameScene(folder);
+		}
+
+		/// <summary>
+		/// Binds the shop's views as PrefabsInstaller does, then attaches the shop panel and lets it
+		/// listen, as the bank window does.
+		/// </summary>
+		private static UIRegularIAPsPanel OpenShop(GameScene game)
+		{
+			var panel = Engine.SceneObject<UIRegularIAPsPanel>();
+			game.Container.Inject(panel);
+			game.Container.BindInstance(panel);
+			game.Container.BindInstance(Engine.SceneObject<PurchaseDonePopup>());
+			var shop = game.Container.Resolve<RegularIAPsManager>();
+			shop.Attach(Engine.SceneObject<UIHudInterface>().transform);
+			shop.Listen();
+			return panel;
+		}
+
+		private static void Tap(UISimpleButton button)
+		{
+			button.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 		}
 
 		/// <summary>Runs frames while an answer comes over HTTP, for at most 5 s.</summary>

@@ -35,6 +35,7 @@ using Survival.Signals;
 using Survival.Views;
 using Survival.Weapon.Models;
 using Survival.Windows;
+using Survival.Windows.Panels;
 using Things.Models;
 using Survival.Helpers;
 using UnityEngine;
@@ -102,6 +103,11 @@ namespace Installers
 			Container.Bind<AdvertiseShow.Transitions>().AsSingle();
 			Container.BindInterfacesAndSelfTo<AdvertiseShow>().AsSingle();
 			Container.Bind<InterstitialController>().AsSingle();
+			// The shop's coin offers and bank video over the app-wide store (MarketController). Bound as
+			// itself: its IBank/IStepable binding waits for PrefabsInstaller, which binds its view.
+			Container.Bind<RegularIAPsManager>().AsSingle();
+			Container.Bind<RegularIAPsManager.Transitions>().AsSingle();
+			Container.Bind<PurchaseDonePopupManager>().AsSingle();
 		}
 
 		/// <summary>
