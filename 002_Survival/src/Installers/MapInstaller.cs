@@ -1,6 +1,5 @@
 using Survival.Controllers;
 using Survival.Map;
-using Survival.Views;
 using Survival.Windows;
 using UnityEngine;
 using Zenject;
