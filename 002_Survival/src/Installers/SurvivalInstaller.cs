@@ -17,6 +17,7 @@ using Other;
 using Spreadsheets.Stepables;
 using Acme.Market;
 using Construct.Model;
+using DamageSystem;
 using Containers;
 using Containers.Controllers;
 using DefaultNamespace.Markers;
@@ -24,13 +25,18 @@ using InteractableInterface.Signals;
 using InteractableTutorial;
 using Markers.Signals;
 using Quests;
+using Push.Local;
 using Quests.Signals;
 using Stories.Signals.StoriesSignals;
 using Survival.Ai.Vehicles;
 using Survival.Controllers;
+using Survival.Drag;
 using Survival.Map;
+using Survival.MapEvents;
 using Survival.Models;
 using Survival.Signals;
+using Survival.Ux;
+using Survival.Views;
 using Survival.Weapon.Models;
 using Survival.Windows;
 using Things.Models;
@@ -65,6 +71,13 @@ namespace Installers
 		[SerializeField] private QuestsDataBase _quests;
 		[SerializeField] private GoodsList _goods;
 		[SerializeField] private IAPsDataBase _iaps;
+		[SerializeField] private MovementControllerSettings _movementSettings;
+		[SerializeField] private ExtendableBackpackSettings _backpackSettings;
+		[SerializeField] private DropContainers _dropContainers;
+		[SerializeField] private Movement _player;
+
+		[SerializeField] private MapEvents _mapEvents;
+		[SerializeField] private LocalPushManager.Settings _localPush = new LocalPushManager.Settings();
 
 		public override void InstallBindings()
 		{
@@ -87,6 +100,7 @@ namespace Installers
 			Container.BindInterfacesTo<Stepper>().AsSingle();
 
 			InstallModel();
+			InstallWorld();
 
 			// Ads (helper ads): AdvertiseShow over the app-wide AdvertiseManager (AdvertiseInstaller),
 			// its attention popup and the audio mixer whose volume it sets; interstitials on window close.
@@ -170,15 +184,17 @@ namespace Installers
 			Container.BindInstance(_quests);
 			Container.BindInstance(_goods);
 			Container.BindInstance(_iaps);
+			Container.BindInstance(_backpackSettings);
+			Container.BindInstance(_dropContainers);
 
 			// The player's storages: backpack and belt (the inventory pile), worn clothes and accessories.
 			Container.Bind<ContainersFactory>().AsSingle();
 			Container.Bind<StackContainer>().AsSingle();
-			Container.Bind<IStorage>().WithId("backpack").FromMethod(c => c.Container.Resolve<ContainersFactory>().Container(StackContainer.BackpackUid, StackContainer.BackpackSize));
-			Container.Bind<IStorage>().WithId("belt").FromMethod(c => c.Container.Resolve<ContainersFactory>().Container(StackContainer.BeltUid, StackContainer.BeltSize));
-			Container.Bind<IStorage>().WithId("equipment").FromMethod(c => c.Container.Resolve<ContainersFactory>().Container("Equipment", 4));
-			Container.Bind<IStorage>().WithId("accessories").FromMethod(c => c.Container.Resolve<ContainersFactory>().Container("Accessories", 2));
-			Container.Bind<CellContainer>().FromMethod(c => c.Container.Resolve<ContainersFactory>().Cell(c.Container.ResolveId<IStorage>("belt")));
+			Container.Bind<IStorage>().WithId("backpack").FromMethod(c => Container.Resolve<ContainersFactory>().Container(StackContainer.BackpackUid, StackContainer.BackpackSize));
+			Container.Bind<IStorage>().WithId("belt").FromMethod(c => Container.Resolve<ContainersFactory>().Container(StackContainer.BeltUid, StackContainer.BeltSize));
+			Container.Bind<IStorage>().WithId("equipment").FromMethod(c => Container.Resolve<ContainersFactory>().Container("Equipment", 4));
+			Container.Bind<IStorage>().WithId("accessories").FromMethod(c => Container.Resolve<ContainersFactory>().Container("Accessories", 2));
+			Container.Bind<CellContainer>().FromMethod(c => Container.Resolve<ContainersFactory>().Cell(Container.ResolveId<IStorage>("belt")));
 			Container.Bind<PlayerManager>().AsSingle();
 			Container.Bind<Consumator>().AsSingle();
 			Container.Bind<SelectionManager>().AsSingle();
@@ -190,6 +206,9 @@ namespace Installers
 			Container.Bind<Status>().FromInstance(new Status("Thirst", 100, 300f, 4f));
 			Container.BindInterfacesAndSelfTo<PlayerStatus>().AsSingle();
 			Container.BindInterfacesAndSelfTo<WorldTimeManager>().AsSingle();
+			Container.BindInstance(_player);
+			Container.BindInstance(_movementSettings);
+			Container.BindInterfacesAndSelfTo<MovementController>().AsSingle();
 
 			// The raft.
 			Container.Bind<Coordinates>().AsSingle();
@@ -202,6 +221,23 @@ namespace Installers
 			Container.Bind<InteractableTutorialManager>().AsSingle();
 			Container.Bind<TutorialManager>().AsSingle().NonLazy();
 			Container.Bind<HudMarkerManager>().AsSingle().NonLazy();
+		}
+
+		/// <summary>
+		/// The world: the rafts that bring enemies, the player's death, resource nodes, the tools'
+		/// sound channel, and the map events and pushes (the Map scene's own classes: MapInstaller).
+		/// </summary>
+		private void InstallWorld()
+		{
+			Container.DeclareSignal<VehicleManagement>();
+			Container.BindInterfacesAndSelfTo<VehiclesSpawingManager>().AsSingle();
+			Container.BindInterfacesAndSelfTo<PlayerDeath>().AsSingle();
+			Container.Bind<ResourcesManager>().AsSingle();
+			Container.Bind<AudioPlayer>().AsSingle();
+			Container.BindInstance(_mapEvents);
+			Container.Bind<MapEventsManager>().AsSingle();
+			Container.BindInstance(_localPush);
+			Container.Bind<LocalPushManager>().AsSingle();
 		}
 
 		private void OnApplicationQuit()
