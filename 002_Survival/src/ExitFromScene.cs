@@ -1,7 +1,6 @@
 using Acme.Gui.Controllers;
 using Acme.Gui.Signals;
 using Installers;
-using Quests.Id;
 using Survival.Controllers;
 using Survival.Signals;
 using Survival.Windows;

@@ -46,7 +46,7 @@ namespace Survival.Activities
 
         private WeaponModel _model;
 
-        public Axe(StackContainer container, Arms arms, Builder building, Items itemsDB, AudioPlayer audioPlayer, DamageManager damageManager, GameSettings settings, ArmsData armsData, AddItem addItem) : base(armsData, audioPlayer)
+        public Axe(StackContainer container, Arms arms, Builder building, Items itemsDB, AudioPlayer audioPlayer, DamageManager damageManager, GameSettings settings, Models.ArmsData armsData, AddItem addItem) : base(armsData, audioPlayer)
         {
             this._container = container;
             this._arms = arms;

@@ -25,7 +25,7 @@ namespace Survival.Activities
         private readonly BuilderPreviewManager _preview;
         private readonly StackContainer _container;
         private readonly Arms _arms;
-        private readonly Swimming _onSwimming;
+        private readonly Signals.Swimming _onSwimming;
         private readonly BuildComplete _buildComplete;
         private readonly HorizontalPlane _plane;
         private readonly StatisticsInc _statisticsInc;
@@ -41,7 +41,7 @@ namespace Survival.Activities
         ThingType _currentUsed;
 
 
-        public Build(StackContainer container, Constructions constructions, BuilderPreviewManager preview, BuildComplete buildComplete, Arms arms, Swimming onSwimming, HorizontalPlane plane, StatisticsInc statisticsInc, PlayerLookAt lookAt, Stations stations, ResetBuilding onResetBuilding)
+        public Build(StackContainer container, Constructions constructions, BuilderPreviewManager preview, BuildComplete buildComplete, Arms arms, Signals.Swimming onSwimming, HorizontalPlane plane, StatisticsInc statisticsInc, PlayerLookAt lookAt, Stations stations, ResetBuilding onResetBuilding)
         {
             this._container = container;
             this._constructions = constructions;

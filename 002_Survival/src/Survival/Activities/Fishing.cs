@@ -24,7 +24,7 @@ namespace Survival.Activities
         private readonly StackContainer _container;
         private Cell _selected;
         private readonly Arms _arms;
-        private readonly Swimming _onSwimming;
+        private readonly Signals.Swimming _onSwimming;
         private readonly HideBeltBar _onHideBeltBar;
         private readonly HudFishingBobber _bobber;
         private readonly EventMessage _eventMessage;
@@ -32,7 +32,7 @@ namespace Survival.Activities
         private readonly AddItem _addItem;
         private readonly StatisticsInc _statisticsInc;
 
-        public Fishing(FishingDrawer fishing, StackContainer container, Arms arms, Swimming onSwimming, HideBeltBar onHideBeltBar, Models.ArmsData armsData, AudioPlayer audioPlayer, HudFishingBobber bobber, EventMessage eventMessage, StatisticsInc statisticsInc, AddItem addItem, Pause pause) : base(armsData, audioPlayer)
+        public Fishing(FishingDrawer fishing, StackContainer container, Arms arms, Signals.Swimming onSwimming, HideBeltBar onHideBeltBar, Models.ArmsData armsData, AudioPlayer audioPlayer, HudFishingBobber bobber, EventMessage eventMessage, StatisticsInc statisticsInc, AddItem addItem, Pause pause) : base(armsData, audioPlayer)
         {
             this._fishing = fishing;
             this._container = container;

@@ -3,7 +3,6 @@ using DamageSystem;
 using DefaultNamespace;
 using Setting.Models;
 using Statistics.Signals;
-using Survival.Containers.Enums;
 using Survival.Models;
 using Survival.Signals;
 using Survival.Weapon.Models;

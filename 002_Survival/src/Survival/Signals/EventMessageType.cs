@@ -1,4 +1,4 @@
-namespace Survival
+namespace Survival.Signals
 {
 	/// <summary>
 	/// The kind of a short message to the player.
