@@ -14,11 +14,12 @@ namespace Servers
 		private readonly TcpListener _listener;
 		private readonly int _port;
 
+		/// <summary>Port 0 takes a free port.</summary>
 		protected LocalHttpServer(int port)
 		{
 			_listener = new TcpListener(IPAddress.Loopback, port);
 			_listener.Start();
-			_port = port;
+			_port = ((IPEndPoint)_listener.LocalEndpoint).Port;
 			Task.Run(AcceptLoop);
 		}
 

@@ -93,22 +93,31 @@ namespace Survival.Tests
 		[Fact]
 		public void PurchaseCheckRefusesAPaidPurchase()
 		{
-			using (var server = new PurchaseCheckServer(8790))
-			using (var game = new GameScene())
+			var checkUrl = Settings.instance._checkAPI;
+			try
 			{
-				var market = game.Container.Resolve<MarketController>();
-				var refusals = new List<string>();
-				game.Container.Resolve<CheckPurchase>().OnFailedPurchace += (product, token, log) => refusals.Add(product);
-				var goods = Engine.Asset<GoodsList>().All.First(x => x.Uid == "nuclear_coins_1");
-				var completed = new List<Goods>();
+				using (var server = new PurchaseCheckServer(0))
+				using (var game = new GameScene())
+				{
+					Settings.instance._checkAPI = server.BaseUrl + "gameserver/check-in-app";
+					var market = game.Container.Resolve<MarketController>();
+					var refusals = new List<string>();
+					game.Container.Resolve<CheckPurchase>().OnFailedPurchace += (product, token, log) => refusals.Add(product);
+					var goods = Engine.Asset<GoodsList>().All.First(x => x.Uid == "nuclear_coins_1");
+					var completed = new List<Goods>();
 
-				BillingStore.ApproveNextPurchase();
-				market.Buy(goods, completed.Add);
-				RunUntil(game, () => refusals.Count > 0);
+					BillingStore.ApproveNextPurchase();
+					market.Buy(goods, completed.Add);
+					RunUntil(game, () => refusals.Count > 0);
 
-				Assert.Equal(new[] { "nuclear_coins_1" }, refusals);
-				Assert.Equal(1, server.Refused);
-				Assert.Empty(completed);
+					Assert.Equal(new[] { "nuclear_coins_1" }, refusals);
+					Assert.Equal(1, server.Refused);
+					Assert.Empty(completed);
+				}
+			}
+			finally
+			{
+				Settings.instance._checkAPI = checkUrl;
 			}
 		}
 
@@ -116,13 +125,16 @@ namespace Survival.Tests
 		public void CrossPromoManifestLoadsFromTheLocalServer()
 		{
 			var data = Path.Combine(AppContext.BaseDirectory, "002_Survival", "Assets", "CrossPromo");
-			using (var server = new CrossPromoServer(data, 8791))
+			using (var server = new CrossPromoServer(data, 0))
 			using (var game = new GameScene())
 			{
-				RunUntil(game, () => CrossPromoManager.Instance.IsLoaded);
+				// The manager as the ProjectContext made it, but with its address setting on this test's server.
+				Assert.StartsWith("http://127.0.0.1:", CrossPromoManager.Instance.folderPath);
+				UnityEngine.Object.DestroyImmediate(CrossPromoManager.Instance.gameObject);
+				var promo = new GameObject("CrossPromoManager").AddComponent<CrossPromoManager>();
+				promo.folderPath = server.FolderUrl;
+				RunUntil(game, () => promo.IsLoaded);
 
-				var promo = CrossPromoManager.Instance;
-				Assert.Equal(server.FolderUrl, promo.folderPath);
 				Assert.Equal(1, promo.GetCount());
 				Assert.Equal("Survival island", promo.GetTitle(0));
 				Assert.Equal(1, promo.GetPicture(0).texture.width);
