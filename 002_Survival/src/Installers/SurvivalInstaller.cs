@@ -145,6 +145,25 @@ namespace Installers
 			Container.Bind<InventoryInfoManagerNEW>().AsSingle();
 			Container.Bind<InventoryInfoManagerNEW.Transitions>().AsSingle();
 			Container.Bind<IBackpack>().FromMethod(c => Container.Resolve<InventoryInfoManagerNEW>());
+			Container.Bind<Survival.Windows.Panels.DropContainerManager>().AsSingle();
+			Container.Bind<Survival.Windows.Panels.DropContainerManager.Transitions>().AsSingle();
+			Container.Bind<IBackpack>().FromMethod(c => Container.Resolve<Survival.Windows.Panels.DropContainerManager>());
+			Container.Bind<DropContainerManagerClosed>().AsSingle();
+			Container.Bind<DropContainerManagerClosed.Transitions>().AsSingle();
+			Container.Bind<IBackpack>().FromMethod(c => Container.Resolve<DropContainerManagerClosed>());
+			Container.Bind<ChestManager>().AsSingle();
+			Container.Bind<ChestManager.Transitions>().AsSingle();
+			Container.Bind<IBackpack>().FromMethod(c => Container.Resolve<ChestManager>());
+			Container.Bind<ChristmasManager>().AsSingle();
+			Container.Bind<ChristmasManager.Transitions>().AsSingle();
+			Container.Bind<IBackpack>().FromMethod(c => Container.Resolve<ChristmasManager>());
+			Container.Bind<ManufactureManager>().AsSingle();
+			Container.Bind<ManufactureManager.Transitions>().AsSingle();
+			Container.Bind<IBackpack>().FromMethod(c => Container.Resolve<ManufactureManager>());
+			Container.Bind<DoubleRewardManager>().AsSingle();
+			Container.Bind<DoubleRewardManager.Transitions>().AsSingle();
+			Container.Bind<DublonChestOpenManager>().AsSingle();
+			Container.Bind<DublonChestOpenManager.Transitions>().AsSingle();
 
 			// The crafting window and its panels.
 			Container.Bind<CraftingManager>().AsSingle();

@@ -5,7 +5,6 @@ using Containers.Controllers;
 using Containers.Models;
 using Survival.Models;
 using Survival.Widgets.UI.Button;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Zenject;

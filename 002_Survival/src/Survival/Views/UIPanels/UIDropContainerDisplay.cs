@@ -8,7 +8,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Zenject;
 using InteractableDescription.Views;
-using TMPro;
 
 namespace Survival.Views.UIPanels
 {
@@ -36,14 +35,14 @@ namespace Survival.Views.UIPanels
             // Every row is hidden first, so only the count requested below stays visible.
             foreach (var cell in Cells)
             {
-                GameObjectHelpers.Deactivate(cell);
+                GameObjectExtensions.Deactivate(cell);
             }
 
             for (var i = 0; i < count; i++)
             {
                 var cell = Get();
                 cell.Clear();
-                GameObjectHelpers.Activate(cell);
+                GameObjectExtensions.Activate(cell);
             }
         }
 

@@ -17,7 +17,7 @@ namespace Survival.Windows.Panels
 	public class HudFishingBobber : IHud
 	{
 		private readonly UIFishingBobber _view;
-		private readonly Swimming       _onSwimming;
+		private readonly Signals.Swimming _onSwimming;
 		private readonly Fishing        _fishing;
 		private bool                    _isFishing;
 		private bool                    _firstFishing;
@@ -27,7 +27,7 @@ namespace Survival.Windows.Panels
 		public System.Action<bool> OnCatchAction = (a) => { };
 
 		public HudFishingBobber(UIFishingBobber view,
-			Swimming onSwimming, StatisticsManager statisticsManager)
+			Signals.Swimming onSwimming, StatisticsManager statisticsManager)
 		{
 			_view = view;
 			_onSwimming = onSwimming;
