@@ -17,7 +17,7 @@ namespace Survival.Windows.Panels
 	public class HudFishingBobber : IHud
 	{
 		private readonly UIFishingBobber _view;
-		private readonly Signals.Swimming _onSwimming;
+		private readonly Signals.Swimming       _onSwimming;
 		private readonly Fishing        _fishing;
 		private bool                    _isFishing;
 		private bool                    _firstFishing;
