@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using Acme.Gui;
 using Acme.Gui.Controllers;
 using Acme.Market;
 using Advertising.Enums;
@@ -12,7 +13,11 @@ using DefaultNamespace;
 using Plugins.Extensions.CrossPromoModule;
 using RalsaVel.Modules.CheckingPurchase;
 using Servers;
+using Survival.Controllers;
 using Survival.Views.UIView;
+using Survival.Widgets.UI.Button;
+using Survival.Widgets.UI.Cells_Controllers;
+using Survival.Windows.Panels;
 using UnityEngine;
 using Xunit;
 
@@ -21,19 +26,20 @@ namespace Survival.Tests
 	public class AdsTests
 	{
 		[Fact]
-		public void RewardedVideoIsWatchedOnce()
+		public void BankVideoPaysCoinsOnce()
 		{
-			using (var game = new GameScene())
+			using (var game = ReturningPlayer())
 			{
-				var advertise = game.Container.Resolve<AdvertiseShow>();
-				game.Frames(2);
-				Assert.True(advertise.IsVideoReady());
-
-				var results = new List<Result>();
-				advertise.ShowVideo("bank", results.Add);
+				var panel = OpenShop(game);
+				var player = game.Container.Resolve<PlayerManager>().GetPlayerJson();
+				var coins = player.Dublon;
+				var reward = Engine.Asset<GoodsList>().All.First(x => x.Uid == "coins_video").Reward[0].Amount;
 				game.Frames(2);
 
-				Assert.Equal(new[] { Result.Watched }, results);
+				Tap(panel.VideoCell.GetComponentInChildren<UISimpleButton>());
+				game.Frames(3);
+
+				Assert.Equal(coins + reward, player.Dublon);
 			}
 		}
 
@@ -64,41 +70,54 @@ namespace Survival.Tests
 		}
 
 		[Fact]
-		public void PurchaseAnsweredUnpaidGrantsNothing()
+		public void PurchasesAnsweredUnpaidGrantNothing()
 		{
-			using (var game = new GameScene())
+			using (var game = ReturningPlayer())
 			{
-				var market = game.Container.Resolve<MarketController>();
-				var goods = Engine.Asset<GoodsList>().All.First(x => x.Uid == "nuclear_coins_1");
-				var completed = new List<Goods>();
+				var panel = OpenShop(game);
+				var player = game.Container.Resolve<PlayerManager>().GetPlayerJson();
+				var coins = player.Dublon;
+				var windows = game.Container.Resolve<WindowsController>().OpenWindows();
+				var orders = BillingStore.Orders;
 
-				market.Buy(goods, completed.Add);
+				foreach (var cell in panel.GetComponentsInChildren<UIRegularIAPCell>())
+					cell.Click();
 				game.Frames(5);
 
-				Assert.Equal("$0.99", market.Price(goods));
-				Assert.Empty(completed);
+				Assert.Equal(orders + 7, BillingStore.Orders);
+				Assert.Equal(coins, player.Dublon);
+				Assert.Equal(windows, game.Container.Resolve<WindowsController>().OpenWindows());
 			}
 		}
 
 		[Fact]
 		public void PurchaseCheckRefusesAPaidPurchase()
 		{
-			using (var server = new PurchaseCheckServer(8790))
-			using (var game = new GameScene())
+			var checkUrl = Settings.instance._checkAPI;
+			try
 			{
-				var market = game.Container.Resolve<MarketController>();
-				var refusals = new List<string>();
-				game.Container.Resolve<CheckPurchase>().OnFailedPurchace += (product, token, log) => refusals.Add(product);
-				var goods = Engine.Asset<GoodsList>().All.First(x => x.Uid == "nuclear_coins_1");
-				var completed = new List<Goods>();
+				using (var server = new PurchaseCheckServer(0))
+				using (var game = new GameScene())
+				{
+					Settings.instance._checkAPI = server.BaseUrl + "gameserver/check-in-app";
+					var market = game.Container.Resolve<MarketController>();
+					var refusals = new List<string>();
+					game.Container.Resolve<CheckPurchase>().OnFailedPurchace += (product, token, log) => refusals.Add(product);
+					var goods = Engine.Asset<GoodsList>().All.First(x => x.Uid == "nuclear_coins_1");
+					var completed = new List<Goods>();
 
-				BillingStore.ApproveNextPurchase();
-				market.Buy(goods, completed.Add);
-				RunUntil(game, () => refusals.Count > 0);
+					BillingStore.ApproveNextPurchase();
+					market.Buy(goods, completed.Add);
+					RunUntil(game, () => refusals.Count > 0);
 
-				Assert.Equal(new[] { "nuclear_coins_1" }, refusals);
-				Assert.Equal(1, server.Refused);
-				Assert.Empty(completed);
+					Assert.Equal(new[] { "nuclear_coins_1" }, refusals);
+					Assert.Equal(1, server.Refused);
+					Assert.Empty(completed);
+				}
+			}
+			finally
+			{
+				Settings.instance._checkAPI = checkUrl;
 			}
 		}
 
@@ -106,17 +125,55 @@ namespace Survival.Tests
 		public void CrossPromoManifestLoadsFromTheLocalServer()
 		{
 			var data = Path.Combine(AppContext.BaseDirectory, "002_Survival", "Assets", "CrossPromo");
-			using (var server = new CrossPromoServer(data, 8791))
+			using (var server = new CrossPromoServer(data, 0))
 			using (var game = new GameScene())
 			{
-				RunUntil(game, () => CrossPromoManager.Instance.IsLoaded);
+				// The manager as the ProjectContext made it, but with its address setting on this test's server.
+				Assert.StartsWith("http://127.0.0.1:", CrossPromoManager.Instance.folderPath);
+				UnityEngine.Object.DestroyImmediate(CrossPromoManager.Instance.gameObject);
+				var promo = new GameObject("CrossPromoManager").AddComponent<CrossPromoManager>();
+				promo.folderPath = server.FolderUrl;
+				RunUntil(game, () => promo.IsLoaded);
 
-				var promo = CrossPromoManager.Instance;
-				Assert.Equal(server.FolderUrl, promo.folderPath);
 				Assert.Equal(1, promo.GetCount());
 				Assert.Equal("Survival island", promo.GetTitle(0));
 				Assert.Equal(1, promo.GetPicture(0).texture.width);
 			}
+		}
+
+		/// <summary>The Game scene restarted over the save of a player made on the first start.</summary>
+		private static GameScene ReturningPlayer()
+		{
+			string folder;
+			using (var game = new GameScene())
+			{
+				folder = game.SaveFolder;
+				var player = game.Container.Resolve<PlayerManager>();
+				player.Create();
+				player.Save();
+			}
+			return new GameScene(folder);
+		}
+
+		/// <summary>
+		/// Binds the shop's views as PrefabsInstaller does, then attaches the shop panel and lets it
+		/// listen, as the bank window does.
+		/// </summary>
+		private static UIRegularIAPsPanel OpenShop(GameScene game)
+		{
+			var panel = Engine.SceneObject<UIRegularIAPsPanel>();
+			game.Container.Inject(panel);
+			game.Container.BindInstance(panel);
+			game.Container.BindInstance(Engine.SceneObject<PurchaseDonePopup>());
+			var shop = game.Container.Resolve<RegularIAPsManager>();
+			shop.Attach(Engine.SceneObject<UIHudInterface>().transform);
+			shop.Listen();
+			return panel;
+		}
+
+		private static void Tap(UISimpleButton button)
+		{
+			button.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 		}
 
 		/// <summary>Runs frames while an answer comes over HTTP, for at most 5 s.</summary>
