@@ -188,6 +188,8 @@ namespace Installers
 			Container.Bind<IHud>().FromMethod(c => Container.Resolve<HudDamageManager>());
 			Container.Bind<ConsoleManager>().AsSingle();
 			Container.Bind<IHud>().FromMethod(c => Container.Resolve<ConsoleManager>());
+			Container.Bind<HudFishingBobber>().AsSingle();
+			Container.Bind<IHud>().FromMethod(c => Container.Resolve<HudFishingBobber>());
 			Container.Bind<LowStatusManager>().AsSingle();
 			Container.Bind<LowStatusManager.Transitions>().AsSingle();
 		}
