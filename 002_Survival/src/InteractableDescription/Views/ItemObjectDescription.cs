@@ -8,11 +8,8 @@ namespace InteractableDescription.Views
 	/// </summary>
 	public class ItemObjectDescription : InteractableComponent
 	{
-		public Item Item { get; private set; }
-
 		public void SetItem(Item item)
 		{
-			Item = item;
 			SetComponentUid(item == null ? null : item.Uid.Uid);
 		}
 	}
