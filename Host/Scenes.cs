@@ -1,4 +1,5 @@
 using Acme.Gui;
+using Dublons;
 using Installers;
 using UnityEngine;
 using Zenject;
@@ -25,6 +26,7 @@ namespace Host
 			var context = Engine.SceneObject<SceneContext>();
 			context.Installers.Add(Engine.SceneObject<SurvivalInstaller>());
 			context.Installers.Add(Engine.SceneObject<StatisticInstaller>());
+			context.Installers.Add(Engine.SceneObject<DublonsInstaller>());
 		}
 	}
 }

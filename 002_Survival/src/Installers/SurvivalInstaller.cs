@@ -84,6 +84,11 @@ namespace Installers
 		[SerializeField] private MapEvents _mapEvents;
 		[SerializeField] private LocalPushManager.Settings _localPush = new LocalPushManager.Settings();
 
+		[SerializeField] private Survival.Controllers.Windows.ProcessesSettings _processes;
+		[SerializeField] private Survival.Activities.Pickup.Settings _pickup = new Survival.Activities.Pickup.Settings { RayCastLayer = LayerMask.GetMask("Item") };
+		[SerializeField] private Survival.Activities.Station.Settings _station = new Survival.Activities.Station.Settings { RayCastLayer = LayerMask.GetMask("Station") };
+		[SerializeField] private Survival.Activities.Boat.Settings _boat = new Survival.Activities.Boat.Settings { RayCastLayer = LayerMask.GetMask("Default") };
+
 		public override void InstallBindings()
 		{
 			// Acme framework: windows, saves, texts, analytics, A/B test, timers, scenes, inputs, stepping.
@@ -107,6 +112,7 @@ namespace Installers
 			InstallModel();
 			InstallWindows();
 			InstallWorld();
+			InstallGame();
 
 			// Ads (helper ads): AdvertiseShow over the app-wide AdvertiseManager (AdvertiseInstaller),
 			// its attention popup and the audio mixer whose volume it sets; interstitials on window close.
@@ -299,6 +305,40 @@ namespace Installers
 			Container.Bind<MapEventsManager>().AsSingle();
 			Container.BindInstance(_localPush);
 			Container.Bind<LocalPushManager>().AsSingle();
+		}
+
+		/// <summary>
+		/// The game (helper game): the save, the timed-process slots and their windows, the stations,
+		/// and the action button's activities (List&lt;IActivity&gt;, each also bound as itself). The
+		/// coins are DublonsInstaller's. Bound on demand like the windows: the save, the processes and
+		/// the stations reach views that PrefabsInstaller binds.
+		/// </summary>
+		private void InstallGame()
+		{
+			Container.DeclareSignal<OpenStation>();
+			Container.BindInstance(_processes);
+			Container.Bind<ProcessesManager>().AsSingle();
+			Container.Bind<ProcessesManager.Transitions>().AsSingle();
+			Container.Bind<Survival.Controllers.Windows.NeedMore.NeedMoreProcessesManager>().AsSingle();
+			Container.Bind<Survival.Controllers.Windows.NeedMore.NeedMoreProcessesManager.Transitions>().AsSingle();
+			Container.Bind<Survival.Controllers.Processes.Windows.NeedMore.NeedMoreProcessesManager2>().AsSingle();
+			Container.Bind<Survival.Controllers.Processes.Windows.BuyMore.BuyMoreManager>().AsSingle();
+			Container.Bind<SaveGameManager>().AsSingle();
+			Container.Bind<StationManager>().AsSingle();
+			Container.Bind<StationManager.Transitions>().AsSingle();
+
+			// The action button's activities.
+			Container.Bind<Caster>().AsSingle();
+			Container.BindInstance(_pickup);
+			Container.BindInstance(_station);
+			Container.BindInstance(_boat);
+			Container.Bind<Survival.Activities.Boat.Transitions>().AsSingle();
+			Container.BindInterfacesAndSelfTo<Survival.Activities.Pickup>().AsSingle();
+			Container.BindInterfacesAndSelfTo<Survival.Activities.Station>().AsSingle();
+			Container.BindInterfacesAndSelfTo<Survival.Activities.Boat>().AsSingle();
+			Container.BindInterfacesAndSelfTo<Survival.Activities.Consume>().AsSingle();
+			Container.BindInterfacesAndSelfTo<Survival.Activities.Swimming>().AsSingle();
+			Container.BindInterfacesAndSelfTo<Survival.Activities.Nothing>().AsSingle();
 		}
 
 		private void OnApplicationQuit()

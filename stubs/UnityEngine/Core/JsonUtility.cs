@@ -102,7 +102,10 @@ namespace UnityEngine
 				return type.IsValueType ? Activator.CreateInstance(type) : null;
 			if (typeof(Object).IsAssignableFrom(type))
 				throw new ArgumentException($"Cannot deserialize JSON to new instances of type '{type.Name}.'");
-			object instance = Activator.CreateInstance(type, true);
+			// Like Unity's serializer, a class without a parameterless constructor is made without one.
+			object instance = type.IsValueType || type.GetConstructor(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+				? Activator.CreateInstance(type, true)
+				: System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
 			JsonSerializer.Create(Settings).Populate(new JsonTextReader(new System.IO.StringReader(json)), instance);
 			return instance;
 		}

@@ -1,0 +1,105 @@
+using System.Linq;
+using System.Reflection;
+using Containers.Controllers;
+using Dublons;
+using Dublons.Signals;
+using Survival.Controllers;
+using Survival.Models;
+using Survival.Views.Panels;
+using Survival.Views.UIView;
+using Survival.Windows;
+using Things.Models;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Survival.Tests
+{
+	public class GameTests
+	{
+		/// <summary>
+		/// The views the save, the processes and the coins' popups reach, as PrefabsInstaller binds
+		/// them in the scene (it does not compile yet).
+		/// </summary>
+		private static void BindViews(GameScene game)
+		{
+			game.Container.BindInstance(Engine.SceneObject<UIHudStatusBar>());
+			game.Container.BindInstance(Engine.SceneObject<UIBankView>());
+			game.Container.BindInstance(Engine.SceneObject<UIRegularIAPsPanel>());
+			game.Container.BindInstance(Engine.SceneObject<YesNoPopup>());
+		}
+
+		/// <summary>
+		/// The first start makes a new player (the HUD's Initialize loads the save), then the game
+		/// is quit.
+		/// </summary>
+		private static string FirstStart()
+		{
+			using (var first = new GameScene())
+			{
+				BindViews(first);
+				first.Container.Resolve<SaveGameManager>().Load();
+				Application.Quit();
+				first.Frames(1);
+				return first.SaveFolder;
+			}
+		}
+
+		[Fact]
+		public void CoinsAreAddedAndPaidAndAShortPaymentOffersTheBank()
+		{
+			using (var game = new GameScene(FirstStart()))
+			{
+				BindViews(game);
+				game.Frames(1);
+				var coins = game.Container.Resolve<DublonsManager>();
+				var signals = game.Container.Resolve<DublonSignals>();
+				Assert.Equal(100, coins.GetDublons());
+
+				signals.DublonAdd.Fire(50);
+				var paid = false;
+				var shortOf = false;
+				signals.DublonSubtract.Fire(30, () => paid = true, () => shortOf = true);
+				Assert.True(paid);
+				Assert.Equal(120, coins.GetDublons());
+
+				signals.DublonSubtract.Fire(500, () => paid = false, () => shortOf = true);
+				Assert.True(shortOf);
+				Assert.True(paid);
+				Assert.Equal(120, coins.GetDublons());
+				var popup = Object.FindObjectsOfType<YesNoPopup>().Single(x => x.gameObject.activeInHierarchy);
+
+				// "Yes" on the popup opens the bank.
+				var yes = (Component)typeof(YesNoPopup).GetField("_yes", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(popup);
+				yes.GetComponent<Button>().onClick.Invoke();
+				game.Frames(1);
+				Assert.True(game.Container.Resolve<BankManager>().IsOpen);
+			}
+		}
+
+		[Fact]
+		public void QuitSavesAndTheNextStartRestoresThePlayer()
+		{
+			string folder;
+			using (var game = new GameScene(FirstStart()))
+			{
+				folder = game.SaveFolder;
+				BindViews(game);
+				game.Container.Resolve<SaveGameManager>().Load();
+				Assert.True(game.Container.Resolve<StackContainer>().Put(new ThingType("Rope"), 7));
+				game.Container.Resolve<System.Collections.Generic.List<Status>>().First(x => x.Uid == "Hunger").SetValue(40);
+
+				Application.Quit();
+				game.Frames(1);
+			}
+
+			using (var game = new GameScene(folder))
+			{
+				BindViews(game);
+				game.Container.Resolve<SaveGameManager>().Load();
+				Assert.Equal(7, game.Container.Resolve<StackContainer>().Count("Rope"));
+				Assert.Equal(40, game.Container.Resolve<System.Collections.Generic.List<Status>>().First(x => x.Uid == "Hunger").Value);
+			}
+		}
+	}
+}
