@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Reflection;
+using Containers;
 using Containers.Controllers;
 using Dublons;
 using Dublons.Signals;
@@ -99,6 +100,26 @@ namespace Survival.Tests
 				game.Container.Resolve<SaveGameManager>().Load();
 				Assert.Equal(7, game.Container.Resolve<StackContainer>().Count("Rope"));
 				Assert.Equal(40, game.Container.Resolve<System.Collections.Generic.List<Status>>().First(x => x.Uid == "Hunger").Value);
+			}
+		}
+
+		[Fact]
+		public void TheUseButtonEatsTheSelectedFish()
+		{
+			using (var game = new GameScene())
+			{
+				IStorage belt = game.Container.ResolveId<IStorage>("belt");
+				game.Container.Resolve<ContainersFactory>().Cell(belt).Put(0, new ThingType("FishFried"), 2);
+				var hunger = game.Container.Resolve<System.Collections.Generic.List<Status>>().First(x => x.Uid == "Hunger");
+				hunger.SetValue(50);
+				var selection = game.Container.Resolve<SelectionManager>();
+				selection.Register(belt);
+
+				selection.OnClick(0, belt);
+				selection.OnUse();
+
+				Assert.Equal(80, hunger.Value);
+				Assert.Equal(1, belt.Cells[0].Quantity);
 			}
 		}
 	}
