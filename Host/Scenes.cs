@@ -27,6 +27,7 @@ namespace Host
 			context.Installers.Add(Engine.SceneObject<SurvivalInstaller>());
 			context.Installers.Add(Engine.SceneObject<StatisticInstaller>());
 			context.Installers.Add(Engine.SceneObject<DublonsInstaller>());
+			context.ScriptableObjectInstallers.Add(Engine.Asset<PrefabsInstaller>());
 		}
 	}
 }

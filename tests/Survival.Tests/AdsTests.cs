@@ -51,7 +51,6 @@ namespace Survival.Tests
 			{
 				using (var game = new GameScene())
 				{
-					game.Container.BindInstance(Engine.SceneObject<UIAlertAttentionPopup>());
 					var advertise = game.Container.Resolve<AdvertiseShow>();
 					game.Frames(2);
 					Assert.False(advertise.IsVideoReady());
@@ -156,15 +155,12 @@ namespace Survival.Tests
 		}
 
 		/// <summary>
-		/// Binds the shop's views as PrefabsInstaller does, then attaches the shop panel and lets it
-		/// listen, as the bank window does.
+		/// Attaches the shop panel (its view from PrefabsInstaller) and lets it listen, as the bank
+		/// window does.
 		/// </summary>
 		private static UIRegularIAPsPanel OpenShop(GameScene game)
 		{
-			var panel = Engine.SceneObject<UIRegularIAPsPanel>();
-			game.Container.Inject(panel);
-			game.Container.BindInstance(panel);
-			game.Container.BindInstance(Engine.SceneObject<PurchaseDonePopup>());
+			var panel = game.Container.Resolve<UIRegularIAPsPanel>();
 			var shop = game.Container.Resolve<RegularIAPsManager>();
 			shop.Attach(Engine.SceneObject<UIHudInterface>().transform);
 			shop.Listen();

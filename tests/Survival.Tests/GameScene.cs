@@ -66,6 +66,7 @@ namespace Survival.Tests
 			_context.Installers.Add(Engine.SceneObject<SurvivalInstaller>());
 			_context.Installers.Add(Engine.SceneObject<StatisticInstaller>());
 			_context.Installers.Add(Engine.SceneObject<DublonsInstaller>());
+			_context.ScriptableObjectInstallers.Add(Engine.Asset<PrefabsInstaller>());
 		}
 	}
 }

@@ -19,18 +19,6 @@ namespace Survival.Tests
 	public class GameTests
 	{
 		/// <summary>
-		/// The views the save, the processes and the coins' popups reach, as PrefabsInstaller binds
-		/// them in the scene (it does not compile yet).
-		/// </summary>
-		private static void BindViews(GameScene game)
-		{
-			game.Container.BindInstance(Engine.SceneObject<UIHudStatusBar>());
-			game.Container.BindInstance(Engine.SceneObject<UIBankView>());
-			game.Container.BindInstance(Engine.SceneObject<UIRegularIAPsPanel>());
-			game.Container.BindInstance(Engine.SceneObject<YesNoPopup>());
-		}
-
-		/// <summary>
 		/// The first start makes a new player (the HUD's Initialize loads the save), then the game
 		/// is quit.
 		/// </summary>
@@ -38,7 +26,6 @@ namespace Survival.Tests
 		{
 			using (var first = new GameScene())
 			{
-				BindViews(first);
 				first.Container.Resolve<SaveGameManager>().Load();
 				Application.Quit();
 				first.Frames(1);
@@ -51,7 +38,6 @@ namespace Survival.Tests
 		{
 			using (var game = new GameScene(FirstStart()))
 			{
-				BindViews(game);
 				game.Frames(1);
 				var coins = game.Container.Resolve<DublonsManager>();
 				var signals = game.Container.Resolve<DublonSignals>();
@@ -85,7 +71,6 @@ namespace Survival.Tests
 			using (var game = new GameScene(FirstStart()))
 			{
 				folder = game.SaveFolder;
-				BindViews(game);
 				game.Container.Resolve<SaveGameManager>().Load();
 				Assert.True(game.Container.Resolve<StackContainer>().Put(new ThingType("Rope"), 7));
 				game.Container.Resolve<System.Collections.Generic.List<Status>>().First(x => x.Uid == "Hunger").SetValue(40);
@@ -96,7 +81,6 @@ namespace Survival.Tests
 
 			using (var game = new GameScene(folder))
 			{
-				BindViews(game);
 				game.Container.Resolve<SaveGameManager>().Load();
 				Assert.Equal(7, game.Container.Resolve<StackContainer>().Count("Rope"));
 				Assert.Equal(40, game.Container.Resolve<System.Collections.Generic.List<Status>>().First(x => x.Uid == "Hunger").Value);

@@ -18,8 +18,7 @@ namespace Survival.Tests
 			using (var game = new GameScene())
 			{
 				var log = new WindowLog();
-				var popupView = Engine.SceneObject<UIAlertAttentionPopup>();
-				game.Container.BindInstance(popupView);
+				var popupView = game.Container.Resolve<UIAlertAttentionPopup>();
 				game.Container.BindInstance(log);
 				game.Container.BindInstance(Engine.SceneObject<PlainView>());
 				game.Container.Bind<RootWindow>().AsSingle();

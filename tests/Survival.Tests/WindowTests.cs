@@ -23,8 +23,6 @@ namespace Survival.Tests
 		{
 			using (var game = new GameScene())
 			{
-				BindView<UIAlertPopup>(game.Container);
-				BindView<YesNoPopup>(game.Container);
 				var windows = game.Container.Resolve<WindowsController>();
 				var answers = new List<string>();
 
@@ -45,14 +43,6 @@ namespace Survival.Tests
 		/// <summary>
 		/// Binds a view as PrefabsInstaller does: one clone of its prefab, made by the interface factory.
 		/// </summary>
-		private static void BindView<T>(DiContainer container) where T : MonoBehaviour
-		{
-			var prefab = Engine.Prefab<T>();
-			prefab.gameObject.SetActive(false);
-			container.Bind<T>().FromMethod(x => prefab).WhenInjectedInto<UiInterfaceFactory<T>>();
-			container.Bind<T>().FromFactory<UiInterfaceFactory<T>>().AsSingle();
-		}
-
 		private static void Tap(Component view, string button)
 		{
 			view.transform.Find(button).GetComponent<Button>().onClick.Invoke();
