@@ -14,6 +14,7 @@ using DefaultNamespace;
 using LoadLevelManager;
 using LoadLevelManager.Signals;
 using Other;
+using Setting.Models;
 using Spreadsheets.Stepables;
 using Acme.Market;
 using Construct.Model;
@@ -76,6 +77,7 @@ namespace Installers
 		[SerializeField] private QuestsDataBase _quests;
 		[SerializeField] private GoodsList _goods;
 		[SerializeField] private IAPsDataBase _iaps;
+		[SerializeField] private GameSettings _gameSettings;
 		[SerializeField] private MovementControllerSettings _movementSettings;
 		[SerializeField] private ExtendableBackpackSettings _backpackSettings;
 		[SerializeField] private DropContainers _dropContainers;
@@ -125,6 +127,7 @@ namespace Installers
 		private void InstallWindows()
 		{
 			Container.DeclareSignal<ClothDragRelease.PutCloth>();
+			Container.BindInstance(_gameSettings);
 
 			// Popups.
 			Container.Bind<AlertPopupManager>().AsSingle();
@@ -135,6 +138,7 @@ namespace Installers
 			Container.Bind<BackpackInfoManager>().AsSingle();
 			Container.Bind<HpAlertManager>().AsSingle();
 			Container.Bind<HpAlertManager.Transitions>().AsSingle();
+			Container.Bind<PauseManager>().AsSingle();
 
 			// The backpack window and its panels.
 			Container.Bind<BackpackManager>().AsSingle();
