@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using Acme.Gui;
 using Acme.Gui.Controllers;
 using Acme.Market;
 using Advertising.Enums;
@@ -17,7 +16,7 @@ using Survival.Controllers;
 using Survival.Views.UIView;
 using Survival.Widgets.UI.Button;
 using Survival.Widgets.UI.Cells_Controllers;
-using Survival.Windows.Panels;
+using Survival.Windows;
 using UnityEngine;
 using Xunit;
 
@@ -154,17 +153,11 @@ namespace Survival.Tests
 			return new GameScene(folder);
 		}
 
-		/// <summary>
-		/// Attaches the shop panel (its view from PrefabsInstaller) and lets it listen, as the bank
-		/// window does.
-		/// </summary>
+		/// <summary>Opens the bank window, as the HUD's coin button does; the shop is its main panel.</summary>
 		private static UIRegularIAPsPanel OpenShop(GameScene game)
 		{
-			var panel = game.Container.Resolve<UIRegularIAPsPanel>();
-			var shop = game.Container.Resolve<RegularIAPsManager>();
-			shop.Attach(Engine.SceneObject<UIHudInterface>().transform);
-			shop.Listen();
-			return panel;
+			game.Container.Resolve<WindowsController>().Window<BankManager, string>().Fire("hud");
+			return game.Container.Resolve<UIRegularIAPsPanel>();
 		}
 
 		private static void Tap(UISimpleButton button)
