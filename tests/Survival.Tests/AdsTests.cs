@@ -146,10 +146,11 @@ namespace Survival.Tests
 			string folder;
 			using (var game = new GameScene())
 			{
+				// The first start makes the player (the HUD loads the save); quitting keeps it.
 				folder = game.SaveFolder;
-				var player = game.Container.Resolve<PlayerManager>();
-				player.Create();
-				player.Save();
+				game.Frames(1);
+				Application.Quit();
+				game.Frames(1);
 			}
 			return new GameScene(folder);
 		}

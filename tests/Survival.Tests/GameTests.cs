@@ -6,7 +6,6 @@ using Dublons;
 using Dublons.Signals;
 using Survival.Controllers;
 using Survival.Models;
-using Survival.Views.Panels;
 using Survival.Views.UIView;
 using Survival.Windows;
 using Things.Models;
@@ -19,14 +18,13 @@ namespace Survival.Tests
 	public class GameTests
 	{
 		/// <summary>
-		/// The first start makes a new player (the HUD's Initialize loads the save), then the game
-		/// is quit.
+		/// The first start makes a new player (the HUD loads the save), then the game is quit.
 		/// </summary>
 		private static string FirstStart()
 		{
 			using (var first = new GameScene())
 			{
-				first.Container.Resolve<SaveGameManager>().Load();
+				first.Frames(1);
 				Application.Quit();
 				first.Frames(1);
 				return first.SaveFolder;
@@ -71,7 +69,7 @@ namespace Survival.Tests
 			using (var game = new GameScene(FirstStart()))
 			{
 				folder = game.SaveFolder;
-				game.Container.Resolve<SaveGameManager>().Load();
+				game.Frames(1);
 				Assert.True(game.Container.Resolve<StackContainer>().Put(new ThingType("Rope"), 7));
 				game.Container.Resolve<System.Collections.Generic.List<Status>>().First(x => x.Uid == "Hunger").SetValue(40);
 
@@ -81,7 +79,7 @@ namespace Survival.Tests
 
 			using (var game = new GameScene(folder))
 			{
-				game.Container.Resolve<SaveGameManager>().Load();
+				game.Frames(1);
 				Assert.Equal(7, game.Container.Resolve<StackContainer>().Count("Rope"));
 				Assert.Equal(40, game.Container.Resolve<System.Collections.Generic.List<Status>>().First(x => x.Uid == "Hunger").Value);
 			}

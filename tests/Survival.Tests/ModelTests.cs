@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Construct;
 using Construct.Model;
 using Containers;
@@ -141,7 +142,8 @@ namespace Survival.Tests
 
 				var inventory = game.Container.Resolve<StackContainer>();
 				inventory.Put(new ThingType("FishFried"), 1);
-				game.Container.Resolve<Survival.Windows.Consumator>().Consume(game.Container.ResolveId<IStorage>("belt").Cells[0]);
+				var fish = new[] { "belt", "backpack" }.SelectMany(id => game.Container.ResolveId<IStorage>(id).Cells).First(c => !c.IsEmpty() && c.Thing.Uid.Uid == "FishFried");
+				game.Container.Resolve<Survival.Windows.Consumator>().Consume(fish);
 
 				Assert.Equal(100, status.Hunger.Value);
 				Assert.Equal(0, inventory.Count("FishFried"));

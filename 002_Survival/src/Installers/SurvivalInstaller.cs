@@ -185,7 +185,7 @@ namespace Installers
 			Container.Bind<IBank>().FromMethod(c => Container.Resolve<RegularIAPsManager>());
 
 			// The HUD and its panels.
-			Container.Bind<HudPanelManager>().AsSingle();
+			Container.BindInterfacesAndSelfTo<HudPanelManager>().AsSingle();
 			Container.Bind<HealthManager>().AsSingle();
 			Container.Bind<IHud>().FromMethod(c => Container.Resolve<HealthManager>());
 			Container.Bind<HudBeltManager>().AsSingle();
@@ -328,9 +328,8 @@ namespace Installers
 
 		/// <summary>
 		/// The game (helper game): the save, the timed-process slots and their windows, the stations,
-		/// and the action button's activities (List&lt;IActivity&gt;, each also bound as itself). The
-		/// coins are DublonsInstaller's. Bound on demand like the windows: the save, the processes and
-		/// the stations reach views that PrefabsInstaller binds.
+		/// the inventory's overflow, and the action button's activities (List&lt;IActivity&gt;, each
+		/// also bound as itself). The coins are DublonsInstaller's; the views are PrefabsInstaller's.
 		/// </summary>
 		private void InstallGame()
 		{
@@ -342,9 +341,11 @@ namespace Installers
 			Container.Bind<Survival.Controllers.Windows.NeedMore.NeedMoreProcessesManager.Transitions>().AsSingle();
 			Container.Bind<Survival.Controllers.Processes.Windows.NeedMore.NeedMoreProcessesManager2>().AsSingle();
 			Container.Bind<Survival.Controllers.Processes.Windows.BuyMore.BuyMoreManager>().AsSingle();
-			Container.Bind<SaveGameManager>().AsSingle();
-			Container.Bind<StationManager>().AsSingle();
+			Container.BindInterfacesAndSelfTo<SaveGameManager>().AsSingle();
+			Container.BindInterfacesAndSelfTo<StationManager>().AsSingle();
 			Container.Bind<StationManager.Transitions>().AsSingle();
+			Container.BindInterfacesAndSelfTo<InventoryObserver>().AsSingle();
+			Container.Bind<InventoryObserver.Transitions>().AsSingle();
 
 			// The action button's activities.
 			Container.Bind<Caster>().AsSingle();
