@@ -37,6 +37,31 @@ namespace Survival.Tests
 		}
 
 		[Fact]
+		public void PickedItemsGoToTheInventoryAndOverflowOpensThePopup()
+		{
+			using (var game = new GameScene())
+			{
+				var inventory = game.Container.Resolve<StackContainer>();
+				var messages = new List<int>();
+				game.Container.Resolve<AddItemMessage>().Listen((thing, count) => messages.Add(count));
+				var addItem = game.Container.Resolve<AddItem>();
+				var popup = game.Container.Resolve<Survival.Views.UIView.UINotEnoughSpacePopup>();
+				game.Frames(1);
+
+				addItem.Fire("Plank", 3);
+				Assert.Equal(3, inventory.Count("Plank"));
+				Assert.Equal(new[] { 3 }, messages);
+
+				inventory.Put(new ThingType("Thatch"), 25 * 20 - 20);
+				addItem.Fire("Plank", 20);
+				Assert.Equal(20, inventory.Count("Plank"));
+				game.Frames(10);
+
+				Assert.True(popup.isActiveAndEnabled);
+			}
+		}
+
+		[Fact]
 		public void DroppedStacksCombineUpToStackSizeOrSwap()
 		{
 			using (var game = new GameScene())
