@@ -133,6 +133,31 @@ namespace Survival.Tests
 		}
 
 		[Fact]
+		public void CampfireOnTheRaftFriesFishOverTime()
+		{
+			using (var game = new GameScene())
+			{
+				var builder = game.Container.Resolve<Builder>();
+				var constructions = game.Container.Resolve<Constructions>();
+				builder.Create(constructions.Find("ThatchFoundation"), Air.Ground, Vector3.zero, Quaternion.identity);
+				ConstructionInstance campfire = builder.Create(constructions.Find("Campfire"), Air.Center, Vector3.zero, Quaternion.identity);
+				game.Frames(1);
+				StationInstance station = game.Container.Resolve<StationManager>().FindInstance("S" + campfire.Uid);
+				Assert.Equal("Manufacture", station.Kind);
+
+				station.SetRecipe(0);
+				game.Container.Resolve<ContainersFactory>().Cell(station.StorageInput).Put(0, new ThingType("FishFresh"), 2);
+				station.Refresh(1000);
+				Assert.Equal(180, station.Manufacture.Estimaged);
+				station.Refresh(1000 + 180);
+
+				Assert.Equal("FishFried", station.StorageOutput.Cells[0].Thing.Uid.Uid);
+				Assert.Equal(1, station.StorageInput.Cells[0].Quantity);
+				Assert.Equal(180, station.Manufacture.Estimaged);
+			}
+		}
+
+		[Fact]
 		public void PlayerItemsAreSavedAndLoadedBack()
 		{
 			string folder;

@@ -2,7 +2,10 @@ using System.Collections.Generic;
 using System.Linq;
 using Acme.Cloud.DataService.Interfaces;
 using Save.Models;
+using Survival.Components;
+using Survival.Models;
 using UnityEngine;
+using Zenject;
 
 namespace Construct.Model
 {
@@ -15,17 +18,22 @@ namespace Construct.Model
 		private const string DataKey = "Builder.Data";
 		private const string TutorialKey = "Builder.Tutorial";
 		private const float FloorThickness = 0.3f;
+		private const string StationPrefix = "S";
 
 		private readonly IDataService _data;
 		private readonly Constructions _constructions;
+		private readonly Stations _stations;
+		private readonly DiContainer _container;
 		private readonly Coordinates _coordinates = new Coordinates();
 		private readonly List<Section> _sections = new List<Section>();
 		private readonly Dictionary<string, GameObject> _objects = new Dictionary<string, GameObject>();
 
-		public Builder(IDataService data, Constructions constructions)
+		public Builder(IDataService data, Constructions constructions, Stations stations, DiContainer container)
 		{
 			_data = data;
 			_constructions = constructions;
+			_stations = stations;
+			_container = container;
 		}
 
 		internal IEnumerable<Section> Sections => _sections;
@@ -52,6 +60,16 @@ namespace Construct.Model
 			instance.Uid = section.Uid;
 			instance.Element = section.Element;
 			_objects.Add(section.Uid, gameObject);
+			if (_stations.Find(section.Element) != null)
+			{
+				// A station piece carries its station component; its uid is the section's behind a
+				// one-letter prefix (the Christmas tree finds its piece by dropping it).
+				var station = gameObject.AddComponent<UIStationComponent>();
+				station.Station = section.Element;
+				station.Uid = StationPrefix + section.Uid;
+				station.Icon = section.Element;
+				_container.Inject(station);
+			}
 			return instance;
 		}
 
