@@ -14,6 +14,7 @@ using DefaultNamespace;
 using LoadLevelManager;
 using LoadLevelManager.Signals;
 using Other;
+using Setting.Models;
 using Spreadsheets.Stepables;
 using Acme.Market;
 using Construct.Model;
@@ -76,6 +77,7 @@ namespace Installers
 		[SerializeField] private QuestsDataBase _quests;
 		[SerializeField] private GoodsList _goods;
 		[SerializeField] private IAPsDataBase _iaps;
+		[SerializeField] private GameSettings _gameSettings;
 		[SerializeField] private MovementControllerSettings _movementSettings;
 		[SerializeField] private ExtendableBackpackSettings _backpackSettings;
 		[SerializeField] private DropContainers _dropContainers;
@@ -131,6 +133,7 @@ namespace Installers
 		private void InstallWindows()
 		{
 			Container.DeclareSignal<ClothDragRelease.PutCloth>();
+			Container.BindInstance(_gameSettings);
 
 			// Popups.
 			Container.Bind<AlertPopupManager>().AsSingle();
@@ -141,6 +144,7 @@ namespace Installers
 			Container.Bind<BackpackInfoManager>().AsSingle();
 			Container.Bind<HpAlertManager>().AsSingle();
 			Container.Bind<HpAlertManager.Transitions>().AsSingle();
+			Container.Bind<PauseManager>().AsSingle();
 
 			// The backpack window and its panels.
 			Container.Bind<BackpackManager>().AsSingle();
@@ -185,7 +189,7 @@ namespace Installers
 			Container.Bind<IBank>().FromMethod(c => Container.Resolve<RegularIAPsManager>());
 
 			// The HUD and its panels.
-			Container.Bind<HudPanelManager>().AsSingle();
+			Container.BindInterfacesAndSelfTo<HudPanelManager>().AsSingle();
 			Container.Bind<HealthManager>().AsSingle();
 			Container.Bind<IHud>().FromMethod(c => Container.Resolve<HealthManager>());
 			Container.Bind<HudBeltManager>().AsSingle();
@@ -332,9 +336,8 @@ namespace Installers
 
 		/// <summary>
 		/// The game (helper game): the save, the timed-process slots and their windows, the stations,
-		/// and the action button's activities (List&lt;IActivity&gt;, each also bound as itself). The
-		/// coins are DublonsInstaller's. Bound on demand like the windows: the save, the processes and
-		/// the stations reach views that PrefabsInstaller binds.
+		/// the inventory's overflow, and the action button's activities (List&lt;IActivity&gt;, each
+		/// also bound as itself). The coins are DublonsInstaller's; the views are PrefabsInstaller's.
 		/// </summary>
 		private void InstallGame()
 		{
@@ -346,9 +349,11 @@ namespace Installers
 			Container.Bind<Survival.Controllers.Windows.NeedMore.NeedMoreProcessesManager.Transitions>().AsSingle();
 			Container.Bind<Survival.Controllers.Processes.Windows.NeedMore.NeedMoreProcessesManager2>().AsSingle();
 			Container.Bind<Survival.Controllers.Processes.Windows.BuyMore.BuyMoreManager>().AsSingle();
-			Container.Bind<SaveGameManager>().AsSingle();
-			Container.Bind<StationManager>().AsSingle();
+			Container.BindInterfacesAndSelfTo<SaveGameManager>().AsSingle();
+			Container.BindInterfacesAndSelfTo<StationManager>().AsSingle();
 			Container.Bind<StationManager.Transitions>().AsSingle();
+			Container.BindInterfacesAndSelfTo<InventoryObserver>().AsSingle();
+			Container.Bind<InventoryObserver.Transitions>().AsSingle();
 
 			// The action button's activities.
 			Container.Bind<Caster>().AsSingle();
