@@ -308,12 +308,6 @@ namespace Installers
 			Container.Bind<Building>().AsSingle();
 			Container.Bind<HorizontalPlane>().AsSingle();
 
-			// Stations: made when their panels or placed stations ask (the manager needs the
-			// processes, whose windows are bound with the other windows).
-			Container.DeclareSignal<OpenStation>();
-			Container.Bind<StationManager.Transitions>().AsSingle();
-			Container.Bind<StationManager>().AsSingle();
-
 			// Quests, tutorial and markers.
 			Container.Bind<QuestManager>().AsSingle();
 			Container.Bind<InteractableTutorialManager>().AsSingle();
