@@ -156,8 +156,8 @@ namespace Survival.Tests
 		}
 
 		/// <summary>
-		/// Attaches the shop panel (its view from PrefabsInstaller) and lets it listen, as the bank
-		/// window does.
+		/// Attaches the shop panel (bound by PrefabsInstaller) and lets it listen, as the bank window
+		/// does.
 		/// </summary>
 		private static UIRegularIAPsPanel OpenShop(GameScene game)
 		{
