@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Construct;
 using Construct.Model;
 using Containers;
@@ -115,6 +116,7 @@ namespace Survival.Tests
 			{
 				folder = game.SaveFolder;
 				game.Container.Resolve<StackContainer>().Put(new ThingType("FishFresh"), 3);
+				game.Container.Resolve<ContainersFactory>().Entry("Cell2" + "chest1", new LongEntry { Key = "Cell2" }).Value = 1;
 				var player = game.Container.Resolve<PlayerManager>();
 				player.Create();
 				player.Save();
@@ -123,6 +125,9 @@ namespace Survival.Tests
 			{
 				Assert.False(game.Container.Resolve<PlayerManager>().IsNewPlayer);
 				Assert.Equal(3, game.Container.Resolve<StackContainer>().Count("FishFresh"));
+				LongEntry entry = game.Container.Resolve<ContainersFactory>().Entry("Cell2" + "chest1", new LongEntry { Key = "Cell2" });
+				Assert.Equal("Cell2", entry.Key);
+				Assert.Equal(1, entry.Value);
 			}
 		}
 
@@ -137,7 +142,8 @@ namespace Survival.Tests
 
 				var inventory = game.Container.Resolve<StackContainer>();
 				inventory.Put(new ThingType("FishFried"), 1);
-				game.Container.Resolve<Survival.Windows.Consumator>().Consume(game.Container.ResolveId<IStorage>("belt").Cells[0]);
+				var fish = new[] { "belt", "backpack" }.SelectMany(id => game.Container.ResolveId<IStorage>(id).Cells).First(c => !c.IsEmpty() && c.Thing.Uid.Uid == "FishFried");
+				game.Container.Resolve<Survival.Windows.Consumator>().Consume(fish);
 
 				Assert.Equal(100, status.Hunger.Value);
 				Assert.Equal(0, inventory.Count("FishFried"));

@@ -14,6 +14,7 @@ using DefaultNamespace;
 using LoadLevelManager;
 using LoadLevelManager.Signals;
 using Other;
+using Setting.Models;
 using Spreadsheets.Stepables;
 using Acme.Market;
 using Construct.Model;
@@ -76,6 +77,7 @@ namespace Installers
 		[SerializeField] private QuestsDataBase _quests;
 		[SerializeField] private GoodsList _goods;
 		[SerializeField] private IAPsDataBase _iaps;
+		[SerializeField] private GameSettings _gameSettings;
 		[SerializeField] private MovementControllerSettings _movementSettings;
 		[SerializeField] private ExtendableBackpackSettings _backpackSettings;
 		[SerializeField] private DropContainers _dropContainers;
@@ -83,6 +85,11 @@ namespace Installers
 
 		[SerializeField] private MapEvents _mapEvents;
 		[SerializeField] private LocalPushManager.Settings _localPush = new LocalPushManager.Settings();
+
+		[SerializeField] private Survival.Controllers.Windows.ProcessesSettings _processes;
+		[SerializeField] private Survival.Activities.Pickup.Settings _pickup = new Survival.Activities.Pickup.Settings { RayCastLayer = LayerMask.GetMask("Item") };
+		[SerializeField] private Survival.Activities.Station.Settings _station = new Survival.Activities.Station.Settings { RayCastLayer = LayerMask.GetMask("Station") };
+		[SerializeField] private Survival.Activities.Boat.Settings _boat = new Survival.Activities.Boat.Settings { RayCastLayer = LayerMask.GetMask("Default") };
 
 		public override void InstallBindings()
 		{
@@ -107,6 +114,7 @@ namespace Installers
 			InstallModel();
 			InstallWindows();
 			InstallWorld();
+			InstallGame();
 
 			// Ads (helper ads): AdvertiseShow over the app-wide AdvertiseManager (AdvertiseInstaller),
 			// its attention popup and the audio mixer whose volume it sets; interstitials on window close.
@@ -125,6 +133,7 @@ namespace Installers
 		private void InstallWindows()
 		{
 			Container.DeclareSignal<ClothDragRelease.PutCloth>();
+			Container.BindInstance(_gameSettings);
 
 			// Popups.
 			Container.Bind<AlertPopupManager>().AsSingle();
@@ -135,6 +144,7 @@ namespace Installers
 			Container.Bind<BackpackInfoManager>().AsSingle();
 			Container.Bind<HpAlertManager>().AsSingle();
 			Container.Bind<HpAlertManager.Transitions>().AsSingle();
+			Container.Bind<PauseManager>().AsSingle();
 
 			// The backpack window and its panels.
 			Container.Bind<BackpackManager>().AsSingle();
@@ -145,6 +155,25 @@ namespace Installers
 			Container.Bind<InventoryInfoManagerNEW>().AsSingle();
 			Container.Bind<InventoryInfoManagerNEW.Transitions>().AsSingle();
 			Container.Bind<IBackpack>().FromMethod(c => Container.Resolve<InventoryInfoManagerNEW>());
+			Container.Bind<Survival.Windows.Panels.DropContainerManager>().AsSingle();
+			Container.Bind<Survival.Windows.Panels.DropContainerManager.Transitions>().AsSingle();
+			Container.Bind<IBackpack>().FromMethod(c => Container.Resolve<Survival.Windows.Panels.DropContainerManager>());
+			Container.Bind<DropContainerManagerClosed>().AsSingle();
+			Container.Bind<DropContainerManagerClosed.Transitions>().AsSingle();
+			Container.Bind<IBackpack>().FromMethod(c => Container.Resolve<DropContainerManagerClosed>());
+			Container.Bind<ChestManager>().AsSingle();
+			Container.Bind<ChestManager.Transitions>().AsSingle();
+			Container.Bind<IBackpack>().FromMethod(c => Container.Resolve<ChestManager>());
+			Container.Bind<ChristmasManager>().AsSingle();
+			Container.Bind<ChristmasManager.Transitions>().AsSingle();
+			Container.Bind<IBackpack>().FromMethod(c => Container.Resolve<ChristmasManager>());
+			Container.Bind<ManufactureManager>().AsSingle();
+			Container.Bind<ManufactureManager.Transitions>().AsSingle();
+			Container.Bind<IBackpack>().FromMethod(c => Container.Resolve<ManufactureManager>());
+			Container.Bind<DoubleRewardManager>().AsSingle();
+			Container.Bind<DoubleRewardManager.Transitions>().AsSingle();
+			Container.Bind<DublonChestOpenManager>().AsSingle();
+			Container.Bind<DublonChestOpenManager.Transitions>().AsSingle();
 
 			// The crafting window and its panels.
 			Container.Bind<CraftingManager>().AsSingle();
@@ -160,7 +189,7 @@ namespace Installers
 			Container.Bind<IBank>().FromMethod(c => Container.Resolve<RegularIAPsManager>());
 
 			// The HUD and its panels.
-			Container.Bind<HudPanelManager>().AsSingle();
+			Container.BindInterfacesAndSelfTo<HudPanelManager>().AsSingle();
 			Container.Bind<HealthManager>().AsSingle();
 			Container.Bind<IHud>().FromMethod(c => Container.Resolve<HealthManager>());
 			Container.Bind<HudBeltManager>().AsSingle();
@@ -169,6 +198,8 @@ namespace Installers
 			Container.Bind<IHud>().FromMethod(c => Container.Resolve<HudDamageManager>());
 			Container.Bind<ConsoleManager>().AsSingle();
 			Container.Bind<IHud>().FromMethod(c => Container.Resolve<ConsoleManager>());
+			Container.Bind<HudFishingBobber>().AsSingle();
+			Container.Bind<IHud>().FromMethod(c => Container.Resolve<HudFishingBobber>());
 			Container.Bind<LowStatusManager>().AsSingle();
 			Container.Bind<LowStatusManager.Transitions>().AsSingle();
 		}
@@ -299,6 +330,41 @@ namespace Installers
 			Container.Bind<MapEventsManager>().AsSingle();
 			Container.BindInstance(_localPush);
 			Container.Bind<LocalPushManager>().AsSingle();
+		}
+
+		/// <summary>
+		/// The game (helper game): the save, the timed-process slots and their windows, the stations,
+		/// the inventory's overflow, and the action button's activities (List&lt;IActivity&gt;, each
+		/// also bound as itself). The coins are DublonsInstaller's; the views are PrefabsInstaller's.
+		/// </summary>
+		private void InstallGame()
+		{
+			Container.DeclareSignal<OpenStation>();
+			Container.BindInstance(_processes);
+			Container.Bind<ProcessesManager>().AsSingle();
+			Container.Bind<ProcessesManager.Transitions>().AsSingle();
+			Container.Bind<Survival.Controllers.Windows.NeedMore.NeedMoreProcessesManager>().AsSingle();
+			Container.Bind<Survival.Controllers.Windows.NeedMore.NeedMoreProcessesManager.Transitions>().AsSingle();
+			Container.Bind<Survival.Controllers.Processes.Windows.NeedMore.NeedMoreProcessesManager2>().AsSingle();
+			Container.Bind<Survival.Controllers.Processes.Windows.BuyMore.BuyMoreManager>().AsSingle();
+			Container.BindInterfacesAndSelfTo<SaveGameManager>().AsSingle();
+			Container.BindInterfacesAndSelfTo<StationManager>().AsSingle();
+			Container.Bind<StationManager.Transitions>().AsSingle();
+			Container.BindInterfacesAndSelfTo<InventoryObserver>().AsSingle();
+			Container.Bind<InventoryObserver.Transitions>().AsSingle();
+
+			// The action button's activities.
+			Container.Bind<Caster>().AsSingle();
+			Container.BindInstance(_pickup);
+			Container.BindInstance(_station);
+			Container.BindInstance(_boat);
+			Container.Bind<Survival.Activities.Boat.Transitions>().AsSingle();
+			Container.BindInterfacesAndSelfTo<Survival.Activities.Pickup>().AsSingle();
+			Container.BindInterfacesAndSelfTo<Survival.Activities.Station>().AsSingle();
+			Container.BindInterfacesAndSelfTo<Survival.Activities.Boat>().AsSingle();
+			Container.BindInterfacesAndSelfTo<Survival.Activities.Consume>().AsSingle();
+			Container.BindInterfacesAndSelfTo<Survival.Activities.Swimming>().AsSingle();
+			Container.BindInterfacesAndSelfTo<Survival.Activities.Nothing>().AsSingle();
 		}
 
 		private void OnApplicationQuit()
