@@ -1,7 +1,8 @@
 // Engine stand-in internals (not in Unity): the blank placeholders that stand for the references a scene,
 // prefab or asset would have set in the editor. A null serialized field of a concrete Component type gets a
 // new child GameObject (named after the field) holding that component, a GameObject field an empty child, a
-// ScriptableObject field the asset of its type; filled recursively, each type once on a path, to a fixed depth.
+// ScriptableObject field the asset of its type, a [Serializable] class, list or array field a new (empty)
+// instance, as Unity's deserializer never leaves one null; filled recursively, each type once on a path, to a fixed depth.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -57,12 +58,24 @@ namespace UnityEngine
 					}
 					else if (typeof(ScriptableObject).IsAssignableFrom(type) && !type.IsAbstract && type != typeof(ScriptableObject))
 						f.SetValue(owner, Asset(type));
+					else if (type.IsArray)
+						f.SetValue(owner, Array.CreateInstance(type.GetElementType(), 0));
+					else if (IsSerializableClass(type))
+						f.SetValue(owner, Activator.CreateInstance(type));
 				}
 			}
 			finally
 			{
 				path.RemoveAt(path.Count - 1);
 			}
+		}
+
+		private static bool IsSerializableClass(Type type)
+		{
+			if (type.IsGenericType)
+				return type.GetGenericTypeDefinition() == typeof(List<>);
+			return type.IsClass && !type.IsAbstract && type.IsSerializable && type != typeof(object)
+				&& !typeof(Object).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null;
 		}
 
 		/// <summary>A child of a component's GameObject, or for a ScriptableObject a new root prefab GameObject.</summary>
