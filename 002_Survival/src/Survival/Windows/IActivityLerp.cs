@@ -1,8 +1,8 @@
 namespace Survival.Windows
 {
 	/// <summary>
-	/// An activity done by holding the action button: Press is called each frame while held
-	/// (returns the power 0..1), Release when let go, NotActual when it stops being offered.
+	/// An activity done by holding the action button: whether it is in use, the power built while
+	/// held (0..1), the release, and the end when it stops being actual.
 	/// </summary>
 	public interface IActivityLerp : IActivity
 	{
