@@ -40,9 +40,6 @@ namespace Survival.Tests
 			}
 		}
 
-		/// <summary>
-		/// Binds a view as PrefabsInstaller does: one clone of its prefab, made by the interface factory.
-		/// </summary>
 		private static void Tap(Component view, string button)
 		{
 			view.transform.Find(button).GetComponent<Button>().onClick.Invoke();
