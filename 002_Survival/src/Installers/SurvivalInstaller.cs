@@ -87,6 +87,7 @@ namespace Installers
 		[SerializeField] private LocalPushManager.Settings _localPush = new LocalPushManager.Settings();
 
 		[SerializeField] private Survival.Controllers.Windows.ProcessesSettings _processes;
+		[SerializeField] private Survival.Drawers.ArmsDrawer _armsDrawer;
 		[SerializeField] private Survival.Activities.Pickup.Settings _pickup = new Survival.Activities.Pickup.Settings { RayCastLayer = LayerMask.GetMask("Item") };
 		[SerializeField] private Survival.Activities.Station.Settings _station = new Survival.Activities.Station.Settings { RayCastLayer = LayerMask.GetMask("Station") };
 		[SerializeField] private Survival.Activities.Boat.Settings _boat = new Survival.Activities.Boat.Settings { RayCastLayer = LayerMask.GetMask("Default") };
@@ -355,11 +356,16 @@ namespace Installers
 
 			// The action button's activities.
 			Container.Bind<Caster>().AsSingle();
+			Container.BindInstance(_armsDrawer);
 			Container.BindInstance(_pickup);
 			Container.BindInstance(_station);
 			Container.BindInstance(_boat);
 			Container.Bind<Survival.Activities.Boat.Transitions>().AsSingle();
+			Container.BindInterfacesAndSelfTo<Survival.Activities.Arms>().AsSingle();
 			Container.BindInterfacesAndSelfTo<Survival.Activities.Pickup>().AsSingle();
+			Container.BindInterfacesAndSelfTo<Survival.Activities.Pickaxe>().AsSingle();
+			Container.BindInterfacesAndSelfTo<Survival.Activities.Hook>().AsSingle();
+			Container.BindInterfacesAndSelfTo<Survival.Activities.Fishing>().AsSingle();
 			Container.BindInterfacesAndSelfTo<Survival.Activities.Station>().AsSingle();
 			Container.BindInterfacesAndSelfTo<Survival.Activities.Boat>().AsSingle();
 			Container.BindInterfacesAndSelfTo<Survival.Activities.Consume>().AsSingle();

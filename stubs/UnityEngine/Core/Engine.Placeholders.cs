@@ -2,7 +2,8 @@
 // prefab or asset would have set in the editor. A null serialized field of a concrete Component type gets a
 // new child GameObject (named after the field) holding that component, a GameObject field an empty child, a
 // ScriptableObject field the asset of its type, a [Serializable] class, list or array field a new (empty)
-// instance, as Unity's deserializer never leaves one null; filled recursively, each type once on a path, to a fixed depth.
+// instance, as Unity's deserializer never leaves one null, and the entries of a list their references;
+// filled recursively, each type once on a path, to a fixed depth.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -43,6 +44,10 @@ namespace UnityEngine
 			{
 				foreach (FieldInfo f in SerializedFields(owner.GetType()))
 				{
+					if (f.GetValue(owner) is System.Collections.IList entries && !(entries is Array && f.FieldType.GetElementType().IsPrimitive))
+						foreach (object entry in entries)
+							if (entry != null && !(entry is Object) && IsSerializableClass(entry.GetType()))
+								FillEntry(entry, owner, path, depth);
 					if (f.GetValue(owner) != null)
 						continue;
 					Type type = f.FieldType;
@@ -67,6 +72,27 @@ namespace UnityEngine
 			finally
 			{
 				path.RemoveAt(path.Count - 1);
+			}
+		}
+
+		/// <summary>A [Serializable] entry of an owner's list: its null object references, as the editor sets them.</summary>
+		private static void FillEntry(object entry, Object owner, List<Type> path, int depth)
+		{
+			foreach (FieldInfo f in SerializedFields(entry.GetType()))
+			{
+				if (f.GetValue(entry) != null)
+					continue;
+				Type type = f.FieldType;
+				if (type == typeof(GameObject))
+					f.SetValue(entry, NewChild(owner, f.Name));
+				else if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type != typeof(Component) && type != typeof(Behaviour) && type != typeof(MonoBehaviour) && !path.Contains(type))
+				{
+					GameObject child = NewChild(owner, f.Name);
+					f.SetValue(entry, AddComponent(child, type));
+					FillHierarchy(child, path, depth + 1);
+				}
+				else if (typeof(ScriptableObject).IsAssignableFrom(type) && !type.IsAbstract && type != typeof(ScriptableObject))
+					f.SetValue(entry, Asset(type));
 			}
 		}
 
