@@ -1,18 +1,11 @@
 using System;
 using System.Collections.Generic;
-using Acme.Gui;
 using Acme.Gui.Controllers;
-using Acme.Gui.Signals;
-using Survival.Views;
-using Survival.Views.Panels;
 using Survival.Views.UIView;
-using Survival.Widgets;
-using Survival.Widgets.UI.Button;
 using Survival.Windows;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using Zenject;
 
 namespace Survival.Tests
 {
@@ -40,9 +33,6 @@ namespace Survival.Tests
 			}
 		}
 
-		/// <summary>
-		/// Binds a view as PrefabsInstaller does: one clone of its prefab, made by the interface factory.
-		/// </summary>
 		private static void Tap(Component view, string button)
 		{
 			view.transform.Find(button).GetComponent<Button>().onClick.Invoke();
