@@ -38,6 +38,31 @@ namespace Survival.Tests
 		}
 
 		[Fact]
+		public void PickedItemsGoToTheInventoryAndOverflowOpensThePopup()
+		{
+			using (var game = new GameScene())
+			{
+				var inventory = game.Container.Resolve<StackContainer>();
+				var messages = new List<int>();
+				game.Container.Resolve<AddItemMessage>().Listen((thing, count) => messages.Add(count));
+				var addItem = game.Container.Resolve<AddItem>();
+				var popup = game.Container.Resolve<Survival.Views.UIView.UINotEnoughSpacePopup>();
+				game.Frames(1);
+
+				addItem.Fire("Plank", 3);
+				Assert.Equal(3, inventory.Count("Plank"));
+				Assert.Equal(new[] { 3 }, messages);
+
+				inventory.Put(new ThingType("Thatch"), 25 * 20 - 20);
+				addItem.Fire("Plank", 20);
+				Assert.Equal(20, inventory.Count("Plank"));
+				game.Frames(10);
+
+				Assert.True(popup.isActiveAndEnabled);
+			}
+		}
+
+		[Fact]
 		public void DroppedStacksCombineUpToStackSizeOrSwap()
 		{
 			using (var game = new GameScene())
@@ -105,6 +130,31 @@ namespace Survival.Tests
 				Assert.True(builder.IsItemAlreadyBuilded("Campfire"));
 				Assert.Equal(3f, builder.GetRaftLengthByCoordX());
 				Assert.NotEqual(new Vector3(1, 0, 0), builder.GetFreeSectionAir(Air.Ground, Air.Center));
+			}
+		}
+
+		[Fact]
+		public void CampfireOnTheRaftFriesFishOverTime()
+		{
+			using (var game = new GameScene())
+			{
+				var builder = game.Container.Resolve<Builder>();
+				var constructions = game.Container.Resolve<Constructions>();
+				builder.Create(constructions.Find("ThatchFoundation"), Air.Ground, Vector3.zero, Quaternion.identity);
+				ConstructionInstance campfire = builder.Create(constructions.Find("Campfire"), Air.Center, Vector3.zero, Quaternion.identity);
+				game.Frames(1);
+				StationInstance station = game.Container.Resolve<StationManager>().FindInstance("S" + campfire.Uid);
+				Assert.Equal("Manufacture", station.Kind);
+
+				station.SetRecipe(0);
+				game.Container.Resolve<ContainersFactory>().Cell(station.StorageInput).Put(0, new ThingType("FishFresh"), 2);
+				station.Refresh(1000);
+				Assert.Equal(180, station.Manufacture.Estimaged);
+				station.Refresh(1000 + 180);
+
+				Assert.Equal("FishFried", station.StorageOutput.Cells[0].Thing.Uid.Uid);
+				Assert.Equal(1, station.StorageInput.Cells[0].Quantity);
+				Assert.Equal(180, station.Manufacture.Estimaged);
 			}
 		}
 
