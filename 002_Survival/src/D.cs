@@ -11,8 +11,8 @@ public static class D
 		Debug.Log(string.Join(" ", values));
 	}
 
-	public static LogLine Plain(string text)
+	public static LogLine Plain(params object[] values)
 	{
-		return new LogLine(text);
+		return new LogLine(string.Join(" ", values));
 	}
 }

@@ -19,6 +19,11 @@ using Spreadsheets.Stepables;
 using Acme.Market;
 using Construct.Model;
 using DamageSystem;
+using DamageSystem.HelthBar;
+using DefaultNamespace.Survival.Ai.Enemy;
+using DefaultNamespace.Survival.Islands;
+using DefaultNamespace.Survival.Islands.Data;
+using DefaultNamespace.Survival.Islands.View.Windows.Managers;
 using Containers;
 using Containers.Controllers;
 using DefaultNamespace.Markers;
@@ -30,6 +35,8 @@ using Push.Local;
 using Quests.Signals;
 using Stories.Signals.StoriesSignals;
 using Survival.Ai.Vehicles;
+using Survival.Ai;
+using Survival.Components;
 using Survival.Controllers;
 using Survival.Drag;
 using Survival.Map;
@@ -83,6 +90,15 @@ namespace Installers
 		[SerializeField] private DropContainers _dropContainers;
 		[SerializeField] private Movement _player;
 
+		[SerializeField] private EnemyModels _enemyModels;
+		[SerializeField] private UIModelEnemy _enemyPrefabs;
+		[SerializeField] private EnemyOnIslands _enemyOnIslands;
+		[SerializeField] private IslandsEnvironmentObjects _islandsEnvironment;
+		[SerializeField] private IslandPrefabs _islandPrefabs;
+		[SerializeField] private TrashPrefabs _trashPrefabs;
+		[SerializeField] private IslandRequired _islandRequired;
+		[SerializeField] private PickableSpawner.Settings _pickableSpawner = new PickableSpawner.Settings();
+		[SerializeField] private FloatingItemsManager.Settings _floatingItems = new FloatingItemsManager.Settings();
 		[SerializeField] private MapEvents _mapEvents;
 		[SerializeField] private LocalPushManager.Settings _localPush = new LocalPushManager.Settings();
 
@@ -316,12 +332,27 @@ namespace Installers
 		}
 
 		/// <summary>
-		/// The world: the rafts that bring enemies, the player's death, resource nodes, the tools'
-		/// sound channel, and the map events and pushes (the Map scene's own classes: MapInstaller).
+		/// The world: enemies (the shark, the zombies and their rafts) with their health bars and
+		/// damage, the player's death, the islands, floating pickups, resource nodes, the tools' sound
+		/// channel, and the map events and pushes (the Map scene's own classes: MapInstaller).
 		/// </summary>
 		private void InstallWorld()
 		{
+			Container.DeclareSignal<EnemyCreate>();
+			Container.DeclareSignal<EnemyDestroy>();
+			Container.DeclareSignal<OnPickupDropContainer>();
 			Container.DeclareSignal<VehicleManagement>();
+			WorldPrefabs.FillEnemies(_enemyPrefabs);
+			WorldPrefabs.FillIslands(_islandPrefabs, _islandsEnvironment, _trashPrefabs);
+			Container.BindInstance(_enemyModels);
+			Container.BindInstance(_enemyPrefabs);
+			Container.Bind<Survival.Controllers.DropContainerManager.Transitions>().AsSingle();
+			Container.Bind<Survival.Controllers.DropContainerManager>().AsSingle();
+			Container.BindInterfacesAndSelfTo<EnemyFabric>().AsSingle();
+			Container.BindInterfacesAndSelfTo<EnemySpawingManager>().AsSingle();
+			Container.Bind<EnemySpawingManagerForIsland>().AsSingle();
+			Container.Bind<HealthBarManager>().AsSingle();
+			Container.Bind<DamageManager>().AsSingle();
 			Container.BindInterfacesAndSelfTo<VehiclesSpawingManager>().AsSingle();
 			Container.BindInterfacesAndSelfTo<PlayerDeath>().AsSingle();
 			Container.Bind<ResourcesManager>().AsSingle();
@@ -330,6 +361,26 @@ namespace Installers
 			Container.Bind<MapEventsManager>().AsSingle();
 			Container.BindInstance(_localPush);
 			Container.Bind<LocalPushManager>().AsSingle();
+
+			Container.BindInstance(_enemyOnIslands);
+			Container.BindInstance(_islandsEnvironment);
+			Container.BindInstance(_islandPrefabs);
+			Container.BindInstance(_trashPrefabs);
+			Container.BindInstance(_islandRequired);
+			Container.Bind<IslandsFabric>().AsSingle();
+			Container.Bind<IslandCheckConditions>().AsSingle();
+			Container.BindInterfacesAndSelfTo<MarkerInstaller>().AsSingle();
+			Container.Bind<SpawingObjectsManagerForIsland>().AsSingle();
+			Container.Bind<IslandsGenerator>().AsSingle().NonLazy();
+			Container.Bind<NoBoatWindowManager>().AsSingle();
+			Container.Bind<RequestManager>().AsSingle();
+			Container.Bind<SwimToIslandWindowManager>().AsSingle();
+
+			Container.Bind<PoolManager>().AsSingle();
+			Container.BindInstance(_pickableSpawner);
+			Container.BindInterfacesAndSelfTo<PickableSpawner>().AsSingle();
+			Container.BindInstance(_floatingItems);
+			Container.BindInterfacesAndSelfTo<FloatingItemsManager>().AsSingle();
 		}
 
 		/// <summary>

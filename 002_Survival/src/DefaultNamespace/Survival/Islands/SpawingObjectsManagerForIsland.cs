@@ -498,7 +498,7 @@ namespace DefaultNamespace.Survival.Islands
                 // the FindBoxes quest already started, otherwise OnQuestStart adds them later.
                 if (TutorDone())
                 {
-                    _markerInstaller.CreateMarkers(_objects);
+                    _markerInstaller.CreateMarkers(_objects, false);
                 }
                 else if (_lastStartQuest == "Tutorial37_FindBoxes")
                 {
