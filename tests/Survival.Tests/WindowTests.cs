@@ -1,18 +1,11 @@
 using System;
 using System.Collections.Generic;
-using Acme.Gui;
 using Acme.Gui.Controllers;
-using Acme.Gui.Signals;
-using Survival.Views;
-using Survival.Views.Panels;
 using Survival.Views.UIView;
-using Survival.Widgets;
-using Survival.Widgets.UI.Button;
 using Survival.Windows;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using Zenject;
 
 namespace Survival.Tests
 {
