@@ -21,10 +21,21 @@ namespace Survival.Tests
 {
 	public class ModelTests
 	{
+		/// <summary>
+		/// The game after its start (the new player's items given), with the player's storages emptied.
+		/// </summary>
+		private static GameScene EmptyInventory()
+		{
+			var game = new GameScene();
+			game.Frames(2);
+			game.Container.Resolve<ContainersFactory>().RemoveAllContainers();
+			return game;
+		}
+
 		[Fact]
 		public void FullInventoryRefusesItemsAndKeepsWhatItHas()
 		{
-			using (var game = new GameScene())
+			using (var game = EmptyInventory())
 			{
 				var inventory = game.Container.Resolve<StackContainer>();
 				var plank = new ThingType("Plank");
@@ -40,14 +51,13 @@ namespace Survival.Tests
 		[Fact]
 		public void PickedItemsGoToTheInventoryAndOverflowOpensThePopup()
 		{
-			using (var game = new GameScene())
+			using (var game = EmptyInventory())
 			{
 				var inventory = game.Container.Resolve<StackContainer>();
 				var messages = new List<int>();
 				game.Container.Resolve<AddItemMessage>().Listen((thing, count) => messages.Add(count));
 				var addItem = game.Container.Resolve<AddItem>();
 				var popup = game.Container.Resolve<Survival.Views.UIView.UINotEnoughSpacePopup>();
-				game.Frames(1);
 
 				addItem.Fire("Plank", 3);
 				Assert.Equal(3, inventory.Count("Plank"));
@@ -65,7 +75,7 @@ namespace Survival.Tests
 		[Fact]
 		public void DroppedStacksCombineUpToStackSizeOrSwap()
 		{
-			using (var game = new GameScene())
+			using (var game = EmptyInventory())
 			{
 				var factory = game.Container.Resolve<ContainersFactory>();
 				CellContainer backpack = factory.Cell(game.Container.ResolveId<IStorage>("backpack"));
@@ -88,7 +98,7 @@ namespace Survival.Tests
 		[Fact]
 		public void SelectedStackIsSplitThenDraggedOntoAnother()
 		{
-			using (var game = new GameScene())
+			using (var game = EmptyInventory())
 			{
 				var selection = game.Container.Resolve<SelectionManager>();
 				IStorage backpack = game.Container.ResolveId<IStorage>("backpack");
@@ -138,12 +148,15 @@ namespace Survival.Tests
 		{
 			using (var game = new GameScene())
 			{
+				game.Frames(2);
 				var builder = game.Container.Resolve<Builder>();
 				var constructions = game.Container.Resolve<Constructions>();
 				builder.Create(constructions.Find("ThatchFoundation"), Air.Ground, Vector3.zero, Quaternion.identity);
 				ConstructionInstance campfire = builder.Create(constructions.Find("Campfire"), Air.Center, Vector3.zero, Quaternion.identity);
+				Assert.NotNull(campfire);
 				game.Frames(1);
 				StationInstance station = game.Container.Resolve<StationManager>().FindInstance("S" + campfire.Uid);
+				Assert.NotNull(station);
 				Assert.Equal("Manufacture", station.Kind);
 
 				station.SetRecipe(0);
@@ -184,7 +197,7 @@ namespace Survival.Tests
 		[Fact]
 		public void HungerDecaysAndEatingRestoresIt()
 		{
-			using (var game = new GameScene())
+			using (var game = EmptyInventory())
 			{
 				var status = game.Container.Resolve<PlayerStatus>();
 				Engine.Frame(60f);

@@ -291,8 +291,6 @@ namespace Installers
 			Container.Bind<Consumator>().AsSingle();
 			Container.Bind<SelectionManager>().AsSingle();
 			Container.Bind<PickablesManager>().AsSingle();
-			Container.Bind<InventoryObserver.Transitions>().AsSingle();
-			Container.BindInterfacesAndSelfTo<InventoryObserver>().AsSingle();
 
 			// The player's vitals and the world clock.
 			Container.Bind<Status>().FromInstance(new Status("Health", 100, 0f, 0f, 0.5f, 0.25f));
