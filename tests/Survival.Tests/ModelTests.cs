@@ -48,6 +48,9 @@ namespace Survival.Tests
 				var addItem = game.Container.Resolve<AddItem>();
 				var popup = game.Container.Resolve<Survival.Views.UIView.UINotEnoughSpacePopup>();
 				game.Frames(1);
+				// The start gave the new player its first items; this test begins empty-handed.
+				foreach (var cell in new[] { "belt", "backpack" }.SelectMany(id => game.Container.ResolveId<IStorage>(id).Cells))
+					cell.Reset();
 
 				addItem.Fire("Plank", 3);
 				Assert.Equal(3, inventory.Count("Plank"));
@@ -138,6 +141,7 @@ namespace Survival.Tests
 		{
 			using (var game = new GameScene())
 			{
+				game.Frames(1);
 				var builder = game.Container.Resolve<Builder>();
 				var constructions = game.Container.Resolve<Constructions>();
 				builder.Create(constructions.Find("ThatchFoundation"), Air.Ground, Vector3.zero, Quaternion.identity);
