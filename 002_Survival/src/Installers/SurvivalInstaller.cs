@@ -310,6 +310,8 @@ namespace Installers
 			Container.Bind<Consumator>().AsSingle();
 			Container.Bind<SelectionManager>().AsSingle();
 			Container.Bind<PickablesManager>().AsSingle();
+			Container.Bind<InventoryObserver.Transitions>().AsSingle();
+			Container.BindInterfacesAndSelfTo<InventoryObserver>().AsSingle();
 
 			// The player's vitals and the world clock.
 			Container.Bind<Status>().FromInstance(new Status("Health", 100, 0f, 0f, 0.5f, 0.25f));
@@ -349,8 +351,6 @@ namespace Installers
 			WorldPrefabs.FillIslands(_islandPrefabs, _islandsEnvironment, _trashPrefabs);
 			Container.BindInstance(_enemyModels);
 			Container.BindInstance(_enemyPrefabs);
-			Container.Bind<Survival.Controllers.DropContainerManager.Transitions>().AsSingle();
-			Container.Bind<Survival.Controllers.DropContainerManager>().AsSingle();
 			Container.BindInterfacesAndSelfTo<EnemyFabric>().AsSingle();
 			Container.BindInterfacesAndSelfTo<EnemySpawingManager>().AsSingle();
 			Container.Bind<EnemySpawingManagerForIsland>().AsSingle();
