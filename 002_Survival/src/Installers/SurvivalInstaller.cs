@@ -347,8 +347,6 @@ namespace Installers
 			WorldPrefabs.FillIslands(_islandPrefabs, _islandsEnvironment, _trashPrefabs);
 			Container.BindInstance(_enemyModels);
 			Container.BindInstance(_enemyPrefabs);
-			Container.Bind<Survival.Controllers.DropContainerManager.Transitions>().AsSingle();
-			Container.Bind<Survival.Controllers.DropContainerManager>().AsSingle();
 			Container.BindInterfacesAndSelfTo<EnemyFabric>().AsSingle();
 			Container.BindInterfacesAndSelfTo<EnemySpawingManager>().AsSingle();
 			Container.Bind<EnemySpawingManagerForIsland>().AsSingle();
@@ -386,8 +384,8 @@ namespace Installers
 
 		/// <summary>
 		/// The game (helper game): the save, the timed-process slots and their windows, the stations,
-		/// the inventory's overflow, and the action button's activities (List&lt;IActivity&gt;, each
-		/// also bound as itself). The coins are DublonsInstaller's; the views are PrefabsInstaller's.
+		/// and the action button's activities (List&lt;IActivity&gt;, each also bound as itself). The
+		/// coins are DublonsInstaller's; the views are PrefabsInstaller's.
 		/// </summary>
 		private void InstallGame()
 		{
@@ -402,8 +400,6 @@ namespace Installers
 			Container.BindInterfacesAndSelfTo<SaveGameManager>().AsSingle();
 			Container.BindInterfacesAndSelfTo<StationManager>().AsSingle();
 			Container.Bind<StationManager.Transitions>().AsSingle();
-			Container.BindInterfacesAndSelfTo<InventoryObserver>().AsSingle();
-			Container.Bind<InventoryObserver.Transitions>().AsSingle();
 
 			// The action button's activities.
 			Container.Bind<Caster>().AsSingle();
