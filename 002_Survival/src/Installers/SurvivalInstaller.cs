@@ -351,8 +351,6 @@ namespace Installers
 			WorldPrefabs.FillIslands(_islandPrefabs, _islandsEnvironment, _trashPrefabs);
 			Container.BindInstance(_enemyModels);
 			Container.BindInstance(_enemyPrefabs);
-			Container.Bind<Survival.Controllers.DropContainerManager.Transitions>().AsSingle();
-			Container.Bind<Survival.Controllers.DropContainerManager>().AsSingle();
 			Container.BindInterfacesAndSelfTo<EnemyFabric>().AsSingle();
 			Container.BindInterfacesAndSelfTo<EnemySpawingManager>().AsSingle();
 			Container.Bind<EnemySpawingManagerForIsland>().AsSingle();
@@ -406,8 +404,6 @@ namespace Installers
 			Container.BindInterfacesAndSelfTo<SaveGameManager>().AsSingle();
 			Container.BindInterfacesAndSelfTo<StationManager>().AsSingle();
 			Container.Bind<StationManager.Transitions>().AsSingle();
-			Container.BindInterfacesAndSelfTo<InventoryObserver>().AsSingle();
-			Container.Bind<InventoryObserver.Transitions>().AsSingle();
 
 			// The action button's activities.
 			Container.Bind<Caster>().AsSingle();
