@@ -384,8 +384,8 @@ namespace Installers
 
 		/// <summary>
 		/// The game (helper game): the save, the timed-process slots and their windows, the stations,
-		/// the inventory's overflow, and the action button's activities (List&lt;IActivity&gt;, each
-		/// also bound as itself). The coins are DublonsInstaller's; the views are PrefabsInstaller's.
+		/// and the action button's activities (List&lt;IActivity&gt;, each also bound as itself). The
+		/// coins are DublonsInstaller's; the views are PrefabsInstaller's.
 		/// </summary>
 		private void InstallGame()
 		{
