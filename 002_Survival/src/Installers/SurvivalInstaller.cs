@@ -172,6 +172,8 @@ namespace Installers
 			Container.Bind<InventoryInfoManagerNEW>().AsSingle();
 			Container.Bind<InventoryInfoManagerNEW.Transitions>().AsSingle();
 			Container.Bind<IBackpack>().FromMethod(c => Container.Resolve<InventoryInfoManagerNEW>());
+			Container.Bind<Survival.Controllers.DropContainerManager>().AsSingle();
+			Container.Bind<Survival.Controllers.DropContainerManager.Transitions>().AsSingle();
 			Container.Bind<Survival.Windows.Panels.DropContainerManager>().AsSingle();
 			Container.Bind<Survival.Windows.Panels.DropContainerManager.Transitions>().AsSingle();
 			Container.Bind<IBackpack>().FromMethod(c => Container.Resolve<Survival.Windows.Panels.DropContainerManager>());
@@ -308,6 +310,8 @@ namespace Installers
 			Container.Bind<Consumator>().AsSingle();
 			Container.Bind<SelectionManager>().AsSingle();
 			Container.Bind<PickablesManager>().AsSingle();
+			Container.Bind<InventoryObserver.Transitions>().AsSingle();
+			Container.BindInterfacesAndSelfTo<InventoryObserver>().AsSingle();
 
 			// The player's vitals and the world clock.
 			Container.Bind<Status>().FromInstance(new Status("Health", 100, 0f, 0f, 0.5f, 0.25f));
