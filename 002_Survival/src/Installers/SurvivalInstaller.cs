@@ -90,6 +90,7 @@ namespace Installers
 		[SerializeField] private Survival.Drawers.ArmsDrawer _armsDrawer;
 		[SerializeField] private Survival.Activities.Pickup.Settings _pickup = new Survival.Activities.Pickup.Settings { RayCastLayer = LayerMask.GetMask("Item") };
 		[SerializeField] private Survival.Activities.Station.Settings _station = new Survival.Activities.Station.Settings { RayCastLayer = LayerMask.GetMask("Station") };
+		[SerializeField] private Survival.Activities.PickupContainer.Settings _pickupContainer = new Survival.Activities.PickupContainer.Settings { RayCastLayer = LayerMask.GetMask("Default", "Enemy") };
 		[SerializeField] private Survival.Activities.Boat.Settings _boat = new Survival.Activities.Boat.Settings { RayCastLayer = LayerMask.GetMask("Default") };
 
 		public override void InstallBindings()
@@ -345,6 +346,7 @@ namespace Installers
 		private void InstallGame()
 		{
 			Container.DeclareSignal<OpenStation>();
+			Container.DeclareSignal<Survival.Components.OnPickupDropContainer>();
 			Container.BindInstance(_processes);
 			Container.Bind<ProcessesManager>().AsSingle();
 			Container.Bind<ProcessesManager.Transitions>().AsSingle();
@@ -361,6 +363,7 @@ namespace Installers
 			Container.BindInstance(_armsDrawer);
 			Container.BindInstance(_pickup);
 			Container.BindInstance(_station);
+			Container.BindInstance(_pickupContainer);
 			Container.BindInstance(_boat);
 			Container.Bind<Survival.Activities.Boat.Transitions>().AsSingle();
 			Container.BindInterfacesAndSelfTo<Survival.Activities.Arms>().AsSingle();
@@ -369,6 +372,7 @@ namespace Installers
 			Container.BindInterfacesAndSelfTo<Survival.Activities.Hook>().AsSingle();
 			Container.BindInterfacesAndSelfTo<Survival.Activities.Fishing>().AsSingle();
 			Container.BindInterfacesAndSelfTo<Survival.Activities.Station>().AsSingle();
+			Container.BindInterfacesAndSelfTo<Survival.Activities.PickupContainer>().AsSingle();
 			Container.BindInterfacesAndSelfTo<Survival.Activities.Boat>().AsSingle();
 			Container.BindInterfacesAndSelfTo<Survival.Activities.Consume>().AsSingle();
 			Container.BindInterfacesAndSelfTo<Survival.Activities.Swimming>().AsSingle();
