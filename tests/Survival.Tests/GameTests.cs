@@ -104,5 +104,21 @@ namespace Survival.Tests
 				Assert.Equal(1, belt.Cells[0].Quantity);
 			}
 		}
+
+		[Fact]
+		public void CoinsBuyAnExtraProcessSlot()
+		{
+			using (var game = new GameScene(FirstStart()))
+			{
+				game.Frames(1);
+				var processes = game.Container.Resolve<ProcessesManager>();
+				Assert.Equal(3, processes.GetMax());
+
+				processes.BuyProcess(1);
+
+				Assert.Equal(4, processes.GetMax());
+				Assert.Equal(80, game.Container.Resolve<DublonsManager>().GetDublons());
+			}
+		}
 	}
 }
