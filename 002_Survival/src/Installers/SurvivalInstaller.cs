@@ -387,13 +387,12 @@ namespace Installers
 
 		/// <summary>
 		/// The game (helper game): the save, the timed-process slots and their windows, the stations,
-		/// and the action button's activities (List&lt;IActivity&gt;, each also bound as itself). The
-		/// coins are DublonsInstaller's; the views are PrefabsInstaller's.
+		/// the inventory's overflow, and the action button's activities (List&lt;IActivity&gt;, each
+		/// also bound as itself). The coins are DublonsInstaller's; the views are PrefabsInstaller's.
 		/// </summary>
 		private void InstallGame()
 		{
 			Container.DeclareSignal<OpenStation>();
-			Container.DeclareSignal<Survival.Components.OnPickupDropContainer>();
 			Container.BindInstance(_processes);
 			Container.Bind<ProcessesManager>().AsSingle();
 			Container.Bind<ProcessesManager.Transitions>().AsSingle();
@@ -404,6 +403,8 @@ namespace Installers
 			Container.BindInterfacesAndSelfTo<SaveGameManager>().AsSingle();
 			Container.BindInterfacesAndSelfTo<StationManager>().AsSingle();
 			Container.Bind<StationManager.Transitions>().AsSingle();
+			Container.BindInterfacesAndSelfTo<InventoryObserver>().AsSingle();
+			Container.Bind<InventoryObserver.Transitions>().AsSingle();
 
 			// The action button's activities.
 			Container.Bind<Caster>().AsSingle();
