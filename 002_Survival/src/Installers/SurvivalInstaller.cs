@@ -418,6 +418,8 @@ namespace Installers
 			Container.BindInterfacesAndSelfTo<Survival.Activities.Pickup>().AsSingle();
 			Container.BindInterfacesAndSelfTo<Survival.Activities.Pickaxe>().AsSingle();
 			Container.BindInterfacesAndSelfTo<Survival.Activities.Hook>().AsSingle();
+			Container.BindInterfacesAndSelfTo<Survival.Activities.Spear>().AsSingle();
+			Container.BindInterfacesAndSelfTo<Survival.Activities.Axe>().AsSingle();
 			Container.BindInterfacesAndSelfTo<Survival.Activities.Fishing>().AsSingle();
 			Container.BindInterfacesAndSelfTo<Survival.Activities.Station>().AsSingle();
 			Container.BindInterfacesAndSelfTo<Survival.Activities.PickupContainer>().AsSingle();
