@@ -348,8 +348,6 @@ namespace Installers
 			WorldPrefabs.FillIslands(_islandPrefabs, _islandsEnvironment, _trashPrefabs);
 			Container.BindInstance(_enemyModels);
 			Container.BindInstance(_enemyPrefabs);
-			Container.Bind<Survival.Controllers.DropContainerManager.Transitions>().AsSingle();
-			Container.Bind<Survival.Controllers.DropContainerManager>().AsSingle();
 			Container.BindInterfacesAndSelfTo<EnemyFabric>().AsSingle();
 			Container.BindInterfacesAndSelfTo<EnemySpawingManager>().AsSingle();
 			Container.Bind<EnemySpawingManagerForIsland>().AsSingle();
