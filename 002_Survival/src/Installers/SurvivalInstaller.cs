@@ -387,7 +387,7 @@ namespace Installers
 
 		/// <summary>
 		/// The game (helper game): the save, the timed-process slots and their windows, the stations,
-		/// the inventory's overflow, and the action button's activities (List&lt;IActivity&gt;, each
+		/// the loot containers, and the action button's activities (List&lt;IActivity&gt;, each
 		/// also bound as itself). The coins are DublonsInstaller's; the views are PrefabsInstaller's.
 		/// </summary>
 		private void InstallGame()
@@ -403,8 +403,8 @@ namespace Installers
 			Container.BindInterfacesAndSelfTo<SaveGameManager>().AsSingle();
 			Container.BindInterfacesAndSelfTo<StationManager>().AsSingle();
 			Container.Bind<StationManager.Transitions>().AsSingle();
-			Container.BindInterfacesAndSelfTo<InventoryObserver>().AsSingle();
-			Container.Bind<InventoryObserver.Transitions>().AsSingle();
+			Container.Bind<Survival.Controllers.DropContainerManager>().AsSingle();
+			Container.Bind<Survival.Controllers.DropContainerManager.Transitions>().AsSingle();
 
 			// The action button's activities.
 			Container.Bind<Caster>().AsSingle();
