@@ -106,6 +106,7 @@ namespace Installers
 		[SerializeField] private Survival.Drawers.ArmsDrawer _armsDrawer;
 		[SerializeField] private Survival.Activities.Pickup.Settings _pickup = new Survival.Activities.Pickup.Settings { RayCastLayer = LayerMask.GetMask("Item") };
 		[SerializeField] private Survival.Activities.Station.Settings _station = new Survival.Activities.Station.Settings { RayCastLayer = LayerMask.GetMask("Station") };
+		[SerializeField] private Survival.Activities.PickupContainer.Settings _pickupContainer = new Survival.Activities.PickupContainer.Settings { RayCastLayer = LayerMask.GetMask("Default", "Enemy") };
 		[SerializeField] private Survival.Activities.Boat.Settings _boat = new Survival.Activities.Boat.Settings { RayCastLayer = LayerMask.GetMask("Default") };
 
 		public override void InstallBindings()
@@ -388,8 +389,8 @@ namespace Installers
 
 		/// <summary>
 		/// The game (helper game): the save, the timed-process slots and their windows, the stations,
-		/// and the action button's activities (List&lt;IActivity&gt;, each also bound as itself). The
-		/// coins are DublonsInstaller's; the views are PrefabsInstaller's.
+		/// the loot containers, and the action button's activities (List&lt;IActivity&gt;, each
+		/// also bound as itself). The coins are DublonsInstaller's; the views are PrefabsInstaller's.
 		/// </summary>
 		private void InstallGame()
 		{
@@ -404,20 +405,26 @@ namespace Installers
 			Container.BindInterfacesAndSelfTo<SaveGameManager>().AsSingle();
 			Container.BindInterfacesAndSelfTo<StationManager>().AsSingle();
 			Container.Bind<StationManager.Transitions>().AsSingle();
+			Container.Bind<Survival.Controllers.DropContainerManager>().AsSingle();
+			Container.Bind<Survival.Controllers.DropContainerManager.Transitions>().AsSingle();
 
 			// The action button's activities.
 			Container.Bind<Caster>().AsSingle();
 			Container.BindInstance(_armsDrawer);
 			Container.BindInstance(_pickup);
 			Container.BindInstance(_station);
+			Container.BindInstance(_pickupContainer);
 			Container.BindInstance(_boat);
 			Container.Bind<Survival.Activities.Boat.Transitions>().AsSingle();
 			Container.BindInterfacesAndSelfTo<Survival.Activities.Arms>().AsSingle();
 			Container.BindInterfacesAndSelfTo<Survival.Activities.Pickup>().AsSingle();
 			Container.BindInterfacesAndSelfTo<Survival.Activities.Pickaxe>().AsSingle();
 			Container.BindInterfacesAndSelfTo<Survival.Activities.Hook>().AsSingle();
+			Container.BindInterfacesAndSelfTo<Survival.Activities.Spear>().AsSingle();
+			Container.BindInterfacesAndSelfTo<Survival.Activities.Axe>().AsSingle();
 			Container.BindInterfacesAndSelfTo<Survival.Activities.Fishing>().AsSingle();
 			Container.BindInterfacesAndSelfTo<Survival.Activities.Station>().AsSingle();
+			Container.BindInterfacesAndSelfTo<Survival.Activities.PickupContainer>().AsSingle();
 			Container.BindInterfacesAndSelfTo<Survival.Activities.Boat>().AsSingle();
 			Container.BindInterfacesAndSelfTo<Survival.Activities.Consume>().AsSingle();
 			Container.BindInterfacesAndSelfTo<Survival.Activities.Swimming>().AsSingle();
