@@ -173,8 +173,6 @@ namespace Installers
 			Container.Bind<InventoryInfoManagerNEW>().AsSingle();
 			Container.Bind<InventoryInfoManagerNEW.Transitions>().AsSingle();
 			Container.Bind<IBackpack>().FromMethod(c => Container.Resolve<InventoryInfoManagerNEW>());
-			Container.Bind<Survival.Controllers.DropContainerManager>().AsSingle();
-			Container.Bind<Survival.Controllers.DropContainerManager.Transitions>().AsSingle();
 			Container.Bind<Survival.Windows.Panels.DropContainerManager>().AsSingle();
 			Container.Bind<Survival.Windows.Panels.DropContainerManager.Transitions>().AsSingle();
 			Container.Bind<IBackpack>().FromMethod(c => Container.Resolve<Survival.Windows.Panels.DropContainerManager>());
