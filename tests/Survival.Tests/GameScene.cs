@@ -1,10 +1,8 @@
 using System;
 using System.IO;
-using Acme.Gui;
-using Dublons;
-using Installers;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using Object = UnityEngine.Object;
 using Xunit;
 using Zenject;
 
@@ -20,14 +18,6 @@ namespace Survival.Tests
 	/// </summary>
 	public sealed class GameScene : IDisposable
 	{
-		private SceneContext _context;
-
-		static GameScene()
-		{
-			// The ProjectContext's installers, as the host names them: the app-wide ads and store.
-			ProjectContext.Installers.Add(go => go.AddComponent<AdvertiseInstaller>());
-		}
-
 		public GameScene(string saveFolder = null)
 		{
 			SaveFolder = saveFolder ?? Path.Combine(Path.GetTempPath(), "survival-tests", Guid.NewGuid().ToString("N"));
@@ -35,7 +25,7 @@ namespace Survival.Tests
 			Engine.Reset();
 			Application.persistentDataPath = SaveFolder;
 			Engine.AssetsFolder = Path.Combine(AppContext.BaseDirectory, "002_Survival", "Assets");
-			Engine.AddScene("Game", 0, BuildGame);
+			Host.Scenes.Fill();
 			SceneManager.LoadScene("Game");
 			Frames(1);
 		}
@@ -44,7 +34,7 @@ namespace Survival.Tests
 
 		public DiContainer Container
 		{
-			get { return _context.Container; }
+			get { return Object.FindObjectOfType<SceneContext>().Container; }
 		}
 
 		public void Frames(int count)
@@ -56,17 +46,6 @@ namespace Survival.Tests
 		public void Dispose()
 		{
 			Engine.Reset();
-		}
-
-		private void BuildGame()
-		{
-			Engine.SceneObject<UIHudController>();
-			Engine.SceneObject<UIHudInterface>();
-			_context = Engine.SceneObject<SceneContext>();
-			_context.Installers.Add(Engine.SceneObject<SurvivalInstaller>());
-			_context.Installers.Add(Engine.SceneObject<StatisticInstaller>());
-			_context.Installers.Add(Engine.SceneObject<DublonsInstaller>());
-			_context.ScriptableObjectInstallers.Add(Engine.Asset<PrefabsInstaller>());
 		}
 	}
 }
