@@ -16,10 +16,11 @@ namespace Host
 		{
 			if (ProjectContext.Installers.Count == 0)
 				ProjectContext.Installers.Add(go => go.AddComponent<AdvertiseInstaller>());
-			Engine.AddScene("Game", 0, BuildGame);
+			Engine.AddScene("Game", 0, () => Build());
+			Engine.AddScene("Map", 1, () => Build().Installers.Add(Engine.SceneObject<MapInstaller>()));
 		}
 
-		private static void BuildGame()
+		private static SceneContext Build()
 		{
 			Engine.SceneObject<UIHudController>();
 			Engine.SceneObject<UIHudInterface>();
@@ -28,6 +29,7 @@ namespace Host
 			context.Installers.Add(Engine.SceneObject<StatisticInstaller>());
 			context.Installers.Add(Engine.SceneObject<DublonsInstaller>());
 			context.ScriptableObjectInstallers.Add(Engine.Asset<PrefabsInstaller>());
+			return context;
 		}
 	}
 }
