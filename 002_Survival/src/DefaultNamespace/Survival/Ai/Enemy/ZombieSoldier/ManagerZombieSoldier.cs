@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Survival.Signals;
+using DefaultNamespace.Survival.Ai.Enemy.ZombieSwimmerAI;
 
 namespace DefaultNamespace.Survival.Ai.Enemy.ZombieSoldier
 {
@@ -7,12 +7,14 @@ namespace DefaultNamespace.Survival.Ai.Enemy.ZombieSoldier
 	/// An island zombie: it goes for the player, attacks while in reach and goes after the player
 	/// again when the player gets away; its remains stay on the island as loot.
 	/// </summary>
-	public class ManagerZombieSoldier : BaseEnemyManager
+	public class ManagerZombieSoldier : ManagerSwimmer
 	{
 		/// <summary>
 		/// How fast it closes in, as a factor of the model's movement speed.
 		/// </summary>
 		protected virtual float Acceleration => 1f;
+
+		protected override bool SinksWhenDead => false;
 
 		/// <summary>
 		/// Step 0 goes to the player, step 1 attacks and repeats on Done; a Fail goes after the
@@ -35,34 +37,13 @@ namespace DefaultNamespace.Survival.Ai.Enemy.ZombieSoldier
 			{
 				case 0:
 					_damageable.CreateEnemyMarker(false);
-					_move.MoveTo(Acceleration, OnReach);
+					_move.MoveTo(Acceleration, OnEndMove);
 					break;
 				case 1:
 					_attack.MeleeAttack(_model.AttackRange.ToString(), ScoreDamage().ToString(),
 						_model.AttackSpeed.ToString(), _model.Icon);
 					break;
 			}
-		}
-
-		private void OnReach()
-		{
-			_actionDone.Fire(GetUid, TypeEndAction.Done);
-		}
-
-		protected override void OnDie()
-		{
-			if (_isDie) return;
-			_isDie = true;
-			_barPanel.Show(false);
-			_barPanel.AvailableToShow = false;
-			_damageable.DestroyEnemyMarker();
-			_damageable.OnDie();
-			_attack.Stop();
-			_attack.Unlisten();
-			_move.Stop();
-			_addExpirience.Fire(GetModel.Exp);
-			MakeDropContainer();
-			_damageable.CreateMarkerForPickUp();
 		}
 	}
 }

@@ -39,14 +39,19 @@ namespace DefaultNamespace.Survival.Ai.Enemy.ZombieSwimmerAI
 			}
 		}
 
-		private void OnEndMove()
+		/// <summary>
+		/// Whether the remains sink a little (in the water) or stay where the body fell.
+		/// </summary>
+		protected virtual bool SinksWhenDead => true;
+
+		protected void OnEndMove()
 		{
 			_actionDone.Fire(GetUid, TypeEndAction.Done);
 		}
 
 		/// <summary>
 		/// The body is not removed: it becomes a drop container with a loot marker and sinks a
-		/// little. Looting it removes the enemy through the fabric.
+		/// little in the water. Looting it removes the enemy through the fabric.
 		/// </summary>
 		protected override void OnDie()
 		{
@@ -62,7 +67,8 @@ namespace DefaultNamespace.Survival.Ai.Enemy.ZombieSwimmerAI
 			_addExpirience.Fire(GetModel.Exp);
 			MakeDropContainer();
 			_damageable.CreateMarkerForPickUp();
-			_damageable.DrownShallowly();
+			if (SinksWhenDead)
+				_damageable.DrownShallowly();
 		}
 	}
 }

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Survival.Ai.Vehicles;
 using Survival.Signals;
 using Zenject;
+using DefaultNamespace.Survival.Ai.Enemy.ZombieSwimmerAI;
 
 namespace DefaultNamespace.Survival.Ai.Enemy.ZombieSwimmerOnRaft
 {
@@ -9,7 +10,7 @@ namespace DefaultNamespace.Survival.Ai.Enemy.ZombieSwimmerOnRaft
 	/// A zombie brought by the big raft. It waits aboard until the raft reaches the player's raft,
 	/// then leaves it, swims over and attacks until killed; its remains stay as loot.
 	/// </summary>
-	public class ManagerSwimmerOnRaft : BaseEnemyManager
+	public class ManagerSwimmerOnRaft : ManagerSwimmer
 	{
 		private const string VEHICLE = "BigRaft";
 
@@ -57,28 +58,6 @@ namespace DefaultNamespace.Survival.Ai.Enemy.ZombieSwimmerOnRaft
 			if (!name.Equals(VEHICLE) || point != 1 || _isDie || _markerForSequence != 0) return;
 			_vehicleManagement.Fire(VEHICLE, new VehiclesSpawingManager.VehicleChanges(1f, true));
 			_actionDone.Fire(GetUid, TypeEndAction.Done);
-		}
-
-		private void OnEndMove()
-		{
-			_actionDone.Fire(GetUid, TypeEndAction.Done);
-		}
-
-		protected override void OnDie()
-		{
-			if (_isDie) return;
-			_isDie = true;
-			_barPanel.Show(false);
-			_barPanel.AvailableToShow = false;
-			_damageable.DestroyEnemyMarker();
-			_damageable.OnDie();
-			_attack.Stop();
-			_attack.Unlisten();
-			_move.Stop();
-			_addExpirience.Fire(GetModel.Exp);
-			MakeDropContainer();
-			_damageable.CreateMarkerForPickUp();
-			_damageable.DrownShallowly();
 		}
 	}
 }
