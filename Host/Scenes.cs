@@ -1,7 +1,15 @@
+using System.Reflection;
 using Acme.Gui;
+using Acme.Joys;
 using Dublons;
 using Installers;
+using Survival.Components.Tags;
+using Survival.Drawers;
+using Survival.Views;
+using Survival.Views.UIView;
+using Survival.Widgets.UI.Controll;
 using UnityEngine;
+using UnityEngine.UI;
 using Zenject;
 
 namespace Host
@@ -25,11 +33,55 @@ namespace Host
 			Engine.SceneObject<UIHudController>();
 			Engine.SceneObject<UIHudInterface>();
 			var context = Engine.SceneObject<SceneContext>();
-			context.Installers.Add(Engine.SceneObject<SurvivalInstaller>());
+			var survival = Engine.SceneObject<SurvivalInstaller>();
+			var prefabs = Engine.Asset<PrefabsInstaller>();
+			context.Installers.Add(survival);
 			context.Installers.Add(Engine.SceneObject<StatisticInstaller>());
 			context.Installers.Add(Engine.SceneObject<DublonsInstaller>());
-			context.ScriptableObjectInstallers.Add(Engine.Asset<PrefabsInstaller>());
+			context.ScriptableObjectInstallers.Add(prefabs);
+			Compose(survival, prefabs);
 			return context;
+		}
+
+		/// <summary>
+		/// What the scene and prefab files hold beyond the references the engine fills: the components the
+		/// code takes from a referenced object or finds in the scene. The player's head is the main camera
+		/// (its animator shakes it), the arms hold the hand and the rod tip, the HUD's joysticks are a
+		/// touchpad and a stick, the pause window fades as one group, the crafting window's top is an image.
+		/// </summary>
+		private static void Compose(SurvivalInstaller survival, PrefabsInstaller prefabs)
+		{
+			var head = Field<Camera>(Field<Movement>(survival, "_player"), "_head");
+			head.tag = "MainCamera";
+			head.gameObject.AddComponent<Animator>();
+			var arms = Field<ArmsDrawer>(survival, "_armsDrawer");
+			new GameObject("Hand", typeof(HandTag)).transform.SetParent(arms.transform, false);
+			new GameObject("RodTip", typeof(FishingRodTag)).transform.SetParent(arms.transform, false);
+
+			var controls = Field<UIHudControlsPanel>(prefabs, "_hudControls");
+			Replace(controls, "_joystickLook", Engine.Prefab<UITouchpad>());
+			Replace(controls, "_joystickMove", Engine.Prefab<UIStick>());
+			Field<Image>(controls, "_actionImage").gameObject.AddComponent<Animator>();
+			Field<Component>(prefabs, "_pause").gameObject.AddComponent<CanvasGroup>();
+			Field<Transform>(Field<Component>(prefabs, "_craftingView"), "_top").gameObject.AddComponent<Image>();
+		}
+
+		private static T Field<T>(object owner, string name)
+		{
+			return (T)FieldInfo(owner, name).GetValue(owner);
+		}
+
+		/// <summary>A GameObject reference replaced by a prefab part holding its component.</summary>
+		private static void Replace(Component owner, string name, Component part)
+		{
+			Object.Destroy(Field<GameObject>(owner, name));
+			part.transform.SetParent(owner.transform, false);
+			FieldInfo(owner, name).SetValue(owner, part.gameObject);
+		}
+
+		private static FieldInfo FieldInfo(object owner, string name)
+		{
+			return owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic);
 		}
 	}
 }

@@ -218,6 +218,11 @@ namespace Installers
 			Container.Bind<IHud>().FromMethod(c => Container.Resolve<ConsoleManager>());
 			Container.Bind<HudFishingBobber>().AsSingle();
 			Container.Bind<IHud>().FromMethod(c => Container.Resolve<HudFishingBobber>());
+			Container.Bind<HudControlsManager>().AsSingle();
+			Container.Bind<HudControlsManager.Transitions>().AsSingle();
+			Container.Bind<IHud>().FromMethod(c => Container.Resolve<HudControlsManager>());
+			Container.Bind<EnemyNotificationSystem.Static.StaticENSManager>().AsSingle();
+			Container.Bind<IHud>().FromMethod(c => Container.Resolve<EnemyNotificationSystem.Static.StaticENSManager>());
 			Container.Bind<LowStatusManager>().AsSingle();
 			Container.Bind<LowStatusManager.Transitions>().AsSingle();
 		}
