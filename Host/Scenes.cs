@@ -8,6 +8,7 @@ using Survival.Drawers;
 using Survival.Views;
 using Survival.Views.UIView;
 using Survival.Widgets.UI.Controll;
+using Tutorial;
 using UnityEngine;
 using UnityEngine.UI;
 using Zenject;
@@ -47,7 +48,7 @@ namespace Host
 		/// What the scene and prefab files hold beyond the references the engine fills: the components the
 		/// code takes from a referenced object or finds in the scene. The player's head is the main camera
 		/// (its animator shakes it), the arms hold the hand and the rod tip, the HUD's joysticks are a
-		/// touchpad and a stick, the pause window fades as one group, the crafting window's top is an image.
+		/// touchpad and a stick (its touch area a UI rectangle), the tutorial has its Look and Move steps, the pause window fades as one group, the crafting window's top is an image.
 		/// </summary>
 		private static void Compose(SurvivalInstaller survival, PrefabsInstaller prefabs)
 		{
@@ -60,10 +61,29 @@ namespace Host
 
 			var controls = Field<UIHudControlsPanel>(prefabs, "_hudControls");
 			Replace(controls, "_joystickLook", Engine.Prefab<UITouchpad>());
-			Replace(controls, "_joystickMove", Engine.Prefab<UIStick>());
+			var stick = Engine.Prefab<UIStick>();
+			Replace(controls, "_joystickMove", stick);
+			Replace(stick, "_touchObject", new GameObject("Touch", typeof(RectTransform), typeof(CanvasGroup)).GetComponent<CanvasGroup>());
 			Field<Image>(controls, "_actionImage").gameObject.AddComponent<Animator>();
+			var tutorial = Field<UITutorialView>(controls, "_tutorialView");
+			FieldInfo(tutorial, "_tutorial").SetValue(tutorial, new[] { Step(tutorial, "Look"), Step(tutorial, "Move") });
 			Field<Component>(prefabs, "_pause").gameObject.AddComponent<CanvasGroup>();
 			Field<Transform>(Field<Component>(prefabs, "_craftingView"), "_top").gameObject.AddComponent<Image>();
+		}
+
+		/// <summary>A tutorial step: its highlight, background and touch target, hidden until the step starts.</summary>
+		private static UITutorialElement Step(Component view, string uid)
+		{
+			var step = new UITutorialElement();
+			FieldInfo(step, "_uid").SetValue(step, uid);
+			foreach (var part in new[] { "_element", "_background", "_elementTouch" })
+			{
+				var go = new GameObject(uid + part);
+				go.transform.SetParent(view.transform, false);
+				go.SetActive(false);
+				FieldInfo(step, part).SetValue(step, part == "_elementTouch" ? (object)go.transform : go);
+			}
+			return step;
 		}
 
 		private static T Field<T>(object owner, string name)
@@ -71,12 +91,13 @@ namespace Host
 			return (T)FieldInfo(owner, name).GetValue(owner);
 		}
 
-		/// <summary>A GameObject reference replaced by a prefab part holding its component.</summary>
+		/// <summary>A GameObject (or component) reference replaced by a prefab part holding its component.</summary>
 		private static void Replace(Component owner, string name, Component part)
 		{
-			Object.Destroy(Field<GameObject>(owner, name));
+			var old = Field<Object>(owner, name);
+			Object.Destroy(old is Component component ? component.gameObject : old);
 			part.transform.SetParent(owner.transform, false);
-			FieldInfo(owner, name).SetValue(owner, part.gameObject);
+			FieldInfo(owner, name).SetValue(owner, old is Component ? (object)part : part.gameObject);
 		}
 
 		private static FieldInfo FieldInfo(object owner, string name)

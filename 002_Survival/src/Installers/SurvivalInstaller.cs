@@ -221,6 +221,7 @@ namespace Installers
 			Container.Bind<HudControlsManager>().AsSingle();
 			Container.Bind<HudControlsManager.Transitions>().AsSingle();
 			Container.Bind<IHud>().FromMethod(c => Container.Resolve<HudControlsManager>());
+			Container.Bind<IStepable>().FromMethod(c => Container.Resolve<HudControlsManager>());
 			Container.Bind<EnemyNotificationSystem.Static.StaticENSManager>().AsSingle();
 			Container.Bind<IHud>().FromMethod(c => Container.Resolve<EnemyNotificationSystem.Static.StaticENSManager>());
 			Container.Bind<LowStatusManager>().AsSingle();
