@@ -1,4 +1,11 @@
 using Acme.Gui.Controllers;
+using System.Linq;
+using Containers;
+using Containers.Controllers;
+using Survival.Controllers;
+using Survival.Models;
+using Things.Models;
+using Survival.Components;
 using Survival.Views;
 using Survival.Views.UIView;
 using Survival.Windows;
@@ -67,6 +74,80 @@ namespace Survival.Tests
 				game.Frames(60);
 				_out.WriteLine("pos " + player.Position + " swim " + player.IsSwimming());
 				Assert.InRange(player.Position.z, 0.9f, 1.1f);
+			}
+		}
+	
+		/// <summary>A tap on the action button: pressed this frame, released the next.</summary>
+		private static void Tap(GameScene game, UIHudControlsPanel controls)
+		{
+			var button = controls.transform.Find("_actionButton").GetComponent<Survival.Widgets.UI.Button.UISimpleButton>();
+			button.OnPointerDown(null);
+			game.Frames(1);
+			button.OnPointerUp(null);
+			game.Frames(1);
+		}
+
+		/// <summary>A thing with a collider on the layer, ahead of the player's eyes.</summary>
+		private static GameObject Ahead(string layer, float distance)
+		{
+			var head = Camera.main.transform;
+			var thing = new GameObject(layer, typeof(BoxCollider));
+			thing.layer = LayerMask.NameToLayer(layer);
+			thing.transform.position = head.position + head.forward * distance;
+			return thing;
+		}
+
+		[Fact]
+		public void TheActionButtonPicksUpTheItemUnderTheCrosshair()
+		{
+			using (var game = new GameScene())
+			{
+				var controls = OpenHud(game);
+				var item = Ahead("Item", 1.5f).AddComponent<PickableComponent>();
+				item.Uid = "TutorialBox";
+				var inventory = game.Container.Resolve<StackContainer>();
+				var planks = inventory.Count("Plank");
+				var ropes = inventory.Count("Rope");
+				game.Frames(1);
+
+				Tap(game, controls);
+
+				Assert.False(item.gameObject.activeSelf);
+				Assert.Equal(planks + 4, inventory.Count("Plank"));
+				Assert.Equal(ropes + 2, inventory.Count("Rope"));
+			}
+		}
+	
+		/// <summary>Puts things in the first belt cell and selects it.</summary>
+		private static void Hold(GameScene game, string uid, int count)
+		{
+			IStorage belt = game.Container.ResolveId<IStorage>("belt");
+			game.Container.Resolve<ContainersFactory>().Cell(belt).Put(0, new ThingType(uid), count);
+			var selection = game.Container.Resolve<SelectionManager>();
+			selection.Register(belt);
+			selection.OnClick(0, belt);
+		}
+
+		[Fact]
+		public void AnItemUnderTheCrosshairComesBeforeEatingAndTheNextTapEats()
+		{
+			using (var game = new GameScene())
+			{
+				var controls = OpenHud(game);
+				Hold(game, "FishFried", 2);
+				var hunger = game.Container.Resolve<System.Collections.Generic.List<Status>>().First(x => x.Uid == "Hunger");
+				hunger.SetValue(50);
+				var item = Ahead("Item", 1.5f).AddComponent<PickableComponent>();
+				item.Uid = "TutorialThatch";
+				game.Frames(1);
+
+				Tap(game, controls);
+				Assert.False(item.gameObject.activeSelf);
+				Assert.Equal(50, hunger.Value);
+
+				Tap(game, controls);
+				Assert.Equal(80, hunger.Value);
+				Assert.Equal(1, game.Container.Resolve<StackContainer>().Count("FishFried"));
 			}
 		}
 	}
