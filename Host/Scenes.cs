@@ -47,13 +47,14 @@ namespace Host
 		/// <summary>
 		/// What the scene and prefab files hold beyond the references the engine fills: the components the
 		/// code takes from a referenced object or finds in the scene. The player's head is the main camera
-		/// (its animator shakes it), the arms hold the hand and the rod tip, the HUD's joysticks are a
+		/// at eye height (its animator shakes it), the arms hold the hand and the rod tip, the HUD's joysticks are a
 		/// touchpad and a stick (its touch area a UI rectangle), the tutorial has its Look and Move steps, the pause window fades as one group, the crafting window's top is an image.
 		/// </summary>
 		private static void Compose(SurvivalInstaller survival, PrefabsInstaller prefabs)
 		{
 			var head = Field<Camera>(Field<Movement>(survival, "_player"), "_head");
 			head.tag = "MainCamera";
+			head.transform.localPosition = new Vector3(0f, 1.6f, 0f);
 			head.gameObject.AddComponent<Animator>();
 			var arms = Field<ArmsDrawer>(survival, "_armsDrawer");
 			new GameObject("Hand", typeof(HandTag)).transform.SetParent(arms.transform, false);

@@ -150,5 +150,26 @@ namespace Survival.Tests
 				Assert.Equal(1, game.Container.Resolve<StackContainer>().Count("FishFried"));
 			}
 		}
+	
+		[Fact]
+		public void ThePickaxeMinesARockForItsResource()
+		{
+			using (var game = new GameScene())
+			{
+				var controls = OpenHud(game);
+				Hold(game, "Pickaxe", 1);
+				var rock = Ahead("Default", 1.5f);
+				rock.tag = "Resources";
+				var resource = rock.AddComponent<Survival.Ux.ResourcesId>();
+				resource.Uid = "Stone";
+				resource.Count = 2;
+				game.Frames(1);
+
+				Tap(game, controls);
+				game.Frames(2);
+
+				Assert.Equal(2, game.Container.Resolve<StackContainer>().Count("Stone"));
+			}
+		}
 	}
 }
