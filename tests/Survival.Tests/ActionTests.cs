@@ -171,5 +171,35 @@ namespace Survival.Tests
 				Assert.Equal(2, game.Container.Resolve<StackContainer>().Count("Stone"));
 			}
 		}
+	
+		[Fact]
+		public void TheHammerBuildsAFloorPieceThatIsSavedAndLoadsAgain()
+		{
+			string folder;
+			using (var game = new GameScene())
+			{
+				folder = game.SaveFolder;
+				var controls = OpenHud(game);
+				Hold(game, "ThatchFoundation", 2);
+				var builder = game.Container.Resolve<Construct.Model.Builder>();
+				var before = Object.FindObjectsOfType<Construct.Model.ConstructionInstance>().Length;
+				game.Container.Resolve<Movement>().LookAt(new Vector3(-1f, 0f, 0f));
+				game.Frames(1);
+
+				Tap(game, controls);
+
+				Assert.Equal(before + 1, Object.FindObjectsOfType<Construct.Model.ConstructionInstance>().Length);
+				Assert.Equal(1, game.Container.Resolve<StackContainer>().Count("ThatchFoundation"));
+				Application.Quit();
+				game.Frames(1);
+			}
+
+			using (var game = new GameScene(folder))
+			{
+				game.Frames(1);
+				var piece = Object.FindObjectsOfType<Construct.Model.ConstructionInstance>().Single(x => x.transform.position == new Vector3(-1f, 0f, 0f));
+				Assert.Equal("ThatchFoundation", piece.Element);
+			}
+		}
 	}
 }

@@ -420,6 +420,8 @@ namespace Installers
 			Container.BindInstance(_pickupContainer);
 			Container.BindInstance(_boat);
 			Container.Bind<Survival.Activities.Boat.Transitions>().AsSingle();
+			Container.BindInstance(new GameObject("BuilderPreview").AddComponent<BuilderPreview>());
+			Container.Bind<BuilderPreviewManager>().AsSingle();
 			Container.BindInterfacesAndSelfTo<Survival.Activities.Arms>().AsSingle();
 			Container.BindInterfacesAndSelfTo<Survival.Activities.Pickup>().AsSingle();
 			Container.BindInterfacesAndSelfTo<Survival.Activities.Pickaxe>().AsSingle();
@@ -433,6 +435,7 @@ namespace Installers
 			Container.BindInterfacesAndSelfTo<Survival.Activities.Consume>().AsSingle();
 			Container.BindInterfacesAndSelfTo<Survival.Activities.Swimming>().AsSingle();
 			Container.BindInterfacesAndSelfTo<Survival.Activities.Nothing>().AsSingle();
+			Container.BindInterfacesAndSelfTo<Survival.Activities.Build>().AsSingle();
 		}
 
 		private void OnApplicationQuit()
