@@ -5,6 +5,7 @@ using Dublons;
 using Installers;
 using Survival.Components.Tags;
 using Survival.Drawers;
+using Survival.Models;
 using Survival.Views;
 using Survival.Views.UIView;
 using Survival.Widgets.UI.Controll;
@@ -57,8 +58,25 @@ namespace Host
 			head.transform.localPosition = new Vector3(0f, 1.6f, 0f);
 			head.gameObject.AddComponent<Animator>();
 			var arms = Field<ArmsDrawer>(survival, "_armsDrawer");
+			arms.transform.SetParent(head.transform, false);
+			foreach (var tool in Field<ArmsData>(survival, "_armsData").List)
+				tool.MeshObject.AddComponent<MeshFilter>();
 			new GameObject("Hand", typeof(HandTag)).transform.SetParent(arms.transform, false);
 			new GameObject("RodTip", typeof(FishingRodTag)).transform.SetParent(arms.transform, false);
+
+			var sea = new GameObject("Sea", typeof(BoxCollider));
+			sea.tag = "Water";
+			sea.layer = LayerMask.NameToLayer("Water");
+			sea.GetComponent<BoxCollider>().size = new Vector3(2000f, 0.1f, 2000f);
+			sea.transform.position = new Vector3(0f, Field<Movement>(survival, "_player").WaterLevel() - 0.05f, 0f);
+			var hook = Field<HookDrawer>(prefabs, "_hook");
+			Set(hook, "_speed", 10f);
+			Set(hook, "_gravity", 10f);
+			Set(hook, "_mask", (LayerMask)LayerMask.GetMask("Item"));
+			Set(hook, "_maskHit", (LayerMask)LayerMask.GetMask("Default", "Water", "Item", "Foundation"));
+			var fishing = Field<FishingDrawer>(prefabs, "_fishing");
+			Set(fishing, "_speed", 10f);
+			Set(fishing, "_gravity", 10f);
 
 			var controls = Field<UIHudControlsPanel>(prefabs, "_hudControls");
 			Replace(controls, "_joystickLook", Engine.Prefab<UITouchpad>());
@@ -85,6 +103,11 @@ namespace Host
 				FieldInfo(step, part).SetValue(step, part == "_elementTouch" ? (object)go.transform : go);
 			}
 			return step;
+		}
+
+		private static void Set(object owner, string name, object value)
+		{
+			FieldInfo(owner, name).SetValue(owner, value);
 		}
 
 		private static T Field<T>(object owner, string name)

@@ -201,5 +201,33 @@ namespace Survival.Tests
 				Assert.Equal("ThatchFoundation", piece.Element);
 			}
 		}
+	
+		[Fact]
+		public void TheHookCatchesAFloatingItemAndReelsItIn()
+		{
+			using (var game = new GameScene())
+			{
+				var controls = OpenHud(game);
+				Hold(game, "Hook", 1);
+				game.Container.Resolve<Movement>().SetPosition(new Vector3(1f, 0f, 1f));
+				game.Container.Resolve<Survival.Signals.TestSpawnPickable>().Fire("FloatingPlank");
+				var item = Object.FindObjectOfType<PickableComponent>();
+				Assert.True(item.GetComponent<FloatingItemComponent>().IsFloating);
+				// It has drifted in line with the player, short of where the hook falls.
+				item.transform.position = new Vector3(1f, 0f, 6f);
+				var inventory = game.Container.Resolve<StackContainer>();
+				var planks = inventory.Count("Plank");
+				game.Frames(1);
+
+				var button = controls.transform.Find("_actionButton").GetComponent<Survival.Widgets.UI.Button.UISimpleButton>();
+				button.OnPointerDown(null);
+				game.Frames(10);
+				button.OnPointerUp(null);
+				game.Frames(300);
+
+				Assert.False(item.gameObject.activeSelf);
+				Assert.Equal(planks + 1, inventory.Count("Plank"));
+			}
+		}
 	}
 }

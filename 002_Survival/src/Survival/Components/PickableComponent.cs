@@ -15,15 +15,35 @@ namespace Survival.Components
 
 		public event Action OnDestroy = () => { };
 
+		private int _layer = -1;
+		private Transform _parent;
+
+		/// <summary>
+		/// Out again (from its pool): a caught one is back on its layer and under its parent.
+		/// </summary>
 		public void Enable()
 		{
 			IsPickable = true;
+			if (_layer >= 0)
+			{
+				gameObject.layer = _layer;
+				transform.SetParent(_parent, false);
+			}
+			_layer = -1;
 			gameObject.SetActive(true);
 		}
 
+		/// <summary>
+		/// Caught (by the hook, which carries it): no longer picked up or found on its layer.
+		/// </summary>
 		public void Disable()
 		{
 			IsPickable = false;
+			if (_layer >= 0)
+				return;
+			_layer = gameObject.layer;
+			_parent = transform.parent;
+			gameObject.layer = LayerMask.NameToLayer("Ignore Raycast");
 		}
 
 		/// <summary>
