@@ -229,5 +229,28 @@ namespace Survival.Tests
 				Assert.Equal(planks + 1, inventory.Count("Plank"));
 			}
 		}
+	
+		[Fact]
+		public void TheRodCastsTheFloatAndATapDuringABiteCatchesAFish()
+		{
+			using (var game = new GameScene())
+			{
+				var controls = OpenHud(game);
+				Hold(game, "Fishingrod", 1);
+				game.Container.Resolve<Movement>().SetPosition(new Vector3(1f, 0f, 2f));
+				var fishing = game.Container.Resolve<Survival.Activities.Fishing>();
+				var inventory = game.Container.Resolve<StackContainer>();
+				game.Frames(1);
+
+				Tap(game, controls);
+				for (var i = 0; i < 600 && !fishing.Check(); i++)
+					game.Frames(1);
+				Assert.True(fishing.Check());
+				Tap(game, controls);
+
+				Assert.Equal(1, inventory.Count("FishFresh"));
+				Assert.False(fishing.IsUse());
+			}
+		}
 	}
 }
