@@ -87,6 +87,15 @@ namespace Survival.Tests
 			game.Frames(1);
 		}
 
+		/// <summary>A quick blow: the action button pressed and let go within a frame.</summary>
+		private static void Strike(GameScene game, UIHudControlsPanel controls)
+		{
+			var button = controls.transform.Find("_actionButton").GetComponent<Survival.Widgets.UI.Button.UISimpleButton>();
+			button.OnPointerDown(null);
+			button.OnPointerUp(null);
+			game.Frames(2);
+		}
+
 		/// <summary>A thing with a collider on the layer, ahead of the player's eyes.</summary>
 		private static GameObject Ahead(string layer, float distance)
 		{
@@ -250,6 +259,51 @@ namespace Survival.Tests
 
 				Assert.Equal(1, inventory.Count("FishFresh"));
 				Assert.False(fishing.IsUse());
+			}
+		}
+	
+		[Fact]
+		public void TheSpearHurtsAZombieInReach()
+		{
+			using (var game = new GameScene())
+			{
+				var controls = OpenHud(game);
+				Hold(game, "WoodenSpear", 1);
+				var zombie = game.Container.Resolve<DefaultNamespace.Survival.Ai.Enemy.EnemyFabric>()
+					.Create("ZombieSwimmer", DefaultNamespace.Survival.Ai.Enemy.TypeManager.ZombieSwimmer, new Vector3(0f, 0f, 2f));
+				game.Container.Resolve<Movement>().LookAt(zombie.GetObject.transform.position);
+				game.Frames(1);
+
+				Strike(game, controls);
+
+				var hp = (float)typeof(DefaultNamespace.Survival.Ai.Enemy.BaseEnemyManager).GetField("_currentHp", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(zombie);
+				Assert.InRange(hp, 35f, 40f);
+			}
+		}
+
+		[Fact]
+		public void TheThirdAxeBlowDismantlesARaftPieceForHalfItsRecipe()
+		{
+			using (var game = new GameScene())
+			{
+				var controls = OpenHud(game);
+				Hold(game, "Axe", 1);
+				var inventory = game.Container.Resolve<StackContainer>();
+				var planks = inventory.Count("Plank");
+				var thatch = inventory.Count("Thatch");
+				var pieces = Object.FindObjectsOfType<Construct.Model.ConstructionInstance>().Length;
+				game.Container.Resolve<Movement>().SetPosition(new Vector3(1f, 0f, 1f));
+				game.Container.Resolve<Movement>().LookAt(new Vector3(0f, 0f, 0f));
+				game.Frames(1);
+
+				Strike(game, controls);
+				Strike(game, controls);
+				Assert.Equal(pieces, Object.FindObjectsOfType<Construct.Model.ConstructionInstance>().Length);
+				Strike(game, controls);
+
+				Assert.Equal(pieces - 1, Object.FindObjectsOfType<Construct.Model.ConstructionInstance>().Length);
+				Assert.Equal(planks + 1, inventory.Count("Plank"));
+				Assert.Equal(thatch + 1, inventory.Count("Thatch"));
 			}
 		}
 	}

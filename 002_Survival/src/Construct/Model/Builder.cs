@@ -27,6 +27,7 @@ namespace Construct.Model
 		private readonly Coordinates _coordinates = new Coordinates();
 		private readonly List<Section> _sections = new List<Section>();
 		private readonly Dictionary<string, GameObject> _objects = new Dictionary<string, GameObject>();
+		private GameObject _root;
 
 		public Builder(IDataService data, Constructions constructions, Stations stations, DiContainer container)
 		{
@@ -46,6 +47,13 @@ namespace Construct.Model
 			if (construction == null || _objects.ContainsKey(section.Uid)) return null;
 			_sections.Add(section);
 			var gameObject = new GameObject(construction.Uid);
+			// The pieces stand under the raft's root, where the axe finds what it hits.
+			if (_root == null)
+			{
+				_root = new GameObject("BuildFoundation");
+				_root.tag = "BuildFoundation";
+			}
+			gameObject.transform.SetParent(_root.transform, false);
 			gameObject.transform.position = section.Position;
 			gameObject.transform.rotation = _coordinates.Orientation(section.Grid);
 			// Floor pieces are what the player and the sharks find as the raft; the rest is a plain block.
