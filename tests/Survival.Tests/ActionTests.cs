@@ -1,27 +1,30 @@
-using Acme.Gui.Controllers;
+using System.Collections.Generic;
 using System.Linq;
+using Acme.Gui.Controllers;
+using Construct.Model;
 using Containers;
 using Containers.Controllers;
+using DefaultNamespace.Survival.Ai.Enemy;
+using Survival.Components;
 using Survival.Controllers;
 using Survival.Models;
-using Things.Models;
-using Survival.Components;
 using Survival.Views;
 using Survival.Views.UIView;
+using Survival.Widgets.UI.Button;
 using Survival.Windows;
+using Things.Models;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Survival.Tests
 {
 	public class ActionTests
 	{
-		private readonly ITestOutputHelper _out;
-		public ActionTests(ITestOutputHelper o) { _out = o; }
-
-		/// <summary>The game with its HUD open (the bottom window, whose controls drive the player).</summary>
+		/// <summary>
+		/// The game with its HUD open: the bottom window, whose controls drive the player (the scene does
+		/// not open it by itself yet).
+		/// </summary>
 		private static UIHudControlsPanel OpenHud(GameScene game)
 		{
 			game.Container.Resolve<WindowsController>().Window<HudPanelManager>().Fire();
@@ -29,11 +32,44 @@ namespace Survival.Tests
 			return game.Container.Resolve<UIHudControlsPanel>();
 		}
 
-		private static void Hold(UIHudControlsPanel controls, Vector2 position)
+		/// <summary>The finger on the move stick at this point (the stick's radius is 80).</summary>
+		private static void Push(UIHudControlsPanel controls, Vector2 position)
 		{
 			var touch = new PointerEventData(null) { position = position };
 			controls.MoveTouchpad.OnPointerDown(touch);
 			controls.MoveTouchpad.OnDrag(touch);
+		}
+
+		/// <summary>
+		/// The action button held for some frames and let go (0: a quick blow within one frame).
+		/// </summary>
+		private static void Press(GameScene game, UIHudControlsPanel controls, int frames)
+		{
+			var button = controls.transform.Find("_actionButton").GetComponent<UISimpleButton>();
+			button.OnPointerDown(null);
+			game.Frames(frames);
+			button.OnPointerUp(null);
+			game.Frames(2);
+		}
+
+		/// <summary>A thing with a collider on the layer, ahead of the player's eyes.</summary>
+		private static GameObject Ahead(string layer, float distance)
+		{
+			var head = Camera.main.transform;
+			var thing = new GameObject(layer, typeof(BoxCollider));
+			thing.layer = LayerMask.NameToLayer(layer);
+			thing.transform.position = head.position + head.forward * distance;
+			return thing;
+		}
+
+		/// <summary>Puts things in the first belt cell and selects it.</summary>
+		private static void Select(GameScene game, string uid, int count)
+		{
+			IStorage belt = game.Container.ResolveId<IStorage>("belt");
+			game.Container.Resolve<ContainersFactory>().Cell(belt).Put(0, new ThingType(uid), count);
+			var selection = game.Container.Resolve<SelectionManager>();
+			selection.Register(belt);
+			selection.OnClick(0, belt);
 		}
 
 		[Fact]
@@ -44,7 +80,7 @@ namespace Survival.Tests
 				var controls = OpenHud(game);
 				var player = game.Container.Resolve<Movement>();
 
-				Hold(controls, new Vector2(0f, 160f));
+				Push(controls, new Vector2(0f, 160f));
 				game.Frames(30);
 				controls.MoveTouchpad.OnPointerUp(null);
 				Assert.InRange(player.Position.z, 0.9f, 1.1f);
@@ -53,7 +89,6 @@ namespace Survival.Tests
 				game.Frames(10);
 				controls.LookTouchpad.OnEndDrag(null);
 				game.Frames(1);
-				_out.WriteLine("rot " + player.transform.eulerAngles + " pos " + player.Position);
 				Assert.InRange(player.transform.eulerAngles.y, 45f, 120f);
 			}
 		}
@@ -67,43 +102,12 @@ namespace Survival.Tests
 				var player = game.Container.Resolve<Movement>();
 				player.SetPosition(new Vector3(10f, 0f, 0f));
 				game.Frames(30);
-				_out.WriteLine("pos " + player.Position + " swim " + player.IsSwimming());
 				Assert.True(player.IsSwimming());
 
-				Hold(controls, new Vector2(0f, 160f));
+				Push(controls, new Vector2(0f, 160f));
 				game.Frames(60);
-				_out.WriteLine("pos " + player.Position + " swim " + player.IsSwimming());
 				Assert.InRange(player.Position.z, 0.9f, 1.1f);
 			}
-		}
-	
-		/// <summary>A tap on the action button: pressed this frame, released the next.</summary>
-		private static void Tap(GameScene game, UIHudControlsPanel controls)
-		{
-			var button = controls.transform.Find("_actionButton").GetComponent<Survival.Widgets.UI.Button.UISimpleButton>();
-			button.OnPointerDown(null);
-			game.Frames(1);
-			button.OnPointerUp(null);
-			game.Frames(1);
-		}
-
-		/// <summary>A quick blow: the action button pressed and let go within a frame.</summary>
-		private static void Strike(GameScene game, UIHudControlsPanel controls)
-		{
-			var button = controls.transform.Find("_actionButton").GetComponent<Survival.Widgets.UI.Button.UISimpleButton>();
-			button.OnPointerDown(null);
-			button.OnPointerUp(null);
-			game.Frames(2);
-		}
-
-		/// <summary>A thing with a collider on the layer, ahead of the player's eyes.</summary>
-		private static GameObject Ahead(string layer, float distance)
-		{
-			var head = Camera.main.transform;
-			var thing = new GameObject(layer, typeof(BoxCollider));
-			thing.layer = LayerMask.NameToLayer(layer);
-			thing.transform.position = head.position + head.forward * distance;
-			return thing;
 		}
 
 		[Fact]
@@ -119,22 +123,12 @@ namespace Survival.Tests
 				var ropes = inventory.Count("Rope");
 				game.Frames(1);
 
-				Tap(game, controls);
+				Press(game, controls, 1);
 
 				Assert.False(item.gameObject.activeSelf);
 				Assert.Equal(planks + 4, inventory.Count("Plank"));
 				Assert.Equal(ropes + 2, inventory.Count("Rope"));
 			}
-		}
-	
-		/// <summary>Puts things in the first belt cell and selects it.</summary>
-		private static void Hold(GameScene game, string uid, int count)
-		{
-			IStorage belt = game.Container.ResolveId<IStorage>("belt");
-			game.Container.Resolve<ContainersFactory>().Cell(belt).Put(0, new ThingType(uid), count);
-			var selection = game.Container.Resolve<SelectionManager>();
-			selection.Register(belt);
-			selection.OnClick(0, belt);
 		}
 
 		[Fact]
@@ -143,30 +137,30 @@ namespace Survival.Tests
 			using (var game = new GameScene())
 			{
 				var controls = OpenHud(game);
-				Hold(game, "FishFried", 2);
-				var hunger = game.Container.Resolve<System.Collections.Generic.List<Status>>().First(x => x.Uid == "Hunger");
+				Select(game, "FishFried", 2);
+				var hunger = game.Container.Resolve<List<Status>>().First(x => x.Uid == "Hunger");
 				hunger.SetValue(50);
 				var item = Ahead("Item", 1.5f).AddComponent<PickableComponent>();
 				item.Uid = "TutorialThatch";
 				game.Frames(1);
 
-				Tap(game, controls);
+				Press(game, controls, 1);
 				Assert.False(item.gameObject.activeSelf);
 				Assert.Equal(50, hunger.Value);
 
-				Tap(game, controls);
+				Press(game, controls, 1);
 				Assert.Equal(80, hunger.Value);
 				Assert.Equal(1, game.Container.Resolve<StackContainer>().Count("FishFried"));
 			}
 		}
-	
+
 		[Fact]
 		public void ThePickaxeMinesARockForItsResource()
 		{
 			using (var game = new GameScene())
 			{
 				var controls = OpenHud(game);
-				Hold(game, "Pickaxe", 1);
+				Select(game, "Pickaxe", 1);
 				var rock = Ahead("Default", 1.5f);
 				rock.tag = "Resources";
 				var resource = rock.AddComponent<Survival.Ux.ResourcesId>();
@@ -174,13 +168,12 @@ namespace Survival.Tests
 				resource.Count = 2;
 				game.Frames(1);
 
-				Tap(game, controls);
-				game.Frames(2);
+				Press(game, controls, 1);
 
 				Assert.Equal(2, game.Container.Resolve<StackContainer>().Count("Stone"));
 			}
 		}
-	
+
 		[Fact]
 		public void TheHammerBuildsAFloorPieceThatIsSavedAndLoadsAgain()
 		{
@@ -189,15 +182,14 @@ namespace Survival.Tests
 			{
 				folder = game.SaveFolder;
 				var controls = OpenHud(game);
-				Hold(game, "ThatchFoundation", 2);
-				var builder = game.Container.Resolve<Construct.Model.Builder>();
-				var before = Object.FindObjectsOfType<Construct.Model.ConstructionInstance>().Length;
+				Select(game, "ThatchFoundation", 2);
+				var before = Object.FindObjectsOfType<ConstructionInstance>().Length;
 				game.Container.Resolve<Movement>().LookAt(new Vector3(-1f, 0f, 0f));
 				game.Frames(1);
 
-				Tap(game, controls);
+				Press(game, controls, 1);
 
-				Assert.Equal(before + 1, Object.FindObjectsOfType<Construct.Model.ConstructionInstance>().Length);
+				Assert.Equal(before + 1, Object.FindObjectsOfType<ConstructionInstance>().Length);
 				Assert.Equal(1, game.Container.Resolve<StackContainer>().Count("ThatchFoundation"));
 				Application.Quit();
 				game.Frames(1);
@@ -206,18 +198,18 @@ namespace Survival.Tests
 			using (var game = new GameScene(folder))
 			{
 				game.Frames(1);
-				var piece = Object.FindObjectsOfType<Construct.Model.ConstructionInstance>().Single(x => x.transform.position == new Vector3(-1f, 0f, 0f));
+				var piece = Object.FindObjectsOfType<ConstructionInstance>().Single(x => x.transform.position == new Vector3(-1f, 0f, 0f));
 				Assert.Equal("ThatchFoundation", piece.Element);
 			}
 		}
-	
+
 		[Fact]
 		public void TheHookCatchesAFloatingItemAndReelsItIn()
 		{
 			using (var game = new GameScene())
 			{
 				var controls = OpenHud(game);
-				Hold(game, "Hook", 1);
+				Select(game, "Hook", 1);
 				game.Container.Resolve<Movement>().SetPosition(new Vector3(1f, 0f, 1f));
 				game.Container.Resolve<Survival.Signals.TestSpawnPickable>().Fire("FloatingPlank");
 				var item = Object.FindObjectOfType<PickableComponent>();
@@ -228,55 +220,52 @@ namespace Survival.Tests
 				var planks = inventory.Count("Plank");
 				game.Frames(1);
 
-				var button = controls.transform.Find("_actionButton").GetComponent<Survival.Widgets.UI.Button.UISimpleButton>();
-				button.OnPointerDown(null);
-				game.Frames(10);
-				button.OnPointerUp(null);
+				Press(game, controls, 10);
 				game.Frames(300);
 
 				Assert.False(item.gameObject.activeSelf);
 				Assert.Equal(planks + 1, inventory.Count("Plank"));
 			}
 		}
-	
+
 		[Fact]
 		public void TheRodCastsTheFloatAndATapDuringABiteCatchesAFish()
 		{
 			using (var game = new GameScene())
 			{
 				var controls = OpenHud(game);
-				Hold(game, "Fishingrod", 1);
+				Select(game, "Fishingrod", 1);
 				game.Container.Resolve<Movement>().SetPosition(new Vector3(1f, 0f, 2f));
 				var fishing = game.Container.Resolve<Survival.Activities.Fishing>();
 				var inventory = game.Container.Resolve<StackContainer>();
 				game.Frames(1);
 
-				Tap(game, controls);
+				Press(game, controls, 1);
 				for (var i = 0; i < 600 && !fishing.Check(); i++)
 					game.Frames(1);
 				Assert.True(fishing.Check());
-				Tap(game, controls);
+				Press(game, controls, 1);
 
 				Assert.Equal(1, inventory.Count("FishFresh"));
 				Assert.False(fishing.IsUse());
 			}
 		}
-	
+
 		[Fact]
 		public void TheSpearHurtsAZombieInReach()
 		{
 			using (var game = new GameScene())
 			{
 				var controls = OpenHud(game);
-				Hold(game, "WoodenSpear", 1);
-				var zombie = game.Container.Resolve<DefaultNamespace.Survival.Ai.Enemy.EnemyFabric>()
-					.Create("ZombieSwimmer", DefaultNamespace.Survival.Ai.Enemy.TypeManager.ZombieSwimmer, new Vector3(0f, 0f, 2f));
+				Select(game, "WoodenSpear", 1);
+				var zombie = game.Container.Resolve<EnemyFabric>()
+					.Create("ZombieSwimmer", TypeManager.ZombieSwimmer, new Vector3(0f, 0f, 2f));
 				game.Container.Resolve<Movement>().LookAt(zombie.GetObject.transform.position);
 				game.Frames(1);
 
-				Strike(game, controls);
+				Press(game, controls, 0);
 
-				var hp = (float)typeof(DefaultNamespace.Survival.Ai.Enemy.BaseEnemyManager).GetField("_currentHp", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(zombie);
+				var hp = (float)typeof(BaseEnemyManager).GetField("_currentHp", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(zombie);
 				Assert.InRange(hp, 35f, 40f);
 			}
 		}
@@ -287,23 +276,42 @@ namespace Survival.Tests
 			using (var game = new GameScene())
 			{
 				var controls = OpenHud(game);
-				Hold(game, "Axe", 1);
+				Select(game, "Axe", 1);
 				var inventory = game.Container.Resolve<StackContainer>();
 				var planks = inventory.Count("Plank");
 				var thatch = inventory.Count("Thatch");
-				var pieces = Object.FindObjectsOfType<Construct.Model.ConstructionInstance>().Length;
+				var pieces = Object.FindObjectsOfType<ConstructionInstance>().Length;
 				game.Container.Resolve<Movement>().SetPosition(new Vector3(1f, 0f, 1f));
 				game.Container.Resolve<Movement>().LookAt(new Vector3(0f, 0f, 0f));
 				game.Frames(1);
 
-				Strike(game, controls);
-				Strike(game, controls);
-				Assert.Equal(pieces, Object.FindObjectsOfType<Construct.Model.ConstructionInstance>().Length);
-				Strike(game, controls);
+				Press(game, controls, 0);
+				Press(game, controls, 0);
+				Assert.Equal(pieces, Object.FindObjectsOfType<ConstructionInstance>().Length);
+				Press(game, controls, 0);
 
-				Assert.Equal(pieces - 1, Object.FindObjectsOfType<Construct.Model.ConstructionInstance>().Length);
+				Assert.Equal(pieces - 1, Object.FindObjectsOfType<ConstructionInstance>().Length);
 				Assert.Equal(planks + 1, inventory.Count("Plank"));
 				Assert.Equal(thatch + 1, inventory.Count("Thatch"));
+			}
+		}
+
+		[Fact]
+		public void AHammerBlowOffTheRaftBuildsNothingAndPutsTheItemAway()
+		{
+			using (var game = new GameScene())
+			{
+				var controls = OpenHud(game);
+				Select(game, "ThatchFoundation", 2);
+				var pieces = Object.FindObjectsOfType<ConstructionInstance>().Length;
+				game.Container.Resolve<Movement>().LookAt(new Vector3(-3f, 0f, 0f));
+				game.Frames(1);
+
+				Press(game, controls, 1);
+
+				Assert.Equal(pieces, Object.FindObjectsOfType<ConstructionInstance>().Length);
+				Assert.Equal(2, game.Container.Resolve<StackContainer>().Count("ThatchFoundation"));
+				Assert.Null(game.Container.Resolve<StackContainer>().Selected());
 			}
 		}
 	}
