@@ -314,5 +314,25 @@ namespace Survival.Tests
 				Assert.Null(game.Container.Resolve<StackContainer>().Selected());
 			}
 		}
+	
+		[Fact]
+		public void WhileSwimmingTheToolsRest()
+		{
+			using (var game = new GameScene())
+			{
+				var controls = OpenHud(game);
+				Select(game, "Pickaxe", 1);
+				game.Container.Resolve<Movement>().SetPosition(new Vector3(10f, 0f, 0f));
+				game.Frames(30);
+				var rock = Ahead("Default", 1.5f);
+				rock.tag = "Resources";
+				rock.AddComponent<Survival.Ux.ResourcesId>().Uid = "Stone";
+				game.Frames(1);
+
+				Press(game, controls, 1);
+
+				Assert.Equal(0, game.Container.Resolve<StackContainer>().Count("Stone"));
+			}
+		}
 	}
 }
