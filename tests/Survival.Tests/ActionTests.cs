@@ -334,5 +334,27 @@ namespace Survival.Tests
 				Assert.Equal(0, game.Container.Resolve<StackContainer>().Count("Stone"));
 			}
 		}
+	
+		[Fact]
+		public void ABuiltCampfireStandsOnTheRaftAndThePlayerTurnsToIt()
+		{
+			using (var game = new GameScene())
+			{
+				var controls = OpenHud(game);
+				Select(game, "Campfire", 1);
+				var player = game.Container.Resolve<Movement>();
+				player.SetPosition(new Vector3(1f, 0f, 1f));
+				player.LookAt(new Vector3(1f, 0f, 2f));
+				game.Frames(1);
+
+				Press(game, controls, 1);
+				game.Frames(60);
+
+				var campfire = Object.FindObjectsOfType<ConstructionInstance>().Single(x => x.Element == "Campfire");
+				Assert.Equal(new Vector3(1f, 0f, 2f), campfire.transform.position);
+				Assert.NotNull(campfire.GetComponent<UIStationComponent>());
+				Assert.InRange(Camera.main.transform.forward.y, -0.2f, 0f);
+			}
+		}
 	}
 }

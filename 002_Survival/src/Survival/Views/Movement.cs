@@ -1,12 +1,15 @@
+using System.Collections;
 using System.Collections.Generic;
+using Survival.Signals;
 using UnityEngine;
+using Zenject;
 
 namespace Survival.Views
 {
 	/// <summary>
 	/// The player's body: moves by a velocity in its own frame, stands on colliders below it
 	/// (the raft), floats at the water surface when in the sea, climbs ladders, and turns its
-	/// head (yaw on the body, pitch on the head).
+	/// head (yaw on the body, pitch on the head), also toward a point it is told to look at.
 	/// </summary>
 	public class Movement : MonoBehaviour
 	{
@@ -99,6 +102,38 @@ namespace Survival.Views
 			if (flat.sqrMagnitude > 0f) transform.rotation = Quaternion.LookRotation(flat);
 			_pitch = -Mathf.Atan2(direction.y, flat.magnitude) * Mathf.Rad2Deg;
 			_head.transform.localRotation = Quaternion.Euler(_pitch, 0f, 0f);
+		}
+
+		[Inject]
+		private void Listen(PlayerLookAt lookAt)
+		{
+			lookAt.Listen(TurnTo);
+		}
+
+		/// <summary>
+		/// Turns body and head to face the point over the time given (the HUD holds the input meanwhile).
+		/// </summary>
+		private void TurnTo(Vector3 position, float time)
+		{
+			StopAllCoroutines();
+			StartCoroutine(Turning(position, time));
+		}
+
+		private IEnumerator Turning(Vector3 position, float time)
+		{
+			Quaternion body = transform.rotation;
+			float pitch = _pitch;
+			LookAt(position);
+			Quaternion bodyTo = transform.rotation;
+			float pitchTo = _pitch;
+			for (float t = 0f; t < time; t += Time.deltaTime)
+			{
+				transform.rotation = Quaternion.Slerp(body, bodyTo, t / time);
+				_pitch = Mathf.Lerp(pitch, pitchTo, t / time);
+				_head.transform.localRotation = Quaternion.Euler(_pitch, 0f, 0f);
+				yield return null;
+			}
+			LookAt(position);
 		}
 
 		public void Play(AudioClip clip)
