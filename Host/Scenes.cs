@@ -3,6 +3,7 @@ using Acme.Gui;
 using Acme.Joys;
 using Dublons;
 using Installers;
+using Survival.Controllers;
 using Survival.Components.Tags;
 using Survival.Drawers;
 using Survival.Models;
@@ -46,13 +47,13 @@ namespace Host
 		}
 
 		/// <summary>
-		/// What the scene and prefab files hold beyond the references the engine fills: the components the
-		/// code takes from a referenced object or finds in the scene. The player's head is the main camera
-		/// at eye height (its animator shakes it), the arms before the eyes hold the hand, the rod tip and
-		/// the tools' meshes; the sea is a wide surface tagged Water; the hook and the float fly with a speed
-		/// and gravity, the hook catching what is on the Item layer. The HUD's joysticks are a touchpad and
-		/// a stick (its touch area a UI rectangle), its tutorial has the Look and Move steps, the pause
-		/// window fades as one group, the crafting window's top is an image.
+		/// What the scene and prefab files hold beyond the references the engine fills: the components the code
+		/// takes from a referenced object or finds in the scene. The player's head is the main camera at eye height
+		/// (its animator shakes it), the arms before the eyes hold the hand, the rod tip and the tools' meshes; the
+		/// footsteps and splashes are sounds; the sea is a wide surface tagged Water; the hook and the float fly
+		/// with a speed and gravity, the hook catching what is on the Item layer. The HUD's joysticks are a
+		/// touchpad and a stick (its touch area a UI rectangle), its tutorial has the Look and Move steps, the
+		/// pause window fades as one group, the crafting window's top is an image.
 		/// </summary>
 		private static void Compose(SurvivalInstaller survival, PrefabsInstaller prefabs)
 		{
@@ -67,6 +68,9 @@ namespace Host
 			new GameObject("Hand", typeof(HandTag)).transform.SetParent(arms.transform, false);
 			new GameObject("RodTip", typeof(FishingRodTag)).transform.SetParent(arms.transform, false);
 
+			var steps = Field<MovementControllerSettings>(survival, "_movementSettings").Settings;
+			Set(steps, "_raft", new[] { new AudioClip { name = "Step" } });
+			Set(steps, "_water", new[] { new AudioClip { name = "Splash" } });
 			var sea = new GameObject("Sea", typeof(BoxCollider));
 			sea.tag = "Water";
 			sea.layer = LayerMask.NameToLayer("Water");
