@@ -6,7 +6,6 @@ using Installers;
 using Survival.Controllers;
 using Survival.Components.Tags;
 using Survival.Drawers;
-using Survival.Models;
 using Survival.Views;
 using Survival.Views.UIView;
 using Survival.Widgets.UI.Controll;
@@ -63,7 +62,7 @@ namespace Host
 			head.gameObject.AddComponent<Animator>();
 			var arms = Field<ArmsDrawer>(survival, "_armsDrawer");
 			arms.transform.SetParent(head.transform, false);
-			foreach (var tool in Field<ArmsData>(survival, "_armsData").List)
+			foreach (var tool in Field<Survival.Models.ArmsData>(survival, "_armsData").List)
 				tool.MeshObject.AddComponent<MeshFilter>();
 			new GameObject("Hand", typeof(HandTag)).transform.SetParent(arms.transform, false);
 			new GameObject("RodTip", typeof(FishingRodTag)).transform.SetParent(arms.transform, false);
