@@ -46,13 +46,14 @@ namespace Host
 		}
 
 		/// <summary>
-		/// What the scene and prefab files hold beyond the references the engine fills: the components the code
-		/// takes from a referenced object or finds in the scene. The player's head is the main camera at eye height
-		/// (its animator shakes it), the arms before the eyes hold the hand, the rod tip and the tools' meshes; the
-		/// footsteps and splashes are sounds; the sea is a wide surface tagged Water; the hook and the float fly
-		/// with a speed and gravity, the hook catching what is on the Item layer. The HUD's joysticks are a
-		/// touchpad and a stick (its touch area a UI rectangle), its tutorial has the Look and Move steps, the
-		/// pause window fades as one group, the crafting window's top is an image.
+		/// What the scene and prefab files hold beyond the references the engine fills: the components the
+		/// code takes from a referenced object or finds in the scene. The player's head is the main camera
+		/// (its animator shakes it), the arms hold the hand and the rod tip, the HUD's joysticks are a
+		/// touchpad and a stick, the pause window fades as one group, the crafting window's top is an image.
+		/// For the player's actions: the head is at eye height, the arms are before the eyes and the tools
+		/// are meshes; footsteps and splashes are sounds; the sea is a wide surface tagged Water; the hook
+		/// and the float fly with a speed and gravity, the hook catching what is on the Item layer; the
+		/// stick's touch area is a UI rectangle and the HUD's tutorial has its Look and Move steps.
 		/// </summary>
 		private static void Compose(SurvivalInstaller survival, PrefabsInstaller prefabs)
 		{
