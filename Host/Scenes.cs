@@ -47,7 +47,7 @@ namespace Host
 		/// What the scene and prefab files hold beyond the references the engine fills: the components the
 		/// code takes from a referenced object or finds in the scene. The player's head is the main camera
 		/// (its animator shakes it), the arms hold the hand and the rod tip, the HUD's joysticks are a
-		/// touchpad and a stick, the pause window fades as one group, the crafting window's top is an image.
+		/// touchpad and a stick (its touch area a UI rect), the pause window fades as one group, the crafting window's top is an image.
 		/// </summary>
 		private static void Compose(SurvivalInstaller survival, PrefabsInstaller prefabs)
 		{
@@ -60,7 +60,9 @@ namespace Host
 
 			var controls = Field<UIHudControlsPanel>(prefabs, "_hudControls");
 			Replace(controls, "_joystickLook", Engine.Prefab<UITouchpad>());
-			Replace(controls, "_joystickMove", Engine.Prefab<UIStick>());
+			var stick = Engine.Prefab<UIStick>();
+			Field<CanvasGroup>(stick, "_touchObject").gameObject.AddComponent<RectTransform>();
+			Replace(controls, "_joystickMove", stick);
 			Field<Image>(controls, "_actionImage").gameObject.AddComponent<Animator>();
 			Field<Component>(prefabs, "_pause").gameObject.AddComponent<CanvasGroup>();
 			Field<Transform>(Field<Component>(prefabs, "_craftingView"), "_top").gameObject.AddComponent<Image>();

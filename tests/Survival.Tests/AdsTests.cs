@@ -58,7 +58,7 @@ namespace Survival.Tests
 					advertise.ShowVideo("bank", results.Add);
 
 					Assert.Equal(new[] { Result.NoAdvertise }, results);
-					Assert.Equal(1, game.Container.Resolve<WindowsController>().OpenWindows());
+					Assert.Equal(2, game.Container.Resolve<WindowsController>().OpenWindows());
 				}
 			}
 			finally

@@ -13,7 +13,7 @@ namespace Survival.Tests
 {
 	/// <summary>
 	/// Starts the Game scene as the host does: a fresh engine with its saves in a folder of the test's
-	/// own, the scene table holding the game's SceneContext, "Game" loaded and its first frame run.
+	/// own, the scene table holding the game's SceneContext, "Game" loaded and started (two frames).
 	/// Container is that scene's container. A second GameScene on the same folder is a restart.
 	/// </summary>
 	public sealed class GameScene : IDisposable
@@ -27,7 +27,7 @@ namespace Survival.Tests
 			Engine.AssetsFolder = Path.Combine(AppContext.BaseDirectory, "002_Survival", "Assets");
 			Host.Scenes.Fill();
 			SceneManager.LoadScene("Game");
-			Frames(1);
+			Frames(2);
 		}
 
 		public string SaveFolder { get; private set; }

@@ -28,20 +28,20 @@ namespace Survival.Tests
 				windows.Window<RootWindow>().Fire();
 				windows.Window<MainWindow>().Fire();
 				windows.Window<AlertAttentionPopupManager, string>().Fire("NoInternet");
-				Assert.Equal(3, windows.OpenWindows());
+				// Over the HUD, the window the game opens on.
+				Assert.Equal(4, windows.OpenWindows());
 				Assert.True(popupView.gameObject.activeSelf);
 
 				// The device back key closes the popup through its close hook (OnBack).
 				Input.ReleaseKey(KeyCode.Escape);
 				game.Frames(1);
 				Assert.False(popupView.gameObject.activeSelf);
-				Assert.Equal(2, windows.OpenWindows());
+				Assert.Equal(3, windows.OpenWindows());
 
 				var back = game.Container.Resolve<OnBack>();
 				back.Fire();
-				back.Fire();
 
-				Assert.Equal(1, windows.OpenWindows());
+				Assert.Equal(2, windows.OpenWindows());
 				Assert.Equal(new[]
 				{
 					"RootWindow listen",

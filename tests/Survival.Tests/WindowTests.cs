@@ -28,7 +28,7 @@ namespace Survival.Tests
 
 				Assert.Equal(new[] { "bank" }, answers);
 				Assert.False(popup.gameObject.activeSelf);
-				Assert.Equal(1, windows.OpenWindows());
+				Assert.Equal(2, windows.OpenWindows());
 				Assert.True(game.Container.Resolve<UIAlertPopup>().gameObject.activeSelf);
 			}
 		}

@@ -158,7 +158,6 @@ namespace Installers
 			Container.Bind<YesNoPopupManager>().AsSingle();
 			Container.Bind<PurchaseDonePopupManager>().AsSingle();
 			Container.Bind<NotEnoughSpacePopupManager>().AsSingle();
-			Container.Bind<ChangeNamePopupManager>().AsSingle();
 			Container.Bind<BackpackInfoManager>().AsSingle();
 			Container.Bind<HpAlertManager>().AsSingle();
 			Container.Bind<HpAlertManager.Transitions>().AsSingle();
@@ -170,9 +169,8 @@ namespace Installers
 			Container.Bind<DragInventoryManagerExtendable>().AsSingle();
 			Container.Bind<DragInventoryManagerExtendable.Transitions>().AsSingle();
 			Container.Bind<IBackpack>().FromMethod(c => Container.Resolve<DragInventoryManagerExtendable>());
-			Container.Bind<InventoryInfoManagerNEW>().AsSingle();
+			Container.BindInterfacesAndSelfTo<InventoryInfoManagerNEW>().AsSingle();
 			Container.Bind<InventoryInfoManagerNEW.Transitions>().AsSingle();
-			Container.Bind<IBackpack>().FromMethod(c => Container.Resolve<InventoryInfoManagerNEW>());
 			Container.Bind<Survival.Windows.Panels.DropContainerManager>().AsSingle();
 			Container.Bind<Survival.Windows.Panels.DropContainerManager.Transitions>().AsSingle();
 			Container.Bind<IBackpack>().FromMethod(c => Container.Resolve<Survival.Windows.Panels.DropContainerManager>());
@@ -202,14 +200,12 @@ namespace Installers
 
 			// The shop window and its panel.
 			Container.Bind<BankManager>().AsSingle();
-			Container.Bind<RegularIAPsManager>().AsSingle();
+			Container.BindInterfacesAndSelfTo<RegularIAPsManager>().AsSingle();
 			Container.Bind<RegularIAPsManager.Transitions>().AsSingle();
-			Container.Bind<IBank>().FromMethod(c => Container.Resolve<RegularIAPsManager>());
 
 			// The HUD and its panels.
-			Container.BindInterfacesAndSelfTo<HudPanelManager>().AsSingle();
-			Container.Bind<HealthManager>().AsSingle();
-			Container.Bind<IHud>().FromMethod(c => Container.Resolve<HealthManager>());
+			Container.BindInterfacesAndSelfTo<ChangeNamePopupManager>().AsSingle();
+			Container.BindInterfacesAndSelfTo<HealthManager>().AsSingle();
 			Container.Bind<HudBeltManager>().AsSingle();
 			Container.Bind<IHud>().FromMethod(c => Container.Resolve<HudBeltManager>());
 			Container.Bind<HudDamageManager>().AsSingle();
@@ -218,12 +214,10 @@ namespace Installers
 			Container.Bind<IHud>().FromMethod(c => Container.Resolve<ConsoleManager>());
 			Container.Bind<HudFishingBobber>().AsSingle();
 			Container.Bind<IHud>().FromMethod(c => Container.Resolve<HudFishingBobber>());
-			Container.Bind<HudControlsManager>().AsSingle();
+			Container.BindInterfacesAndSelfTo<HudControlsManager>().AsSingle();
 			Container.Bind<HudControlsManager.Transitions>().AsSingle();
-			Container.Bind<IHud>().FromMethod(c => Container.Resolve<HudControlsManager>());
-			Container.Bind<EnemyNotificationSystem.Static.StaticENSManager>().AsSingle();
-			Container.Bind<IHud>().FromMethod(c => Container.Resolve<EnemyNotificationSystem.Static.StaticENSManager>());
-			Container.Bind<LowStatusManager>().AsSingle();
+			Container.BindInterfacesAndSelfTo<EnemyNotificationSystem.Static.StaticENSManager>().AsSingle();
+			Container.BindInterfacesAndSelfTo<LowStatusManager>().AsSingle();
 			Container.Bind<LowStatusManager.Transitions>().AsSingle();
 		}
 
@@ -233,6 +227,9 @@ namespace Installers
 		/// </summary>
 		private void InstallModel()
 		{
+			// HudPanelManager loads the save: initialized first, before the managers that read the player.
+			Container.BindInterfacesAndSelfTo<HudPanelManager>().AsSingle();
+
 			// Signals.
 			Container.DeclareSignal<AddItem>();
 			Container.DeclareSignal<AddItemMessage>();
@@ -432,6 +429,13 @@ namespace Installers
 			Container.BindInterfacesAndSelfTo<Survival.Activities.Consume>().AsSingle();
 			Container.BindInterfacesAndSelfTo<Survival.Activities.Swimming>().AsSingle();
 			Container.BindInterfacesAndSelfTo<Survival.Activities.Nothing>().AsSingle();
+		}
+
+		private void Start()
+		{
+			// The scene's container is initialized (the save loaded); the game opens on the HUD, the
+			// window under every other.
+			Container.Resolve<WindowsController>().Window<HudPanelManager>().Fire();
 		}
 
 		private void OnApplicationQuit()

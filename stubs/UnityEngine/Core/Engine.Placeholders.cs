@@ -2,7 +2,8 @@
 // prefab or asset would have set in the editor. A null serialized field of a concrete Component type gets a
 // new child GameObject (named after the field) holding that component, a GameObject field an empty child, a
 // ScriptableObject field the asset of its type, a [Serializable] class, list or array field a new (empty)
-// instance, as Unity's deserializer never leaves one null, and the entries of a list their references;
+// instance, as Unity's deserializer never leaves one null, and the entries of a list their references; a
+// component whose JSON (<TypeName>.json in the assets folder) exists gets the values it holds first;
 // filled recursively, each type once on a path, to a fixed depth.
 using System;
 using System.Collections.Generic;
@@ -58,7 +59,9 @@ namespace UnityEngine
 						if (type.IsAbstract || type == typeof(Component) || type == typeof(Behaviour) || type == typeof(MonoBehaviour) || path.Contains(type))
 							continue;
 						GameObject child = NewChild(owner, f.Name);
-						f.SetValue(owner, AddComponent(child, type));
+						Component part = AddComponent(child, type);
+						LoadValues(part);
+						f.SetValue(owner, part);
 						FillHierarchy(child, path, depth + 1);
 					}
 					else if (typeof(ScriptableObject).IsAssignableFrom(type) && !type.IsAbstract && type != typeof(ScriptableObject))

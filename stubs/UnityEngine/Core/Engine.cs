@@ -91,6 +91,7 @@ namespace UnityEngine
 			{
 				var go = new GameObject(typeof(T).Name);
 				T component = (T)AddComponent(go, typeof(T));
+				LoadValues(component);
 				FillHierarchy(go, new List<Type>(), 0);
 				return component;
 			}
@@ -110,6 +111,7 @@ namespace UnityEngine
 			{
 				var go = new GameObject(type.Name);
 				Component component = AddComponent(go, type);
+				LoadValues(component);
 				FillHierarchy(go, new List<Type>(), 0);
 				return component;
 			}
@@ -129,9 +131,7 @@ namespace UnityEngine
 			{
 				asset = NewScriptableObject(type);
 				asset.name = type.Name;
-				string path = Path.Combine(AssetsFolder ?? string.Empty, type.Name + ".json");
-				if (File.Exists(path))
-					JsonUtility.FromJsonOverwrite(File.ReadAllText(path), asset);
+				LoadValues(asset);
 				_assets[type] = asset;
 				Fill(asset, new List<Type>(), 0);
 			}
@@ -141,6 +141,14 @@ namespace UnityEngine
 			}
 			WakeScriptableObject(asset);
 			return asset;
+		}
+
+		/// <summary>The values the editor set on an asset or a prefab's component of this type, where its JSON exists.</summary>
+		private static void LoadValues(Object target)
+		{
+			string path = Path.Combine(AssetsFolder ?? string.Empty, target.GetType().Name + ".json");
+			if (File.Exists(path))
+				JsonUtility.FromJsonOverwrite(File.ReadAllText(path), target);
 		}
 
 		internal static void Quit()
