@@ -1,3 +1,4 @@
+using System.IO;
 using System.Reflection;
 using Acme.Gui;
 using Acme.Joys;
@@ -5,6 +6,7 @@ using Dublons;
 using Installers;
 using Survival.Components.Tags;
 using Survival.Drawers;
+using Survival.GameOver;
 using Survival.Views;
 using Survival.Views.UIView;
 using Survival.Widgets.UI.Controll;
@@ -26,6 +28,7 @@ namespace Host
 				ProjectContext.Installers.Add(go => go.AddComponent<AdvertiseInstaller>());
 			Engine.AddScene("Game", 0, () => Build());
 			Engine.AddScene("Map", 1, () => Build().Installers.Add(Engine.SceneObject<MapInstaller>()));
+			Engine.AddScene("GameOver", 2, GameOver);
 		}
 
 		private static SceneContext Build()
@@ -41,6 +44,35 @@ namespace Host
 			context.ScriptableObjectInstallers.Add(prefabs);
 			Compose(survival, prefabs);
 			return context;
+		}
+
+		/// <summary>
+		/// The GameOver scene: the statistics and coins installers, its own installer (the boxes' settings
+		/// are its serialized data) and the prefabs asset (the popups). As the scene file holds them, the
+		/// boxes window has one open button per box and a last close button, and the coin counters sit
+		/// in an animated group.
+		/// </summary>
+		private static void GameOver()
+		{
+			Engine.SceneObject<UIHudInterface>();
+			var context = Engine.SceneObject<SceneContext>();
+			var installer = Engine.SceneObject<GameOverInstaller>();
+			JsonUtility.FromJsonOverwrite(File.ReadAllText(Path.Combine(Engine.AssetsFolder, "GameOverInstaller.json")), installer);
+			context.Installers.Add(Engine.SceneObject<StatisticInstaller>());
+			context.Installers.Add(Engine.SceneObject<DublonsInstaller>());
+			context.Installers.Add(installer);
+			context.ScriptableObjectInstallers.Add(Engine.Asset<PrefabsInstaller>());
+
+			var boxes = Field<BoxesWindowView>(installer, "_boxes");
+			var buttons = new OpenButtonForBox[Field<BoxesWindowManager.Settings>(installer, "_boxesSettings").Boxes.Length + 1];
+			for (var i = 0; i < buttons.Length; i++)
+			{
+				buttons[i] = Engine.SceneObject<OpenButtonForBox>();
+				buttons[i].transform.SetParent(boxes.transform, false);
+			}
+			FieldInfo(boxes, "_buttons").SetValue(boxes, buttons);
+			Field<Text>(boxes, "_dublonPlayer").gameObject.AddComponent<Animator>().gameObject.AddComponent<CanvasGroup>();
+			Field<Text>(Field<RespawnWindowView>(installer, "_respawn"), "_dublonPlayer").gameObject.AddComponent<Animator>();
 		}
 
 		/// <summary>

@@ -1,0 +1,132 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Containers.Controllers;
+using Dublons;
+using Survival.GameOver;
+using Survival.Models;
+using Survival.Views.UIView;
+using Survival.Windows;
+using Survival.Widgets.UI.Button;
+using Things.Models;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Survival.Tests
+{
+	public class GameOverTests
+	{
+		/// <summary>The player's health runs out in the Game scene: the GameOver scene shows the statistics.</summary>
+		private static StatisticsWindowView Die(GameScene game)
+		{
+			game.Container.Resolve<List<Status>>().First(x => x.Uid == "Health").SetValue(0);
+			game.Frames(2);
+			Assert.Equal("GameOver", SceneManager.GetActiveScene().name);
+			game.Frames(1);
+			return Object.FindObjectOfType<StatisticsWindowView>();
+		}
+
+		/// <summary>Next on the statistics opens the respawn window (its buttons listen after 0.5 s).</summary>
+		private static RespawnWindowView Respawn(GameScene game, StatisticsWindowView statistics)
+		{
+			Tap(Part<Button>(statistics, "_next"));
+			game.Frames(40);
+			return Object.FindObjectOfType<RespawnWindowView>();
+		}
+
+		/// <summary>After the boxes window closes (1.25 s), the Game scene starts again.</summary>
+		private static void CloseBoxes(GameScene game, int box)
+		{
+			var buttons = Part<OpenButtonForBox[]>(Object.FindObjectOfType<BoxesWindowView>(), "_buttons");
+			if (box >= 0)
+				Tap(buttons[box]);
+			Tap(buttons[buttons.Length - 1]);
+			game.Frames(90);
+			Assert.Equal("Game", SceneManager.GetActiveScene().name);
+			game.Frames(1);
+		}
+
+		private static T Part<T>(object owner, string name)
+		{
+			return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+		}
+
+		private static void Tap(Component button)
+		{
+			button.GetComponent<Button>().onClick.Invoke();
+		}
+
+		[Fact]
+		public void DeathShowsTheStatisticsAndAVideoRespawnWithAFreeBoxReturnsToTheGame()
+		{
+			using (var game = new GameScene())
+			{
+				game.Frames(1);
+				game.Container.Resolve<StackContainer>().Put(new ThingType("Rope"), 7);
+				game.Container.Resolve<List<Status>>().First(x => x.Uid == "Hunger").SetValue(0);
+				var statistics = Die(game);
+				Assert.Equal("YOU STARVED", Part<Text>(statistics, "_heading").text);
+				Assert.Equal("0", Part<Text>(statistics, "_sharkKills").text);
+
+				var respawn = Respawn(game, statistics);
+				Assert.Equal("100", Part<Text>(respawn, "_dublonPlayer").text);
+				Tap(Part<UISimpleButton>(respawn, "_respawnByVideo"));
+				game.Frames(1);
+				CloseBoxes(game, 0);
+
+				// The backpack starts again (Plank 5, Thatch 5) with the free box (Plank or Thatch 3) and
+				// the video's spear; the Rope is lost.
+				var stack = game.Container.Resolve<StackContainer>();
+				Assert.Equal(13, stack.Count("Plank") + stack.Count("Thatch"));
+				Assert.Equal(1, stack.Count("WoodenSpear"));
+				Assert.Equal(0, stack.Count("Rope"));
+				Assert.Equal(100, game.Container.Resolve<List<Status>>().First(x => x.Uid == "Health").Value);
+			}
+		}
+
+		[Fact]
+		public void CoinsPayTheRespawnAndKeepTheBackpackButTooFewCoinsDoNot()
+		{
+			using (var game = new GameScene())
+			{
+				game.Frames(1);
+				game.Container.Resolve<StackContainer>().Put(new ThingType("Rope"), 7);
+				Tap(Part<UISimpleButton>(Respawn(game, Die(game)), "_respawnByDublon"));
+				game.Frames(2);
+				Assert.Equal("Game", SceneManager.GetActiveScene().name);
+				game.Frames(1);
+				Assert.Equal(7, game.Container.Resolve<StackContainer>().Count("Rope"));
+				var coins = game.Container.Resolve<DublonsManager>();
+				Assert.Equal(75, coins.GetDublons());
+
+				// A second death has no bonus: 15 coins do not pay 25 and the bank is offered.
+				Assert.True(coins.Buy(60));
+				Tap(Part<UISimpleButton>(Respawn(game, Die(game)), "_respawnByDublon"));
+				game.Frames(2);
+				Assert.Equal("GameOver", SceneManager.GetActiveScene().name);
+				Assert.True(Object.FindObjectsOfType<YesNoPopup>().Single().gameObject.activeInHierarchy);
+				Assert.Equal(15, game.Container.Resolve<DublonsManager>().GetDublons());
+			}
+		}
+
+		[Fact]
+		public void ANewGameWipesTheSaveButKeepsTheCoins()
+		{
+			using (var game = new GameScene())
+			{
+				game.Frames(1);
+				game.Container.Resolve<StackContainer>().Put(new ThingType("Rope"), 7);
+				Tap(Part<UISimpleButton>(Respawn(game, Die(game)), "_newGame"));
+				game.Frames(1);
+				CloseBoxes(game, -1);
+
+				var stack = game.Container.Resolve<StackContainer>();
+				Assert.Equal(0, stack.Count("Rope"));
+				Assert.Equal(5, stack.Count("Plank"));
+				Assert.Equal(100, game.Container.Resolve<DublonsManager>().GetDublons());
+			}
+		}
+	}
+}
