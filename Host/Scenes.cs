@@ -1,4 +1,3 @@
-using System.IO;
 using System.Reflection;
 using Acme.Gui;
 using Acme.Joys;
@@ -57,7 +56,6 @@ namespace Host
 			Engine.SceneObject<UIHudInterface>();
 			var context = Engine.SceneObject<SceneContext>();
 			var installer = Engine.SceneObject<GameOverInstaller>();
-			JsonUtility.FromJsonOverwrite(File.ReadAllText(Path.Combine(Engine.AssetsFolder, "GameOverInstaller.json")), installer);
 			context.Installers.Add(Engine.SceneObject<StatisticInstaller>());
 			context.Installers.Add(Engine.SceneObject<DublonsInstaller>());
 			context.Installers.Add(installer);

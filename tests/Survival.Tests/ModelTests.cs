@@ -180,9 +180,7 @@ namespace Survival.Tests
 				folder = game.SaveFolder;
 				game.Container.Resolve<StackContainer>().Put(new ThingType("FishFresh"), 3);
 				game.Container.Resolve<ContainersFactory>().Entry("Cell2" + "chest1", new LongEntry { Key = "Cell2" }).Value = 1;
-				var player = game.Container.Resolve<PlayerManager>();
-				player.Create();
-				player.Save();
+				game.Container.Resolve<PlayerManager>().Save();
 			}
 			using (var game = new GameScene(folder))
 			{
