@@ -1,4 +1,8 @@
+using System.Collections.Generic;
+using System.Linq;
 using Acme.Gui.Controllers;
+using Survival.Models;
+using Survival.Views.Panels;
 using Survival.Signals;
 using Survival.Views;
 using Survival.Views.UIView;
@@ -32,6 +36,28 @@ namespace Survival.Tests
 				Tap(backpack, "_close");
 				Assert.False(backpack.gameObject.activeSelf);
 				Assert.Equal(open, windows.OpenWindows());
+			}
+		}
+
+		[Fact]
+		public void LowHungerIsWarnedOnceAndAVideoRefillsIt()
+		{
+			using (var game = new GameScene())
+			{
+				var hunger = game.Container.Resolve<List<Status>>().First(x => x.Uid == "Hunger");
+				var warnings = new List<string>();
+				game.Container.Resolve<EventMessage>().Listen((key, type) => warnings.Add(key + " " + type));
+				hunger.SetValue(20);
+				hunger.Timer = hunger.Period;
+				game.Frames(2);
+				Assert.Equal(new[] { "Hunger.Low Timer" }, warnings);
+
+				var bar = game.Container.Resolve<UIHudStatusBar>();
+				Assert.True(bar.transform.Find("_hungerRestore").gameObject.activeSelf);
+				Tap(bar, "_hungerRestore");
+				game.Frames(2);
+				Assert.Equal(45, hunger.Value);
+				Assert.False(bar.transform.Find("_hungerRestore").gameObject.activeSelf);
 			}
 		}
 
