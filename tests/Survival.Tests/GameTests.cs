@@ -86,6 +86,29 @@ namespace Survival.Tests
 		}
 
 		[Fact]
+		public void TheGameSavesEveryFifteenSecondsAndOnPause()
+		{
+			string folder;
+			using (var game = new GameScene(FirstStart()))
+			{
+				folder = game.SaveFolder;
+				var backpack = game.Container.Resolve<StackContainer>();
+				backpack.Put(new ThingType("Rope"), 2);
+				game.Frames(16 * 60);
+				backpack.Put(new ThingType("Rope"), 3);
+				game.Container.Resolve<Acme.Gui.Signals.Pause>().Fire(true);
+				game.Frames(2);
+				backpack.Put(new ThingType("Rope"), 4);
+			}
+
+			using (var game = new GameScene(folder))
+			{
+				Assert.Equal(5, game.Container.Resolve<StackContainer>().Count("Rope"));
+				Assert.InRange(game.Container.Resolve<Observer.ObserverManager>().GetObserver<float>("WorldTime").Value, 16f, 17f);
+			}
+		}
+
+		[Fact]
 		public void TheUseButtonEatsTheSelectedFish()
 		{
 			using (var game = new GameScene())
