@@ -188,6 +188,10 @@ namespace Installers
 			Container.Bind<ManufactureManager>().AsSingle();
 			Container.Bind<ManufactureManager.Transitions>().AsSingle();
 			Container.Bind<IBackpack>().FromMethod(c => Container.Resolve<ManufactureManager>());
+			// The station panels and the craft timer step each frame while shown.
+			Container.Bind<IStepable>().FromMethod(c => Container.Resolve<ManufactureManager>());
+			Container.Bind<IStepable>().FromMethod(c => Container.Resolve<ChestManager>());
+			Container.Bind<IStepable>().FromMethod(c => Container.Resolve<CraftInfoManager>());
 			Container.Bind<DoubleRewardManager>().AsSingle();
 			Container.Bind<DoubleRewardManager.Transitions>().AsSingle();
 			Container.Bind<DublonChestOpenManager>().AsSingle();
@@ -208,6 +212,8 @@ namespace Installers
 
 			// The HUD and its panels.
 			Container.BindInterfacesAndSelfTo<HudPanelManager>().AsSingle();
+			// The character panel reads the player once the HUD has loaded the save.
+			Container.Bind<IInitializable>().FromMethod(c => Container.Resolve<InventoryInfoManagerNEW>());
 			Container.Bind<HealthManager>().AsSingle();
 			Container.Bind<IHud>().FromMethod(c => Container.Resolve<HealthManager>());
 			Container.Bind<HudBeltManager>().AsSingle();

@@ -17,6 +17,7 @@ using Dublons.Signals;
 using Acme.Gui.Abstractions;
 using Acme.Gui.Controllers;
 using Acme.Gui.Signals;
+using Spreadsheets.Stepables;
 using UnityEngine;
 
 namespace Survival.Windows.Panels
@@ -25,7 +26,7 @@ namespace Survival.Windows.Panels
     /// Storage chest panel; locked cells unlock through a rewarded video or, when none is ready, a
     /// coin payment of _cost.
     /// </summary>
-    public class ChestManager : IBackpack
+    public class ChestManager : IBackpack, IStepable
     {
         private readonly UIChestPanel _view;
         private readonly SelectionManager _selection;
