@@ -1,8 +1,12 @@
+using System.Linq;
 using Acme.Gui.Controllers;
 using Containers;
 using Construct;
 using Construct.Model;
+using AppodealAds.Unity.Api;
 using Containers.Controllers;
+using DefaultNamespace;
+using Survival.Widgets.UI.Button;
 using Survival.Components;
 using Survival.Controllers;
 using Survival.Models;
@@ -24,19 +28,13 @@ namespace Survival.Tests
 	public class WindowJobTests
 	{
 		/// <summary>
-		/// A game restarted after its first start: the new player with 100 coins, the HUD up.
+		/// A new game (the new player with 100 coins) with its HUD open: the bottom window, which the
+		/// windows over it go back to.
 		/// </summary>
 		private static GameScene Started()
 		{
-			string folder;
-			using (var first = new GameScene())
-			{
-				first.Frames(1);
-				Application.Quit();
-				first.Frames(1);
-				folder = first.SaveFolder;
-			}
-			var game = new GameScene(folder);
+			var game = new GameScene();
+			game.Container.Resolve<WindowsController>().Window<HudPanelManager>().Fire();
 			game.Frames(1);
 			return game;
 		}
@@ -53,7 +51,7 @@ namespace Survival.Tests
 				windows.Window<BackpackManager, string>().Fire("InventoryInfoNEW");
 				Tap(game.Container.Resolve<UIInventoryPanelExtendable>(), "_buyCells");
 				var offer = game.Container.Resolve<UINotEnoughSpacePopup>();
-				Assert.True(offer.gameObject.activeSelf);
+				Assert.Equal("Not enough space. Add 5 cells to your backpack?", offer.transform.Find("_description").GetComponent<Text>().text);
 				Tap(offer, "_extendButton");
 
 				Assert.False(offer.gameObject.activeSelf);
@@ -69,16 +67,18 @@ namespace Survival.Tests
 			{
 				var inventory = game.Container.Resolve<StackContainer>();
 				inventory.Put(new ThingType("Thatch"), 4);
-				var rope = inventory.Count("Rope");
+				var ropes = inventory.Count("Rope");
 				var thatch = inventory.Count("Thatch");
 
 				game.Container.Resolve<HudControlsManager>().OnCrafting(string.Empty);
 				var recipes = game.Container.Resolve<UIRecipesPanel>();
 				Assert.True(game.Container.Resolve<UICraftingView>().gameObject.activeSelf);
-				recipes.transform.Find("_content").GetChild(0).GetComponent<UIRecipeSlot>().OnPointerClick(null);
+				var rope = recipes.transform.Find("_content").GetChild(0);
+				Assert.Equal("Rope", rope.Find("_name").GetComponent<Text>().text);
+				rope.GetComponent<UIRecipeSlot>().OnPointerClick(null);
 				Tap(game.Container.Resolve<UICraftInfoPanel>(), "_craft");
 
-				Assert.Equal(rope + 1, inventory.Count("Rope"));
+				Assert.Equal(ropes + 1, inventory.Count("Rope"));
 				Assert.Equal(thatch - 2, inventory.Count("Thatch"));
 			}
 		}
@@ -94,7 +94,7 @@ namespace Survival.Tests
 
 				game.Container.Resolve<OpenStation>().Fire(campfire);
 				var panel = game.Container.Resolve<UIManufacturePanel>();
-				Assert.True(panel.gameObject.activeInHierarchy);
+				Assert.Equal("Campfire", panel.transform.Find("_header").GetComponent<Text>().text);
 				panel.transform.Find("_recipesWindow").GetComponentInChildren<UIRecipeSlot>().OnPointerClick(null);
 				StationInstance station = game.Container.Resolve<StationManager>().Current;
 				PutFromBackpack(game, "FishFresh", 1, station.StorageInput);
@@ -112,6 +112,77 @@ namespace Survival.Tests
 			}
 		}
 
+		[Fact]
+		public void TheChestsLockedCellsOpenForAVideoOrForCoins()
+		{
+			using (var game = Started())
+			{
+				game.Container.Resolve<OpenStation>().Fire(BuildStation(game, "Chest"));
+				var panel = game.Container.Resolve<UIChestPanel>();
+				StationInstance chest = game.Container.Resolve<StationManager>().Current;
+				game.Frames(1);
+				Assert.False(Lock(panel, 1).gameObject.activeSelf);
+				Assert.True(Lock(panel, 2).gameObject.activeSelf);
+
+				// The video is watched; the next one fails to load, so the lock asks for coins.
+				Lock(panel, 2).GetComponent<Button>().onClick.Invoke();
+				Appodeal.TestFailLoading = true;
+				try
+				{
+					game.Frames(2);
+					Assert.False(Lock(panel, 2).gameObject.activeSelf);
+					Assert.Equal(1, chest.Data[2].Value);
+					Lock(panel, 3).GetComponent<Button>().onClick.Invoke();
+				}
+				finally
+				{
+					Appodeal.TestFailLoading = false;
+				}
+				Assert.False(Lock(panel, 3).gameObject.activeSelf);
+				Assert.Equal(1, chest.Data[3].Value);
+				Assert.Equal(50, game.Container.Resolve<DublonsManager>().GetDublons());
+			}
+		}
+
+		[Fact]
+		public void TheChristmasTreeGivesGiftsAndCoinsForItsToys()
+		{
+			using (var game = Started())
+			{
+				var inventory = game.Container.Resolve<StackContainer>();
+				var rope = inventory.Count("Rope");
+				game.Container.Resolve<OpenStation>().Fire(BuildStation(game, "ChristmasTree"));
+				var panel = game.Container.Resolve<UIChristmasPanel>();
+				StationInstance tree = game.Container.Resolve<StationManager>().Current;
+				PutFromBackpack(game, "ChristmasToyStar", 1, tree.StorageInput);
+				PutFromBackpack(game, "ChristmasToyRed", 1, tree.StorageInput, 1);
+
+				Tap(panel, "_collect");
+				Assert.True(tree.StorageInput.Cells.All(c => c.IsEmpty()));
+				var gifts = tree.StorageOutput.Cells.Sum(c => c.Quantity);
+				var coins = (int)tree.Data.First(x => x.Key == "Dublons").Value;
+				Assert.InRange(coins, 50, 149);
+				// The second gift and the coins are opened by videos.
+				Lock(panel, 0).GetComponent<Button>().onClick.Invoke();
+				game.Frames(2);
+				Lock(panel, 1).GetComponent<Button>().onClick.Invoke();
+				game.Frames(2);
+				Tap(panel, "_take");
+
+				Assert.Equal(rope + gifts, inventory.Count("Rope"));
+				Assert.Equal(100 + coins, game.Container.Resolve<DublonsManager>().GetDublons());
+				Assert.False(panel.gameObject.activeInHierarchy);
+			}
+		}
+
+		/// <summary>
+		/// The station panel's lock button over its cell (the template "_lock" left aside).
+		/// </summary>
+		private static UIVideoButton Lock(UIStationPanel panel, int cell)
+		{
+			return panel.GetComponentsInChildren<UIVideoButton>(true).Where(x => x.name != "_lock").ElementAt(cell);
+		}
+
 		/// <summary>
 		/// A floor piece and the station on it; the station's piece as the world raycast finds it.
 		/// </summary>
@@ -126,16 +197,16 @@ namespace Survival.Tests
 		}
 
 		/// <summary>
-		/// Puts the things into a free backpack cell, taps it, then drags it onto the storage's first cell.
+		/// Puts the things into a free backpack cell, taps it, then drags it onto the storage's cell.
 		/// </summary>
-		private static void PutFromBackpack(GameScene game, string thing, int count, IStorage storage)
+		private static void PutFromBackpack(GameScene game, string thing, int count, IStorage storage, int cell = 0)
 		{
 			var selection = game.Container.Resolve<SelectionManager>();
 			IStorage backpack = game.Container.ResolveId<IStorage>("backpack");
 			var index = System.Array.FindIndex(backpack.Cells, c => c.IsEmpty());
 			game.Container.Resolve<ContainersFactory>().Cell(backpack).Put(index, new ThingType(thing), count);
 			selection.OnClick(index, backpack);
-			selection.OnDrag(0, storage);
+			selection.OnDrag(cell, storage);
 		}
 
 		/// <summary>

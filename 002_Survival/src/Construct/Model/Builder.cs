@@ -69,6 +69,9 @@ namespace Construct.Model
 				station.Uid = StationPrefix + section.Uid;
 				station.Icon = section.Element;
 				_container.Inject(station);
+				// The Christmas tree piece shows the toys hung on its station.
+				if (_stations.Find(section.Element).Kind == "Christmas")
+					gameObject.AddComponent<Survival.Views.Panels.ChristmasTreeView>();
 			}
 			return instance;
 		}
