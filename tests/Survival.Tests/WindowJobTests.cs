@@ -14,6 +14,7 @@ using Survival.Signals;
 using Dublons;
 using Survival.Views;
 using Survival.Views.Panels;
+using Survival.Views.UIPanels;
 using Survival.Widgets;
 using Survival.Windows.Panels;
 using Things.Models;
@@ -22,6 +23,7 @@ using Survival.Windows;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using DropContainerManager = Survival.Controllers.DropContainerManager;
 
 namespace Survival.Tests
 {
@@ -173,6 +175,80 @@ namespace Survival.Tests
 				Assert.Equal(100 + coins, game.Container.Resolve<DublonsManager>().GetDublons());
 				Assert.False(panel.gameObject.activeInHierarchy);
 			}
+		}
+
+		[Fact]
+		public void ALootContainerIsDoubledByAVideoAndTakenAll()
+		{
+			using (var game = Started())
+			{
+				var inventory = game.Container.Resolve<StackContainer>();
+				var fish = inventory.Count("FishFresh");
+				GameObject box = Loot(game, "SharkContainer", DropContainerManager.Container.ContainerType.StorageOpen);
+				var panel = game.Container.Resolve<UIDropContainerPanel>();
+				Assert.True(panel.gameObject.activeInHierarchy);
+
+				Tap(panel, "_onDouble");
+				game.Frames(1);
+				Assert.False(panel.transform.Find("_onDouble").gameObject.activeSelf);
+				Tap(panel, "_onTakeAll");
+				game.Frames(1);
+
+				Assert.Equal(fish + 6, inventory.Count("FishFresh"));
+				Assert.False(panel.gameObject.activeInHierarchy);
+				Assert.Null(box.GetComponent<DropContainerComponent>());
+			}
+		}
+
+		[Fact]
+		public void ALockedContainerIsBrokenByAVideoAndOpens()
+		{
+			using (var game = Started())
+			{
+				Loot(game, "SharkContainer", DropContainerManager.Container.ContainerType.StorageClose);
+				var locked = game.Container.Resolve<UIDropContainerClosedPanel>();
+				Assert.True(locked.gameObject.activeInHierarchy);
+
+				Tap(locked, "_onBreak");
+				game.Frames(1);
+
+				Assert.False(locked.gameObject.activeInHierarchy);
+				Assert.True(game.Container.Resolve<UIDropContainerPanel>().gameObject.activeInHierarchy);
+				Assert.Equal(DropContainerManager.Container.ContainerType.StorageOpen, game.Container.Resolve<DropContainerManager>().Current.Type);
+			}
+		}
+
+		[Fact]
+		public void TheCoinChestPaysThreeCoinsForAVideo()
+		{
+			using (var game = Started())
+			{
+				GameObject chest = Loot(game, "Box", DropContainerManager.Container.ContainerType.Dublon);
+				var view = game.Container.Resolve<UIDublonChestOpenView>();
+				Assert.True(view.gameObject.activeSelf);
+
+				Tap(view, "_video");
+				game.Frames(1);
+
+				Assert.Equal(103, game.Container.Resolve<DublonsManager>().GetDublons());
+				Assert.False(view.gameObject.activeSelf);
+				Assert.Null(chest.GetComponent<DropContainerComponent>());
+			}
+		}
+
+		/// <summary>
+		/// A loot container in the world, opened as the HUD's pick-up action opens it.
+		/// </summary>
+		private static GameObject Loot(GameScene game, string uid, DropContainerManager.Container.ContainerType type)
+		{
+			var go = new GameObject(uid);
+			var component = go.AddComponent<DropContainerComponent>();
+			component.Uid = uid;
+			component.Type = type;
+			var containers = game.Container.Resolve<DropContainerManager>();
+			containers.CreateContainer(go);
+			containers.OpenContainer(go);
+			return go;
 		}
 
 		/// <summary>
