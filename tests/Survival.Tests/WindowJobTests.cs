@@ -63,6 +63,26 @@ namespace Survival.Tests
 		}
 
 		[Fact]
+		public void ThePickupThatFindsNoSpaceOffersCellsAndGetsThem()
+		{
+			using (var game = Started())
+			{
+				game.Container.Resolve<ContainersFactory>().RemoveAllContainers();
+				var inventory = game.Container.Resolve<StackContainer>();
+				inventory.Put(new ThingType("Thatch"), 25 * 20);
+				IStorage backpack = game.Container.ResolveId<IStorage>("backpack");
+
+				game.Container.Resolve<AddItem>().Fire("Plank", 3);
+				game.Frames(10);
+				Tap(game.Container.Resolve<UINotEnoughSpacePopup>(), "_extendButton");
+
+				Assert.Equal(25, backpack.Cells.Length);
+				Assert.Equal(3, inventory.Count("Plank"));
+				Assert.Equal(50, game.Container.Resolve<DublonsManager>().GetDublons());
+			}
+		}
+
+		[Fact]
 		public void TheCraftingWindowCraftsThePickedRecipe()
 		{
 			using (var game = Started())

@@ -167,7 +167,8 @@ namespace Installers
 			// The backpack window and its panels.
 			Container.Bind<BackpackManager>().AsSingle();
 			Container.Bind<BackpackManager.Transitions>().AsSingle();
-			Container.Bind<DragInventoryManagerExtendable>().AsSingle();
+			// Made at the start: it grows the backpack when a popup sells a step (InventoryNext).
+			Container.Bind<DragInventoryManagerExtendable>().AsSingle().NonLazy();
 			Container.Bind<DragInventoryManagerExtendable.Transitions>().AsSingle();
 			Container.Bind<IBackpack>().FromMethod(c => Container.Resolve<DragInventoryManagerExtendable>());
 			Container.Bind<InventoryInfoManagerNEW>().AsSingle();

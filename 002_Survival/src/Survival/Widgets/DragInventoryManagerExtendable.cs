@@ -87,7 +87,7 @@ namespace Survival.Widgets {
             // These subscriptions last for the whole level and are dropped only in OnUnloadLevel.
             // Listen and Unlisten do not touch them, so opening and closing the panel never adds
             // them twice.
-            _inventoryNext.Listen(Next);
+            _inventoryNext.Listen(OnInventoryNext);
             _unloadLevel.Listen(OnUnloadLevel);
         }
 
@@ -103,7 +103,7 @@ namespace Survival.Widgets {
         }
 
         private void OnUnloadLevel() {
-            _inventoryNext.Unlisten(Next);
+            _inventoryNext.Unlisten(OnInventoryNext);
             _unloadLevel.Unlisten(OnUnloadLevel);
         }
 
@@ -252,6 +252,15 @@ namespace Survival.Widgets {
         /// </summary>
         private void Next() {
             _containersFactory.Resize(_nextSize);
+        }
+
+        /// <summary>
+        /// A step sold by a popup grows the backpack from its size now: the cached step is stale
+        /// (or unset) unless this panel has just listened.
+        /// </summary>
+        private void OnInventoryNext() {
+            RefreshNext();
+            Next();
         }
 
         private void NextWithRefresh() {
