@@ -121,11 +121,14 @@ namespace Survival.Tests
 				StationInstance station = game.Container.Resolve<StationManager>().Current;
 				PutFromBackpack(game, "FishFresh", 1, station.StorageInput);
 				ASecond();
+				var processes = game.Container.Resolve<ProcessesManager>();
 				Assert.True(station.Manufacture.Estimaged > 0);
 				Assert.True(station.StorageOutput.Cells[0].IsEmpty());
+				Assert.Equal(1, processes.GetCurrent());
 
 				Tap(panel, "_speedUp");
 				ASecond();
+				Assert.Equal(0, processes.GetCurrent());
 				Assert.Equal("FishFried", station.StorageOutput.Cells[0].Thing.Uid.Uid);
 				Tap(panel, "_collect");
 
@@ -235,6 +238,30 @@ namespace Survival.Tests
 				Assert.False(locked.gameObject.activeInHierarchy);
 				Assert.True(game.Container.Resolve<UIDropContainerPanel>().gameObject.activeInHierarchy);
 				Assert.Equal(DropContainerManager.Container.ContainerType.StorageOpen, game.Container.Resolve<DropContainerManager>().Current.Type);
+			}
+		}
+
+		[Fact]
+		public void ALockedContainerStaysLockedWhenTheVideoFails()
+		{
+			Appodeal.TestFailLoading = true;
+			try
+			{
+				using (var game = Started())
+				{
+					Loot(game, "SharkContainer", DropContainerManager.Container.ContainerType.StorageClose);
+					var locked = game.Container.Resolve<UIDropContainerClosedPanel>();
+
+					Tap(locked, "_onBreak");
+					game.Frames(1);
+
+					Assert.False(game.Container.Resolve<UIDropContainerPanel>().gameObject.activeInHierarchy);
+					Assert.Equal(DropContainerManager.Container.ContainerType.StorageClose, game.Container.Resolve<DropContainerManager>().Current.Type);
+				}
+			}
+			finally
+			{
+				Appodeal.TestFailLoading = false;
 			}
 		}
 
