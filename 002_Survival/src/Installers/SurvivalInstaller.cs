@@ -166,7 +166,8 @@ namespace Installers
 			// The backpack window and its panels.
 			Container.Bind<BackpackManager>().AsSingle();
 			Container.Bind<BackpackManager.Transitions>().AsSingle();
-			Container.Bind<DragInventoryManagerExtendable>().AsSingle();
+			// Made at the start: it grows the backpack when a popup sells a step (InventoryNext).
+			Container.Bind<DragInventoryManagerExtendable>().AsSingle().NonLazy();
 			Container.Bind<DragInventoryManagerExtendable.Transitions>().AsSingle();
 			Container.Bind<IBackpack>().FromMethod(c => Container.Resolve<DragInventoryManagerExtendable>());
 			Container.BindInterfacesAndSelfTo<InventoryInfoManagerNEW>().AsSingle();
@@ -186,6 +187,10 @@ namespace Installers
 			Container.Bind<ManufactureManager>().AsSingle();
 			Container.Bind<ManufactureManager.Transitions>().AsSingle();
 			Container.Bind<IBackpack>().FromMethod(c => Container.Resolve<ManufactureManager>());
+			// The station panels and the craft timer step each frame while shown.
+			Container.Bind<IStepable>().FromMethod(c => Container.Resolve<ManufactureManager>());
+			Container.Bind<IStepable>().FromMethod(c => Container.Resolve<ChestManager>());
+			Container.Bind<IStepable>().FromMethod(c => Container.Resolve<CraftInfoManager>());
 			Container.Bind<DoubleRewardManager>().AsSingle();
 			Container.Bind<DoubleRewardManager.Transitions>().AsSingle();
 			Container.Bind<DublonChestOpenManager>().AsSingle();
