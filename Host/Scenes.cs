@@ -6,10 +6,10 @@ using Installers;
 using Survival.Controllers;
 using Survival.Components.Tags;
 using Survival.Drawers;
+using Survival.GameOver;
 using Survival.Views;
 using Survival.Views.UIView;
 using Survival.Widgets.UI.Controll;
-using Tutorial;
 using UnityEngine;
 using UnityEngine.UI;
 using Zenject;
@@ -28,6 +28,7 @@ namespace Host
 				ProjectContext.Installers.Add(go => go.AddComponent<AdvertiseInstaller>());
 			Engine.AddScene("Game", 0, () => Build());
 			Engine.AddScene("Map", 1, () => Build().Installers.Add(Engine.SceneObject<MapInstaller>()));
+			Engine.AddScene("GameOver", 2, GameOver);
 		}
 
 		private static SceneContext Build()
@@ -46,14 +47,41 @@ namespace Host
 		}
 
 		/// <summary>
+		/// The GameOver scene: the statistics and coins installers, its own installer (the boxes' settings
+		/// are its serialized data) and the prefabs asset (the popups). As the scene file holds them, the
+		/// boxes window has one open button per box and a last close button, and the coin counters sit
+		/// in an animated group.
+		/// </summary>
+		private static void GameOver()
+		{
+			Engine.SceneObject<UIHudInterface>();
+			var context = Engine.SceneObject<SceneContext>();
+			var installer = Engine.SceneObject<GameOverInstaller>();
+			context.Installers.Add(Engine.SceneObject<StatisticInstaller>());
+			context.Installers.Add(Engine.SceneObject<DublonsInstaller>());
+			context.Installers.Add(installer);
+			context.ScriptableObjectInstallers.Add(Engine.Asset<PrefabsInstaller>());
+
+			var boxes = Field<BoxesWindowView>(installer, "_boxes");
+			var buttons = new OpenButtonForBox[Field<BoxesWindowManager.Settings>(installer, "_boxesSettings").Boxes.Length + 1];
+			for (var i = 0; i < buttons.Length; i++)
+			{
+				buttons[i] = Engine.SceneObject<OpenButtonForBox>();
+				buttons[i].transform.SetParent(boxes.transform, false);
+			}
+			FieldInfo(boxes, "_buttons").SetValue(boxes, buttons);
+			Field<Text>(boxes, "_dublonPlayer").gameObject.AddComponent<Animator>().gameObject.AddComponent<CanvasGroup>();
+			Field<Text>(Field<RespawnWindowView>(installer, "_respawn"), "_dublonPlayer").gameObject.AddComponent<Animator>();
+		}
+
+		/// <summary>
 		/// What the scene and prefab files hold beyond the references the engine fills: the components the
 		/// code takes from a referenced object or finds in the scene. The player's head is the main camera
 		/// (its animator shakes it), the arms hold the hand and the rod tip, the HUD's joysticks are a
-		/// touchpad and a stick, the pause window fades as one group, the crafting window's top is an image.
+		/// touchpad and a stick (its touch area a UI rect), the pause window fades as one group, the crafting window's top is an image.
 		/// For the player's actions: the head is at eye height, the arms are before the eyes and the tools
 		/// are meshes; footsteps and splashes are sounds; the sea is a wide surface tagged Water; the hook
-		/// and the float fly with a speed and gravity, the hook catching what is on the Item layer; the
-		/// stick's touch area is a UI rectangle and the HUD's tutorial has its Look and Move steps.
+		/// lands on the sea or an item and catches what is on the Item layer.
 		/// </summary>
 		private static void Compose(SurvivalInstaller survival, PrefabsInstaller prefabs)
 		{
@@ -77,39 +105,17 @@ namespace Host
 			sea.GetComponent<BoxCollider>().size = new Vector3(2000f, 0.1f, 2000f);
 			sea.transform.position = new Vector3(0f, Field<Movement>(survival, "_player").WaterLevel() - 0.05f, 0f);
 			var hook = Field<HookDrawer>(prefabs, "_hook");
-			Set(hook, "_speed", 10f);
-			Set(hook, "_gravity", 10f);
 			Set(hook, "_mask", (LayerMask)LayerMask.GetMask("Item"));
 			Set(hook, "_maskHit", (LayerMask)LayerMask.GetMask("Default", "Water", "Item", "Foundation"));
-			var fishing = Field<FishingDrawer>(prefabs, "_fishing");
-			Set(fishing, "_speed", 10f);
-			Set(fishing, "_gravity", 10f);
 
 			var controls = Field<UIHudControlsPanel>(prefabs, "_hudControls");
 			Replace(controls, "_joystickLook", Engine.Prefab<UITouchpad>());
 			var stick = Engine.Prefab<UIStick>();
+			Field<CanvasGroup>(stick, "_touchObject").gameObject.AddComponent<RectTransform>();
 			Replace(controls, "_joystickMove", stick);
-			Replace(stick, "_touchObject", new GameObject("Touch", typeof(RectTransform), typeof(CanvasGroup)).GetComponent<CanvasGroup>());
 			Field<Image>(controls, "_actionImage").gameObject.AddComponent<Animator>();
-			var tutorial = Field<UITutorialView>(controls, "_tutorialView");
-			FieldInfo(tutorial, "_tutorial").SetValue(tutorial, new[] { Step(tutorial, "Look"), Step(tutorial, "Move") });
 			Field<Component>(prefabs, "_pause").gameObject.AddComponent<CanvasGroup>();
 			Field<Transform>(Field<Component>(prefabs, "_craftingView"), "_top").gameObject.AddComponent<Image>();
-		}
-
-		/// <summary>A tutorial step: its highlight, background and touch target, hidden until the step starts.</summary>
-		private static UITutorialElement Step(Component view, string uid)
-		{
-			var step = new UITutorialElement();
-			FieldInfo(step, "_uid").SetValue(step, uid);
-			foreach (var part in new[] { "_element", "_background", "_elementTouch" })
-			{
-				var go = new GameObject(uid + part);
-				go.transform.SetParent(view.transform, false);
-				go.SetActive(false);
-				FieldInfo(step, part).SetValue(step, part == "_elementTouch" ? (object)go.transform : go);
-			}
-			return step;
 		}
 
 		private static void Set(object owner, string name, object value)
@@ -122,13 +128,12 @@ namespace Host
 			return (T)FieldInfo(owner, name).GetValue(owner);
 		}
 
-		/// <summary>A GameObject (or component) reference replaced by a prefab part holding its component.</summary>
+		/// <summary>A GameObject reference replaced by a prefab part holding its component.</summary>
 		private static void Replace(Component owner, string name, Component part)
 		{
-			var old = Field<Object>(owner, name);
-			Object.Destroy(old is Component component ? component.gameObject : old);
+			Object.Destroy(Field<GameObject>(owner, name));
 			part.transform.SetParent(owner.transform, false);
-			FieldInfo(owner, name).SetValue(owner, old is Component ? (object)part : part.gameObject);
+			FieldInfo(owner, name).SetValue(owner, part.gameObject);
 		}
 
 		private static FieldInfo FieldInfo(object owner, string name)

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Acme.Gui.Controllers;
 using Construct.Model;
 using Containers;
 using Containers.Controllers;
@@ -11,7 +10,6 @@ using Survival.Models;
 using Survival.Views;
 using Survival.Views.UIView;
 using Survival.Widgets.UI.Button;
-using Survival.Windows;
 using Things.Models;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -21,14 +19,9 @@ namespace Survival.Tests
 {
 	public class ActionTests
 	{
-		/// <summary>
-		/// The game with its HUD open: the bottom window, whose controls drive the player (the scene does
-		/// not open it by itself yet).
-		/// </summary>
-		private static UIHudControlsPanel OpenHud(GameScene game)
+		/// <summary>The HUD's controls (the game opens on the HUD), which drive the player.</summary>
+		private static UIHudControlsPanel Controls(GameScene game)
 		{
-			game.Container.Resolve<WindowsController>().Window<HudPanelManager>().Fire();
-			game.Frames(1);
 			return game.Container.Resolve<UIHudControlsPanel>();
 		}
 
@@ -77,7 +70,7 @@ namespace Survival.Tests
 		{
 			using (var game = new GameScene())
 			{
-				var controls = OpenHud(game);
+				var controls = Controls(game);
 				var player = game.Container.Resolve<Movement>();
 
 				Push(controls, new Vector2(0f, 160f));
@@ -98,7 +91,7 @@ namespace Survival.Tests
 		{
 			using (var game = new GameScene())
 			{
-				var controls = OpenHud(game);
+				var controls = Controls(game);
 				var player = game.Container.Resolve<Movement>();
 				player.SetPosition(new Vector3(10f, 0f, 0f));
 				game.Frames(30);
@@ -115,7 +108,7 @@ namespace Survival.Tests
 		{
 			using (var game = new GameScene())
 			{
-				var controls = OpenHud(game);
+				var controls = Controls(game);
 				var item = Ahead("Item", 1.5f).AddComponent<PickableComponent>();
 				item.Uid = "TutorialBox";
 				var inventory = game.Container.Resolve<StackContainer>();
@@ -136,7 +129,7 @@ namespace Survival.Tests
 		{
 			using (var game = new GameScene())
 			{
-				var controls = OpenHud(game);
+				var controls = Controls(game);
 				Select(game, "FishFried", 2);
 				var hunger = game.Container.Resolve<List<Status>>().First(x => x.Uid == "Hunger");
 				hunger.SetValue(50);
@@ -159,7 +152,7 @@ namespace Survival.Tests
 		{
 			using (var game = new GameScene())
 			{
-				var controls = OpenHud(game);
+				var controls = Controls(game);
 				Select(game, "Pickaxe", 1);
 				var rock = Ahead("Default", 1.5f);
 				rock.tag = "Resources";
@@ -181,7 +174,7 @@ namespace Survival.Tests
 			using (var game = new GameScene())
 			{
 				folder = game.SaveFolder;
-				var controls = OpenHud(game);
+				var controls = Controls(game);
 				Select(game, "ThatchFoundation", 2);
 				var before = Object.FindObjectsOfType<ConstructionInstance>().Length;
 				game.Container.Resolve<Movement>().LookAt(new Vector3(-1f, 0f, 0f));
@@ -208,7 +201,7 @@ namespace Survival.Tests
 		{
 			using (var game = new GameScene())
 			{
-				var controls = OpenHud(game);
+				var controls = Controls(game);
 				Select(game, "Hook", 1);
 				game.Container.Resolve<Movement>().SetPosition(new Vector3(1f, 0f, 1f));
 				game.Container.Resolve<Survival.Signals.TestSpawnPickable>().Fire("FloatingPlank");
@@ -233,7 +226,7 @@ namespace Survival.Tests
 		{
 			using (var game = new GameScene())
 			{
-				var controls = OpenHud(game);
+				var controls = Controls(game);
 				Select(game, "Fishingrod", 1);
 				game.Container.Resolve<Movement>().SetPosition(new Vector3(1f, 0f, 2f));
 				var fishing = game.Container.Resolve<Survival.Activities.Fishing>();
@@ -256,7 +249,7 @@ namespace Survival.Tests
 		{
 			using (var game = new GameScene())
 			{
-				var controls = OpenHud(game);
+				var controls = Controls(game);
 				Select(game, "WoodenSpear", 1);
 				var zombie = game.Container.Resolve<EnemyFabric>()
 					.Create("ZombieSwimmer", TypeManager.ZombieSwimmer, new Vector3(0f, 0f, 2f));
@@ -275,7 +268,7 @@ namespace Survival.Tests
 		{
 			using (var game = new GameScene())
 			{
-				var controls = OpenHud(game);
+				var controls = Controls(game);
 				Select(game, "Axe", 1);
 				var inventory = game.Container.Resolve<StackContainer>();
 				var planks = inventory.Count("Plank");
@@ -301,7 +294,7 @@ namespace Survival.Tests
 		{
 			using (var game = new GameScene())
 			{
-				var controls = OpenHud(game);
+				var controls = Controls(game);
 				Select(game, "ThatchFoundation", 2);
 				var pieces = Object.FindObjectsOfType<ConstructionInstance>().Length;
 				game.Container.Resolve<Movement>().LookAt(new Vector3(-3f, 0f, 0f));
@@ -320,7 +313,7 @@ namespace Survival.Tests
 		{
 			using (var game = new GameScene())
 			{
-				var controls = OpenHud(game);
+				var controls = Controls(game);
 				Select(game, "Pickaxe", 1);
 				game.Container.Resolve<Movement>().SetPosition(new Vector3(10f, 0f, 0f));
 				game.Frames(30);
@@ -340,7 +333,7 @@ namespace Survival.Tests
 		{
 			using (var game = new GameScene())
 			{
-				var controls = OpenHud(game);
+				var controls = Controls(game);
 				Select(game, "Campfire", 1);
 				var player = game.Container.Resolve<Movement>();
 				player.SetPosition(new Vector3(1f, 0f, 1f));

@@ -158,7 +158,6 @@ namespace Installers
 			Container.Bind<YesNoPopupManager>().AsSingle();
 			Container.Bind<PurchaseDonePopupManager>().AsSingle();
 			Container.Bind<NotEnoughSpacePopupManager>().AsSingle();
-			Container.Bind<ChangeNamePopupManager>().AsSingle();
 			Container.Bind<BackpackInfoManager>().AsSingle();
 			Container.Bind<HpAlertManager>().AsSingle();
 			Container.Bind<HpAlertManager.Transitions>().AsSingle();
@@ -167,12 +166,12 @@ namespace Installers
 			// The backpack window and its panels.
 			Container.Bind<BackpackManager>().AsSingle();
 			Container.Bind<BackpackManager.Transitions>().AsSingle();
-			Container.Bind<DragInventoryManagerExtendable>().AsSingle();
+			// Made at the start: it grows the backpack when a popup sells a step (InventoryNext).
+			Container.Bind<DragInventoryManagerExtendable>().AsSingle().NonLazy();
 			Container.Bind<DragInventoryManagerExtendable.Transitions>().AsSingle();
 			Container.Bind<IBackpack>().FromMethod(c => Container.Resolve<DragInventoryManagerExtendable>());
-			Container.Bind<InventoryInfoManagerNEW>().AsSingle();
+			Container.BindInterfacesAndSelfTo<InventoryInfoManagerNEW>().AsSingle();
 			Container.Bind<InventoryInfoManagerNEW.Transitions>().AsSingle();
-			Container.Bind<IBackpack>().FromMethod(c => Container.Resolve<InventoryInfoManagerNEW>());
 			Container.Bind<Survival.Windows.Panels.DropContainerManager>().AsSingle();
 			Container.Bind<Survival.Windows.Panels.DropContainerManager.Transitions>().AsSingle();
 			Container.Bind<IBackpack>().FromMethod(c => Container.Resolve<Survival.Windows.Panels.DropContainerManager>());
@@ -188,6 +187,10 @@ namespace Installers
 			Container.Bind<ManufactureManager>().AsSingle();
 			Container.Bind<ManufactureManager.Transitions>().AsSingle();
 			Container.Bind<IBackpack>().FromMethod(c => Container.Resolve<ManufactureManager>());
+			// The station panels and the craft timer step each frame while shown.
+			Container.Bind<IStepable>().FromMethod(c => Container.Resolve<ManufactureManager>());
+			Container.Bind<IStepable>().FromMethod(c => Container.Resolve<ChestManager>());
+			Container.Bind<IStepable>().FromMethod(c => Container.Resolve<CraftInfoManager>());
 			Container.Bind<DoubleRewardManager>().AsSingle();
 			Container.Bind<DoubleRewardManager.Transitions>().AsSingle();
 			Container.Bind<DublonChestOpenManager>().AsSingle();
@@ -202,14 +205,12 @@ namespace Installers
 
 			// The shop window and its panel.
 			Container.Bind<BankManager>().AsSingle();
-			Container.Bind<RegularIAPsManager>().AsSingle();
+			Container.BindInterfacesAndSelfTo<RegularIAPsManager>().AsSingle();
 			Container.Bind<RegularIAPsManager.Transitions>().AsSingle();
-			Container.Bind<IBank>().FromMethod(c => Container.Resolve<RegularIAPsManager>());
 
 			// The HUD and its panels.
-			Container.BindInterfacesAndSelfTo<HudPanelManager>().AsSingle();
-			Container.Bind<HealthManager>().AsSingle();
-			Container.Bind<IHud>().FromMethod(c => Container.Resolve<HealthManager>());
+			Container.BindInterfacesAndSelfTo<ChangeNamePopupManager>().AsSingle();
+			Container.BindInterfacesAndSelfTo<HealthManager>().AsSingle();
 			Container.Bind<HudBeltManager>().AsSingle();
 			Container.Bind<IHud>().FromMethod(c => Container.Resolve<HudBeltManager>());
 			Container.Bind<HudDamageManager>().AsSingle();
@@ -218,13 +219,10 @@ namespace Installers
 			Container.Bind<IHud>().FromMethod(c => Container.Resolve<ConsoleManager>());
 			Container.Bind<HudFishingBobber>().AsSingle();
 			Container.Bind<IHud>().FromMethod(c => Container.Resolve<HudFishingBobber>());
-			Container.Bind<HudControlsManager>().AsSingle();
+			Container.BindInterfacesAndSelfTo<HudControlsManager>().AsSingle();
 			Container.Bind<HudControlsManager.Transitions>().AsSingle();
-			Container.Bind<IHud>().FromMethod(c => Container.Resolve<HudControlsManager>());
-			Container.Bind<IStepable>().FromMethod(c => Container.Resolve<HudControlsManager>());
-			Container.Bind<EnemyNotificationSystem.Static.StaticENSManager>().AsSingle();
-			Container.Bind<IHud>().FromMethod(c => Container.Resolve<EnemyNotificationSystem.Static.StaticENSManager>());
-			Container.Bind<LowStatusManager>().AsSingle();
+			Container.BindInterfacesAndSelfTo<EnemyNotificationSystem.Static.StaticENSManager>().AsSingle();
+			Container.BindInterfacesAndSelfTo<LowStatusManager>().AsSingle();
 			Container.Bind<LowStatusManager.Transitions>().AsSingle();
 		}
 
@@ -234,6 +232,9 @@ namespace Installers
 		/// </summary>
 		private void InstallModel()
 		{
+			// HudPanelManager loads the save: initialized first, before the managers that read the player.
+			Container.BindInterfacesAndSelfTo<HudPanelManager>().AsSingle();
+
 			// Signals.
 			Container.DeclareSignal<AddItem>();
 			Container.DeclareSignal<AddItemMessage>();
@@ -436,6 +437,13 @@ namespace Installers
 			Container.BindInterfacesAndSelfTo<Survival.Activities.Swimming>().AsSingle();
 			Container.BindInterfacesAndSelfTo<Survival.Activities.Nothing>().AsSingle();
 			Container.BindInterfacesAndSelfTo<Survival.Activities.Build>().AsSingle();
+		}
+
+		private void Start()
+		{
+			// The scene's container is initialized (the save loaded); the game opens on the HUD, the
+			// window under every other.
+			Container.Resolve<WindowsController>().Window<HudPanelManager>().Fire();
 		}
 
 		private void OnApplicationQuit()
