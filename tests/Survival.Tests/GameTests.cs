@@ -80,6 +80,8 @@ namespace Survival.Tests
 			using (var game = new GameScene(folder))
 			{
 				game.Frames(1);
+				Assert.False(game.Container.Resolve<PlayerManager>().IsNewPlayer);
+				Assert.True(game.Container.Resolve<Survival.Views.HudPanelView>().gameObject.activeSelf);
 				Assert.Equal(7, game.Container.Resolve<StackContainer>().Count("Rope"));
 				Assert.Equal(40, game.Container.Resolve<System.Collections.Generic.List<Status>>().First(x => x.Uid == "Hunger").Value);
 			}

@@ -162,6 +162,7 @@ namespace Installers
 			Container.Bind<HpAlertManager>().AsSingle();
 			Container.Bind<HpAlertManager.Transitions>().AsSingle();
 			Container.Bind<PauseManager>().AsSingle();
+			Container.Bind<ExitFromGameManager>().AsSingle();
 
 			// The backpack window and its panels.
 			Container.Bind<BackpackManager>().AsSingle();
