@@ -139,6 +139,41 @@ namespace Survival.Tests
 			}
 		}
 
+		[Fact]
+		public void AClosedWindowShowsAnInterstitialUntilAdsAreTurnedOff()
+		{
+			var shown = new List<string>();
+			Application.LogCallback log = (text, trace, type) =>
+			{
+				if (text.StartsWith("[Analytics] ad.impression.interstitial"))
+					shown.Add(text);
+			};
+			Application.logMessageReceived += log;
+			try
+			{
+				using (var game = new GameScene())
+				{
+					var backpack = game.Container.Resolve<Survival.Views.UIBackpackView>();
+					var windows = game.Container.Resolve<WindowsController>();
+					windows.Window<BackpackManager, string>().Fire("InventoryInfoNEW");
+					backpack.transform.Find("_close").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+					game.Frames(2);
+					Assert.Single(shown);
+					Assert.Contains("windowclose", shown[0]);
+
+					game.Container.Resolve<AdvertiseShow>().DisableAdvertise();
+					windows.Window<BackpackManager, string>().Fire("InventoryInfoNEW");
+					backpack.transform.Find("_close").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+					game.Frames(2);
+					Assert.Single(shown);
+				}
+			}
+			finally
+			{
+				Application.logMessageReceived -= log;
+			}
+		}
+
 		/// <summary>The Game scene restarted over the save of a player made on the first start.</summary>
 		private static GameScene ReturningPlayer()
 		{
