@@ -78,7 +78,8 @@ namespace Host
 		/// What the scene and prefab files hold beyond the references the engine fills: the components the
 		/// code takes from a referenced object or finds in the scene. The player's head is the main camera
 		/// (its animator shakes it), the arms hold the hand and the rod tip, the HUD's joysticks are a
-		/// touchpad and a stick (its touch area a UI rect), the pause window fades as one group, the crafting window's top is an image.
+		/// touchpad and a stick (its touch area a UI rect), the pause window fades as one group, the
+		/// crafting window's top is an image.
 		/// For the player's actions: the head is at eye height, the arms are before the eyes and the tools
 		/// are meshes; footsteps and splashes are sounds; the sea is a wide surface tagged Water; the hook
 		/// lands on the sea or an item and catches what is on the Item layer.
