@@ -32,6 +32,7 @@ namespace Host
 		{
 			Engine.SceneObject<UIHudController>();
 			Engine.SceneObject<UIHudInterface>();
+			Engine.SceneObject<ExitFromScene>().enabled = false;
 			var context = Engine.SceneObject<SceneContext>();
 			var survival = Engine.SceneObject<SurvivalInstaller>();
 			var prefabs = Engine.Asset<PrefabsInstaller>();
@@ -64,6 +65,11 @@ namespace Host
 			Field<Image>(controls, "_actionImage").gameObject.AddComponent<Animator>();
 			Field<Component>(prefabs, "_pause").gameObject.AddComponent<CanvasGroup>();
 			Field<Transform>(Field<Component>(prefabs, "_craftingView"), "_top").gameObject.AddComponent<Image>();
+			var shading = Field<Component>(prefabs, "_shading");
+			shading.gameObject.AddComponent<Image>();
+			shading.gameObject.AddComponent<Animator>();
+			JsonUtility.FromJsonOverwrite("{\"_timeToCreateBoat\":1,\"_timeToEnd\":2}", shading);
+			JsonUtility.FromJsonOverwrite("{\"Speed\":30}", Field<Component>(prefabs, "_boat"));
 		}
 
 		private static T Field<T>(object owner, string name)

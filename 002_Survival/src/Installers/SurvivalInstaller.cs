@@ -382,6 +382,7 @@ namespace Installers
 			Container.Bind<NoBoatWindowManager>().AsSingle();
 			Container.Bind<RequestManager>().AsSingle();
 			Container.Bind<SwimToIslandWindowManager>().AsSingle();
+			Container.Bind<BackToRaftPopupManager>().AsSingle();
 
 			Container.Bind<PoolManager>().AsSingle();
 			Container.BindInstance(_pickableSpawner);

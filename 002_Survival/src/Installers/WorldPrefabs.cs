@@ -15,8 +15,8 @@ using Object = UnityEngine.Object;
 namespace Installers
 {
 	/// <summary>
-	/// The world's prefabs, which the editor keeps in the enemy and island assets: here inactive
-	/// template bodies (no art) carrying the components each one runs on, put into the assets'
+	/// The world's prefabs, which the editor keeps in the enemy and island assets: here prefab
+	/// bodies (no art, not in the scene) carrying the components each one runs on, put into the assets'
 	/// prefab lists by reference. They are made anew with each Game scene.
 	/// </summary>
 	public static class WorldPrefabs
@@ -43,7 +43,7 @@ namespace Installers
 		}
 
 		/// <summary>
-		/// One island body for every kind: a player point, a hidden return boat and the places for
+		/// One island body for every kind: a player point, a hidden return boat, the ground and the places for
 		/// loot, enemies, trash and resources. Two kinds of loot box, three of trash and two floating
 		/// resources.
 		/// </summary>
@@ -52,6 +52,9 @@ namespace Installers
 			GameObject island = Template("Island", typeof(IslandGameObject), typeof(EnvironmentModel));
 			island.GetComponent<IslandGameObject>().PlayerPoint = Child(island, "PlayerPoint", new Vector3(0f, 1f, 0f)).transform;
 			Child(island, "Boat", new Vector3(0f, 0f, -20f)).AddComponent<BoatView>();
+			GameObject ground = Child(island, "Ground", new Vector3(0f, -0.5f, 0f));
+			ground.layer = LayerMask.NameToLayer("Island");
+			ground.AddComponent<BoxCollider>().size = new Vector3(60f, 1f, 60f);
 			Overwrite(island.GetComponent<EnvironmentModel>(), "{" +
 				"\"_placesForDropContainers\":" + Places(island, "Loot", 4, 8f) + "," +
 				"\"_placesForEnemy\":" + Places(island, "Enemy", 2, 12f) + "," +
@@ -96,13 +99,13 @@ namespace Installers
 		}
 
 		/// <summary>
-		/// An inactive body with the given components; an enemy body also gets its animator, sound
+		/// A prefab body with the given components; an enemy body also gets its animator, sound
 		/// source, collider, and its view's base transform.
 		/// </summary>
 		private static GameObject Template(string name, params Type[] components)
 		{
-			var template = new GameObject(name);
-			template.SetActive(false);
+			GameObject template = Engine.Prefab<Transform>().gameObject;
+			template.name = name;
 			foreach (Type type in components)
 			{
 				template.AddComponent(type);

@@ -49,7 +49,7 @@ namespace Survival.Views
 			Vector3 next = transform.position + step * Time.deltaTime;
 			Grounded = false;
 			RaycastHit hit;
-			if (Physics.Raycast(next + Vector3.up * Reach, Vector3.down, out hit, Reach * 2f, LayerMask.GetMask("Foundation"))
+			if (Physics.Raycast(next + Vector3.up * Reach, Vector3.down, out hit, Reach * 2f, LayerMask.GetMask("Foundation", "Island"))
 			    && next.y <= hit.point.y + 0.01f)
 			{
 				next.y = hit.point.y;

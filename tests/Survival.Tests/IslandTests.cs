@@ -1,0 +1,155 @@
+using System.Linq;
+using Acme.Gui.Controllers;
+using Construct;
+using Construct.Model;
+using Containers.Controllers;
+using DefaultNamespace.Markers;
+using DefaultNamespace.Survival.Ai.Enemy;
+using DefaultNamespace.Survival.Islands;
+using DefaultNamespace.Survival.Islands.View.Windows.View;
+using Markers.Models;
+using Quests;
+using Quests.Signals;
+using Survival.Components;
+using Survival.Controllers;
+using Survival.Views.UIPanels;
+using Survival.Views.UIView;
+using Survival.Windows;
+using Things.Models;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Survival.Tests
+{
+	public class IslandTests
+	{
+		/// <summary>
+		/// A player past the tutorial, with the HUD open (the bottom window): Tutorial08 done makes
+		/// the start islands, each with its marker.
+		/// </summary>
+		private static IslandsGenerator Islands(GameScene game, bool boat)
+		{
+			game.Container.Resolve<WindowsController>().Window<HudPanelManager>().Fire();
+			game.Frames(1);
+			game.Container.Resolve<TutorialManager>().SetDone();
+			game.Container.Resolve<QuestSignals>().Done.Fire("Tutorial08");
+			if (boat)
+				game.Container.Resolve<Builder>().Create(game.Container.Resolve<Constructions>().Find("Boat"), Air.Ground, new Vector3(3f, 0f, 0f), Quaternion.identity);
+			return game.Container.Resolve<IslandsGenerator>();
+		}
+
+		private static Marker Marker(GameScene game, IslandManager island)
+		{
+			return game.Container.Resolve<HudMarkerManager>().Markers.Single(m => m.Uid == island.GetModel().id);
+		}
+
+		private static void Tap(Component view, string field)
+		{
+			view.transform.Find(field).GetComponent<Button>().onClick.Invoke();
+		}
+
+		private static bool Shown(Component view)
+		{
+			return view.gameObject.activeInHierarchy;
+		}
+
+		[Fact]
+		public void TappedIslandIsSailedToLootedAndLeftByTheReturnBoat()
+		{
+			using (var game = new GameScene())
+			{
+				IslandsGenerator generator = Islands(game, true);
+				Assert.Equal(4, generator.IslandManagers.Count);
+				IslandManager island = generator.IslandManagers[0];
+				IslandModel model = island.GetModel();
+				var movement = game.Container.Resolve<MovementController>();
+				var fabric = game.Container.Resolve<EnemyFabric>();
+				var markers = game.Container.Resolve<HudMarkerManager>();
+
+				Marker(game, island).OnClick();
+				var offer = game.Container.Resolve<SwimToIslandWindow>();
+				Assert.True(Shown(offer));
+				Tap(offer, "_ok");
+				Assert.False(Shown(offer));
+				game.Frames(60 * 4);
+				var trip = game.Container.Resolve<SwimIslandWindow>();
+				Assert.True(Shown(trip));
+				Assert.True(Vector3.Distance(movement.GetPosition(), model.Position) > 100f);
+
+				// Speeding up (a rewarded video) ends the trip; after the fade the player is on the island.
+				Tap(trip, "_video");
+				game.Frames(60 * 2);
+				Assert.False(Shown(trip));
+				Assert.True(Vector3.Distance(movement.GetPosition(), model.Position) < 30f);
+				Assert.Equal(model.Enemies.Count, fabric.GetManagers().Values.Count(m => m.GetTruncateUid != "Shark"));
+				var spawning = game.Container.Resolve<SpawingObjectsManagerForIsland>();
+				Assert.Equal(model.Containers.Count, spawning.GetGeneratedCountContainers());
+
+				// A loot box's marker opens it (a chest is broken open by a video); taking all removes
+				// it from the island.
+				int boxes = model.Containers.Count;
+				DropContainersForIsland last = model.Containers.Last();
+				GameObject box = Object.FindObjectsOfType<EnvironmentModel>().Single(e => e.transform.position == model.Position)
+					.GetComponentsInChildren<DropContainerComponent>().Last().gameObject;
+				markers.Markers.Single(m => m.Uid == box.GetInstanceID().ToString()).OnClick();
+				var chest = game.Container.Resolve<UIDropContainerClosedPanel>();
+				if (Shown(chest))
+				{
+					Tap(chest, "_onBreak");
+					game.Frames(60);
+				}
+				Tap(game.Container.Resolve<UIDropContainerPanel>(), "_onTakeAll");
+				Assert.Equal(boxes - 1, model.Containers.Count);
+				Assert.DoesNotContain(last, model.Containers);
+
+				markers.Markers.Single(m => m.SupportUid == "ReturnRaft").OnClick();
+				var back = game.Container.Resolve<UIBackToRaftPopup>();
+				Assert.True(Shown(back));
+				Tap(back, "_ok");
+				Assert.False(Shown(back));
+				game.Frames(90);
+				Assert.True(movement.GetPosition().magnitude < 10f);
+				Assert.DoesNotContain(island, generator.IslandManagers);
+				Assert.Equal(4, generator.IslandManagers.Count);
+				Assert.False(generator.IslandManagers.Last().GetModel().Available);
+				Assert.Equal(new[] { "Shark" }, fabric.GetManagers().Values.Select(m => m.GetTruncateUid));
+			}
+		}
+
+		[Fact]
+		public void WithoutABoatTheIslandOffersToBuildOne()
+		{
+			using (var game = new GameScene())
+			{
+				IslandsGenerator generator = Islands(game, false);
+				Marker(game, generator.IslandManagers[0]).OnClick();
+
+				Assert.True(Shown(game.Container.Resolve<NoBoatWindow>()));
+				Assert.False(Shown(game.Container.Resolve<SwimToIslandWindow>()));
+			}
+		}
+
+		[Fact]
+		public void UnmetRequirementIsShownUntilThePlayerHasIt()
+		{
+			using (var game = new GameScene())
+			{
+				IslandManager island = Islands(game, true).IslandManagers[2];
+				Assert.Equal("1.3", island.GetModel().Index.GetUid());
+
+				Marker(game, island).OnClick();
+				var conditions = game.Container.Resolve<IslandConditionsView>();
+				Assert.True(Shown(conditions));
+				Assert.False(Shown(game.Container.Resolve<SwimToIslandWindow>()));
+				Tap(conditions, "_close");
+				game.Frames(1);
+				Assert.False(Shown(conditions));
+
+				game.Container.Resolve<StackContainer>().Put(new ThingType("Rope"), 2);
+				Marker(game, island).OnClick();
+				Assert.True(Shown(game.Container.Resolve<SwimToIslandWindow>()));
+			}
+		}
+	}
+}
