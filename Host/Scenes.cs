@@ -7,6 +7,7 @@ using Survival.Components.Tags;
 using Survival.Drawers;
 using Survival.Views;
 using Survival.Views.UIView;
+using Survival.Widgets;
 using Survival.Widgets.UI.Controll;
 using UnityEngine;
 using UnityEngine.UI;
@@ -65,11 +66,22 @@ namespace Host
 			Field<Image>(controls, "_actionImage").gameObject.AddComponent<Animator>();
 			Field<Component>(prefabs, "_pause").gameObject.AddComponent<CanvasGroup>();
 			Field<Transform>(Field<Component>(prefabs, "_craftingView"), "_top").gameObject.AddComponent<Image>();
+
+			// The island trip's fade is an animated image (its times and the boat's speed are set here);
+			// the map's reward window has a cell for each of an event's three rewards.
 			var shading = Field<Component>(prefabs, "_shading");
 			shading.gameObject.AddComponent<Image>();
 			shading.gameObject.AddComponent<Animator>();
 			JsonUtility.FromJsonOverwrite("{\"_timeToCreateBoat\":1,\"_timeToEnd\":2}", shading);
 			JsonUtility.FromJsonOverwrite("{\"Speed\":30}", Field<Component>(prefabs, "_boat"));
+			var reward = Field<Component>(prefabs, "_rewardView");
+			var cells = new UIIslandRewardCell[3];
+			for (var i = 0; i < cells.Length; i++)
+			{
+				cells[i] = Engine.Prefab<UIIslandRewardCell>();
+				cells[i].transform.SetParent(reward.transform, false);
+			}
+			FieldInfo(reward, "_rewards").SetValue(reward, cells);
 		}
 
 		private static T Field<T>(object owner, string name)

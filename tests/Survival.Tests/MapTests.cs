@@ -1,0 +1,99 @@
+using System.Linq;
+using Acme.Gui.Controllers;
+using Containers.Controllers;
+using Dublons;
+using Dublons.Signals;
+using LoadLevelManager;
+using Survival.Map;
+using Survival.MapEvents;
+using Survival.Views.UIPanels;
+using Survival.Windows;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Survival.Tests
+{
+	public class MapTests
+	{
+		/// <summary>
+		/// The game (its HUD open, which loads the save) goes to the Map scene as the HUD's map button
+		/// does, and the event card shows the first journey.
+		/// </summary>
+		private static EventPanel Map(GameScene game)
+		{
+			game.Container.Resolve<WindowsController>().Window<HudPanelManager>().Fire();
+			game.Frames(1);
+			game.Container.Resolve<LevelManager>().LoadScene("Map");
+			game.Frames(2);
+			Assert.Equal("Map", SceneManager.GetActiveScene().name);
+			var panel = game.Container.Resolve<EventPanelManager>();
+			panel.Open("Journey1");
+			panel.Listen();
+			return game.Container.Resolve<EventPanel>();
+		}
+
+		private static void Tap(Component view, string field)
+		{
+			view.transform.Find(field).GetComponent<Button>().onClick.Invoke();
+		}
+
+		private static bool Shown(EventPanel view, string button)
+		{
+			return view.transform.Find(button).gameObject.activeSelf;
+		}
+
+		[Fact]
+		public void JourneyStartedOnTheMapIsSpedUpAndRewarded()
+		{
+			using (var game = new GameScene())
+			{
+				EventPanel card = Map(game);
+				var coins = game.Container.Resolve<DublonsManager>();
+				var events = game.Container.Resolve<MapEventsManager>();
+				var inventory = game.Container.Resolve<StackContainer>();
+				Assert.True(Shown(card, "_start"));
+
+				Tap(card, "_start");
+				Assert.Equal(80, coins.GetDublons());
+				Assert.True(events.IsEventStarted());
+				Assert.True(Shown(card, "_speedUp"));
+
+				Tap(card, "_speedUp");
+				game.Frames(1);
+				Assert.True(events.IsEventFinished("Journey1"));
+				Assert.True(Shown(card, "_getReward"));
+
+				Tap(card, "_getReward");
+				var reward = game.Container.Resolve<UIRewardView>();
+				Assert.True(reward.gameObject.activeInHierarchy);
+				Tap(reward, "_take");
+				Assert.False(events.IsEventStarted());
+				Assert.InRange(inventory.Count("Rope"), 1, 3);
+				Assert.InRange(inventory.Count("Plank"), 6, 8);
+
+				// The boat's island is a location of the map.
+				var factory = game.Container.Resolve<LocationFactory>();
+				ILocation boat = factory.Create("BoatIsland");
+				Assert.IsType<BoatLocationController>(boat);
+				Assert.Same(boat, factory.GetLocations().Single());
+			}
+		}
+
+		[Fact]
+		public void JourneyIsNotStartedWithoutTheCoins()
+		{
+			using (var game = new GameScene())
+			{
+				EventPanel card = Map(game);
+				game.Container.Resolve<DublonSignals>().DublonSubtract.Fire(90, () => { }, () => { });
+
+				Tap(card, "_start");
+				Assert.False(game.Container.Resolve<MapEventsManager>().IsEventStarted());
+				Assert.Equal(10, game.Container.Resolve<DublonsManager>().GetDublons());
+				Assert.True(Shown(card, "_start"));
+			}
+		}
+	}
+}
