@@ -1,11 +1,19 @@
 using System.Linq;
+using Acme.Gui.Controllers;
 using Acme.Utils;
+using Construct.Model;
 using DamageSystem;
 using DefaultNamespace.Survival.Ai.Enemy;
 using DefaultNamespace.Survival.Islands;
+using EnemyNotificationSystem.Static;
+using Quests;
 using Survival.Components;
 using Survival.Controllers;
 using Survival.Models;
+using Survival.Views;
+using Survival.Views.Panels;
+using Survival.Widgets;
+using Survival.Windows;
 using UnityEngine;
 using Xunit;
 
@@ -85,6 +93,74 @@ namespace Survival.Tests
 
 				Assert.True(island.Available);
 				Assert.Equal(0, island.TimerId);
+			}
+		}
+
+		/// <summary>
+		/// A player past the tutorial with the HUD open (the bottom window, holding the damage and
+		/// enemy indicators); the shark patrols around the raft.
+		/// </summary>
+		private static BaseEnemyManager Shark(GameScene game)
+		{
+			game.Container.Resolve<WindowsController>().Window<HudPanelManager>().Fire();
+			game.Frames(1);
+			game.Container.Resolve<TutorialManager>().SetDone();
+			return game.Container.Resolve<EnemyFabric>().GetManagers().Values.Single(m => m.GetTruncateUid == "Shark");
+		}
+
+		[Fact]
+		public void SharkBitesARaftPieceUntilItBreaksAndTheCameraShakes()
+		{
+			using (var game = new GameScene())
+			{
+				Shark(game);
+				var camera = Camera.main.GetComponent<Animator>();
+				int pieces = Object.FindObjectsOfType<ConstructionInstance>().Length;
+
+				game.Frames(60 * 65);
+				Assert.True(camera.GetBool("Shaking"));
+				Assert.Equal(pieces, Object.FindObjectsOfType<ConstructionInstance>().Length);
+
+				game.Frames(60 * 20);
+				Assert.Equal(pieces - 1, Object.FindObjectsOfType<ConstructionInstance>().Length);
+			}
+		}
+
+		[Fact]
+		public void SharkBitesASwimmerOnceAHitAndTheHudShowsWhereFrom()
+		{
+			using (var game = new GameScene())
+			{
+				BaseEnemyManager shark = Shark(game);
+				var health = game.Container.Resolve<PlayerStatus>().Health;
+				Vector3 at = shark.GetObject.transform.position;
+				game.Container.Resolve<Movement>().SetPosition(new Vector3(at.x + 5f, -1.1f, at.z));
+
+				for (var i = 0; i < 60 * 10 && health.Value == health.Maximum; i++)
+					game.Frames(1);
+
+				Assert.InRange(health.Maximum - health.Value, shark.GetModel.MinDamage, shark.GetModel.MaxDamage);
+				var indicators = game.Container.Resolve<UIHudDamagePanel>().GetComponentsInChildren<UIAlphaDecaying>();
+				Assert.Equal(2, indicators.Length);
+			}
+		}
+
+		[Fact]
+		public void EnemyIndicatorIsShownWhileThereIsAnEnemy()
+		{
+			using (var game = new GameScene())
+			{
+				BaseEnemyManager shark = Shark(game);
+				var indicator = game.Container.Resolve<UIStaticENSPanel>();
+				game.Frames(1);
+				Assert.True(indicator.IsActive);
+
+				game.Container.Resolve<DamageManager>().DoDamage(shark.GetObject, shark.GetModel.MaxHP);
+				game.Frames(2);
+				Assert.False(indicator.IsActive);
+
+				game.Frames(60 * 8);
+				Assert.True(indicator.IsActive);
 			}
 		}
 	}

@@ -223,6 +223,7 @@ namespace Installers
 			Container.Bind<IHud>().FromMethod(c => Container.Resolve<HudControlsManager>());
 			Container.Bind<EnemyNotificationSystem.Static.StaticENSManager>().AsSingle();
 			Container.Bind<IHud>().FromMethod(c => Container.Resolve<EnemyNotificationSystem.Static.StaticENSManager>());
+			Container.Bind<IStepable>().FromMethod(c => Container.Resolve<EnemyNotificationSystem.Static.StaticENSManager>());
 			Container.Bind<LowStatusManager>().AsSingle();
 			Container.Bind<LowStatusManager.Transitions>().AsSingle();
 		}

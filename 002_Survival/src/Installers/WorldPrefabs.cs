@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using DefaultNamespace.Survival.Ai.Enemy;
 using DefaultNamespace.Survival.Ai.Enemy.ZombieAI;
 using DefaultNamespace.Survival.Ai.EnemyShark;
@@ -31,10 +32,11 @@ namespace Installers
 		{
 			GameObject shark = Template("Shark", typeof(SharkMove), typeof(SharkAttack), typeof(Waypoints),
 				typeof(BaseDamageableView));
-			string raft = Json(LayerMask.GetMask("Foundation"));
-			Overwrite(shark.GetComponent<SharkMove>(), "{\"_normalDeep\":3,\"_layerForAttack\":" + raft + "}");
-			Overwrite(shark.GetComponent<SharkAttack>(),
-				"{\"_delayForNextAttack\":60,\"_timeForDestroyRaft\":20,\"_layerForAttack\":" + raft + "}");
+			LayerMask raft = LayerMask.GetMask("Foundation");
+			Overwrite(shark.GetComponent<SharkMove>(), "{\"_normalDeep\":3}");
+			Overwrite(shark.GetComponent<SharkAttack>(), "{\"_delayForNextAttack\":60,\"_timeForDestroyRaft\":20}");
+			Set(shark.GetComponent<SharkMove>(), "_layerForAttack", raft);
+			Set(shark.GetComponent<SharkAttack>(), "_layerForAttack", raft);
 
 			var prefabs = new List<GameObject> { shark, Zombie("ZombieTutorial", typeof(ZombieAdamagable)) };
 			prefabs.AddRange(Zombies.Select(uid => Zombie(uid, typeof(BaseDamageableView))));
@@ -52,7 +54,7 @@ namespace Installers
 			GameObject island = Template("Island", typeof(IslandGameObject), typeof(EnvironmentModel));
 			island.GetComponent<IslandGameObject>().PlayerPoint = Child(island, "PlayerPoint", new Vector3(0f, 1f, 0f)).transform;
 			Child(island, "Boat", new Vector3(0f, 0f, -20f)).AddComponent<BoatView>();
-			GameObject ground = Child(island, "Ground", new Vector3(0f, -0.5f, 0f));
+			GameObject ground = Child(island, "Ground", Vector3.zero);
 			ground.layer = LayerMask.NameToLayer("Island");
 			ground.AddComponent<BoxCollider>().size = new Vector3(60f, 1f, 60f);
 			Overwrite(island.GetComponent<EnvironmentModel>(), "{" +
@@ -152,9 +154,12 @@ namespace Installers
 			return "{\"instanceID\":" + target.GetInstanceID() + "}";
 		}
 
-		private static string Json(LayerMask mask)
+		/// <summary>
+		/// A serialized field JSON does not reach (a layer mask keeps its bits in a private field).
+		/// </summary>
+		private static void Set(Component target, string field, object value)
 		{
-			return JsonUtility.ToJson(mask);
+			target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
 		}
 
 		private static void Overwrite(object target, string json)

@@ -49,12 +49,13 @@ namespace Construct.Model
 			gameObject.transform.position = section.Position;
 			gameObject.transform.rotation = _coordinates.Orientation(section.Grid);
 			// Floor pieces are what the player and the sharks find as the raft; the rest is a plain block.
+			// A floor piece stands at sea level and its deck is above it, so one standing on it is out of the water.
 			var collider = gameObject.AddComponent<BoxCollider>();
 			if (section.Orientation == Air.Ground)
 			{
 				gameObject.layer = LayerMask.NameToLayer("Foundation");
 				collider.size = new Vector3(1f, FloorThickness, 1f);
-				collider.center = new Vector3(0f, -FloorThickness / 2f, 0f);
+				collider.center = new Vector3(0f, FloorThickness / 2f, 0f);
 			}
 			var instance = gameObject.AddComponent<ConstructionInstance>();
 			instance.Uid = section.Uid;

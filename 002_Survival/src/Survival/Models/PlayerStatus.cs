@@ -9,7 +9,8 @@ namespace Survival.Models
 {
 	/// <summary>
 	/// The player's vitals: hunger and thirst decay over time, health drops while either is
-	/// empty (health itself does not decay); eating raises them and damage lowers health.
+	/// empty (health itself does not decay); eating raises them and damage lowers health (once a
+	/// hit: every enemy hit comes with its place, the shark's also as a plain Damage for the HUD).
 	/// </summary>
 	public class PlayerStatus : ITickable
 	{
@@ -20,13 +21,12 @@ namespace Survival.Models
 
 		private float _starving;
 
-		public PlayerStatus(List<Status> statuses, Consume consume, Damage damage, DamageWithPosition damageWithPosition)
+		public PlayerStatus(List<Status> statuses, Consume consume, DamageWithPosition damageWithPosition)
 		{
 			Health = statuses.First(s => s.Uid == "Health");
 			Hunger = statuses.First(s => s.Uid == "Hunger");
 			Thirst = statuses.First(s => s.Uid == "Thirst");
 			consume.Listen(OnConsume);
-			damage.Listen((source, amount) => OnDamage(amount));
 			damageWithPosition.Listen((source, amount, position) => OnDamage(amount));
 		}
 
