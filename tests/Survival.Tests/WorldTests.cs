@@ -7,6 +7,7 @@ using DefaultNamespace.Survival.Ai.Enemy;
 using DefaultNamespace.Survival.Islands;
 using EnemyNotificationSystem.Static;
 using Quests;
+using Quests.Signals;
 using Survival.Components;
 using Survival.Controllers;
 using Survival.Models;
@@ -15,6 +16,7 @@ using Survival.Views.Panels;
 using Survival.Widgets;
 using Survival.Windows;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Survival.Tests
@@ -161,6 +163,36 @@ namespace Survival.Tests
 
 				game.Frames(60 * 8);
 				Assert.True(indicator.IsActive);
+			}
+		}
+
+		[Fact]
+		public void ZombieRaftBringsAZombieThatClimbsAboardWhenLookedAtAndFights()
+		{
+			using (var game = new GameScene())
+			{
+				game.Container.Resolve<WindowsController>().Window<HudPanelManager>().Fire();
+				game.Frames(1);
+				var health = game.Container.Resolve<PlayerStatus>().Health;
+				game.Container.Resolve<QuestSignals>().Awake.Fire("Tutorial06");
+				BaseEnemyManager zombie = game.Container.Resolve<EnemyFabric>().GetManagers().Values.Single(m => m.GetTruncateUid == "ZombieTutorial");
+				GameObject body = zombie.GetObject;
+				Assert.True(body.transform.position.magnitude > 50f);
+
+				// The raft sails to the side of the player's raft and waits there.
+				game.Frames(60 * 25);
+				Assert.InRange(body.transform.position.magnitude, 3f, 10f);
+				Assert.Equal(health.Maximum, health.Value);
+
+				// Looking at it through the enemy indicator makes it climb aboard and attack.
+				game.Container.Resolve<UIStaticENSPanel>().transform.Find("_button").GetComponent<Button>().onClick.Invoke();
+				game.Frames(60 * 8);
+				Assert.True(body.transform.position.magnitude < 2f);
+				Assert.True(health.Value < health.Maximum);
+
+				game.Container.Resolve<DamageManager>().DoDamage(body, zombie.GetModel.MaxHP);
+				game.Frames(60 * 2);
+				Assert.True(body.GetComponent<DropContainerComponent>().enabled);
 			}
 		}
 	}

@@ -50,7 +50,8 @@ namespace DefaultNamespace.Survival.Ai.Enemy
 			if (_isStop) return;
 			_range = float.Parse(parameters[0]);
 			_damageValue = int.Parse(parameters[1]);
-			_nextBlow = Time.time + 1f / float.Parse(parameters[2]);
+			// A blow under way keeps its time: the manager repeats the order as each attack animation ends.
+			if (!_isAttacking) _nextBlow = Time.time + 1f / float.Parse(parameters[2]);
 			_isAttacking = true;
 		}
 
