@@ -44,6 +44,22 @@ namespace Survival.Tests
 			return game.Container.Resolve<HudMarkerManager>().Markers.Single(m => m.Uid == island.GetModel().id);
 		}
 
+		/// <summary>
+		/// A loot box's marker opens it (a chest is broken open by a video); all is taken.
+		/// </summary>
+		private static void Loot(GameScene game, DropContainerComponent box)
+		{
+			game.Container.Resolve<HudMarkerManager>().Markers.Single(m => m.Uid == box.gameObject.GetInstanceID().ToString()).OnClick();
+			var chest = game.Container.Resolve<UIDropContainerClosedPanel>();
+			if (Shown(chest))
+			{
+				Tap(chest, "_onBreak");
+				game.Frames(60);
+			}
+			Tap(game.Container.Resolve<UIDropContainerPanel>(), "_onTakeAll");
+			game.Frames(1);
+		}
+
 		private static void Tap(Component view, string field)
 		{
 			view.transform.Find(field).GetComponent<Button>().onClick.Invoke();
@@ -86,22 +102,14 @@ namespace Survival.Tests
 				var spawning = game.Container.Resolve<SpawingObjectsManagerForIsland>();
 				Assert.Equal(model.Containers.Count, spawning.GetGeneratedCountContainers());
 
-				// A loot box's marker opens it (a chest is broken open by a video); taking all removes
-				// it from the island.
-				int boxes = model.Containers.Count;
-				DropContainersForIsland last = model.Containers.Last();
-				GameObject box = Object.FindObjectsOfType<EnvironmentModel>().Single(e => e.transform.position == model.Position)
-					.GetComponentsInChildren<DropContainerComponent>().Last().gameObject;
-				markers.Markers.Single(m => m.Uid == box.GetInstanceID().ToString()).OnClick();
-				var chest = game.Container.Resolve<UIDropContainerClosedPanel>();
-				if (Shown(chest))
-				{
-					Tap(chest, "_onBreak");
-					game.Frames(60);
-				}
-				Tap(game.Container.Resolve<UIDropContainerPanel>(), "_onTakeAll");
-				Assert.Equal(boxes - 1, model.Containers.Count);
-				Assert.DoesNotContain(last, model.Containers);
+				// The last box, then the first, are looted through their markers: each leaves the island.
+				DropContainerComponent[] boxes = Object.FindObjectsOfType<EnvironmentModel>()
+					.Single(e => e.transform.position == model.Position).GetComponentsInChildren<DropContainerComponent>();
+				var looted = new[] { model.Containers.Last(), model.Containers.First() };
+				Loot(game, boxes.Last());
+				Loot(game, boxes.First());
+				Assert.Equal(boxes.Length - 2, model.Containers.Count);
+				Assert.Empty(looted.Intersect(model.Containers));
 
 				markers.Markers.Single(m => m.SupportUid == "ReturnRaft").OnClick();
 				var back = game.Container.Resolve<UIBackToRaftPopup>();
