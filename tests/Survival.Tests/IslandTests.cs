@@ -86,6 +86,7 @@ namespace Survival.Tests
 				Marker(game, island).OnClick();
 				var offer = game.Container.Resolve<SwimToIslandWindow>();
 				Assert.True(Shown(offer));
+				Assert.Matches("^(SHOAL|CONTAINER ISLAND) [0-9]+$", offer.transform.Find("_description").GetComponent<Text>().text);
 				Tap(offer, "_ok");
 				Assert.False(Shown(offer));
 				game.Frames(60 * 4);

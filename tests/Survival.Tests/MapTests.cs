@@ -54,6 +54,7 @@ namespace Survival.Tests
 				var events = game.Container.Resolve<MapEventsManager>();
 				var inventory = game.Container.Resolve<StackContainer>();
 				Assert.True(Shown(card, "_start"));
+				Assert.Equal("Short journey", card.transform.Find("_name").GetComponent<Text>().text);
 
 				Tap(card, "_start");
 				Assert.Equal(80, coins.GetDublons());
