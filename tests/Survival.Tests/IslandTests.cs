@@ -103,6 +103,20 @@ namespace Survival.Tests
 				var spawning = game.Container.Resolve<SpawingObjectsManagerForIsland>();
 				Assert.Equal(model.Containers.Count, spawning.GetGeneratedCountContainers());
 
+				// A resource's marker (about two of three places have one) picks it up.
+				PickableComponent resource = Object.FindObjectsOfType<PickableComponent>()
+					.FirstOrDefault(p => markers.Markers.Any(m => m.Uid == p.GetInstanceID().ToString()));
+				if (resource != null)
+				{
+					string item = resource.Uid == "FloatingPlank" ? "Plank" : "Thatch";
+					var inventory = game.Container.Resolve<StackContainer>();
+					int had = inventory.Count(item);
+					markers.Markers.Single(m => m.Uid == resource.GetInstanceID().ToString()).OnClick();
+					game.Frames(1);
+					Assert.Equal(had + 1, inventory.Count(item));
+					Assert.False(resource);
+				}
+
 				// The last box, then the first, are looted through their markers: each leaves the island.
 				DropContainerComponent[] boxes = Object.FindObjectsOfType<EnvironmentModel>()
 					.Single(e => e.transform.position == model.Position).GetComponentsInChildren<DropContainerComponent>();
