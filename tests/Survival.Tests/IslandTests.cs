@@ -12,6 +12,7 @@ using Quests;
 using Quests.Signals;
 using Survival.Components;
 using Survival.Controllers;
+using Survival.Views;
 using Survival.Views.UIPanels;
 using Survival.Views.UIView;
 using Survival.Windows;
@@ -148,8 +149,14 @@ namespace Survival.Tests
 				IslandsGenerator generator = Islands(game, false);
 				Marker(game, generator.IslandManagers[0]).OnClick();
 
-				Assert.True(Shown(game.Container.Resolve<NoBoatWindow>()));
+				var popup = game.Container.Resolve<NoBoatWindow>();
+				Assert.True(Shown(popup));
 				Assert.False(Shown(game.Container.Resolve<SwimToIslandWindow>()));
+
+				// Its button leads to crafting the boat.
+				Tap(popup, "_ok");
+				Assert.False(Shown(popup));
+				Assert.True(Shown(game.Container.Resolve<UICraftingView>()));
 			}
 		}
 
