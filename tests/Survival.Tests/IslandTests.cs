@@ -31,7 +31,9 @@ namespace Survival.Tests
 		/// </summary>
 		private static IslandsGenerator Islands(GameScene game, bool boat)
 		{
-			game.Container.Resolve<WindowsController>().Window<HudPanelManager>().Fire();
+			var windows = game.Container.Resolve<WindowsController>();
+			if (windows.OpenWindows() == 0)
+				windows.Window<HudPanelManager>().Fire();
 			game.Frames(1);
 			game.Container.Resolve<TutorialManager>().SetDone();
 			game.Container.Resolve<QuestSignals>().Done.Fire("Tutorial08");

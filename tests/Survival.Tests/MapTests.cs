@@ -23,7 +23,9 @@ namespace Survival.Tests
 		/// </summary>
 		private static EventPanel Map(GameScene game)
 		{
-			game.Container.Resolve<WindowsController>().Window<HudPanelManager>().Fire();
+			var windows = game.Container.Resolve<WindowsController>();
+			if (windows.OpenWindows() == 0)
+				windows.Window<HudPanelManager>().Fire();
 			game.Frames(1);
 			game.Container.Resolve<LevelManager>().LoadScene("Map");
 			game.Frames(2);

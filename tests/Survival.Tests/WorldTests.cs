@@ -104,7 +104,9 @@ namespace Survival.Tests
 		/// </summary>
 		private static BaseEnemyManager Shark(GameScene game)
 		{
-			game.Container.Resolve<WindowsController>().Window<HudPanelManager>().Fire();
+			var windows = game.Container.Resolve<WindowsController>();
+			if (windows.OpenWindows() == 0)
+				windows.Window<HudPanelManager>().Fire();
 			game.Frames(1);
 			game.Container.Resolve<TutorialManager>().SetDone();
 			return game.Container.Resolve<EnemyFabric>().GetManagers().Values.Single(m => m.GetTruncateUid == "Shark");
@@ -171,7 +173,9 @@ namespace Survival.Tests
 		{
 			using (var game = new GameScene())
 			{
-				game.Container.Resolve<WindowsController>().Window<HudPanelManager>().Fire();
+				var windows = game.Container.Resolve<WindowsController>();
+				if (windows.OpenWindows() == 0)
+					windows.Window<HudPanelManager>().Fire();
 				game.Frames(1);
 				var health = game.Container.Resolve<PlayerStatus>().Health;
 				game.Container.Resolve<QuestSignals>().Awake.Fire("Tutorial06");

@@ -10,7 +10,7 @@ namespace Survival.Models
 	/// <summary>
 	/// The player's vitals: hunger and thirst decay over time, health drops while either is
 	/// empty (health itself does not decay); eating raises them and damage lowers health (once a
-	/// hit: every enemy hit comes with its place, the shark's also as a plain Damage for the HUD).
+	/// hit: the Damage signal; a hit from a place also comes as DamageWithPosition, for the HUD).
 	/// </summary>
 	public class PlayerStatus : ITickable
 	{
@@ -21,13 +21,13 @@ namespace Survival.Models
 
 		private float _starving;
 
-		public PlayerStatus(List<Status> statuses, Consume consume, DamageWithPosition damageWithPosition)
+		public PlayerStatus(List<Status> statuses, Consume consume, Damage damage)
 		{
 			Health = statuses.First(s => s.Uid == "Health");
 			Hunger = statuses.First(s => s.Uid == "Hunger");
 			Thirst = statuses.First(s => s.Uid == "Thirst");
 			consume.Listen(OnConsume);
-			damageWithPosition.Listen((source, amount, position) => OnDamage(amount));
+			damage.Listen((source, amount) => OnDamage(amount));
 		}
 
 		public Status Health { get; }

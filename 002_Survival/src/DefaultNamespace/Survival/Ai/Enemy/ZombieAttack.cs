@@ -22,6 +22,7 @@ namespace DefaultNamespace.Survival.Ai.Enemy
 		[Inject] private MovementController _player;
 		[Inject] private EnemyActionDone _actionDone;
 		[Inject] private DamageWithPosition _damage;
+		[Inject] private Damage _blow;
 
 		private string _uid;
 		private float _range;
@@ -114,6 +115,7 @@ namespace DefaultNamespace.Survival.Ai.Enemy
 				audio.PlayOneShot(_hit);
 			}
 
+			_blow.Fire(SOURCE, _damageValue);
 			_damage.Fire(SOURCE, _damageValue, transform.position);
 			_actionDone.Fire(_uid, TypeEndAction.Done);
 		}
