@@ -17,8 +17,8 @@ namespace Installers
 {
 	/// <summary>
 	/// The world's prefabs, which the editor keeps in the enemy and island assets: here prefab
-	/// bodies (no art, not in the scene) carrying the components each one runs on, put into the assets'
-	/// prefab lists by reference. They are made anew with each Game scene.
+	/// bodies (no art, not in the scene) carrying the components each one runs on, put into the
+	/// assets' prefab lists by reference. They are made anew with each Game scene.
 	/// </summary>
 	public static class WorldPrefabs
 	{
@@ -45,9 +45,9 @@ namespace Installers
 		}
 
 		/// <summary>
-		/// One island body for every kind: a player point, a hidden return boat, the ground and the places for
-		/// loot, enemies, trash and resources. Two kinds of loot box, three of trash and two floating
-		/// resources.
+		/// One island body for every kind: a player point, a hidden return boat, the ground and the
+		/// places for loot, enemies, trash and resources. Two kinds of loot box, three of trash and
+		/// two floating resources.
 		/// </summary>
 		public static void FillIslands(IslandPrefabs islands, IslandsEnvironmentObjects environment, TrashPrefabs trash)
 		{

@@ -49,7 +49,7 @@ namespace Construct.Model
 			gameObject.transform.position = section.Position;
 			gameObject.transform.rotation = _coordinates.Orientation(section.Grid);
 			// Floor pieces are what the player and the sharks find as the raft; the rest is a plain block.
-			// A floor piece stands at sea level and its deck is above it, so one standing on it is out of the water.
+			// A floor piece stands at sea level with its deck above it: one standing on it is out of the water.
 			var collider = gameObject.AddComponent<BoxCollider>();
 			if (section.Orientation == Air.Ground)
 			{
