@@ -1,12 +1,22 @@
 using System.Linq;
+using Acme.Gui.Controllers;
 using Acme.Utils;
+using Construct.Model;
 using DamageSystem;
 using DefaultNamespace.Survival.Ai.Enemy;
 using DefaultNamespace.Survival.Islands;
+using EnemyNotificationSystem.Static;
+using Quests;
+using Quests.Signals;
 using Survival.Components;
 using Survival.Controllers;
 using Survival.Models;
+using Survival.Views;
+using Survival.Views.Panels;
+using Survival.Widgets;
+using Survival.Windows;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Survival.Tests
@@ -85,6 +95,106 @@ namespace Survival.Tests
 
 				Assert.True(island.Available);
 				Assert.Equal(0, island.TimerId);
+			}
+		}
+
+		/// <summary>
+		/// A player past the tutorial with the HUD open (the bottom window, holding the damage and
+		/// enemy indicators); the shark patrols around the raft.
+		/// </summary>
+		private static BaseEnemyManager Shark(GameScene game)
+		{
+			var windows = game.Container.Resolve<WindowsController>();
+			if (windows.OpenWindows() == 0)
+				windows.Window<HudPanelManager>().Fire();
+			game.Frames(1);
+			game.Container.Resolve<TutorialManager>().SetDone();
+			return game.Container.Resolve<EnemyFabric>().GetManagers().Values.Single(m => m.GetTruncateUid == "Shark");
+		}
+
+		[Fact]
+		public void SharkBitesARaftPieceUntilItBreaksAndTheCameraShakes()
+		{
+			using (var game = new GameScene())
+			{
+				Shark(game);
+				var camera = Camera.main.GetComponent<Animator>();
+				int pieces = Object.FindObjectsOfType<ConstructionInstance>().Length;
+
+				game.Frames(60 * 65);
+				Assert.True(camera.GetBool("Shaking"));
+				Assert.Equal(pieces, Object.FindObjectsOfType<ConstructionInstance>().Length);
+
+				game.Frames(60 * 20);
+				Assert.Equal(pieces - 1, Object.FindObjectsOfType<ConstructionInstance>().Length);
+			}
+		}
+
+		[Fact]
+		public void SharkBitesASwimmerOnceAHitAndTheHudShowsWhereFrom()
+		{
+			using (var game = new GameScene())
+			{
+				BaseEnemyManager shark = Shark(game);
+				var health = game.Container.Resolve<PlayerStatus>().Health;
+				Vector3 at = shark.GetObject.transform.position;
+				game.Container.Resolve<Movement>().SetPosition(new Vector3(at.x + 5f, -1.1f, at.z));
+
+				for (var i = 0; i < 60 * 10 && health.Value == health.Maximum; i++)
+					game.Frames(1);
+
+				Assert.InRange(health.Maximum - health.Value, shark.GetModel.MinDamage, shark.GetModel.MaxDamage);
+				var indicators = game.Container.Resolve<UIHudDamagePanel>().GetComponentsInChildren<UIAlphaDecaying>();
+				Assert.Equal(2, indicators.Length);
+			}
+		}
+
+		[Fact]
+		public void EnemyIndicatorIsShownWhileThereIsAnEnemy()
+		{
+			using (var game = new GameScene())
+			{
+				BaseEnemyManager shark = Shark(game);
+				var indicator = game.Container.Resolve<UIStaticENSPanel>();
+				game.Container.Resolve<DamageManager>().DoDamage(shark.GetObject, shark.GetModel.MaxHP);
+				game.Frames(2);
+				Assert.False(indicator.IsActive);
+
+				// The next shark comes 7 s later.
+				game.Frames(60 * 8);
+				Assert.True(indicator.IsActive);
+			}
+		}
+
+		[Fact]
+		public void ZombieRaftBringsAZombieThatClimbsAboardWhenLookedAtAndFights()
+		{
+			using (var game = new GameScene())
+			{
+				var windows = game.Container.Resolve<WindowsController>();
+				if (windows.OpenWindows() == 0)
+					windows.Window<HudPanelManager>().Fire();
+				game.Frames(1);
+				var health = game.Container.Resolve<PlayerStatus>().Health;
+				game.Container.Resolve<QuestSignals>().Awake.Fire("Tutorial06");
+				BaseEnemyManager zombie = game.Container.Resolve<EnemyFabric>().GetManagers().Values.Single(m => m.GetTruncateUid == "ZombieTutorial");
+				GameObject body = zombie.GetObject;
+				Assert.True(body.transform.position.magnitude > 50f);
+
+				// The raft sails to the side of the player's raft and waits there.
+				game.Frames(60 * 25);
+				Assert.InRange(body.transform.position.magnitude, 3f, 10f);
+				Assert.Equal(health.Maximum, health.Value);
+
+				// Looking at it through the enemy indicator makes it climb aboard and attack.
+				game.Container.Resolve<UIStaticENSPanel>().transform.Find("_button").GetComponent<Button>().onClick.Invoke();
+				game.Frames(60 * 8);
+				Assert.True(body.transform.position.magnitude < 2f);
+				Assert.True(health.Value < health.Maximum);
+
+				game.Container.Resolve<DamageManager>().DoDamage(body, zombie.GetModel.MaxHP);
+				game.Frames(60 * 2);
+				Assert.True(body.GetComponent<DropContainerComponent>().enabled);
 			}
 		}
 	}

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using DefaultNamespace.Survival.Ai.Enemy;
 using DefaultNamespace.Survival.Ai.Enemy.ZombieAI;
 using DefaultNamespace.Survival.Ai.EnemyShark;
@@ -15,9 +16,9 @@ using Object = UnityEngine.Object;
 namespace Installers
 {
 	/// <summary>
-	/// The world's prefabs, which the editor keeps in the enemy and island assets: here inactive
-	/// template bodies (no art) carrying the components each one runs on, put into the assets'
-	/// prefab lists by reference. They are made anew with each Game scene.
+	/// The world's prefabs, which the editor keeps in the enemy and island assets: here prefab
+	/// bodies (no art, not in the scene) carrying the components each one runs on, put into the
+	/// assets' prefab lists by reference. They are made anew with each Game scene.
 	/// </summary>
 	public static class WorldPrefabs
 	{
@@ -31,10 +32,11 @@ namespace Installers
 		{
 			GameObject shark = Template("Shark", typeof(SharkMove), typeof(SharkAttack), typeof(Waypoints),
 				typeof(BaseDamageableView));
-			string raft = Json(LayerMask.GetMask("Foundation"));
-			Overwrite(shark.GetComponent<SharkMove>(), "{\"_normalDeep\":3,\"_layerForAttack\":" + raft + "}");
-			Overwrite(shark.GetComponent<SharkAttack>(),
-				"{\"_delayForNextAttack\":60,\"_timeForDestroyRaft\":20,\"_layerForAttack\":" + raft + "}");
+			LayerMask raft = LayerMask.GetMask("Foundation");
+			Overwrite(shark.GetComponent<SharkMove>(), "{\"_normalDeep\":3}");
+			Overwrite(shark.GetComponent<SharkAttack>(), "{\"_delayForNextAttack\":60,\"_timeForDestroyRaft\":20}");
+			Set(shark.GetComponent<SharkMove>(), "_layerForAttack", raft);
+			Set(shark.GetComponent<SharkAttack>(), "_layerForAttack", raft);
 
 			var prefabs = new List<GameObject> { shark, Zombie("ZombieTutorial", typeof(ZombieAdamagable)) };
 			prefabs.AddRange(Zombies.Select(uid => Zombie(uid, typeof(BaseDamageableView))));
@@ -43,15 +45,18 @@ namespace Installers
 		}
 
 		/// <summary>
-		/// One island body for every kind: a player point, a hidden return boat and the places for
-		/// loot, enemies, trash and resources. Two kinds of loot box, three of trash and two floating
-		/// resources.
+		/// One island body for every kind: a player point, a hidden return boat, the ground and the
+		/// places for loot, enemies, trash and resources. Two kinds of loot box, three of trash and
+		/// two floating resources.
 		/// </summary>
 		public static void FillIslands(IslandPrefabs islands, IslandsEnvironmentObjects environment, TrashPrefabs trash)
 		{
 			GameObject island = Template("Island", typeof(IslandGameObject), typeof(EnvironmentModel));
 			island.GetComponent<IslandGameObject>().PlayerPoint = Child(island, "PlayerPoint", new Vector3(0f, 1f, 0f)).transform;
 			Child(island, "Boat", new Vector3(0f, 0f, -20f)).AddComponent<BoatView>();
+			GameObject ground = Child(island, "Ground", Vector3.zero);
+			ground.layer = LayerMask.NameToLayer("Island");
+			ground.AddComponent<BoxCollider>().size = new Vector3(60f, 1f, 60f);
 			Overwrite(island.GetComponent<EnvironmentModel>(), "{" +
 				"\"_placesForDropContainers\":" + Places(island, "Loot", 4, 8f) + "," +
 				"\"_placesForEnemy\":" + Places(island, "Enemy", 2, 12f) + "," +
@@ -96,13 +101,13 @@ namespace Installers
 		}
 
 		/// <summary>
-		/// An inactive body with the given components; an enemy body also gets its animator, sound
+		/// A prefab body with the given components; an enemy body also gets its animator, sound
 		/// source, collider, and its view's base transform.
 		/// </summary>
 		private static GameObject Template(string name, params Type[] components)
 		{
-			var template = new GameObject(name);
-			template.SetActive(false);
+			GameObject template = Engine.Prefab<Transform>().gameObject;
+			template.name = name;
 			foreach (Type type in components)
 			{
 				template.AddComponent(type);
@@ -149,9 +154,12 @@ namespace Installers
 			return "{\"instanceID\":" + target.GetInstanceID() + "}";
 		}
 
-		private static string Json(LayerMask mask)
+		/// <summary>
+		/// A serialized field JSON does not reach (a layer mask keeps its bits in a private field).
+		/// </summary>
+		private static void Set(Component target, string field, object value)
 		{
-			return JsonUtility.ToJson(mask);
+			target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
 		}
 
 		private static void Overwrite(object target, string json)

@@ -22,6 +22,7 @@ namespace DefaultNamespace.Survival.Ai.Enemy
 		[Inject] private MovementController _player;
 		[Inject] private EnemyActionDone _actionDone;
 		[Inject] private DamageWithPosition _damage;
+		[Inject] private Damage _blow;
 
 		private string _uid;
 		private float _range;
@@ -50,7 +51,8 @@ namespace DefaultNamespace.Survival.Ai.Enemy
 			if (_isStop) return;
 			_range = float.Parse(parameters[0]);
 			_damageValue = int.Parse(parameters[1]);
-			_nextBlow = Time.time + 1f / float.Parse(parameters[2]);
+			// A blow under way keeps its time: the manager repeats the order as each attack animation ends.
+			if (!_isAttacking) _nextBlow = Time.time + 1f / float.Parse(parameters[2]);
 			_isAttacking = true;
 		}
 
@@ -113,6 +115,7 @@ namespace DefaultNamespace.Survival.Ai.Enemy
 				audio.PlayOneShot(_hit);
 			}
 
+			_blow.Fire(SOURCE, _damageValue);
 			_damage.Fire(SOURCE, _damageValue, transform.position);
 			_actionDone.Fire(_uid, TypeEndAction.Done);
 		}
