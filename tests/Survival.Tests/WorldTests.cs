@@ -156,6 +156,8 @@ namespace Survival.Tests
 			{
 				BaseEnemyManager shark = Shark(game);
 				var indicator = game.Container.Resolve<UIStaticENSPanel>();
+				game.Frames(1);
+				Assert.True(indicator.IsActive);
 				game.Container.Resolve<DamageManager>().DoDamage(shark.GetObject, shark.GetModel.MaxHP);
 				game.Frames(2);
 				Assert.False(indicator.IsActive);

@@ -64,7 +64,7 @@ namespace Installers
 	/// The Game scene's main installer. OnQuit is fired when the application quits (the save
 	/// listens to it).
 	/// </summary>
-	public class SurvivalInstaller : MonoInstaller
+	public class SurvivalInstaller : MonoInstaller, IInitializable
 	{
 		public static event Action OnQuit;
 
@@ -233,8 +233,10 @@ namespace Installers
 		/// </summary>
 		private void InstallModel()
 		{
-			// HudPanelManager loads the save: initialized first, before the managers that read the player.
+			// HudPanelManager loads the save: initialized first, before the managers that read the player;
+			// then the HUD opens (Initialize below), before the world's first enemies come.
 			Container.BindInterfacesAndSelfTo<HudPanelManager>().AsSingle();
+			Container.Bind<IInitializable>().FromInstance(this);
 
 			// Signals.
 			Container.DeclareSignal<AddItem>();
@@ -441,10 +443,9 @@ namespace Installers
 			Container.BindInterfacesAndSelfTo<Survival.Activities.Build>().AsSingle();
 		}
 
-		private void Start()
+		public void Initialize()
 		{
-			// The scene's container is initialized (the save loaded); the game opens on the HUD, the
-			// window under every other.
+			// The game opens on the HUD, the window under every other.
 			Container.Resolve<WindowsController>().Window<HudPanelManager>().Fire();
 		}
 
