@@ -3,6 +3,8 @@ using Acme.Gui;
 using Acme.Joys;
 using Dublons;
 using Installers;
+using DefaultNamespace.Tutorial;
+using Survival.Components;
 using Survival.Components.Tags;
 using Survival.Drawers;
 using Survival.GameOver;
@@ -25,7 +27,7 @@ namespace Host
 		{
 			if (ProjectContext.Installers.Count == 0)
 				ProjectContext.Installers.Add(go => go.AddComponent<AdvertiseInstaller>());
-			Engine.AddScene("Game", 0, () => Build());
+			Engine.AddScene("Game", 0, () => { Build(); Tutorial(); });
 			Engine.AddScene("Map", 1, () => Build().Installers.Add(Engine.SceneObject<MapInstaller>()));
 			Engine.AddScene("GameOver", 2, GameOver);
 		}
@@ -43,6 +45,41 @@ namespace Host
 			context.ScriptableObjectInstallers.Add(prefabs);
 			Compose(survival, prefabs);
 			return context;
+		}
+
+		/// <summary>
+		/// The Game scene's tutorial staging: the practice box and the thatch group it spawns are prefabs of
+		/// pickables (the box, three thatch bundles).
+		/// </summary>
+		private static void Tutorial()
+		{
+			var scene = Engine.SceneObject<TutorialScene>();
+			SetPrefab(scene, "_tutorialBox", Pickable("TutorialBox"));
+			var group = Engine.Prefab<Transform>();
+			for (var i = 0; i < 3; i++)
+			{
+				var thatch = Pickable("TutorialThatch").transform;
+				thatch.SetParent(group, false);
+				thatch.localPosition = new Vector3(i - 1, 0f, 3f);
+			}
+			SetPrefab(scene, "_tutorialThachGroup", group.gameObject);
+		}
+
+		private static GameObject Pickable(string uid)
+		{
+			var pickable = Engine.Prefab<PickableComponent>();
+			pickable.Uid = uid;
+			pickable.gameObject.tag = "Item";
+			pickable.gameObject.layer = LayerMask.NameToLayer("Item");
+			pickable.gameObject.AddComponent<BoxCollider>();
+			return pickable.gameObject;
+		}
+
+		/// <summary>A GameObject reference replaced by a prefab (not in the scene).</summary>
+		private static void SetPrefab(Component owner, string name, GameObject prefab)
+		{
+			Object.Destroy(Field<GameObject>(owner, name));
+			FieldInfo(owner, name).SetValue(owner, prefab);
 		}
 
 		/// <summary>

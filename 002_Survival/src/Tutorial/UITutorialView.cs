@@ -30,9 +30,9 @@ namespace Tutorial
 
         private void Awake()
         {
-            // Any recorded launch, local or global, marks the player as returning and skips the
-            // tutorial.
-            if (_statistics.Get("player.gameLaunch") > 0 || _statistics.GetGlobalEntry("player.gameLaunch") != null)
+            // The view wakes when the HUD first shows, after the save has counted this launch: an
+            // earlier launch, local or global, marks the player as returning and skips the tutorial.
+            if (_statistics.Get("player.gameLaunch") > 1 || _statistics.GetGlobalEntry("player.gameLaunch")?.Total > 1)
             {
                 IsStart = false;
                 return;
@@ -73,6 +73,8 @@ namespace Tutorial
 
         public void StartTutorial()
         {
+            // Only a listening view (a first launch) shows the steps; Listen refused a returning player.
+            if (!_listen) return;
             _background.Activate();
 
             StartTutorial(_currentIndex);

@@ -446,9 +446,8 @@ namespace Survival.Controllers
             {
                 _playerJson.Dublon = 100;
                 var statistick  = _statisticsManager.GetGlobalEntry("player.gameLaunch");
-                // The entry was just found null on the line above, so this block runs only if it
-                // appears in between.
-                if (statistick != null && statistick.Count > 0)
+                // No launch counted yet: half a second in, the "Look" step starts the tutorial chain.
+                if (statistick == null || statistick.Count == 0)
                 {
                     
                     DOVirtual.DelayedCall(0.5f, delegate
