@@ -1,9 +1,9 @@
 using System.Reflection;
 using Acme.Gui;
 using Acme.Joys;
+using DefaultNamespace.Tutorial;
 using Dublons;
 using Installers;
-using DefaultNamespace.Tutorial;
 using Survival.Components;
 using Survival.Components.Tags;
 using Survival.Drawers;
