@@ -233,10 +233,11 @@ namespace Installers
 		/// </summary>
 		private void InstallModel()
 		{
-			// HudPanelManager loads the save: initialized first, before the managers that read the player;
-			// then the HUD opens (Initialize below), before the world's first enemies come.
-			Container.BindInterfacesAndSelfTo<HudPanelManager>().AsSingle();
+			// The HUD opens first (Initialize below), as the scene shows it: its tutorial view counts the
+			// launches before this one. HudPanelManager then loads the save, before the managers that read
+			// the player and before the world's first enemies come.
 			Container.Bind<IInitializable>().FromInstance(this);
+			Container.BindInterfacesAndSelfTo<HudPanelManager>().AsSingle();
 
 			// Signals.
 			Container.DeclareSignal<AddItem>();

@@ -30,9 +30,9 @@ namespace Tutorial
 
         private void Awake()
         {
-            // The view wakes when the HUD first shows, after the save has counted this launch: an
-            // earlier launch, local or global, marks the player as returning and skips the tutorial.
-            if (_statistics.Get("player.gameLaunch") > 1 || _statistics.GetGlobalEntry("player.gameLaunch")?.Total > 1)
+            // Any recorded launch, local or global, marks the player as returning and skips the
+            // tutorial.
+            if (_statistics.Get("player.gameLaunch") > 0 || _statistics.GetGlobalEntry("player.gameLaunch") != null)
             {
                 IsStart = false;
                 return;

@@ -70,6 +70,7 @@ namespace UnityEngine
 			_assetDepth = 0;
 			QuitRequested = false;
 			Time.Clear();
+			Input.Clear();
 			SceneManager.Clear();
 			Resources.Clear();
 			AsyncOperation.ClearWatched();

@@ -23,5 +23,8 @@ namespace UnityEngine
 
 		/// <summary>Host-facing: the key is let go in the next frame Engine.Frame runs.</summary>
 		public static void ReleaseKey(KeyCode key) => _releasedInFrame[key] = Time.frameCount + 1;
+
+		/// <summary>Engine.Reset: no key stays released into the next run's frames.</summary>
+		internal static void Clear() => _releasedInFrame.Clear();
 	}
 }
