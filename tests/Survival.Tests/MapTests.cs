@@ -1,12 +1,12 @@
 using System.Linq;
-using Acme.Gui.Controllers;
+using Acme.Cloud.DataService.Interfaces;
 using Containers.Controllers;
 using Dublons;
 using Dublons.Signals;
-using LoadLevelManager;
 using Survival.Map;
 using Survival.MapEvents;
 using Survival.Views.UIPanels;
+using Survival.Views.UIView;
 using Survival.Windows;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -18,22 +18,31 @@ namespace Survival.Tests
 	public class MapTests
 	{
 		/// <summary>
-		/// The game (its HUD open, which loads the save) goes to the Map scene as the HUD's map button
-		/// does, and the event card shows the first journey.
+		/// A player past the tutorial's 20th step (from which the map button works), restarted; the HUD's
+		/// map button goes to the Map scene, and the event card shows the first journey.
 		/// </summary>
 		private static EventPanel Map(GameScene game)
 		{
-			var windows = game.Container.Resolve<WindowsController>();
-			if (windows.OpenWindows() == 0)
-				windows.Window<HudPanelManager>().Fire();
-			game.Frames(1);
-			game.Container.Resolve<LevelManager>().LoadScene("Map");
+			Tap(game.Container.Resolve<UIHudControlsPanel>(), "_mapButton");
 			game.Frames(2);
 			Assert.Equal("Map", SceneManager.GetActiveScene().name);
 			var panel = game.Container.Resolve<EventPanelManager>();
 			panel.Open("Journey1");
 			panel.Listen();
 			return game.Container.Resolve<EventPanel>();
+		}
+
+		private static GameScene PastTheTutorialsStep20()
+		{
+			string folder;
+			using (var first = new GameScene())
+			{
+				folder = first.SaveFolder;
+				first.Container.Resolve<IDataService>().SetInt("Tutorial.Await.Index", 20);
+				Application.Quit();
+				first.Frames(1);
+			}
+			return new GameScene(folder);
 		}
 
 		private static void Tap(Component view, string field)
@@ -49,7 +58,7 @@ namespace Survival.Tests
 		[Fact]
 		public void JourneyStartedOnTheMapIsSpedUpAndRewarded()
 		{
-			using (var game = new GameScene())
+			using (var game = PastTheTutorialsStep20())
 			{
 				EventPanel card = Map(game);
 				var coins = game.Container.Resolve<DublonsManager>();
@@ -87,7 +96,7 @@ namespace Survival.Tests
 		[Fact]
 		public void JourneyIsNotStartedWithoutTheCoins()
 		{
-			using (var game = new GameScene())
+			using (var game = PastTheTutorialsStep20())
 			{
 				EventPanel card = Map(game);
 				game.Container.Resolve<DublonSignals>().DublonSubtract.Fire(90, () => { }, () => { });
