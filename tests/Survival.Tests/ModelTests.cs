@@ -96,6 +96,26 @@ namespace Survival.Tests
 		}
 
 		[Fact]
+		public void ASelectedHatIsPutOnInTheCharacterPanel()
+		{
+			using (var game = EmptyInventory())
+			{
+				game.Container.Resolve<Acme.Gui.Controllers.WindowsController>()
+					.Window<Survival.Windows.BackpackManager, string>().Fire("InventoryInfoNEW");
+				var selection = game.Container.Resolve<SelectionManager>();
+				IStorage backpack = game.Container.ResolveId<IStorage>("backpack");
+				IStorage equipment = game.Container.ResolveId<IStorage>("equipment");
+				game.Container.Resolve<ContainersFactory>().Cell(backpack).Put(4, new ThingType("StrawHat"), 1);
+
+				selection.OnClick(4, backpack);
+				game.Container.Resolve<Survival.Views.Other.ClothDragRelease.PutCloth>().Fire();
+
+				Assert.Equal("StrawHat", equipment.Cells[0].Thing.Uid.Uid);
+				Assert.True(backpack.Cells[4].IsEmpty());
+			}
+		}
+
+		[Fact]
 		public void SelectedStackIsSplitThenDraggedOntoAnother()
 		{
 			using (var game = EmptyInventory())
