@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using Acme.Cloud.DataService.Interfaces;
 using Containers.Controllers;
@@ -21,15 +23,40 @@ namespace Survival.Tests
 		/// A player past the tutorial's 20th step (from which the map button works), restarted; the HUD's
 		/// map button goes to the Map scene, and the event card shows the first journey.
 		/// </summary>
-		private static EventPanel Map(GameScene game)
+		private static EventPanel Map(GameScene game, string journey = "Journey1")
 		{
 			Tap(game.Container.Resolve<UIHudControlsPanel>(), "_mapButton");
 			game.Frames(2);
 			Assert.Equal("Map", SceneManager.GetActiveScene().name);
 			var panel = game.Container.Resolve<EventPanelManager>();
-			panel.Open("Journey1");
+			panel.Open(journey);
 			panel.Listen();
 			return game.Container.Resolve<EventPanel>();
+		}
+
+		[Fact]
+		public void AnHourLongJourneyIsRemindedWhenItEnds()
+		{
+			var reminders = new List<string>();
+			Application.LogCallback log = (text, trace, type) =>
+			{
+				if (text.StartsWith("[LocalPush]"))
+					reminders.Add(text.Substring(text.IndexOf(" at ") + 4));
+			};
+			Application.logMessageReceived += log;
+			try
+			{
+				using (var game = PastTheTutorialsStep20())
+				{
+					Tap(Map(game, "Journey2"), "_start");
+					var end = DateTime.UtcNow.AddHours(1);
+					Assert.InRange(DateTime.Parse(reminders.Single()).ToUniversalTime(), end.AddMinutes(-2), end.AddMinutes(1));
+				}
+			}
+			finally
+			{
+				Application.logMessageReceived -= log;
+			}
 		}
 
 		private static GameScene PastTheTutorialsStep20()

@@ -138,7 +138,7 @@ namespace Survival.Map
             // Any earlier journey reminder is cancelled first, so only one is ever scheduled.
             _localPushManager.CancelPush(LocalPushIDs.Third);
             DateTime nowUTC = DateTime.UtcNow;
-            var minutes  = (nowUTC.AddSeconds(_active.EndTime) - nowUTC).Minutes;
+            var minutes  = (int)(nowUTC.AddSeconds(_active.EndTime) - nowUTC).TotalMinutes;
             _localPushManager.CreatePushByIndex(LocalPushIDs.Third, _localPushSetting.JourneyPushIndex,  minutes);
             
             var dict = new System.Collections.Generic.Dictionary<string, object>()
