@@ -74,7 +74,10 @@ namespace Tutorial
         public void StartTutorial()
         {
             // Only a listening view (a first launch) shows the steps; Listen refused a returning player.
-            if (!_listen) return;
+            if (!_listen)
+            {
+                return;
+            }
             _background.Activate();
 
             StartTutorial(_currentIndex);
