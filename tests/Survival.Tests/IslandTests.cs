@@ -144,6 +144,21 @@ namespace Survival.Tests
 		}
 
 		[Fact]
+		public void TheTutorialsIslandQuestMakesOneIslandWithThreeBoxes()
+		{
+			using (var game = new GameScene())
+			{
+				var start = game.Container.Resolve<Survival.Signals.TutorialQuestStart>();
+				start.Fire("Tutorial35_NewIsland");
+				start.Fire("Tutorial36_IslandZombie");
+
+				var island = game.Container.Resolve<IslandsGenerator>().IslandManagers.Single().GetModel();
+				Assert.Equal(3, island.Containers.Count);
+				Assert.Single(island.Enemies);
+			}
+		}
+
+		[Fact]
 		public void WithoutABoatTheIslandOffersToBuildOne()
 		{
 			using (var game = new GameScene())

@@ -68,7 +68,8 @@ namespace Installers
 			var boxes = new[]
 			{
 				Box("IslandBox", DropContainerManager.Container.ContainerType.StorageOpen),
-				Box("IslandChest", DropContainerManager.Container.ContainerType.StorageClose)
+				Box("IslandChest", DropContainerManager.Container.ContainerType.StorageClose),
+				Box("IslandCrate", DropContainerManager.Container.ContainerType.StorageOpen)
 			};
 			var resources = new[] { Resource("FloatingPlank"), Resource("FloatingThatch") };
 			Overwrite(environment, "{\"_dropContainers\":[" + string.Join(",", boxes.Select(b =>
