@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using DefaultNamespace.Survival.Ai.Enemy.ZombieSwimmerAI;
 
 namespace DefaultNamespace.Survival.Ai.Enemy.ZombieSoldier
@@ -17,33 +16,11 @@ namespace DefaultNamespace.Survival.Ai.Enemy.ZombieSoldier
 		protected override bool SinksWhenDead => false;
 
 		/// <summary>
-		/// Step 0 goes to the player, step 1 attacks and repeats on Done; a Fail goes after the
-		/// player again.
+		/// Step 0 goes to the player; a Fail goes after the player again.
 		/// </summary>
-		public override void ActionStart()
+		protected override void Approach()
 		{
-			if (_sequence == null)
-			{
-				_sequence = new List<Step>
-				{
-					new Step(0, 1, 0),
-					new Step(1, 1, 0),
-				};
-			}
-
-			if (_isDie) return;
-
-			switch (_markerForSequence)
-			{
-				case 0:
-					_damageable.CreateEnemyMarker(false);
-					_move.MoveTo(Acceleration, OnEndMove);
-					break;
-				case 1:
-					_attack.MeleeAttack(_model.AttackRange.ToString(), ScoreDamage().ToString(),
-						_model.AttackSpeed.ToString(), _model.Icon);
-					break;
-			}
+			_move.MoveTo(Acceleration, OnEndMove);
 		}
 	}
 }

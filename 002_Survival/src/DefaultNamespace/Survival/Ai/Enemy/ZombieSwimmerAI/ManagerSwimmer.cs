@@ -30,13 +30,21 @@ namespace DefaultNamespace.Survival.Ai.Enemy.ZombieSwimmerAI
 			{
 				case 0:
 					_damageable.CreateEnemyMarker(false);
-					_move.MoveToNearObject(1f, OnEndMove);
+					Approach();
 					break;
 				case 1:
 					_attack.MeleeAttack(_model.AttackRange.ToString(), ScoreDamage().ToString(),
 						_model.AttackSpeed.ToString(), _model.Icon);
 					break;
 			}
+		}
+
+		/// <summary>
+		/// Step 0: swims to the nearest raft piece.
+		/// </summary>
+		protected virtual void Approach()
+		{
+			_move.MoveToNearObject(1f, OnEndMove);
 		}
 
 		/// <summary>
