@@ -35,19 +35,9 @@ namespace UnityEngine
 
 		public static string version => "1.0";
 
-		public static string productName => "Survival";
-
 		public static RuntimePlatform platform => RuntimePlatform.Android;
 
-		public static bool isEditor => false;
-
-		public static bool isMobilePlatform => true;
-
 		public static bool isPlaying => true;
-
-		public static int targetFrameRate { get; set; } = -1;
-
-		public static bool runInBackground { get; set; }
 
 		public static void OpenURL(string url) => Debug.Log($"Application.OpenURL: {url}");
 

@@ -13,7 +13,6 @@ namespace UnityEngine
 			public MonoBehaviour Owner;
 			public string Method;
 			public float Time;
-			public float Repeat;
 			public bool Cancelled;
 		}
 
@@ -143,11 +142,11 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void AddInvoke(MonoBehaviour owner, string method, float delay, float repeat)
+		internal static void AddInvoke(MonoBehaviour owner, string method, float delay)
 		{
 			if (owner._destroyed)
 				return;
-			_invokes.Add(new Invocation { Owner = owner, Method = method, Time = Time.time + Math.Max(0f, delay), Repeat = repeat });
+			_invokes.Add(new Invocation { Owner = owner, Method = method, Time = Time.time + Math.Max(0f, delay) });
 		}
 
 		internal static void CancelInvokes(MonoBehaviour owner, string method)
@@ -172,10 +171,7 @@ namespace UnityEngine
 					i.Cancelled = true;
 					continue;
 				}
-				if (i.Repeat > 0f)
-					i.Time += i.Repeat;
-				else
-					i.Cancelled = true;
+				i.Cancelled = true;
 				Message(i.Owner, i.Method, null, false);
 			}
 			_invokes.RemoveAll(i => i.Cancelled);

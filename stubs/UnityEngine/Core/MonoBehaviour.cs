@@ -6,7 +6,6 @@ namespace UnityEngine
 {
 	public partial class MonoBehaviour : Behaviour
 	{
-		public bool useGUILayout { get; set; } = true;
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
@@ -36,9 +35,7 @@ namespace UnityEngine
 
 		public void StopAllCoroutines() => Engine.StopCoroutines(this, c => true);
 
-		public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time, -1f);
-
-		public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddInvoke(this, methodName, time, repeatRate);
+		public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time);
 
 		public void CancelInvoke() => Engine.CancelInvokes(this, null);
 
@@ -48,6 +45,5 @@ namespace UnityEngine
 
 		public bool IsInvoking(string methodName) => Engine.IsInvoking(this, methodName);
 
-		public static void print(object message) => Debug.Log(message);
 	}
 }

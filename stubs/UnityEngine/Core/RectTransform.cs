@@ -13,18 +13,6 @@ namespace UnityEngine
 		{
 		}
 
-		public Vector2 anchorMin
-		{
-			get => _anchorMin;
-			set => _anchorMin = value;
-		}
-
-		public Vector2 anchorMax
-		{
-			get => _anchorMax;
-			set => _anchorMax = value;
-		}
-
 		public Vector2 pivot
 		{
 			get => _pivot;

@@ -16,13 +16,9 @@ namespace UnityEngine
 
 		public static float realtimeSinceStartup => unscaledTime;
 
-		public static float timeSinceLevelLoad => time - LevelLoadTime;
-
 		public static float fixedTime { get; internal set; }
 
 		public static float fixedDeltaTime { get; set; } = 0.02f;
-
-		public static float maximumDeltaTime { get; set; } = 0.3333333f;
 
 		public static int frameCount { get; internal set; }
 
@@ -32,11 +28,9 @@ namespace UnityEngine
 			set => _timeScale = value < 0f ? 0f : value;
 		}
 
-		internal static float LevelLoadTime;
-
 		internal static void Clear()
 		{
-			time = deltaTime = unscaledTime = unscaledDeltaTime = fixedTime = LevelLoadTime = 0f;
+			time = deltaTime = unscaledTime = unscaledDeltaTime = fixedTime = 0f;
 			frameCount = 0;
 			_timeScale = 1f;
 			fixedDeltaTime = 0.02f;

@@ -84,14 +84,6 @@ namespace UnityEngine
 			Engine.RefreshTree(_gameObject);
 		}
 
-		public bool IsChildOf(Transform parent)
-		{
-			for (Transform t = this; t != null; t = t._parent)
-				if (t == parent)
-					return true;
-			return false;
-		}
-
 		public Transform Find(string n)
 		{
 			Transform current = this;
@@ -121,8 +113,6 @@ namespace UnityEngine
 			return !path.StartsWith("/") || t == null;
 		}
 
-		public int GetSiblingIndex() => _parent != null ? _parent._children.IndexOf(this) : 0;
-
 		public void SetSiblingIndex(int index)
 		{
 			if (_parent == null)
@@ -134,12 +124,6 @@ namespace UnityEngine
 		public void SetAsFirstSibling() => SetSiblingIndex(0);
 
 		public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-
-		public void DetachChildren()
-		{
-			foreach (Transform child in _children.ToArray())
-				child.SetParent(null, true);
-		}
 
 		public Vector3 localPosition
 		{
@@ -169,12 +153,6 @@ namespace UnityEngine
 				_localScale = value;
 				hasChanged = true;
 			}
-		}
-
-		public Vector3 localEulerAngles
-		{
-			get => _localRotation.eulerAngles;
-			set => localRotation = Quaternion.Euler(value);
 		}
 
 		public Vector3 position
@@ -207,12 +185,6 @@ namespace UnityEngine
 
 		public Vector3 up => rotation * Vector3.up;
 
-		public void SetPositionAndRotation(Vector3 position, Quaternion rotation)
-		{
-			this.position = position;
-			this.rotation = rotation;
-		}
-
 		/// <summary>A point in this transform's local space to world space.</summary>
 		public Vector3 TransformPoint(Vector3 point)
 		{
@@ -235,10 +207,6 @@ namespace UnityEngine
 		public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
 
 		public Vector3 TransformDirection(float x, float y, float z) => TransformDirection(new Vector3(x, y, z));
-
-		public Vector3 InverseTransformDirection(Vector3 direction) => Quaternion.Inverse(rotation) * direction;
-
-		public Vector3 TransformVector(Vector3 vector) => rotation * Vector3.Scale(lossyScale, vector);
 
 		public void Translate(Vector3 translation) => Translate(translation, Space.Self);
 
@@ -272,13 +240,6 @@ namespace UnityEngine
 				localRotation = _localRotation * delta;
 			else
 				rotation = delta * rotation;
-		}
-
-		public void RotateAround(Vector3 point, Vector3 axis, float angle)
-		{
-			Quaternion delta = Quaternion.AngleAxis(angle, axis);
-			position = point + delta * (position - point);
-			rotation = delta * rotation;
 		}
 
 		public void LookAt(Transform target) => LookAt(target.position, Vector3.up);

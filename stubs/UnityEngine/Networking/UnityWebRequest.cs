@@ -39,30 +39,20 @@ namespace UnityEngine.Networking
 
 		public string method { get; set; }
 
-		public int timeout { get; set; }
-
 		public DownloadHandler downloadHandler { get; set; } = new DownloadHandler();
 
 		public bool isDone => _request != null && _request.IsCompleted;
 
 		public string error => isDone ? _request.Result.error : null;
 
-		public long responseCode => isDone ? _request.Result.code : 0L;
-
 		public Result result => !isDone ? Result.InProgress
 			: _request.Result.error == null ? Result.Success
 			: _request.Result.code == 0L ? Result.ConnectionError : Result.ProtocolError;
-
-		public bool isNetworkError => result == Result.ConnectionError;
-
-		public bool isHttpError => result == Result.ProtocolError;
 
 		public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri, "GET");
 
 		public static UnityWebRequest Post(string uri, string postData)
 			=> new UnityWebRequest(uri, "POST", Encoding.UTF8.GetBytes(postData ?? string.Empty), "application/x-www-form-urlencoded");
-
-		public void SetRequestHeader(string name, string value) => _headers[name] = value;
 
 		public UnityWebRequestAsyncOperation SendWebRequest()
 		{

@@ -23,10 +23,6 @@ namespace UnityEngine.SceneManagement
 
 		public bool isLoaded => SceneManager.IsKnown(_handle);
 
-		public int rootCount => GetRootGameObjects().Length;
-
-		public bool IsValid() => SceneManager.IsKnown(_handle);
-
 		public GameObject[] GetRootGameObjects()
 		{
 			var roots = new List<GameObject>();

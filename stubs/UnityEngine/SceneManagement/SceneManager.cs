@@ -35,24 +35,12 @@ namespace UnityEngine.SceneManagement
 
 		public static event Action<Scene> sceneUnloaded;
 
-		public static int sceneCount => _loaded.Count - 1;
-
-		public static int sceneCountInBuildSettings => _table.Count;
-
 		internal static int ActiveScene { get; private set; }
 
 		/// <summary>The scene new GameObjects go to: the one being built, else the active one.</summary>
 		internal static int ActiveHandle => _building != 0 ? _building : ActiveScene;
 
 		public static Scene GetActiveScene() => new Scene(ActiveScene);
-
-		public static Scene GetSceneByName(string name)
-		{
-			foreach (KeyValuePair<int, (string name, int buildIndex)> pair in _loaded)
-				if (pair.Key != DontDestroyScene && pair.Value.name == name)
-					return new Scene(pair.Key);
-			return default;
-		}
 
 		public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
 
@@ -124,7 +112,6 @@ namespace UnityEngine.SceneManagement
 			if (load.Mode == LoadSceneMode.Single)
 			{
 				ActiveScene = loaded;
-				Time.LevelLoadTime = Time.time;
 			}
 			_building = loaded;
 			Engine.BeginDefer();
