@@ -16,7 +16,7 @@ namespace Survival.Views
 		/// <summary>
 		/// How far below the water surface the feet are while swimming.
 		/// </summary>
-		public const float SwimDepth = 0.8f;
+		private const float SwimDepth = 0.8f;
 		private const float Reach = 2f;
 
 		[SerializeField] private Camera _head;
