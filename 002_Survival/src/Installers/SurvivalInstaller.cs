@@ -192,8 +192,6 @@ namespace Installers
 			Container.Bind<IStepable>().FromMethod(c => Container.Resolve<ManufactureManager>());
 			Container.Bind<IStepable>().FromMethod(c => Container.Resolve<ChestManager>());
 			Container.Bind<IStepable>().FromMethod(c => Container.Resolve<CraftInfoManager>());
-			Container.Bind<DoubleRewardManager>().AsSingle();
-			Container.Bind<DoubleRewardManager.Transitions>().AsSingle();
 			Container.Bind<DublonChestOpenManager>().AsSingle();
 			Container.Bind<DublonChestOpenManager.Transitions>().AsSingle();
 

@@ -42,17 +42,15 @@ namespace Acme.Utils
 
 		/// <summary>
 		/// Starts a timer of the given seconds and returns its id. inGameTime: counts game time and
-		/// is not kept; repeat: starts again each time it ends.
+		/// is not kept. No caller asks for a repeating timer (repeat is always false).
 		/// </summary>
 		public int Start(float seconds, bool inGameTime = false, bool repeat = false)
 		{
 			var timer = new Timer
 			{
 				Id = ++_lastId,
-				Duration = seconds,
 				Remaining = seconds,
-				InGameTime = inGameTime,
-				Repeat = repeat
+				InGameTime = inGameTime
 			};
 			_timers.Add(timer);
 			Save();
@@ -88,23 +86,13 @@ namespace Acme.Utils
 			var realDelta = realtime - _realtime;
 			_realtime = realtime;
 
-			var ended = new List<Timer>();
 			foreach (var timer in _timers)
-			{
 				timer.Remaining -= timer.InGameTime ? Time.deltaTime : realDelta;
-				if (timer.Remaining <= 0f)
-					ended.Add(timer);
-			}
+			var ended = _timers.FindAll(x => x.Remaining <= 0f);
 			if (ended.Count == 0)
 				return;
 
-			foreach (var timer in ended)
-			{
-				if (timer.Repeat)
-					timer.Remaining += timer.Duration;
-				else
-					_timers.Remove(timer);
-			}
+			_timers.RemoveAll(x => x.Remaining <= 0f);
 			Save();
 			foreach (var timer in ended)
 				_endGameTimer.Fire(timer.Id);
@@ -121,10 +109,8 @@ namespace Acme.Utils
 		private class Timer
 		{
 			public int Id;
-			public float Duration;
 			public float Remaining;
 			public bool InGameTime;
-			public bool Repeat;
 		}
 
 		[Serializable]

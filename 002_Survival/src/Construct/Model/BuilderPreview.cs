@@ -3,28 +3,24 @@ using UnityEngine;
 namespace Construct.Model
 {
 	/// <summary>
-	/// The ghost of the piece about to be built: shown where it would go, marked right or wrong.
+	/// The ghost of the piece about to be built, shown where it would go.
 	/// </summary>
 	public class BuilderPreview : MonoBehaviour
 	{
-		private Construction _construction;
-		private bool _isRight;
 		private Vector3 _gizmoPosition;
 
 		public void Right(Construction construction, Vector3 position, Quaternion rotation)
 		{
-			Place(construction, position, rotation, true);
+			Place(position, rotation);
 		}
 
 		public void Wrong(Construction construction, Vector3 position, Quaternion rotation)
 		{
-			Place(construction, position, rotation, false);
+			Place(position, rotation);
 		}
 
-		private void Place(Construction construction, Vector3 position, Quaternion rotation, bool right)
+		private void Place(Vector3 position, Quaternion rotation)
 		{
-			_construction = construction;
-			_isRight = right;
 			transform.position = position;
 			transform.rotation = rotation;
 			gameObject.SetActive(true);

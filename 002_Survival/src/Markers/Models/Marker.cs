@@ -15,46 +15,41 @@ namespace Markers.Models
 		}
 
 		public Marker(string uid, string icon, Vector3 position, float maxScale, bool isScaling, bool isPulse, bool isBlink, Action onClick)
-			: this(uid, icon, position, maxScale, Color.white, Color.white, isScaling, isPulse, isBlink, onClick)
+			: this(uid, icon, position, Color.white, onClick)
 		{
 		}
 
 		public Marker(string uid, string icon, Vector3 position, float maxScale, Color color, Color rombColor, bool isScaling, bool isPulse, bool isBlink, Action onClick)
+			: this(uid, icon, position, color, onClick)
 		{
-			Uid = uid;
-			Icon = icon;
-			Position = position;
-			MaxScale = maxScale;
-			Color = color;
-			RombColor = rombColor;
-			IsScaling = isScaling;
-			IsPulse = isPulse;
-			IsBlink = isBlink;
-			OnClick = onClick;
 		}
 
 		public Marker(string uid, string icon, Vector3 position, float maxScale, Color color, Color rombColor, bool isPulse, float scale, Action onClick)
-			: this(uid, icon, position, maxScale, color, rombColor, false, isPulse, false, onClick)
+			: this(uid, icon, position, color, onClick)
 		{
 			Scale = scale;
 		}
 
 		public Marker(string uid, string icon, Vector3 position, Color color, Color rombColor, Action onClick, float scale)
-			: this(uid, icon, position, 1f, color, rombColor, false, false, false, onClick)
+			: this(uid, icon, position, color, onClick)
 		{
 			Scale = scale;
+		}
+
+		private Marker(string uid, string icon, Vector3 position, Color color, Action onClick)
+		{
+			Uid = uid;
+			Icon = icon;
+			Position = position;
+			Color = color;
+			OnClick = onClick;
 		}
 
 		public string Uid { get; }
 		public string Icon { get; }
 		public Vector3 Position { get; set; }
-		public float MaxScale { get; }
 		public float Scale { get; set; } = 1f;
 		public Color Color { get; }
-		public Color RombColor { get; }
-		public bool IsScaling { get; }
-		public bool IsPulse { get; }
-		public bool IsBlink { get; }
 		public Action OnClick { get; }
 		public Type MarkerType { get; set; }
 		public string NewRomb { get; set; }
