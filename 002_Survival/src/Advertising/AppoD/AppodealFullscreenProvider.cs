@@ -2,7 +2,6 @@ using System;
 using Advertising.Enums;
 using Advertising.Interfaces;
 using AppodealAds.Unity.Api;
-using UnityEngine;
 
 namespace Advertising.AppoD
 {
@@ -16,7 +15,6 @@ namespace Advertising.AppoD
 		private readonly bool _autopreload;
 		private AdState _currentState;
 		private Action<Result> _onShowResult;
-		private Action<Result> _preloadAction;
 
 		protected AppodealFullscreenProvider(int adType, bool autopreload)
 		{
@@ -45,55 +43,14 @@ namespace Advertising.AppoD
 			}
 		}
 
-		/// <summary>
-		/// With autopreload on, Appodeal caches by itself and manual preloads are refused with
-		/// GlobalError, as is a load already running or done.
-		/// </summary>
-		public void Preload(Action<Result> onPreloadResult)
-		{
-			if (_autopreload || _currentState == AdState.Loading || _currentState == AdState.Ready)
-			{
-				if (onPreloadResult != null)
-				{
-					onPreloadResult(Result.GlobalError);
-				}
-				return;
-			}
-			if (Application.internetReachability == NetworkReachability.NotReachable)
-			{
-				if (onPreloadResult != null)
-				{
-					onPreloadResult(Result.NoInternet);
-				}
-				return;
-			}
-
-			_preloadAction = onPreloadResult;
-			_currentState = AdState.Loading;
-			Appodeal.cache(_adType);
-		}
-
 		public bool IsReady()
 		{
 			return _currentState == AdState.Ready;
 		}
 
-		public AdState GetState()
-		{
-			return _currentState;
-		}
-
 		protected void OnStateChange(AdState state)
 		{
 			_currentState = state;
-			if (_preloadAction == null)
-			{
-				return;
-			}
-
-			var preloadAction = _preloadAction;
-			_preloadAction = null;
-			preloadAction(state == AdState.Ready ? Result.Success : Result.Fail);
 		}
 
 		protected void OnShowResult(Result result)

@@ -8,6 +8,5 @@ namespace Advertising.Interfaces
 		IAdvertiseProvider Video();
 		IAdvertiseProvider Interstitial();
 		IBannerProvider Banner();
-		INativeProvider Native();
 	}
 }

@@ -9,8 +9,6 @@ namespace Advertising.Interfaces
 	public interface IAdvertiseProvider
 	{
 		void Show(Action<Result> onShowResult);
-		void Preload(Action<Result> onPreloadResult);
 		bool IsReady();
-		AdState GetState();
 	}
 }

@@ -9,7 +9,5 @@ namespace Advertising.Interfaces
 	{
 		void Show(BannerPosition position, int scene = 0);
 		void Hide();
-		void Destroy();
-		int GetBannerHeight();
 	}
 }

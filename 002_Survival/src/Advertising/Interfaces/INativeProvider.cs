@@ -1,18 +1,9 @@
 namespace Advertising.Interfaces
 {
 	/// <summary>
-	/// Native ads of one ad backend: a list the game walks through and reports clicks and
-	/// impressions on.
+	/// Native ads of one ad backend (the type its providers name; the game shows no native ads).
 	/// </summary>
 	public interface INativeProvider
 	{
-		void LoadMore();
-		int Total();
-		string GetCurrentJSON();
-		int GetCurrentIndex();
-		void SendClick(int index);
-		void SendImpression(int index);
-		void Clean();
-		bool IsPackageExists(string package);
 	}
 }

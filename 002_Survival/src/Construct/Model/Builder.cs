@@ -37,8 +37,6 @@ namespace Construct.Model
 			_container = container;
 		}
 
-		internal IEnumerable<Section> Sections => _sections;
-
 		/// <summary>
 		/// Puts the section on the raft and its object in the world.
 		/// </summary>

@@ -13,8 +13,6 @@ namespace Containers.Controllers
 	/// </summary>
 	public class ContainersFactory
 	{
-		public const string Backpack = "Backpack";
-
 		private readonly Items _items;
 		private readonly Dictionary<string, Storage> _storages = new Dictionary<string, Storage>();
 		private readonly Dictionary<string, CellContainer> _cells = new Dictionary<string, CellContainer>();
@@ -81,7 +79,7 @@ namespace Containers.Controllers
 		/// </summary>
 		public void Resize(int newSize)
 		{
-			_storages[Backpack].Resize(newSize);
+			_storages[StackContainer.BackpackUid].Resize(newSize);
 		}
 
 		/// <summary>
