@@ -1,13 +1,10 @@
-using System;
-
 namespace Acme.Interfaces
 {
 	/// <summary>
-	/// An on-screen input that reports two axes to its listener.
+	/// An on-screen input (stick or touchpad) that the HUD stops listening to.
 	/// </summary>
 	public interface IJoypad
 	{
-		void Listen(Action<float> x, Action<float> y);
 		void Unlisten();
 	}
 }

@@ -1,11 +1,9 @@
 namespace DamageSystem.Interfaces
 {
 	/// <summary>
-	/// Something that shows being hurt and dying (the enemy views).
+	/// Something that shows being hurt and dying (the enemy views; the managers call them directly).
 	/// </summary>
 	public interface IDamage
 	{
-		void OnDamage();
-		void OnDie();
 	}
 }

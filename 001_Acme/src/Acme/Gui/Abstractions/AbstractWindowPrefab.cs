@@ -37,14 +37,12 @@ namespace Acme.Gui.Abstractions
 		}
 
 		/// <summary>
-		/// Runs the close hook if one is set; false when the window has none.
+		/// Runs the close hook if one is set.
 		/// </summary>
-		internal bool Close()
+		internal void Close()
 		{
-			if (_onClose == null)
-				return false;
-			_onClose();
-			return true;
+			if (_onClose != null)
+				_onClose();
 		}
 	}
 }

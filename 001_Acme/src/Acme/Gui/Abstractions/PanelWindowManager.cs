@@ -9,12 +9,10 @@ namespace Acme.Gui.Abstractions
 	/// </summary>
 	public abstract class PanelWindowManager<TPanel> : AbstractWindowManager where TPanel : IPanel
 	{
-		private readonly AbstractWindowPrefab _view;
 		private readonly List<TPanel> _panels;
 
 		protected PanelWindowManager(AbstractWindowPrefab view, List<TPanel> panels) : base(view)
 		{
-			_view = view;
 			_panels = panels;
 		}
 
@@ -22,7 +20,7 @@ namespace Acme.Gui.Abstractions
 		{
 			foreach (var panel in _panels)
 			{
-				panel.Attach(_view.transform);
+				panel.Attach(View.transform);
 				panel.Listen();
 			}
 		}

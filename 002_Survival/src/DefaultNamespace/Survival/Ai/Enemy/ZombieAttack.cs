@@ -1,4 +1,3 @@
-using System;
 using Construct.Model;
 using Survival.Ai.Enemy.Interfaces;
 using Survival.Controllers;
@@ -67,7 +66,7 @@ namespace DefaultNamespace.Survival.Ai.Enemy
 			_nextBlow = Time.time;
 		}
 
-		public void StartAnimation(string uid, Action endAnimation = null)
+		private void StartAnimation(string uid)
 		{
 			if (_isStop) return;
 			var animator = GetComponent<Animator>();

@@ -47,14 +47,6 @@ namespace DefaultNamespace.Survival.Ai.Enemy
 			Trigger("Idle");
 		}
 
-		public void Move(Vector3 point, float time)
-		{
-			if (_isStop) return;
-			_isMoving = false;
-			transform.DOKill();
-			transform.DOMove(point, time).SetEase(Ease.Linear);
-		}
-
 		/// <summary>
 		/// Heads for the nearest raft piece (Foundation layer), or the raft's centre when none is
 		/// found.
@@ -82,19 +74,14 @@ namespace DefaultNamespace.Survival.Ai.Enemy
 			StartMove(true, acceleration, startAttack);
 		}
 
-		public void StartAnimation(string uid, Action endAnimation = null)
+		public void StartAnimation(int index, Action endAnimation = null)
 		{
 			if (_isStop) return;
-			Trigger(uid);
+			Trigger("Action" + index);
 			if (endAnimation != null)
 			{
 				DOVirtual.DelayedCall(_animationTime, () => End(endAnimation));
 			}
-		}
-
-		public void StartAnimation(int index, Action endAnimation = null)
-		{
-			StartAnimation("Action" + index, endAnimation);
 		}
 
 		public void Stop()

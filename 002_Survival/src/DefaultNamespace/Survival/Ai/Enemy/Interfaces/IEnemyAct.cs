@@ -1,5 +1,3 @@
-using System;
-
 namespace DefaultNamespace.Survival.Ai.Enemy.Interfaces
 {
 	/// <summary>
@@ -13,6 +11,5 @@ namespace DefaultNamespace.Survival.Ai.Enemy.Interfaces
 		void Pause();
 		void Resume();
 		void SetUid(string uid);
-		void StartAnimation(string uid, Action endAnimation = null);
 	}
 }
