@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using UnityEngine;
+using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using Object = UnityEngine.Object;
 using Xunit;
@@ -41,6 +42,14 @@ namespace Survival.Tests
 		{
 			for (var i = 0; i < count; i++)
 				Engine.Frame();
+		}
+
+		/// <summary>
+		/// Taps the button the view holds as the child of that name.
+		/// </summary>
+		public static void Tap(Component view, string button)
+		{
+			view.transform.Find(button).GetComponent<Button>().onClick.Invoke();
 		}
 
 		public void Dispose()

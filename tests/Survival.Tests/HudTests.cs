@@ -15,6 +15,7 @@ using Survival.Views.UIView;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Survival.Tests.GameScene;
 
 namespace Survival.Tests
 {
@@ -138,11 +139,6 @@ namespace Survival.Tests
 				Assert.Equal("Gained Rope x2", console.transform.Find("_text").GetComponent<Text>().text);
 				Assert.True(console.transform.Find("_line").gameObject.activeSelf);
 			}
-		}
-
-		private static void Tap(Component view, string button)
-		{
-			view.transform.Find(button).GetComponent<Button>().onClick.Invoke();
 		}
 	}
 }

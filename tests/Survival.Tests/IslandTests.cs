@@ -20,6 +20,7 @@ using Things.Models;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Survival.Tests.GameScene;
 
 namespace Survival.Tests
 {
@@ -61,11 +62,6 @@ namespace Survival.Tests
 			}
 			Tap(game.Container.Resolve<UIDropContainerPanel>(), "_onTakeAll");
 			game.Frames(1);
-		}
-
-		private static void Tap(Component view, string field)
-		{
-			view.transform.Find(field).GetComponent<Button>().onClick.Invoke();
 		}
 
 		private static bool Shown(Component view)

@@ -14,6 +14,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Survival.Tests.GameScene;
 
 namespace Survival.Tests
 {
@@ -70,11 +71,6 @@ namespace Survival.Tests
 				first.Frames(1);
 			}
 			return new GameScene(folder);
-		}
-
-		private static void Tap(Component view, string field)
-		{
-			view.transform.Find(field).GetComponent<Button>().onClick.Invoke();
 		}
 
 		private static bool Shown(EventPanel view, string button)

@@ -24,6 +24,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using DropContainerManager = Survival.Controllers.DropContainerManager;
+using static Survival.Tests.GameScene;
 
 namespace Survival.Tests
 {
@@ -333,11 +334,6 @@ namespace Survival.Tests
 		{
 			Engine.Frame(1.5f);
 			Engine.Frame();
-		}
-
-		private static void Tap(Component view, string button)
-		{
-			view.transform.Find(button).GetComponent<Button>().onClick.Invoke();
 		}
 	}
 }

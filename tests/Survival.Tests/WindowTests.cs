@@ -4,8 +4,8 @@ using Acme.Gui.Controllers;
 using Survival.Views.UIView;
 using Survival.Windows;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
+using static Survival.Tests.GameScene;
 
 namespace Survival.Tests
 {
@@ -31,11 +31,6 @@ namespace Survival.Tests
 				Assert.Equal(2, windows.OpenWindows());
 				Assert.True(game.Container.Resolve<UIAlertPopup>().gameObject.activeSelf);
 			}
-		}
-
-		private static void Tap(Component view, string button)
-		{
-			view.transform.Find(button).GetComponent<Button>().onClick.Invoke();
 		}
 	}
 }
