@@ -9,9 +9,5 @@ namespace Zenject
 		public ZenjectException(string message) : base(message)
 		{
 		}
-
-		public ZenjectException(string message, Exception innerException) : base(message, innerException)
-		{
-		}
 	}
 }

@@ -14,7 +14,7 @@ namespace UnityEngine
 		public bool isTrigger { get; set; }
 
 		/// <summary>World axis-aligned box around the shape.</summary>
-		public Bounds bounds => WorldBounds(LocalCenter, LocalSize);
+		internal Bounds bounds => WorldBounds(LocalCenter, LocalSize);
 
 		private protected virtual Vector3 LocalCenter => Vector3.zero;
 

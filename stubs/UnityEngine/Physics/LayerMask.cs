@@ -11,7 +11,6 @@ namespace UnityEngine
 		{
 			var names = new string[32];
 			names[0] = "Default";
-			names[1] = "TransparentFX";
 			names[2] = "Ignore Raycast";
 			names[4] = "Water";
 			names[5] = "UI";
@@ -26,12 +25,6 @@ namespace UnityEngine
 		}
 
 		private int _mask;
-
-		public int value
-		{
-			get => _mask;
-			set => _mask = value;
-		}
 
 		public static implicit operator int(LayerMask mask) => mask._mask;
 

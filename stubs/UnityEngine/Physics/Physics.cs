@@ -14,23 +14,54 @@ namespace UnityEngine
 		private static readonly Dictionary<(int, int), (Collider, Collider)> _touching = new Dictionary<(int, int), (Collider, Collider)>();
 
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity,
-			int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+			int layerMask = DefaultRaycastLayers)
 		{
-			return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask, queryTriggerInteraction);
+			return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
 		}
 
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity,
 			int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
 		{
-			return SphereCast(ray, 0f, out hitInfo, maxDistance, layerMask, queryTriggerInteraction);
+			return Cast(ray, 0f, out hitInfo, maxDistance, layerMask, queryTriggerInteraction != QueryTriggerInteraction.Ignore);
 		}
 
-		public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity,
-			int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+		public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance, int layerMask)
+		{
+			return Cast(ray, radius, out hitInfo, maxDistance, layerMask, true);
+		}
+
+		/// <summary>Every collider the ray hits (triggers too), nearest first.</summary>
+		public static RaycastHit[] RaycastAll(Ray ray)
+		{
+			List<RaycastHit> hits = Hits(ray, 0f, Mathf.Infinity, DefaultRaycastLayers, true);
+			hits.Sort((a, b) => a.distance.CompareTo(b.distance));
+			return hits.ToArray();
+		}
+
+		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers)
+		{
+			var result = new List<Collider>();
+			foreach (Collider collider in Live(layerMask, true))
+			{
+				if (collider.OverlapsSphere(position, radius))
+				{
+					result.Add(collider);
+				}
+			}
+			return result.ToArray();
+		}
+
+		public static bool CheckSphere(Vector3 position, float radius, int layerMask)
+		{
+			return OverlapSphere(position, radius, layerMask).Length > 0;
+		}
+
+		/// <summary>The nearest hit of a sweep of the given radius (0 for a ray).</summary>
+		private static bool Cast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance, int layerMask, bool triggers)
 		{
 			hitInfo = default;
 			bool found = false;
-			foreach (RaycastHit hit in Cast(ray, radius, maxDistance, layerMask, queryTriggerInteraction))
+			foreach (RaycastHit hit in Hits(ray, radius, maxDistance, layerMask, triggers))
 			{
 				if (!found || hit.distance < hitInfo.distance)
 				{
@@ -41,51 +72,22 @@ namespace UnityEngine
 			return found;
 		}
 
-		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers,
-			QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-		{
-			List<RaycastHit> hits = Cast(ray, 0f, maxDistance, layerMask, queryTriggerInteraction);
-			hits.Sort((a, b) => a.distance.CompareTo(b.distance));
-			return hits.ToArray();
-		}
-
-		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers,
-			QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-		{
-			var result = new List<Collider>();
-			foreach (Collider collider in Live(layerMask, queryTriggerInteraction))
-			{
-				if (collider.OverlapsSphere(position, radius))
-				{
-					result.Add(collider);
-				}
-			}
-			return result.ToArray();
-		}
-
-		public static bool CheckSphere(Vector3 position, float radius, int layerMask = DefaultRaycastLayers,
-			QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-		{
-			return OverlapSphere(position, radius, layerMask, queryTriggerInteraction).Length > 0;
-		}
-
-		private static List<RaycastHit> Cast(Ray ray, float radius, float maxDistance, int layerMask, QueryTriggerInteraction query)
+		private static List<RaycastHit> Hits(Ray ray, float radius, float maxDistance, int layerMask, bool triggers)
 		{
 			var hits = new List<RaycastHit>();
-			foreach (Collider collider in Live(layerMask, query))
+			foreach (Collider collider in Live(layerMask, triggers))
 			{
 				if (collider.Cast(ray, radius, out float distance, out Vector3 normal) && distance <= maxDistance)
 				{
-					hits.Add(new RaycastHit(collider, ray.GetPoint(distance) - normal * radius, normal, distance));
+					hits.Add(new RaycastHit(collider, ray.GetPoint(distance) - normal * radius, distance));
 				}
 			}
 			return hits;
 		}
 
-		private static IEnumerable<Collider> Live(int layerMask, QueryTriggerInteraction query)
+		/// <summary>The active colliders on the mask's layers; triggers only if asked (Unity's default setting: queries hit them).</summary>
+		private static IEnumerable<Collider> Live(int layerMask, bool triggers)
 		{
-			// UseGlobal follows Unity's default project setting: queries hit triggers.
-			bool triggers = query != QueryTriggerInteraction.Ignore;
 			foreach (Collider collider in Object.FindObjectsOfType<Collider>())
 			{
 				if (collider.IsActive && (layerMask & (1 << collider.gameObject.layer)) != 0 && (triggers || !collider.isTrigger))

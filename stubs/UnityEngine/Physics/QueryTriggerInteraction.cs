@@ -4,7 +4,6 @@ namespace UnityEngine
 	public enum QueryTriggerInteraction
 	{
 		UseGlobal = 0,
-		Ignore = 1,
-		Collide = 2
+		Ignore = 1
 	}
 }

@@ -3,19 +3,16 @@ namespace UnityEngine
 {
 	public partial struct RaycastHit
 	{
-		internal RaycastHit(Collider collider, Vector3 point, Vector3 normal, float distance)
+		internal RaycastHit(Collider collider, Vector3 point, float distance)
 		{
 			this.collider = collider;
 			this.point = point;
-			this.normal = normal;
 			this.distance = distance;
 		}
 
 		public Collider collider { get; }
 
 		public Vector3 point { get; }
-
-		public Vector3 normal { get; }
 
 		public float distance { get; }
 

@@ -1,27 +1,23 @@
-// Stand-in for UnityEngine.SphereCollider (Unity engine): a sphere by local centre and radius (scaled by the
-// largest scale axis), tested exactly.
+// Stand-in for UnityEngine.SphereCollider (Unity engine): Unity's default sphere (radius 0.5 at the object's
+// origin, scaled by the largest scale axis), tested exactly.
 namespace UnityEngine
 {
 	public partial class SphereCollider : Collider
 	{
-		public Vector3 center { get; set; }
+		private const float Radius = 0.5f;
 
-		public float radius { get; set; } = 0.5f;
-
-		internal Vector3 WorldCenter => transform.TransformPoint(center);
+		internal Vector3 WorldCenter => transform.position;
 
 		internal float WorldRadius
 		{
 			get
 			{
 				Vector3 s = transform.lossyScale;
-				return radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z)));
+				return Radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z)));
 			}
 		}
 
-		private protected override Vector3 LocalCenter => center;
-
-		private protected override Vector3 LocalSize => Vector3.one * (radius * 2f);
+		private protected override Vector3 LocalSize => Vector3.one * (Radius * 2f);
 
 		internal override bool OverlapsSphere(Vector3 point, float r) => (WorldCenter - point).magnitude <= WorldRadius + r;
 

@@ -13,15 +13,9 @@ namespace UnityEngine.SceneManagement
 			_handle = handle;
 		}
 
-		public int handle => _handle;
-
 		public string name => SceneManager.NameOf(_handle);
 
 		public int buildIndex => SceneManager.BuildIndexOf(_handle);
-
-		public string path => SceneManager.IsKnown(_handle) && name.Length > 0 ? $"Assets/Scenes/{name}.unity" : string.Empty;
-
-		public bool isLoaded => SceneManager.IsKnown(_handle);
 
 		public GameObject[] GetRootGameObjects()
 		{
@@ -31,13 +25,5 @@ namespace UnityEngine.SceneManagement
 					roots.Add(go);
 			return roots.ToArray();
 		}
-
-		public static bool operator ==(Scene a, Scene b) => a._handle == b._handle;
-
-		public static bool operator !=(Scene a, Scene b) => a._handle != b._handle;
-
-		public override bool Equals(object other) => other is Scene s && s._handle == _handle;
-
-		public override int GetHashCode() => _handle;
 	}
 }
