@@ -17,7 +17,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>The Java class this object is an instance of (or the class itself, for AndroidJavaClass).</summary>
-		public string ClassName { get; }
+		private string ClassName { get; }
 
 		public T Get<T>(string fieldName)
 		{

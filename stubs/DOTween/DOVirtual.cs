@@ -3,10 +3,10 @@ namespace DG.Tweening
 {
 	public static class DOVirtual
 	{
-		/// <summary>Runs callback after delay seconds; by default on unscaled time, so a paused time scale does not stop it.</summary>
-		public static Tween DelayedCall(float delay, TweenCallback callback, bool ignoreTimeScale = true)
+		/// <summary>Runs callback after delay seconds on unscaled time, so a paused time scale does not stop it.</summary>
+		public static Tween DelayedCall(float delay, TweenCallback callback)
 		{
-			return new Tween(null, delay, ignoreTimeScale, Ease.Linear, null) { OnCompleteCallback = callback };
+			return new Tween(null, delay, true, Ease.Linear, null) { OnCompleteCallback = callback };
 		}
 	}
 }

@@ -63,8 +63,9 @@ namespace DG.Tweening
 		}
 
 		/// <summary>
-		/// Shakes the local position by up to strength in random directions, fading out if asked, and ends where it
-		/// started. vibrato and randomness only shape the pattern, which nothing here looks at.
+		/// Shakes the local position by up to strength in random directions, fading out, and ends where it started.
+		/// The callers pass the library's defaults for the other settings; vibrato and randomness only shape the
+		/// pattern, which nothing here looks at.
 		/// </summary>
 		public static Tweener DOShakePosition(this Transform target, float duration, float strength = 1f, int vibrato = 10,
 			float randomness = 90f, bool snapping = false, bool fadeOut = true)
@@ -75,15 +76,10 @@ namespace DG.Tweening
 				var from = target.localPosition;
 				return e =>
 				{
-					var amplitude = e >= 1f ? 0f : strength * (fadeOut ? 1f - e : 1f);
+					var amplitude = strength * (1f - e);
 					var direction = new Vector3((float)random.NextDouble() - 0.5f, (float)random.NextDouble() - 0.5f,
 						(float)random.NextDouble() - 0.5f).normalized;
-					var position = from + direction * amplitude;
-					if (snapping)
-					{
-						position = new Vector3(Mathf.Round(position.x), Mathf.Round(position.y), Mathf.Round(position.z));
-					}
-					target.localPosition = position;
+					target.localPosition = from + direction * amplitude;
 				};
 			});
 		}

@@ -3,10 +3,10 @@ namespace DG.Tweening
 {
 	public static class TweenExtensions
 	{
-		/// <summary>Stops the tween; complete first sets its end value and runs OnComplete. A null or dead tween is ignored.</summary>
-		public static void Kill(this Tween t, bool complete = false)
+		/// <summary>Stops the tween where it is. A null or dead tween is ignored.</summary>
+		public static void Kill(this Tween t)
 		{
-			t?.Kill(complete);
+			t?.Kill(false);
 		}
 	}
 }
