@@ -36,9 +36,7 @@ namespace UnityEngine
 		public bool GetBool(int id) => _bools.TryGetValue(id, out bool value) && value;
 
 		/// <summary>Sets the trigger (read back by GetBool); with no state machine running to consume it, it stays set.</summary>
-		public void SetTrigger(string name) => SetTrigger(StringToHash(name));
-
-		public void SetTrigger(int id) => _bools[id] = true;
+		public void SetTrigger(string name) => _bools[StringToHash(name)] = true;
 
 		public void Play(int stateNameHash, int layer, float normalizedTime)
 		{

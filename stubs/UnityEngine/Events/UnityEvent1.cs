@@ -12,11 +12,6 @@ namespace UnityEngine.Events
 			_calls.Add(call);
 		}
 
-		public void RemoveListener(UnityAction<T0> call)
-		{
-			_calls.RemoveAll(c => c == call);
-		}
-
 		public void RemoveAllListeners()
 		{
 			_calls.Clear();

@@ -12,12 +12,6 @@ namespace UnityEngine
 		public Vector3 center { get; set; }
 		public Vector3 extents { get; set; }
 
-		public Vector3 size
-		{
-			get => extents * 2f;
-			set => extents = value * 0.5f;
-		}
-
 		public Vector3 min => center - extents;
 		public Vector3 max => center + extents;
 
@@ -28,7 +22,7 @@ namespace UnityEngine
 			return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y && point.z >= lo.z && point.z <= hi.z;
 		}
 
-		public Vector3 ClosestPoint(Vector3 point)
+		private Vector3 ClosestPoint(Vector3 point)
 		{
 			Vector3 lo = min;
 			Vector3 hi = max;
@@ -45,7 +39,5 @@ namespace UnityEngine
 			Vector3 d = other.max;
 			return a.x <= d.x && b.x >= c.x && a.y <= d.y && b.y >= c.y && a.z <= d.z && b.z >= c.z;
 		}
-
-		public override string ToString() => $"Center: {center}, Extents: {extents}";
 	}
 }

@@ -1,25 +1,11 @@
-// Stand-in for UnityEngine.Random (Unity engine): one seeded generator; int Range excludes max, float Range includes it.
+// Stand-in for UnityEngine.Random (Unity engine): one generator; int Range excludes max, float Range includes it.
 using System;
 
 namespace UnityEngine
 {
 	public static class Random
 	{
-		private static int _seed = Environment.TickCount;
-		private static System.Random _random = new System.Random(_seed);
-
-		public static void InitState(int seed)
-		{
-			_seed = seed;
-			_random = new System.Random(seed);
-		}
-
-		[Obsolete("Use InitState")]
-		public static int seed
-		{
-			get => _seed;
-			set => InitState(value);
-		}
+		private static readonly System.Random _random = new System.Random();
 
 		// In [0, 1], both ends included.
 		public static float value => (float)(_random.Next(0, 0x1000001) / (double)0x1000000);

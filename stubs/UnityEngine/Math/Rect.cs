@@ -1,9 +1,7 @@
 // Stand-in for UnityEngine.Rect (Unity engine): 2D rectangle by position and size.
-using System;
-
 namespace UnityEngine
 {
-	public partial struct Rect : IEquatable<Rect>
+	public partial struct Rect
 	{
 		public float x;
 		public float y;
@@ -18,48 +16,6 @@ namespace UnityEngine
 			this.height = height;
 		}
 
-		public Rect(Vector2 position, Vector2 size) : this(position.x, position.y, size.x, size.y)
-		{
-		}
-
-		public static Rect zero => new Rect(0f, 0f, 0f, 0f);
-
-		public Vector2 position
-		{
-			get => new Vector2(x, y);
-			set
-			{
-				x = value.x;
-				y = value.y;
-			}
-		}
-
-		public Vector2 size
-		{
-			get => new Vector2(width, height);
-			set
-			{
-				width = value.x;
-				height = value.y;
-			}
-		}
-
-		public Vector2 center => new Vector2(x + width / 2f, y + height / 2f);
-		public Vector2 min => new Vector2(xMin, yMin);
-		public Vector2 max => new Vector2(xMax, yMax);
-		public float xMin => Mathf.Min(x, x + width);
-		public float yMin => Mathf.Min(y, y + height);
-		public float xMax => Mathf.Max(x, x + width);
-		public float yMax => Mathf.Max(y, y + height);
-
-		public bool Contains(Vector2 point) => point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-
-		public static bool operator ==(Rect a, Rect b) => a.Equals(b);
-		public static bool operator !=(Rect a, Rect b) => !a.Equals(b);
-
-		public bool Equals(Rect other) => x.Equals(other.x) && y.Equals(other.y) && width.Equals(other.width) && height.Equals(other.height);
-		public override bool Equals(object other) => other is Rect r && Equals(r);
-		public override int GetHashCode() => HashCode.Combine(x, y, width, height);
-		public override string ToString() => FormattableString.Invariant($"(x:{x:F2}, y:{y:F2}, width:{width:F2}, height:{height:F2})");
+		public Vector2 size => new Vector2(width, height);
 	}
 }

@@ -1,18 +1,14 @@
-// Stand-in for UnityEngine.Sprite (Unity engine): a region of a texture with a pivot; nothing is drawn.
+// Stand-in for UnityEngine.Sprite (Unity engine): a picture cut from a texture; nothing is drawn.
 namespace UnityEngine
 {
 	public sealed partial class Sprite : Object
 	{
 		public Texture2D texture { get; private set; }
 
-		public Rect rect { get; private set; }
-
-		public Vector2 pivot { get; private set; }
-
+		/// <summary>The region and pivot only place the picture when drawn, which never happens here.</summary>
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
 		{
-			// Unity's pivot argument is normalised; the property is in pixels.
-			return new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height) };
+			return new Sprite { texture = texture };
 		}
 	}
 }
