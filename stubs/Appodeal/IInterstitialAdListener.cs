@@ -1,4 +1,5 @@
-// Stand-in for AppodealAds.Unity.Common.IInterstitialAdListener (Appodeal Unity plugin 2.x): the interstitial callbacks.
+// Stand-in for AppodealAds.Unity.Common.IInterstitialAdListener (Appodeal Unity plugin 2.x): the interstitial callbacks
+// the test-mode network makes (no ad is ever clicked).
 namespace AppodealAds.Unity.Common
 {
 	public interface IInterstitialAdListener
@@ -7,6 +8,5 @@ namespace AppodealAds.Unity.Common
 		void onInterstitialFailedToLoad();
 		void onInterstitialShown();
 		void onInterstitialClosed();
-		void onInterstitialClicked();
 	}
 }

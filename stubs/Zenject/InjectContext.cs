@@ -14,9 +14,9 @@ namespace Zenject
 			Optional = optional;
 		}
 
-		public Type MemberType { get; }
-		public object Identifier { get; }
-		public Type ObjectType { get; }
-		public bool Optional { get; }
+		internal Type MemberType { get; }
+		internal object Identifier { get; }
+		internal Type ObjectType { get; }
+		internal bool Optional { get; }
 	}
 }

@@ -1,29 +1,17 @@
-// Stand-in for UnityEngine.Animation (Unity engine, legacy animation): a state per clip name, made on first use
-// with length 0 (clips are placeholders), so a played clip ends at once.
-using System.Collections.Generic;
-
+// Stand-in for UnityEngine.Animation (Unity engine, legacy animation): every clip is a placeholder of length 0,
+// so a played clip ends at once.
 namespace UnityEngine
 {
 	public partial class Animation : Behaviour
 	{
-		private readonly Dictionary<string, AnimationState> _states = new Dictionary<string, AnimationState>();
+		private readonly AnimationState _placeholder = new AnimationState();
 
-		public AnimationState this[string name]
-		{
-			get
-			{
-				if (!_states.TryGetValue(name, out AnimationState state))
-				{
-					state = new AnimationState(name);
-					_states[name] = state;
-				}
-				return state;
-			}
-		}
+		/// <summary>The state of the clip with the given name (all placeholders alike).</summary>
+		public AnimationState this[string name] => _placeholder;
 
 		public bool Play(string animation)
 		{
-			return this[animation] != null;
+			return true;
 		}
 	}
 }

@@ -1,56 +1,34 @@
-// Stand-in for UnityEngine.AnimationCurve (Unity engine): keys with tangents, evaluated as Hermite segments and
+// Stand-in for UnityEngine.AnimationCurve (Unity engine): the ease-in-out curve between two keys (flat tangents),
 // clamped to the first and last key.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	[Serializable]
 	public partial class AnimationCurve
 	{
-		private readonly List<Key> _keys = new List<Key>();
-
-		private struct Key
-		{
-			public float Time;
-			public float Value;
-			public float InTangent;
-			public float OutTangent;
-		}
+		private float _timeStart;
+		private float _valueStart;
+		private float _timeEnd;
+		private float _valueEnd;
 
 		public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
 		{
-			var curve = new AnimationCurve();
-			curve._keys.Add(new Key { Time = timeStart, Value = valueStart });
-			curve._keys.Add(new Key { Time = timeEnd, Value = valueEnd });
-			return curve;
+			return new AnimationCurve { _timeStart = timeStart, _valueStart = valueStart, _timeEnd = timeEnd, _valueEnd = valueEnd };
 		}
 
 		public float Evaluate(float time)
 		{
-			if (_keys.Count == 0)
+			if (time <= _timeStart)
 			{
-				return 0f;
+				return _valueStart;
 			}
-			if (time <= _keys[0].Time)
+			if (time >= _timeEnd)
 			{
-				return _keys[0].Value;
+				return _valueEnd;
 			}
-			for (int i = 1; i < _keys.Count; i++)
-			{
-				Key a = _keys[i - 1];
-				Key b = _keys[i];
-				if (time <= b.Time)
-				{
-					float dt = b.Time - a.Time;
-					float t = (time - a.Time) / dt;
-					float t2 = t * t;
-					float t3 = t2 * t;
-					return (2f * t3 - 3f * t2 + 1f) * a.Value + (t3 - 2f * t2 + t) * dt * a.OutTangent
-						+ (-2f * t3 + 3f * t2) * b.Value + (t3 - t2) * dt * b.InTangent;
-				}
-			}
-			return _keys[_keys.Count - 1].Value;
+			float t = (time - _timeStart) / (_timeEnd - _timeStart);
+			return _valueStart + (_valueEnd - _valueStart) * t * t * (3f - 2f * t);
 		}
 	}
 }

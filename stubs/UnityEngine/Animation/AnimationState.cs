@@ -3,12 +3,9 @@ namespace UnityEngine
 {
 	public partial class AnimationState
 	{
-		internal AnimationState(string name)
+		internal AnimationState()
 		{
-			this.name = name;
 		}
-
-		public string name { get; }
 
 		public float length => 0f;
 	}
