@@ -1,10 +1,11 @@
 // Stand-in for UnityEngine.Camera (Unity engine): Camera.main and screen rays through a plain pinhole camera
-// over Screen.width x Screen.height.
+// (Unity's default 60 degree vertical field of view) over Screen.width x Screen.height.
 namespace UnityEngine
 {
 	public partial class Camera : Behaviour
 	{
 		private const float NearClipPlane = 0.3f;
+		private const float FieldOfView = 60f;
 
 		/// <summary>The first enabled camera tagged "MainCamera".</summary>
 		public static Camera main
@@ -22,15 +23,12 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Vertical field of view in degrees.</summary>
-		public float fieldOfView { get; set; } = 60f;
-
 		public int pixelHeight => Screen.height;
 
 		/// <summary>The ray from the near plane through a screen point (pixels, origin bottom left).</summary>
 		public Ray ScreenPointToRay(Vector3 position)
 		{
-			float tanHalf = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+			float tanHalf = Mathf.Tan(FieldOfView * 0.5f * Mathf.Deg2Rad);
 			float aspect = (float)Screen.width / Screen.height;
 			var local = new Vector3((position.x / Screen.width * 2f - 1f) * tanHalf * aspect, (position.y / Screen.height * 2f - 1f) * tanHalf, 1f);
 			Transform t = transform;
