@@ -134,7 +134,6 @@ namespace UnityEngine
 				{
 					WaitForSeconds _ => Time.time >= c.WaitUntilTime,
 					Coroutine other => other.Finished,
-					AsyncOperation operation => operation.isDone,
 					_ => true
 				};
 				if (ready)

@@ -36,7 +36,6 @@ namespace UnityEngine
 				Time.fixedTime += Time.deltaTime;
 			}
 			Broadcast("Update");
-			AsyncOperation.PollWatched();
 			StepCoroutines(false, false);
 			RunInvokes();
 			Broadcast("LateUpdate");
@@ -73,7 +72,6 @@ namespace UnityEngine
 			Input.Clear();
 			SceneManager.Clear();
 			Resources.Clear();
-			AsyncOperation.ClearWatched();
 			PlayerPrefs.Forget();
 			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		}

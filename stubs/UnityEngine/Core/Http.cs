@@ -1,4 +1,4 @@
-// Engine stand-in internals (not in Unity): the one HttpClient behind WWW and UnityWebRequest; an answer is
+// Engine stand-in internals (not in Unity): the one HttpClient behind WWW; an answer is
 // its body and, for a failed request, Unity's error text ("404 Not Found", or the connection failure).
 using System;
 using System.Net.Http;
@@ -10,7 +10,7 @@ namespace UnityEngine
 	{
 		private static readonly HttpClient Client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 
-		internal static async Task<(byte[] body, string error, long code)> SendWithCode(HttpRequestMessage request)
+		internal static async Task<(byte[] body, string error)> Send(HttpRequestMessage request)
 		{
 			try
 			{
@@ -18,19 +18,13 @@ namespace UnityEngine
 				{
 					byte[] body = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
 					string error = response.IsSuccessStatusCode ? null : $"{(int)response.StatusCode} {response.ReasonPhrase}";
-					return (body, error, (long)response.StatusCode);
+					return (body, error);
 				}
 			}
 			catch (Exception e) when (e is HttpRequestException || e is TaskCanceledException || e is InvalidOperationException)
 			{
-				return (Array.Empty<byte>(), e.InnerException?.Message ?? e.Message, 0L);
+				return (Array.Empty<byte>(), e.InnerException?.Message ?? e.Message);
 			}
-		}
-
-		internal static async Task<(byte[] body, string error)> Send(HttpRequestMessage request)
-		{
-			(byte[] body, string error, long _) = await SendWithCode(request).ConfigureAwait(false);
-			return (body, error);
 		}
 	}
 }
