@@ -56,17 +56,6 @@ namespace AppodealAds.Unity.Api
 			_autoCacheOff = autoCache ? _autoCacheOff & ~adTypes : _autoCacheOff | adTypes;
 		}
 
-		public static void cache(int adTypes)
-		{
-			foreach (var type in Fullscreen)
-			{
-				if (Has(adTypes, type) && Has(_initialized, type))
-				{
-					Load(type);
-				}
-			}
-		}
-
 		public static bool isLoaded(int adTypes)
 		{
 			if (Has(adTypes, BANNER))
