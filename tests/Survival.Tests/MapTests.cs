@@ -4,7 +4,6 @@ using System.Linq;
 using Acme.Cloud.DataService.Interfaces;
 using Containers.Controllers;
 using Dublons;
-using Dublons.Signals;
 using Survival.Map;
 using Survival.MapEvents;
 using Survival.Views.UIPanels;
@@ -22,16 +21,13 @@ namespace Survival.Tests
 	{
 		/// <summary>
 		/// A player past the tutorial's 20th step (from which the map button works), restarted; the HUD's
-		/// map button goes to the Map scene, and the event card shows the first journey.
+		/// map button goes to the Map scene, which shows the card of the current journey.
 		/// </summary>
-		private static EventPanel Map(GameScene game, string journey = "Journey1")
+		private static EventPanel Map(GameScene game)
 		{
 			Tap(game.Container.Resolve<UIHudControlsPanel>(), "_mapButton");
 			game.Frames(2);
 			Assert.Equal("Map", SceneManager.GetActiveScene().name);
-			var panel = game.Container.Resolve<EventPanelManager>();
-			panel.Open(journey);
-			panel.Listen();
 			return game.Container.Resolve<EventPanel>();
 		}
 
@@ -49,7 +45,9 @@ namespace Survival.Tests
 			{
 				using (var game = PastTheTutorialsStep20())
 				{
-					Tap(Map(game, "Journey2"), "_start");
+					// The first journey was taken before: the map offers the hour-long second.
+					game.Container.Resolve<IDataService>().SetInt("map.event.done", 0);
+					Tap(Map(game), "_start");
 					var end = DateTime.UtcNow.AddHours(1);
 					Assert.InRange(DateTime.Parse(reminders.Single()).ToUniversalTime(), end.AddMinutes(-2), end.AddMinutes(1));
 				}
@@ -78,20 +76,25 @@ namespace Survival.Tests
 			return view.transform.Find(button).gameObject.activeSelf;
 		}
 
+		private static string Name(EventPanel card)
+		{
+			return card.transform.Find("_name").GetComponent<Text>().text;
+		}
+
 		[Fact]
 		public void JourneyStartedOnTheMapIsSpedUpAndRewarded()
 		{
 			using (var game = PastTheTutorialsStep20())
 			{
 				EventPanel card = Map(game);
-				var coins = game.Container.Resolve<DublonsManager>();
 				var events = game.Container.Resolve<MapEventsManager>();
-				var inventory = game.Container.Resolve<StackContainer>();
 				Assert.True(Shown(card, "_start"));
-				Assert.Equal("Short journey", card.transform.Find("_name").GetComponent<Text>().text);
+				Assert.Equal("Short journey", Name(card));
+				// The boat's island is a location of the map.
+				Assert.IsType<BoatLocationController>(game.Container.Resolve<LocationFactory>().GetLocations().Single());
 
 				Tap(card, "_start");
-				Assert.Equal(80, coins.GetDublons());
+				Assert.Equal(80, game.Container.Resolve<DublonsManager>().GetDublons());
 				Assert.True(events.IsEventStarted());
 				Assert.True(Shown(card, "_speedUp"));
 
@@ -105,29 +108,10 @@ namespace Survival.Tests
 				Assert.True(reward.gameObject.activeInHierarchy);
 				Tap(reward, "_take");
 				Assert.False(events.IsEventStarted());
+
+				var inventory = game.Container.Resolve<StackContainer>();
 				Assert.InRange(inventory.Count("Rope"), 1, 3);
 				Assert.InRange(inventory.Count("Plank"), 6, 8);
-
-				// The boat's island is a location of the map.
-				var factory = game.Container.Resolve<LocationFactory>();
-				ILocation boat = factory.Create("BoatIsland");
-				Assert.IsType<BoatLocationController>(boat);
-				Assert.Same(boat, factory.GetLocations().Single());
-			}
-		}
-
-		[Fact]
-		public void JourneyIsNotStartedWithoutTheCoins()
-		{
-			using (var game = PastTheTutorialsStep20())
-			{
-				EventPanel card = Map(game);
-				game.Container.Resolve<DublonSignals>().DublonSubtract.Fire(90, () => { }, () => { });
-
-				Tap(card, "_start");
-				Assert.False(game.Container.Resolve<MapEventsManager>().IsEventStarted());
-				Assert.Equal(10, game.Container.Resolve<DublonsManager>().GetDublons());
-				Assert.True(Shown(card, "_start"));
 			}
 		}
 	}

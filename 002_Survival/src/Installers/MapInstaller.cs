@@ -1,5 +1,8 @@
+using Acme.Gui;
+using Acme.Gui.Interfaces;
 using Survival.Controllers;
 using Survival.Map;
+using Survival.MapEvents;
 using Survival.Windows;
 using UnityEngine;
 using Zenject;
@@ -10,8 +13,9 @@ namespace Installers
 	/// The Map scene's own part, next to the installers every scene shares: its scene views (the
 	/// event card, the boat island's pin, the panning map and its focus point), the locations, the
 	/// event panel and reward window, the islands panel, the panning and the update announcement.
+	/// When the scene starts, the boat's pin and the card of the current journey go on the interface.
 	/// </summary>
-	public class MapInstaller : MonoInstaller
+	public class MapInstaller : MonoInstaller, IInitializable
 	{
 		[SerializeField] private EventPanel _eventPanel;
 		[SerializeField] private LocationView _boatIsland;
@@ -35,6 +39,19 @@ namespace Installers
 			Container.Bind<AnnounceManager.Transitions>().AsSingle();
 			Container.Bind<AnnounceManager>().AsSingle();
 			Container.Bind<UpdatesAnnounceManager>().AsSingle();
+			Container.Bind<IInitializable>().FromInstance(this);
+		}
+
+		public void Initialize()
+		{
+			var layer = FindObjectOfType<UIHudInterface>().transform;
+			var boat = (IPanel) Container.Resolve<LocationFactory>().Create("BoatIsland");
+			boat.Attach(layer);
+			boat.Listen();
+			var card = Container.Resolve<EventPanelManager>();
+			card.Attach(layer);
+			card.Listen();
+			card.Open(Container.Resolve<MapEventsManager>().CurrentEvent());
 		}
 	}
 }

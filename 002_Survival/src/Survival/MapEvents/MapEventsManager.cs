@@ -12,6 +12,7 @@ namespace Survival.MapEvents
 	{
 		private const string EVENT_KEY = "map.event.index";
 		private const string END_KEY = "map.event.end";
+		private const string DONE_KEY = "map.event.done";
 
 		private readonly MapEvents _events;
 		private readonly IDataService _dataService;
@@ -25,6 +26,16 @@ namespace Survival.MapEvents
 		public EventData GetEvent(string uid)
 		{
 			return _events.Events.Find(e => e.Uid == uid);
+		}
+
+		/// <summary>
+		/// The journey the map shows: the running one, else the one after the last taken, in turn.
+		/// </summary>
+		public string CurrentEvent()
+		{
+			int index = StartedIndex();
+			if (index < 0) index = (_dataService.GetInt(DONE_KEY) + 1) % _events.Events.Count;
+			return _events.Events[index].Uid;
 		}
 
 		public bool IsEventStarted()
@@ -68,6 +79,7 @@ namespace Survival.MapEvents
 		{
 			int index = StartedIndex();
 			if (index < 0 || _events.Events[index].Uid != uid) return;
+			_dataService.SetInt(DONE_KEY, index);
 			Clear();
 		}
 
