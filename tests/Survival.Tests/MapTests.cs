@@ -82,7 +82,7 @@ namespace Survival.Tests
 		}
 
 		[Fact]
-		public void JourneyStartedOnTheMapIsSpedUpAndRewarded()
+		public void AJourneyFromTheGameIsPaidSpedUpAndBringsItsRewardBack()
 		{
 			using (var game = PastTheTutorialsStep20())
 			{
@@ -109,9 +109,23 @@ namespace Survival.Tests
 				Tap(reward, "_take");
 				Assert.False(events.IsEventStarted());
 
+				// The back key on the map goes back to the game, the reward in the backpack.
+				Input.ReleaseKey(KeyCode.Escape);
+				game.Frames(3);
+				Assert.Equal("Game", SceneManager.GetActiveScene().name);
 				var inventory = game.Container.Resolve<StackContainer>();
 				Assert.InRange(inventory.Count("Rope"), 1, 3);
 				Assert.InRange(inventory.Count("Plank"), 6, 8);
+
+				// The next journey costs 40: 39 coins start nothing and the bank is offered.
+				Assert.True(game.Container.Resolve<DublonsManager>().Buy(41));
+				card = Map(game);
+				Assert.Equal("Long journey", Name(card));
+				Tap(card, "_start");
+				Assert.False(game.Container.Resolve<MapEventsManager>().IsEventStarted());
+				Assert.Equal(39, game.Container.Resolve<DublonsManager>().GetDublons());
+				Tap(game.Container.Resolve<YesNoPopup>(), "_yes");
+				Assert.True(game.Container.Resolve<BankManager>().IsOpen);
 			}
 		}
 	}

@@ -599,6 +599,13 @@ namespace Survival.Windows.Panels
             if (_state != ScreenState.None) 
                 return;
             
+            // On the map the back key goes back to the game.
+            if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Map")
+            {
+                _levelManager.LoadScene("Game");
+                return;
+            }
+
             _transitions.ExitFromGame.Fire();
         }
 
