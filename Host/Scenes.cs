@@ -154,6 +154,10 @@ namespace Host
 			Field<CanvasGroup>(stick, "_touchObject").gameObject.AddComponent<RectTransform>();
 			Replace(controls, "_joystickMove", stick);
 			Field<Image>(controls, "_actionImage").gameObject.AddComponent<Animator>();
+			// A HUD marker's icon is a button (the view's template, not shown itself).
+			var icon = Field<Image>(Field<Component>(prefabs, "_hudMarker"), "_prefab").gameObject;
+			icon.AddComponent<Button>();
+			icon.SetActive(false);
 			Field<Component>(prefabs, "_pause").gameObject.AddComponent<CanvasGroup>();
 			Field<Transform>(Field<Component>(prefabs, "_craftingView"), "_top").gameObject.AddComponent<Image>();
 

@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.Camera (Unity engine): Camera.main and screen rays through a plain pinhole camera
-// (Unity's default 60 degree vertical field of view) over Screen.width x Screen.height.
+// Stand-in for UnityEngine.Camera (Unity engine): Camera.main, screen rays and screen points through a plain
+// pinhole camera (Unity's default 60 degree vertical field of view) over Screen.width x Screen.height.
 namespace UnityEngine
 {
 	public partial class Camera : Behaviour
@@ -33,6 +33,16 @@ namespace UnityEngine
 			var local = new Vector3((position.x / Screen.width * 2f - 1f) * tanHalf * aspect, (position.y / Screen.height * 2f - 1f) * tanHalf, 1f);
 			Transform t = transform;
 			return new Ray(t.position + t.rotation * (local * NearClipPlane), t.rotation * local);
+		}
+
+		/// <summary>The screen point (pixels, origin bottom left) of a world point; z is its depth ahead of the camera.</summary>
+		public Vector3 WorldToScreenPoint(Vector3 position)
+		{
+			float tanHalf = Mathf.Tan(FieldOfView * 0.5f * Mathf.Deg2Rad);
+			float aspect = (float)Screen.width / Screen.height;
+			Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
+			return new Vector3((local.x / local.z / (tanHalf * aspect) + 1f) * 0.5f * Screen.width,
+				(local.y / local.z / tanHalf + 1f) * 0.5f * Screen.height, local.z);
 		}
 	}
 }
