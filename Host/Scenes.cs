@@ -34,9 +34,13 @@ namespace Host
 			Engine.AddScene("GameOver", 2, GameOver);
 		}
 
+		/// <summary>
+		/// A scene with the HUD: its taps on the world go to the world-tap receiver under the HUD, which
+		/// starts after the context (its Start finds the HUD's panels).
+		/// </summary>
 		private static SceneContext Build()
 		{
-			Engine.SceneObject<UIHudController>();
+			var hud = Engine.SceneObject<UIHudController>();
 			Engine.SceneObject<UIHudInterface>();
 			Engine.SceneObject<ExitFromScene>().enabled = false;
 			var context = Engine.SceneObject<SceneContext>();
@@ -47,6 +51,7 @@ namespace Host
 			context.Installers.Add(Engine.SceneObject<DublonsInstaller>());
 			context.ScriptableObjectInstallers.Add(prefabs);
 			Compose(survival, prefabs);
+			Engine.SceneObject<UIGameWorldRaycast>().transform.SetParent(hud.transform, false);
 			return context;
 		}
 
