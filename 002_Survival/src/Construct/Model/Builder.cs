@@ -69,8 +69,10 @@ namespace Construct.Model
 			_objects.Add(section.Uid, gameObject);
 			if (_stations.Find(section.Element) != null)
 			{
-				// A station piece carries its station component; its uid is the section's behind a
-				// one-letter prefix (the Christmas tree finds its piece by dropping it).
+				// A station piece carries its station component, on the layer where the action and a tap
+				// find stations; its uid is the section's behind a one-letter prefix (the Christmas tree
+				// finds its piece by dropping it).
+				gameObject.layer = LayerMask.NameToLayer("Station");
 				var station = gameObject.AddComponent<UIStationComponent>();
 				station.Station = section.Element;
 				station.Uid = StationPrefix + section.Uid;
