@@ -106,7 +106,7 @@ namespace Installers
 		[SerializeField] private Survival.Drawers.ArmsDrawer _armsDrawer;
 		[SerializeField] private Survival.Activities.Pickup.Settings _pickup = new Survival.Activities.Pickup.Settings { RayCastLayer = LayerMask.GetMask("Item") };
 		[SerializeField] private Survival.Activities.Station.Settings _station = new Survival.Activities.Station.Settings { RayCastLayer = LayerMask.GetMask("Station") };
-		[SerializeField] private Survival.Activities.PickupContainer.Settings _pickupContainer = new Survival.Activities.PickupContainer.Settings { RayCastLayer = LayerMask.GetMask("Default", "Enemy") };
+		[SerializeField] private Survival.Activities.PickupContainer.Settings _pickupContainer = new Survival.Activities.PickupContainer.Settings { RayCastLayer = LayerMask.GetMask("DropContainer") };
 		[SerializeField] private Survival.Activities.Boat.Settings _boat = new Survival.Activities.Boat.Settings { RayCastLayer = LayerMask.GetMask("Default") };
 
 		public override void InstallBindings()

@@ -89,6 +89,7 @@ namespace Installers
 		private static DropContainerComponent Box(string uid, DropContainerManager.Container.ContainerType type)
 		{
 			var box = Template(uid, typeof(BoxCollider), typeof(DropContainerComponent)).GetComponent<DropContainerComponent>();
+			box.gameObject.layer = LayerMask.NameToLayer("DropContainer");
 			box.Uid = uid;
 			box.Type = type;
 			return box;
