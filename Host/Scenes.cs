@@ -34,9 +34,13 @@ namespace Host
 			Engine.AddScene("GameOver", 2, GameOver);
 		}
 
+		/// <summary>
+		/// A scene with the HUD: its taps on the world go to the world-tap receiver under the HUD, which
+		/// starts after the context (its Start finds the HUD's panels).
+		/// </summary>
 		private static SceneContext Build()
 		{
-			Engine.SceneObject<UIHudController>();
+			var hud = Engine.SceneObject<UIHudController>();
 			Engine.SceneObject<UIHudInterface>();
 			Engine.SceneObject<ExitFromScene>().enabled = false;
 			var context = Engine.SceneObject<SceneContext>();
@@ -47,6 +51,7 @@ namespace Host
 			context.Installers.Add(Engine.SceneObject<DublonsInstaller>());
 			context.ScriptableObjectInstallers.Add(prefabs);
 			Compose(survival, prefabs);
+			Engine.SceneObject<UIGameWorldRaycast>().transform.SetParent(hud.transform, false);
 			return context;
 		}
 
@@ -154,6 +159,10 @@ namespace Host
 			Field<CanvasGroup>(stick, "_touchObject").gameObject.AddComponent<RectTransform>();
 			Replace(controls, "_joystickMove", stick);
 			Field<Image>(controls, "_actionImage").gameObject.AddComponent<Animator>();
+			// A HUD marker's icon is a button (the view's template, not shown itself).
+			var icon = Field<Image>(Field<Component>(prefabs, "_hudMarker"), "_prefab").gameObject;
+			icon.AddComponent<Button>();
+			icon.SetActive(false);
 			Field<Component>(prefabs, "_pause").gameObject.AddComponent<CanvasGroup>();
 			Field<Transform>(Field<Component>(prefabs, "_craftingView"), "_top").gameObject.AddComponent<Image>();
 
