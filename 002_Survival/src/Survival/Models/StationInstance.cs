@@ -53,7 +53,8 @@ namespace Survival.Models
 		private readonly CollectItems _collectItems;
 		private readonly StatisticsAdd _statisticsAdd;
 		private readonly ProcessesManager _processes;
-		private long _start;
+		private readonly LongEntry _recipe;
+		private readonly LongEntry _start;
 
 		public StationInstance(string uid, Station data, IStorage[] storages, LongEntry[] entries, AnalyticsManager analytics,
 			CollectItems collectItems, StatisticsAdd statisticsAdd, ProcessesManager processes, AddItem addItem)
@@ -66,6 +67,11 @@ namespace Survival.Models
 			StorageInput = storages.Length > 0 ? (Storage) storages[0] : null;
 			StorageOutput = storages.Length > 1 ? (Storage) storages[1] : null;
 			Manufacture = new Process(this);
+			// The chosen recipe (its index + 1) and the batch's start are kept in the station's
+			// saved entries, where it has them.
+			_recipe = entries.FirstOrDefault(e => e.Key == "Recipe") ?? new LongEntry();
+			_start = entries.FirstOrDefault(e => e.Key == "Start") ?? new LongEntry();
+			if (_recipe.Value > 0) Manufacture.Recipe = Recipes[_recipe.Value - 1];
 			_analytics = analytics;
 			_collectItems = collectItems;
 			_statisticsAdd = statisticsAdd;
@@ -109,8 +115,9 @@ namespace Survival.Models
 		public void SetRecipe(int index)
 		{
 			Manufacture.Recipe = Recipes[index];
+			_recipe.Value = index + 1;
 			Manufacture.Estimaged = 0;
-			_start = 0;
+			_start.Value = 0;
 		}
 
 		/// <summary>
@@ -137,22 +144,22 @@ namespace Survival.Models
 		{
 			if (!Manufacture.RecipeIsActual())
 			{
-				_start = 0;
+				_start.Value = 0;
 				Manufacture.Estimaged = 0;
 				return;
 			}
-			if (_start == 0)
+			if (_start.Value == 0)
 			{
 				if (!_processes.StartProcess(CalculateSteps * Manufacture.Duration)) return;
-				_start = seconds;
+				_start.Value = seconds;
 			}
-			while (Manufacture.RecipeIsActual() && seconds - _start >= Manufacture.Duration && HasRoom())
+			while (Manufacture.RecipeIsActual() && seconds - _start.Value >= Manufacture.Duration && HasRoom())
 			{
 				Produce();
-				_start += Manufacture.Duration;
+				_start.Value += Manufacture.Duration;
 			}
-			if (!Manufacture.RecipeIsActual()) _start = 0;
-			Manufacture.Estimaged = _start == 0 ? 0 : Math.Max(0, Manufacture.Duration - (seconds - _start));
+			if (!Manufacture.RecipeIsActual()) _start.Value = 0;
+			Manufacture.Estimaged = _start.Value == 0 ? 0 : Math.Max(0, Manufacture.Duration - (seconds - _start.Value));
 		}
 
 		private bool HasRoom()
