@@ -83,5 +83,22 @@ namespace Survival.Tests
 				Assert.True(station.StorageInput.Cells[0].IsEmpty());
 			}
 		}
+
+		[Fact]
+		public void AShortCookHoldsItsProcessSlotOnlyWhileItCooks()
+		{
+			using (var game = new GameScene())
+			{
+				BuildCampfire(game);
+				Cook(game, OpenCampfire(game), 2);
+				var processes = game.Container.Resolve<ProcessesManager>();
+				Assert.Equal(1, processes.GetCurrent());
+
+				// Two fish of 3 s each (before the tutorial's fifth step).
+				Engine.Frame(7f);
+				Engine.Frame();
+				Assert.Equal(0, processes.GetCurrent());
+			}
+		}
 	}
 }

@@ -371,6 +371,15 @@ namespace Survival.Windows.Panels
 			           && _tutorialManager.CurrentTutorial() >= 5;
 			_view.ShowButtonSpeedUp(show, !HasInternet);
 
+			if (_stations.Current.Manufacture.Recipe != null && _stations.Current.Manufacture.Recipe.Result !=
+			    null && _stations.Current.Manufacture.Recipe.Result.Length > 0 &&
+			    _stations.Current.Manufacture.Recipe.Result[0].Thing.Uid == "FishFried")
+			{
+				// This result gets a 3 second duration before tutorial step 5 and 180 seconds
+				// after.
+				_stations.Current.Manufacture.Recipe.Duration = _tutorialManager.CurrentTutorial() < 5 ? 3 : 60 * 3;
+			}
+
 			// Station time is refreshed at most about once per second of real time.
 			var p = Time.realtimeSinceStartup - _lastTime;
 			if (!(p > 1f))
@@ -390,14 +399,6 @@ namespace Survival.Windows.Panels
 				_lastTime = Time.realtimeSinceStartup;
 			}
 		
-			if (_stations.Current.Manufacture.Recipe != null && _stations.Current.Manufacture.Recipe.Result !=
-			    null && _stations.Current.Manufacture.Recipe.Result.Length > 0 &&
-			    _stations.Current.Manufacture.Recipe.Result[0].Thing.Uid == "FishFried")
-			{
-				// This result gets a 3 second duration before tutorial step 5 and 180 seconds
-				// after.
-				_stations.Current.Manufacture.Recipe.Duration = _tutorialManager.CurrentTutorial() < 5 ? 3 : 60 * 3;
-			}
 			
 			
 			var duration = _stations.Current.Manufacture.Recipe.Duration;
