@@ -1,15 +1,23 @@
+using System.Collections.Generic;
 using System.Linq;
+using Acme.Gui.Controllers;
 using Construct;
 using Construct.Model;
 using Containers;
 using Containers.Controllers;
 using DefaultNamespace.Markers;
+using DefaultNamespace.Survival.Islands;
+using Quests;
+using Quests.Signals;
 using Survival.Controllers;
+using Survival.GameOver;
 using Survival.Models;
+using Survival.Windows;
 using Survival.Views.Panels;
 using Survival.Widgets;
 using Things.Models;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 using static Survival.Tests.GameScene;
 
@@ -82,6 +90,39 @@ namespace Survival.Tests
 				Assert.Equal("FishFried", station.StorageOutput.Cells[0].Thing.Uid.Uid);
 				Assert.True(station.StorageInput.Cells[0].IsEmpty());
 			}
+		}
+
+		[Fact]
+		public void TheIslandsAreKeptThroughTheGameOverRoundTrip()
+		{
+			using (var game = new GameScene())
+			{
+				game.Container.Resolve<WindowsController>().Window<HudPanelManager>().Fire();
+				game.Frames(1);
+				game.Container.Resolve<TutorialManager>().SetDone();
+				game.Container.Resolve<QuestSignals>().Done.Fire("Tutorial08");
+				string[] islands = Islands(game);
+				Assert.Equal(4, islands.Length);
+
+				// The player dies and pays the respawn with coins.
+				game.Container.Resolve<List<Status>>().First(x => x.Uid == "Health").SetValue(0);
+				game.Frames(3);
+				Tap(Object.FindObjectOfType<StatisticsWindowView>(), "_next");
+				game.Frames(40);
+				Tap(Object.FindObjectOfType<RespawnWindowView>(), "_respawnByDublon");
+				game.Frames(3);
+				Assert.Equal("Game", SceneManager.GetActiveScene().name);
+				Assert.Equal(islands, Islands(game));
+				// Their boxes are the world's box prefabs, made once a run as assets are.
+				var environment = game.Container.Resolve<IslandsEnvironmentObjects>();
+				Assert.All(game.Container.Resolve<IslandsGenerator>().IslandManagers.Select(m => m.GetModel()), model =>
+					Assert.Subset(environment.GetAvailableDropContainers(model.IslandType).ToHashSet(), model.Containers.Select(c => c.Container).ToHashSet()));
+			}
+		}
+
+		private static string[] Islands(GameScene game)
+		{
+			return game.Container.Resolve<IslandsGenerator>().IslandManagers.Select(m => m.GetModel().Index.GetUid() + "/" + m.GetModel().TimerId).ToArray();
 		}
 
 		[Fact]

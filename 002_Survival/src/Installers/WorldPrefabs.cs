@@ -18,7 +18,8 @@ namespace Installers
 	/// <summary>
 	/// The world's prefabs, which the editor keeps in the enemy and island assets: here prefab
 	/// bodies (no art, not in the scene) carrying the components each one runs on, put into the
-	/// assets' prefab lists by reference. They are made anew with each Game scene.
+	/// assets' prefab lists by reference. Like the assets, they are made once a run and kept
+	/// through scene loads (saves point at them by instance id).
 	/// </summary>
 	public static class WorldPrefabs
 	{
@@ -28,8 +29,12 @@ namespace Installers
 			"ZombieSoldierWalking"
 		};
 
+		private static Object _enemies, _islands;
+
 		public static void FillEnemies(UIModelEnemy enemies)
 		{
+			if (_enemies == enemies) return;
+			_enemies = enemies;
 			GameObject shark = Template("Shark", typeof(SharkMove), typeof(SharkAttack), typeof(Waypoints),
 				typeof(BaseDamageableView));
 			LayerMask raft = LayerMask.GetMask("Foundation");
@@ -51,6 +56,8 @@ namespace Installers
 		/// </summary>
 		public static void FillIslands(IslandPrefabs islands, IslandsEnvironmentObjects environment, TrashPrefabs trash)
 		{
+			if (_islands == islands) return;
+			_islands = islands;
 			GameObject island = Template("Island", typeof(IslandGameObject), typeof(EnvironmentModel));
 			island.GetComponent<IslandGameObject>().PlayerPoint = Child(island, "PlayerPoint", new Vector3(0f, 1f, 0f)).transform;
 			Child(island, "Boat", new Vector3(0f, 0f, -20f)).AddComponent<BoatView>();
