@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Acme.Gui.Controllers;
 using Construct;
 using Construct.Model;
@@ -18,6 +19,7 @@ using Survival.Widgets;
 using Things.Models;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 using static Survival.Tests.GameScene;
 
@@ -105,10 +107,7 @@ namespace Survival.Tests
 				Assert.Equal(4, islands.Length);
 
 				// The player dies and pays the respawn with coins.
-				game.Container.Resolve<List<Status>>().First(x => x.Uid == "Health").SetValue(0);
-				game.Frames(3);
-				Tap(Object.FindObjectOfType<StatisticsWindowView>(), "_next");
-				game.Frames(40);
+				Die(game);
 				Tap(Object.FindObjectOfType<RespawnWindowView>(), "_respawnByDublon");
 				game.Frames(3);
 				Assert.Equal("Game", SceneManager.GetActiveScene().name);
@@ -118,6 +117,37 @@ namespace Survival.Tests
 				Assert.All(game.Container.Resolve<IslandsGenerator>().IslandManagers.Select(m => m.GetModel()), model =>
 					Assert.Subset(environment.GetAvailableDropContainers(model.IslandType).ToHashSet(), model.Containers.Select(c => c.Container).ToHashSet()));
 			}
+		}
+
+		[Fact]
+		public void ANewGamePastTheTutorialStartsOnOneRaft()
+		{
+			using (var game = new GameScene())
+			{
+				game.Container.Resolve<TutorialManager>().SetDone();
+				Die(game);
+				Tap(Object.FindObjectOfType<RespawnWindowView>(), "_newGame");
+				game.Frames(1);
+				var boxes = (OpenButtonForBox[])typeof(BoxesWindowView).GetField("_buttons", BindingFlags.NonPublic | BindingFlags.Instance)
+					.GetValue(Object.FindObjectOfType<BoxesWindowView>());
+				boxes.Last().GetComponent<Button>().onClick.Invoke();
+				game.Frames(90);
+				Assert.Equal("Game", SceneManager.GetActiveScene().name);
+				game.Frames(1);
+
+				var floor = Object.FindObjectsOfType<ConstructionInstance>().Where(x => x.Element == "ThatchFoundation").ToList();
+				Assert.Equal(9, floor.Count);
+				Assert.Equal(9, floor.Select(x => x.transform.position).Distinct().Count());
+			}
+		}
+
+		/// <summary>The player's health runs out; Next on the statistics shows the respawn window.</summary>
+		private static void Die(GameScene game)
+		{
+			game.Container.Resolve<List<Status>>().First(x => x.Uid == "Health").SetValue(0);
+			game.Frames(3);
+			Tap(Object.FindObjectOfType<StatisticsWindowView>(), "_next");
+			game.Frames(40);
 		}
 
 		private static string[] Islands(GameScene game)

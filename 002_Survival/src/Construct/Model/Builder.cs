@@ -228,10 +228,13 @@ namespace Construct.Model
 		}
 
 		/// <summary>
-		/// Adds the raft kept at the end of the tutorial.
+		/// Replaces the raft with the one kept at the end of the tutorial, where there is one.
 		/// </summary>
 		public void LoadTutorial()
 		{
+			if (!_data.Has(TutorialKey)) return;
+			foreach (string uid in _objects.Keys.ToList())
+				RemoveObject(uid);
 			Add(_data.GetObject<BuilderJson>(TutorialKey));
 		}
 
