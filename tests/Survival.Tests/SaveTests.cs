@@ -10,11 +10,13 @@ using DefaultNamespace.Markers;
 using DefaultNamespace.Survival.Islands;
 using Quests;
 using Quests.Signals;
+using Survival.Components;
 using Survival.Controllers;
 using Survival.GameOver;
 using Survival.Models;
 using Survival.Windows;
 using Survival.Views.Panels;
+using Survival.Views.UIPanels;
 using Survival.Widgets;
 using Things.Models;
 using UnityEngine;
@@ -138,6 +140,30 @@ namespace Survival.Tests
 				var floor = Object.FindObjectsOfType<ConstructionInstance>().Where(x => x.Element == "ThatchFoundation").ToList();
 				Assert.Equal(9, floor.Count);
 				Assert.Equal(9, floor.Select(x => x.transform.position).Distinct().Count());
+			}
+		}
+
+		[Fact]
+		public void ALockedChestOpensWithThePlanksOnTheBelt()
+		{
+			using (var game = new GameScene())
+			{
+				game.Container.Resolve<ContainersFactory>().RemoveAllContainers();
+				IStorage belt = game.Container.ResolveId<IStorage>("belt");
+				game.Container.Resolve<ContainersFactory>().Cell(belt).Put(0, new ThingType("Plank"), 5);
+				var chest = new GameObject("IslandChest");
+				var component = chest.AddComponent<DropContainerComponent>();
+				component.Uid = "IslandChest";
+				component.Type = DropContainerManager.Container.ContainerType.StorageClose;
+				var containers = game.Container.Resolve<DropContainerManager>();
+				containers.CreateContainer(chest);
+				containers.OpenContainer(chest);
+
+				var locked = game.Container.Resolve<UIDropContainerClosedPanel>();
+				Assert.True(locked.gameObject.activeInHierarchy);
+				Tap(locked, "_onBreak");
+				game.Frames(1);
+				Assert.True(game.Container.Resolve<UIDropContainerPanel>().gameObject.activeInHierarchy);
 			}
 		}
 

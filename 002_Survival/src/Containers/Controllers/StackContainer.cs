@@ -93,9 +93,12 @@ namespace Containers.Controllers
 			Fire();
 		}
 
+		/// <summary>
+		/// Whether the backpack (the Storage) holds the thing.
+		/// </summary>
 		public bool Contains(ThingType thing)
 		{
-			return Count(thing.Uid) > 0;
+			return Storage.Cells.Any(c => !c.IsEmpty() && c.Thing.Uid == thing);
 		}
 
 		public int Count(string uid)
