@@ -14,10 +14,13 @@ using Survival.Components;
 using Survival.Controllers;
 using Survival.GameOver;
 using Survival.Models;
-using Survival.Windows;
+using Survival.Views;
 using Survival.Views.Panels;
 using Survival.Views.UIPanels;
+using Survival.Views.UIView;
 using Survival.Widgets;
+using Survival.Widgets.UI.Button;
+using Survival.Windows;
 using Things.Models;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -70,6 +73,21 @@ namespace Survival.Tests
 			Engine.Frame();
 		}
 
+		/// <summary>The player's health runs out; Next on the statistics shows the respawn window.</summary>
+		private static void Die(GameScene game)
+		{
+			game.Container.Resolve<List<Status>>().First(x => x.Uid == "Health").SetValue(0);
+			game.Frames(3);
+			Tap(Object.FindObjectOfType<StatisticsWindowView>(), "_next");
+			game.Frames(40);
+		}
+
+		/// <summary>The islands by number, with their timers.</summary>
+		private static string[] Islands(GameScene game)
+		{
+			return game.Container.Resolve<IslandsGenerator>().IslandManagers.Select(m => m.GetModel().Index.GetUid() + "/" + m.GetModel().TimerId).ToArray();
+		}
+
 		[Fact]
 		public void ACampfiresCookGoesOnAfterARestart()
 		{
@@ -93,6 +111,23 @@ namespace Survival.Tests
 				ASecond();
 				Assert.Equal("FishFried", station.StorageOutput.Cells[0].Thing.Uid.Uid);
 				Assert.True(station.StorageInput.Cells[0].IsEmpty());
+			}
+		}
+
+		[Fact]
+		public void AShortCookHoldsItsProcessSlotOnlyWhileItCooks()
+		{
+			using (var game = new GameScene())
+			{
+				BuildCampfire(game);
+				Cook(game, OpenCampfire(game), 2);
+				var processes = game.Container.Resolve<ProcessesManager>();
+				Assert.Equal(1, processes.GetCurrent());
+
+				// Two fish of 3 s each (before the tutorial's fifth step).
+				Engine.Frame(7f);
+				Engine.Frame();
+				Assert.Equal(0, processes.GetCurrent());
 			}
 		}
 
@@ -167,34 +202,30 @@ namespace Survival.Tests
 			}
 		}
 
-		/// <summary>The player's health runs out; Next on the statistics shows the respawn window.</summary>
-		private static void Die(GameScene game)
-		{
-			game.Container.Resolve<List<Status>>().First(x => x.Uid == "Health").SetValue(0);
-			game.Frames(3);
-			Tap(Object.FindObjectOfType<StatisticsWindowView>(), "_next");
-			game.Frames(40);
-		}
-
-		private static string[] Islands(GameScene game)
-		{
-			return game.Container.Resolve<IslandsGenerator>().IslandManagers.Select(m => m.GetModel().Index.GetUid() + "/" + m.GetModel().TimerId).ToArray();
-		}
-
 		[Fact]
-		public void AShortCookHoldsItsProcessSlotOnlyWhileItCooks()
+		public void ACaughtFishGoesToTheBackpack()
 		{
 			using (var game = new GameScene())
 			{
-				BuildCampfire(game);
-				Cook(game, OpenCampfire(game), 2);
-				var processes = game.Container.Resolve<ProcessesManager>();
-				Assert.Equal(1, processes.GetCurrent());
+				IStorage belt = game.Container.ResolveId<IStorage>("belt");
+				game.Container.Resolve<ContainersFactory>().Cell(belt).Put(0, new ThingType("Fishingrod"), 1);
+				var selection = game.Container.Resolve<SelectionManager>();
+				selection.Register(belt);
+				selection.OnClick(0, belt);
+				game.Container.Resolve<Movement>().SetPosition(new Vector3(1f, 0f, 2f));
+				var fishing = game.Container.Resolve<Survival.Activities.Fishing>();
+				game.Frames(1);
 
-				// Two fish of 3 s each (before the tutorial's fifth step).
-				Engine.Frame(7f);
-				Engine.Frame();
-				Assert.Equal(0, processes.GetCurrent());
+				var button = game.Container.Resolve<UIHudControlsPanel>().transform.Find("_actionButton").GetComponent<UISimpleButton>();
+				button.OnPointerDown(null);
+				button.OnPointerUp(null);
+				for (var i = 0; i < 600 && !fishing.Check(); i++)
+					game.Frames(1);
+				button.OnPointerDown(null);
+				button.OnPointerUp(null);
+
+				Assert.Contains(game.Container.ResolveId<IStorage>("backpack").Cells, c => !c.IsEmpty() && c.Thing.Uid.Uid == "FishFresh");
+				Assert.DoesNotContain(belt.Cells, c => !c.IsEmpty() && c.Thing.Uid.Uid == "FishFresh");
 			}
 		}
 	}

@@ -8,7 +8,7 @@ namespace Containers.Controllers
 {
 	/// <summary>
 	/// The player's inventory as one pile over the belt and the backpack: items stack up to their
-	/// stack size, first on existing stacks, then in empty cells, belt first.
+	/// stack size, first on existing stacks, then in empty cells, backpack first.
 	/// </summary>
 	public class StackContainer
 	{
@@ -25,15 +25,15 @@ namespace Containers.Controllers
 			_items = items;
 			_containers = new List<CellContainer>
 			{
-				factory.Cell(factory.Container(BeltUid, BeltSize)),
-				factory.Cell(factory.Container(BackpackUid, BackpackSize))
+				factory.Cell(factory.Container(BackpackUid, BackpackSize)),
+				factory.Cell(factory.Container(BeltUid, BeltSize))
 			};
 		}
 
 		/// <summary>
 		/// The backpack storage.
 		/// </summary>
-		public IStorage Storage => _containers[1].Storage;
+		public IStorage Storage => _containers[0].Storage;
 
 		private IEnumerable<Cell> Cells => _containers.SelectMany(c => c.Storage.Cells);
 
@@ -83,7 +83,7 @@ namespace Containers.Controllers
 		/// </summary>
 		public void Remove(ThingType thing, int count)
 		{
-			foreach (Cell cell in Cells.Reverse().Where(c => !c.IsEmpty() && c.Thing.Uid == thing))
+			foreach (Cell cell in Cells.Where(c => !c.IsEmpty() && c.Thing.Uid == thing))
 			{
 				if (count <= 0) break;
 				int removed = Math.Min(count, cell.Quantity);
