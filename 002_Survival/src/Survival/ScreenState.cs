@@ -1,8 +1,8 @@
 namespace Survival
 {
 	/// <summary>
-	/// What the screen shows. None, Object, Default, Play and Game are all the plain game screen
-	/// (no window open), so they are one value.
+	/// What the screen shows. None, Object, Default, Play, Game and Win (back from a window) are all
+	/// the plain game screen (no window open), so they are one value.
 	/// </summary>
 	public enum ScreenState
 	{
@@ -11,10 +11,10 @@ namespace Survival
 		Default = None,
 		Play = None,
 		Game = None,
+		Win = None,
 		Pause,
 		Backpack,
 		Crafting,
-		Station,
-		Win
+		Station
 	}
 }
