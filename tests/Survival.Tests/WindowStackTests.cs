@@ -34,7 +34,7 @@ namespace Survival.Tests
 
 				// The device back key closes the popup through its close hook (OnBack).
 				Input.ReleaseKey(KeyCode.Escape);
-				game.Frames(1);
+				game.Frames(2);
 				Assert.False(popupView.gameObject.activeSelf);
 				Assert.Equal(3, windows.OpenWindows());
 

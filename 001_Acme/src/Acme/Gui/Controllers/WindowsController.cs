@@ -18,6 +18,7 @@ namespace Acme.Gui.Controllers
 	{
 		private readonly DiContainer _container;
 		private readonly List<Entry> _stack = new List<Entry>();
+		private bool _back;
 
 		public WindowsController(DiContainer container, OnBack onBack)
 		{
@@ -65,9 +66,11 @@ namespace Acme.Gui.Controllers
 
 		public void Tick()
 		{
-			// The device back key runs the close hook of the window on top.
-			if (_stack.Count > 1 && Input.GetKeyUp(KeyCode.Escape))
+			// The device back key runs the close hook of the window on top in the frame after its release,
+			// so the HUD, which offers to exit on a release when it is alone, lets that release pass.
+			if (_back && _stack.Count > 1)
 				Top.Window.View.Close();
+			_back = _stack.Count > 1 && Input.GetKeyUp(KeyCode.Escape);
 		}
 
 		private Entry Top

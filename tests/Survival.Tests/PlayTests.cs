@@ -1,0 +1,76 @@
+using System.Linq;
+using Acme.Gui.Controllers;
+using Construct;
+using Construct.Model;
+using DefaultNamespace.Markers;
+using DefaultNamespace.Survival.Islands;
+using DefaultNamespace.Survival.Islands.View;
+using DefaultNamespace.Survival.Islands.View.Windows.View;
+using Quests;
+using Quests.Signals;
+using Survival.Controllers;
+using Survival.Views;
+using Survival.Views.UIView;
+using Survival.Windows;
+using UnityEngine;
+using Xunit;
+using static Survival.Tests.GameScene;
+
+namespace Survival.Tests
+{
+	public class PlayTests
+	{
+		[Fact]
+		public void ATripPausedFromTheHudGoesOnWhenThePauseCloses()
+		{
+			using (var game = new GameScene())
+			{
+				var windows = game.Container.Resolve<WindowsController>();
+				if (windows.OpenWindows() == 0)
+					windows.Window<HudPanelManager>().Fire();
+				game.Frames(1);
+				game.Container.Resolve<TutorialManager>().SetDone();
+				game.Container.Resolve<QuestSignals>().Done.Fire("Tutorial08");
+				game.Container.Resolve<Builder>().Create(game.Container.Resolve<Constructions>().Find("Boat"), Air.Ground, new Vector3(3f, 0f, 0f), Quaternion.identity);
+				IslandManager island = game.Container.Resolve<IslandsGenerator>().IslandManagers[0];
+				game.Container.Resolve<HudMarkerManager>().Markers.Single(m => m.Uid == island.GetModel().id).OnClick();
+				Tap(game.Container.Resolve<SwimToIslandWindow>(), "_ok");
+				game.Frames(60 * 4);
+				var trip = game.Container.Resolve<SwimIslandWindow>();
+				Assert.True(trip.gameObject.activeInHierarchy);
+
+				Tap(game.Container.Resolve<UIHudControlsPanel>(), "_pauseButton");
+				var pause = game.Container.Resolve<UIPauseView>();
+				Assert.True(pause.gameObject.activeSelf);
+				Assert.False(trip.gameObject.activeInHierarchy);
+				Tap(pause, "_close");
+				Assert.True(trip.gameObject.activeInHierarchy);
+
+				// The trip lasts distance / speed seconds; the player then stands on the island.
+				game.Frames(60 * ((int)(island.GetModel().Distance / game.Container.Resolve<Boat>().Speed) + 3));
+				Assert.False(trip.gameObject.activeInHierarchy);
+				Assert.True(Vector3.Distance(game.Container.Resolve<MovementController>().GetPosition(), island.GetModel().Position) < 30f);
+			}
+		}
+
+		[Fact]
+		public void OneBackPressClosesThePauseWindowAloneAndTheNextOffersToExit()
+		{
+			using (var game = new GameScene())
+			{
+				game.Frames(1);
+				Tap(game.Container.Resolve<UIHudControlsPanel>(), "_pauseButton");
+				var pause = game.Container.Resolve<UIPauseView>();
+				var exit = game.Container.Resolve<UIExitFromGameView>();
+				Input.ReleaseKey(KeyCode.Escape);
+				game.Frames(2);
+				Assert.False(pause.gameObject.activeSelf);
+				Assert.False(exit.gameObject.activeSelf);
+
+				Input.ReleaseKey(KeyCode.Escape);
+				game.Frames(2);
+				Assert.True(exit.gameObject.activeSelf);
+			}
+		}
+	}
+}
