@@ -47,6 +47,7 @@ namespace Host
 			context.Installers.Add(Engine.SceneObject<DublonsInstaller>());
 			context.ScriptableObjectInstallers.Add(prefabs);
 			Compose(survival, prefabs);
+			Engine.SceneObject<UIGameWorldRaycast>();
 			return context;
 		}
 

@@ -2,12 +2,15 @@ using System.Linq;
 using Acme.Gui.Controllers;
 using Construct;
 using Construct.Model;
+using Containers.Controllers;
 using DefaultNamespace.Markers;
 using DefaultNamespace.Survival.Islands;
 using DefaultNamespace.Survival.Islands.View;
 using DefaultNamespace.Survival.Islands.View.Windows.View;
+using Markers.Models;
 using Quests;
 using Quests.Signals;
+using Survival.Components;
 using Survival.Controllers;
 using Survival.Views;
 using Survival.Views.UIView;
@@ -70,6 +73,31 @@ namespace Survival.Tests
 				Input.ReleaseKey(KeyCode.Escape);
 				game.Frames(2);
 				Assert.True(exit.gameObject.activeSelf);
+			}
+		}
+
+		[Fact]
+		public void AFloatingItemPassesWithinTheHooksReachAndATapOnItsMarkerCatchesIt()
+		{
+			using (var game = new GameScene())
+			{
+				game.Frames(1);
+				game.Container.Resolve<TutorialManager>().SetDone();
+				var markers = game.Container.Resolve<HudMarkerManager>();
+				var player = game.Container.Resolve<Movement>().Position;
+				for (var i = 0; i < 60 * 11 && !markers.Markers.Any(m => m.NewRomb == "icon_hook"); i++)
+					game.Frames(1);
+				// The spawner puts one pickup near the raft's side for the hook, one farther out.
+				Marker marker = markers.Markers.Where(m => m.NewRomb == "icon_hook").OrderBy(m => Vector3.Distance(m.Position, player)).First();
+				PickableComponent item = Object.FindObjectsOfType<PickableComponent>().OrderBy(p => Vector3.Distance(p.transform.position, marker.Position)).First();
+				Assert.InRange(Mathf.Abs(item.transform.position.x - player.x), 0f, 9f);
+				var inventory = game.Container.Resolve<StackContainer>();
+				int had = inventory.Count("Plank") + inventory.Count("Thatch") + inventory.Count("Plastic");
+
+				marker.OnClick();
+				game.Frames(60 * 5);
+				Assert.False(item.gameObject.activeSelf);
+				Assert.True(inventory.Count("Plank") + inventory.Count("Thatch") + inventory.Count("Plastic") > had);
 			}
 		}
 	}

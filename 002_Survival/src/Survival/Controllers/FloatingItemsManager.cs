@@ -16,7 +16,9 @@ namespace Survival.Controllers
 		[Serializable]
 		public class Settings
 		{
-			public Vector3 Speed = new Vector3(0f, 0f, -1f);
+			// The raft's way through the water: pickups drift the other way (a tap on one aims the hook
+			// ahead of it by this).
+			public Vector3 Speed = new Vector3(0f, 0f, 1f);
 			public float Distance = 200f;
 		}
 
@@ -53,7 +55,7 @@ namespace Survival.Controllers
 		private void OnSpawn(GameObject spawned)
 		{
 			var floating = spawned.GetComponent<FloatingItemComponent>() ?? spawned.AddComponent<FloatingItemComponent>();
-			floating.Speed = _settings.Speed;
+			floating.Speed = -_settings.Speed;
 			floating.IsFloating = true;
 			_floating.Add(spawned.GetComponent<PickableComponent>());
 		}
