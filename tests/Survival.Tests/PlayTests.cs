@@ -2,6 +2,7 @@ using System.Linq;
 using Acme.Gui.Controllers;
 using Construct;
 using Construct.Model;
+using Containers;
 using Containers.Controllers;
 using DefaultNamespace.Markers;
 using DefaultNamespace.Survival.Islands;
@@ -14,7 +15,9 @@ using Survival.Components;
 using Survival.Controllers;
 using Survival.Views;
 using Survival.Views.UIView;
+using Survival.Widgets.UI.Button;
 using Survival.Windows;
+using Things.Models;
 using UnityEngine;
 using Xunit;
 using static Survival.Tests.GameScene;
@@ -23,6 +26,15 @@ namespace Survival.Tests
 {
 	public class PlayTests
 	{
+		/// <summary>The action button pressed for a frame and let go.</summary>
+		private static void Press(GameScene game, UISimpleButton action)
+		{
+			action.OnPointerDown(null);
+			game.Frames(1);
+			action.OnPointerUp(null);
+			game.Frames(2);
+		}
+
 		[Fact]
 		public void ATripPausedFromTheHudGoesOnWhenThePauseCloses()
 		{
@@ -98,6 +110,41 @@ namespace Survival.Tests
 				game.Frames(60 * 5);
 				Assert.False(item.gameObject.activeSelf);
 				Assert.True(inventory.Count("Plank") + inventory.Count("Thatch") + inventory.Count("Plastic") > had);
+			}
+		}
+
+		[Fact]
+		public void AfterACatchTheNextCastWaitsForItsOwnBite()
+		{
+			using (var game = new GameScene())
+			{
+				IStorage belt = game.Container.ResolveId<IStorage>("belt");
+				game.Container.Resolve<ContainersFactory>().Cell(belt).Put(0, new ThingType("Fishingrod"), 1);
+				var selection = game.Container.Resolve<SelectionManager>();
+				selection.Register(belt);
+				selection.OnClick(0, belt);
+				var controls = game.Container.Resolve<UIHudControlsPanel>();
+				var action = controls.transform.Find("_actionButton").GetComponent<UISimpleButton>();
+				var bobber = game.Container.Resolve<UIFishingBobber>();
+				var bite = bobber.transform.Find("_animator").GetComponent<Animator>();
+				var inventory = game.Container.Resolve<StackContainer>();
+				game.Container.Resolve<Movement>().SetPosition(new Vector3(1f, 0f, 2f));
+				game.Frames(1);
+
+				Press(game, action);
+				for (var i = 0; i < 60 * 10 && !bite.GetBool("Bite"); i++)
+					game.Frames(1);
+				Press(game, action);
+				Assert.Equal(1, inventory.Count("FishFresh"));
+
+				Press(game, action);
+				for (var i = 0; i < 60 && !bobber.gameObject.activeSelf; i++)
+					game.Frames(1);
+				game.Frames(2);
+				Assert.True(bobber.gameObject.activeSelf);
+				Assert.False(bite.GetBool("Bite"));
+				// The action button doesn't blink for a bite.
+				Assert.False(controls.transform.Find("_actionImage").GetComponent<Animator>().GetBool("Cond"));
 			}
 		}
 	}

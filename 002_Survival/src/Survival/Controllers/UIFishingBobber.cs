@@ -8,7 +8,8 @@ namespace Survival.Controllers
 	/// <summary>
 	/// The fishing bobber: it floats until a fish bites after a few seconds, and the bite lasts a
 	/// moment (the first fishing bites soon and long). A tap reports whether it came during a bite;
-	/// the start and the missed end of a bite are reported as a catch chance (true, then false).
+	/// the start and the end of a bite (missed, or the bobber put away) are reported as a catch
+	/// chance (true, then false).
 	/// </summary>
 	public class UIFishingBobber : AbstractPanel
 	{
@@ -54,6 +55,9 @@ namespace Survival.Controllers
 		{
 			StopAllCoroutines();
 			_biting = false;
+			_animator.SetBool(BiteHash, false);
+			if (_onCatch != null)
+				_onCatch(false);
 			gameObject.SetActive(false);
 		}
 
