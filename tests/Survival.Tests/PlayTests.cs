@@ -147,5 +147,32 @@ namespace Survival.Tests
 				Assert.False(controls.transform.Find("_actionImage").GetComponent<Animator>().GetBool("Cond"));
 			}
 		}
+
+		[Fact]
+		public void TheBuildingPreviewLooksRightOnAFreeSpotAndWrongOnABuiltOne()
+		{
+			using (var game = new GameScene())
+			{
+				IStorage belt = game.Container.ResolveId<IStorage>("belt");
+				game.Container.Resolve<ContainersFactory>().Cell(belt).Put(0, new ThingType("ThatchFoundation"), 1);
+				var selection = game.Container.Resolve<SelectionManager>();
+				selection.Register(belt);
+				selection.OnClick(0, belt);
+				var player = game.Container.Resolve<Movement>();
+				var preview = game.Container.Resolve<BuilderPreview>();
+
+				player.LookAt(new Vector3(-1f, 0f, 0f));
+				game.Frames(2);
+				Assert.True(preview.gameObject.activeSelf);
+				Assert.True(preview.transform.Find("_right").gameObject.activeSelf);
+				Assert.False(preview.transform.Find("_wrong").gameObject.activeSelf);
+
+				player.LookAt(new Vector3(1f, 0f, 1f));
+				game.Frames(2);
+				Assert.True(preview.gameObject.activeSelf);
+				Assert.False(preview.transform.Find("_right").gameObject.activeSelf);
+				Assert.True(preview.transform.Find("_wrong").gameObject.activeSelf);
+			}
+		}
 	}
 }

@@ -89,6 +89,7 @@ namespace Installers
 		[SerializeField] private ExtendableBackpackSettings _backpackSettings;
 		[SerializeField] private DropContainers _dropContainers;
 		[SerializeField] private Movement _player;
+		[SerializeField] private BuilderPreview _builderPreview;
 
 		[SerializeField] private EnemyModels _enemyModels;
 		[SerializeField] private UIModelEnemy _enemyPrefabs;
@@ -424,7 +425,7 @@ namespace Installers
 			Container.BindInstance(_pickupContainer);
 			Container.BindInstance(_boat);
 			Container.Bind<Survival.Activities.Boat.Transitions>().AsSingle();
-			Container.BindInstance(new GameObject("BuilderPreview").AddComponent<BuilderPreview>());
+			Container.BindInstance(_builderPreview);
 			Container.Bind<BuilderPreviewManager>().AsSingle();
 			Container.BindInterfacesAndSelfTo<Survival.Activities.Arms>().AsSingle();
 			Container.BindInterfacesAndSelfTo<Survival.Activities.Pickup>().AsSingle();
