@@ -138,6 +138,7 @@ namespace Host
 			new GameObject("RodTip", typeof(FishingRodTag)).transform.SetParent(arms.transform, false);
 
 			var steps = Field<MovementControllerSettings>(survival, "_movementSettings").Settings;
+			steps.Layer = LayerMask.GetMask("Foundation", "Island");
 			Set(steps, "_raft", new[] { new AudioClip { name = "Step" } });
 			Set(steps, "_water", new[] { new AudioClip { name = "Splash" } });
 			var sea = new GameObject("Sea", typeof(BoxCollider));

@@ -19,6 +19,7 @@ using Survival.Widgets.UI.Button;
 using Survival.Windows;
 using Things.Models;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 using static Survival.Tests.GameScene;
 
@@ -172,6 +173,36 @@ namespace Survival.Tests
 				Assert.True(preview.gameObject.activeSelf);
 				Assert.False(preview.transform.Find("_right").gameObject.activeSelf);
 				Assert.True(preview.transform.Find("_wrong").gameObject.activeSelf);
+			}
+		}
+
+		[Fact]
+		public void ASwimmerAtTheRaftsSideClimbsOutWithAJump()
+		{
+			using (var game = new GameScene())
+			{
+				var controls = game.Container.Resolve<UIHudControlsPanel>();
+				var player = game.Container.Resolve<Movement>();
+				player.SetPosition(new Vector3(4f, 0f, 1f));
+				player.LookAt(new Vector3(0f, -1f, 1f));
+				game.Frames(30);
+				Assert.True(player.IsSwimming());
+
+				// The finger holds the move stick forward, toward the raft.
+				var touch = new PointerEventData(null) { position = new Vector2(0f, 160f) };
+				controls.MoveTouchpad.OnPointerDown(touch);
+				controls.MoveTouchpad.OnDrag(touch);
+				float rise = 0f;
+				for (var i = 0; i < 60 * 4 && player.Position.y < 0.29f; i++)
+				{
+					float y = player.Position.y;
+					game.Frames(1);
+					rise = Mathf.Max(rise, player.Position.y - y);
+				}
+				Assert.InRange(player.Position.y, 0.29f, 0.31f);
+				Assert.False(player.IsSwimming());
+				// No lift of more than a step in one frame: the rest of the way up was the jump.
+				Assert.True(rise <= 0.5f);
 			}
 		}
 	}

@@ -18,6 +18,7 @@ namespace Survival.Views
 		/// </summary>
 		private const float SwimDepth = 0.8f;
 		private const float Reach = 2f;
+		private const float Step = 0.5f;
 
 		[SerializeField] private Camera _head;
 		[SerializeField] private AudioSource _audio;
@@ -55,8 +56,17 @@ namespace Survival.Views
 			if (Physics.Raycast(next + Vector3.up * Reach, Vector3.down, out hit, Reach * 2f, LayerMask.GetMask("Foundation", "Island"))
 			    && next.y <= hit.point.y + 0.01f)
 			{
-				next.y = hit.point.y;
-				Grounded = true;
+				// Ground more than a step above the feet is a side that stops the body: it gets up there by a jump.
+				if (hit.point.y - transform.position.y > Step)
+				{
+					next.x = transform.position.x;
+					next.z = transform.position.z;
+				}
+				else
+				{
+					next.y = hit.point.y;
+					Grounded = true;
+				}
 			}
 			float surface = _waterLevel - SwimDepth;
 			if (!Grounded && next.y <= surface)
