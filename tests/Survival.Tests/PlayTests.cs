@@ -36,6 +36,16 @@ namespace Survival.Tests
 			game.Frames(2);
 		}
 
+		/// <summary>Puts one of the thing in the first belt cell and taps it.</summary>
+		private static void Select(GameScene game, string uid)
+		{
+			IStorage belt = game.Container.ResolveId<IStorage>("belt");
+			game.Container.Resolve<ContainersFactory>().Cell(belt).Put(0, new ThingType(uid), 1);
+			var selection = game.Container.Resolve<SelectionManager>();
+			selection.Register(belt);
+			selection.OnClick(0, belt);
+		}
+
 		[Fact]
 		public void ATripPausedFromTheHudGoesOnWhenThePauseCloses()
 		{
@@ -119,11 +129,7 @@ namespace Survival.Tests
 		{
 			using (var game = new GameScene())
 			{
-				IStorage belt = game.Container.ResolveId<IStorage>("belt");
-				game.Container.Resolve<ContainersFactory>().Cell(belt).Put(0, new ThingType("Fishingrod"), 1);
-				var selection = game.Container.Resolve<SelectionManager>();
-				selection.Register(belt);
-				selection.OnClick(0, belt);
+				Select(game, "Fishingrod");
 				var controls = game.Container.Resolve<UIHudControlsPanel>();
 				var action = controls.transform.Find("_actionButton").GetComponent<UISimpleButton>();
 				var bobber = game.Container.Resolve<UIFishingBobber>();
@@ -154,11 +160,7 @@ namespace Survival.Tests
 		{
 			using (var game = new GameScene())
 			{
-				IStorage belt = game.Container.ResolveId<IStorage>("belt");
-				game.Container.Resolve<ContainersFactory>().Cell(belt).Put(0, new ThingType("ThatchFoundation"), 1);
-				var selection = game.Container.Resolve<SelectionManager>();
-				selection.Register(belt);
-				selection.OnClick(0, belt);
+				Select(game, "ThatchFoundation");
 				var player = game.Container.Resolve<Movement>();
 				var preview = game.Container.Resolve<BuilderPreview>();
 
