@@ -568,6 +568,10 @@ namespace DefaultNamespace.Survival.Islands
 
             _model.Containers.RemoveAt(_forRemove);
             Save();
+            if (!TutorDone())
+            {
+                _statisticsInc.Fire("island.dropcontainers.get");
+            }
 
             // Reset so a second remove event without a new pickup removes nothing.
             _forRemove = -1;

@@ -4,6 +4,7 @@ using Containers.Controllers;
 using Observer;
 using Observer.Models;
 using Spreadsheets.Stepables;
+using Statistics.Signals;
 using Survival.Interfaces;
 using Survival.Signals;
 using Survival.Views.Panels;
@@ -16,7 +17,7 @@ namespace Survival.Windows.Panels
 	/// The crafting window's recipe panel ("CraftInfo"): shows the recipe picked in the list with
 	/// what the backpack holds of its ingredients. Crafting takes the ingredients at once, runs for
 	/// the recipe's duration (the shared "IsCrafting" is on meanwhile, so the list ignores picks) and
-	/// then puts the results into the backpack and reports ItemCrafted.
+	/// then puts the results into the backpack and reports ItemCrafted and "craft.item."+uid.
 	/// </summary>
 	public class CraftInfoManager : ICrafting, IStepable
 	{
@@ -27,13 +28,14 @@ namespace Survival.Windows.Panels
 		private readonly LocalizationManager _localization;
 		private readonly ItemCrafted _itemCrafted;
 		private readonly Observable<bool> _isCrafting;
+		private readonly StatisticsInc _statisticsInc;
 
 		private Recipe _recipe;
 		private Recipe _crafting;
 		private float _left;
 
 		public CraftInfoManager(UICraftInfoPanel view, RecipeSelect onSelect, StackContainer container, Items items,
-			LocalizationManager localization, ItemCrafted itemCrafted, ObserverManager observerManager)
+			LocalizationManager localization, ItemCrafted itemCrafted, ObserverManager observerManager, StatisticsInc statisticsInc)
 		{
 			_view = view;
 			_onSelect = onSelect;
@@ -42,6 +44,7 @@ namespace Survival.Windows.Panels
 			_localization = localization;
 			_itemCrafted = itemCrafted;
 			_isCrafting = observerManager.GetObserver<bool>("IsCrafting");
+			_statisticsInc = statisticsInc;
 		}
 
 		public string Uid => "CraftInfo";
@@ -129,6 +132,7 @@ namespace Survival.Windows.Panels
 		{
 			foreach (var result in _crafting.Result)
 				_container.Put(result.Thing, result.Amount);
+			_statisticsInc.Fire("craft.item." + _crafting.Uid);
 			_crafting = null;
 			_isCrafting.SetValue(false);
 			_view.SetProgress(0f);
