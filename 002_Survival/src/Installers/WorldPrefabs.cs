@@ -10,6 +10,7 @@ using Other;
 using Survival.Ai.Enemy;
 using Survival.Components;
 using Survival.Controllers;
+using Survival.Ux;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
@@ -46,8 +47,8 @@ namespace Installers
 
 		/// <summary>
 		/// One island body for every kind: a player point, a hidden return boat, the ground and the
-		/// places for loot, enemies, trash and resources. Two kinds of loot box, three of trash and
-		/// two floating resources.
+		/// places for loot, enemies, trash and resources. Two kinds of loot box, a coin chest, four of
+		/// trash (a rock among them) and two floating resources.
 		/// </summary>
 		public static void FillIslands(IslandPrefabs islands, IslandsEnvironmentObjects environment, TrashPrefabs trash)
 		{
@@ -69,7 +70,8 @@ namespace Installers
 			{
 				Box("IslandBox", DropContainerManager.Container.ContainerType.StorageOpen),
 				Box("IslandChest", DropContainerManager.Container.ContainerType.StorageClose),
-				Box("IslandCrate", DropContainerManager.Container.ContainerType.StorageOpen)
+				Box("IslandCrate", DropContainerManager.Container.ContainerType.StorageOpen),
+				Box("DublonStatic", DropContainerManager.Container.ContainerType.Dublon)
 			};
 			var resources = new[] { Resource("FloatingPlank"), Resource("FloatingThatch") };
 			Overwrite(environment, "{\"_dropContainers\":[" + string.Join(",", boxes.Select(b =>
@@ -77,8 +79,8 @@ namespace Installers
 					string.Join(",", Enum.GetValues(typeof(IslandTypes)).Cast<int>()) + "]}")) + "]," +
 				"\"_resourcesOnIsland\":[" + string.Join(",", resources.Select(Reference)) + "]}");
 
-			Overwrite(trash, "{\"Prefabs\":[" + string.Join(",", new[] { "Barrel", "Crate", "Tire" }.Select(uid =>
-				"{\"Uid\":\"" + uid + "\",\"Prefab\":" + Reference(Template(uid, typeof(BoxCollider))) + "}")) + "]}");
+			Overwrite(trash, "{\"Prefabs\":[" + string.Join(",", new[] { "Barrel", "Crate", "Tire", "Rock" }.Select(uid =>
+				"{\"Uid\":\"" + uid + "\",\"Prefab\":" + Reference(uid == "Rock" ? Rock() : Template(uid, typeof(BoxCollider))) + "}")) + "]}");
 		}
 
 		private static GameObject Zombie(string uid, Type view)
@@ -92,6 +94,18 @@ namespace Installers
 			box.Uid = uid;
 			box.Type = type;
 			return box;
+		}
+
+		/// <summary>
+		/// A rock that the pickaxe mines for stone, standing a metre out of the ground.
+		/// </summary>
+		private static GameObject Rock()
+		{
+			GameObject rock = Template("Rock", typeof(BoxCollider), typeof(ResourcesId));
+			rock.GetComponent<BoxCollider>().size = new Vector3(1f, 3f, 1f);
+			rock.tag = "Resources";
+			rock.GetComponent<ResourcesId>().Uid = "Stone";
+			return rock;
 		}
 
 		private static PickableComponent Resource(string uid)
