@@ -49,11 +49,18 @@ namespace Survival.Tests
 		}
 
 		/// <summary>
-		/// A loot box's marker opens it (a chest is broken open by a video); all is taken.
+		/// A loot box's marker opens it (a chest is broken open by a video); all is taken. A coin chest's
+		/// coins are taken for a video.
 		/// </summary>
 		private static void Loot(GameScene game, DropContainerComponent box)
 		{
 			game.Container.Resolve<HudMarkerManager>().Markers.Single(m => m.Uid == box.gameObject.GetInstanceID().ToString()).OnClick();
+			if (Shown(game.Container.Resolve<UIDublonChestOpenView>()))
+			{
+				Tap(game.Container.Resolve<UIDublonChestOpenView>(), "_video");
+				game.Frames(2);
+				return;
+			}
 			var chest = game.Container.Resolve<UIDropContainerClosedPanel>();
 			if (Shown(chest))
 			{

@@ -1,11 +1,14 @@
 using System.Collections.Generic;
 using System.Linq;
 using Acme.AbTest;
+using DefaultNamespace.Markers;
 using Quests;
 using Quests.Signals;
 using Statistics.Signals;
 using Survival.Components;
+using Survival.Controllers;
 using Survival.Signals;
+using Survival.Views.UIPanels;
 using Survival.Views.UIView;
 using Tutorial;
 using UnityEngine;
@@ -15,6 +18,30 @@ namespace Survival.Tests
 {
 	public class TutorialTests
 	{
+		/// <summary>
+		/// Each box with a marker opened by its marker and all taken; the locked chest (broken open by a
+		/// video) first, while the player holds no planks.
+		/// </summary>
+		private static void LootMarkedBoxes(GameScene game)
+		{
+			var markers = game.Container.Resolve<HudMarkerManager>();
+			foreach (var box in Object.FindObjectsOfType<DropContainerComponent>().OrderBy(b => b.Type != DropContainerManager.Container.ContainerType.StorageClose))
+			{
+				var marker = markers.Markers.FirstOrDefault(m => m.Uid == box.gameObject.GetInstanceID().ToString());
+				if (marker == null)
+					continue;
+				marker.OnClick();
+				var chest = game.Container.Resolve<UIDropContainerClosedPanel>();
+				if (chest.gameObject.activeInHierarchy)
+				{
+					GameScene.Tap(chest, "_onBreak");
+					game.Frames(60);
+				}
+				GameScene.Tap(game.Container.Resolve<UIDropContainerPanel>(), "_onTakeAll");
+				game.Frames(1);
+			}
+		}
+
 		[Fact]
 		public void ANewGameRunsTheTutorialToItsEndOnce()
 		{
@@ -40,7 +67,18 @@ namespace Survival.Tests
 				Assert.Equal(new[] { "Tutorial.Move", "Tutorial.HookDrop", "Tutorial.HookPull" }, hints);
 				Assert.False(UITutorialView.IsStart);
 
-				// Quest by quest: what the tutorial scene stages is picked up, the other goals are reached.
+				// Quest by quest: what the tutorial scene stages is picked up, what a step asks to craft is
+				// crafted in the crafting window (and built on the raft if it is built), the island's boxes
+				// are looted, the other goals are reached.
+				var crafts = new Dictionary<string, string>
+				{
+					{ "Tutorial03", "WoodenSpear" }, { "Tutorial04", "Fishingrod" }, { "Tutorial05", "Campfire" },
+					{ "Tutorial07", "RainCatcher" }, { "Tutorial33", "Boat" }
+				};
+				var places = new Dictionary<string, Vector3>
+				{
+					{ "Campfire", new Vector3(0f, 0f, 2f) }, { "RainCatcher", new Vector3(2f, 0f, 2f) }, { "Boat", new Vector3(1f, 0f, 3f) }
+				};
 				var tutorial = game.Container.Resolve<TutorialManager>();
 				var quests = game.Container.Resolve<QuestManager>();
 				var data = game.Container.Resolve<QuestsDataBase>();
@@ -53,8 +91,21 @@ namespace Survival.Tests
 						picked.Add(pickable.Uid);
 						game.Container.Resolve<DoPickup>().Fire(pickable);
 					}
-					foreach (var goal in quests.Started.ToArray().SelectMany(q => data.Get(q.Uid).Goals))
-						game.Container.Resolve<StatisticsAdd>().Fire(goal.Key, goal.Count);
+					foreach (var quest in quests.Started.ToArray())
+					{
+						if (crafts.ContainsKey(quest.Uid))
+						{
+							var item = crafts[quest.Uid];
+							DataJobTests.Craft(game, item);
+							if (places.ContainsKey(item))
+								DataJobTests.UseFromBelt(game, item, places[item] - Vector3.forward, places[item]);
+						}
+						else if (quest.Uid == "Tutorial37_FindBoxes")
+							LootMarkedBoxes(game);
+						else
+							foreach (var goal in data.Get(quest.Uid).Goals)
+								game.Container.Resolve<StatisticsAdd>().Fire(goal.Key, goal.Count);
+					}
 				}
 
 				// The A/B test's group 0 plays the boat and island quests before the tutorial's end, group 1 does not.
