@@ -19,7 +19,7 @@ namespace Survival.Tests
 	public class GameOverTests
 	{
 		/// <summary>The player's health runs out in the Game scene: the GameOver scene shows the statistics.</summary>
-		private static StatisticsWindowView Die(GameScene game)
+		internal static StatisticsWindowView Die(GameScene game)
 		{
 			game.Container.Resolve<List<Status>>().First(x => x.Uid == "Health").SetValue(0);
 			game.Frames(2);
@@ -29,7 +29,7 @@ namespace Survival.Tests
 		}
 
 		/// <summary>Next on the statistics opens the respawn window (its buttons listen after 0.5 s).</summary>
-		private static RespawnWindowView Respawn(GameScene game, StatisticsWindowView statistics)
+		internal static RespawnWindowView Respawn(GameScene game, StatisticsWindowView statistics)
 		{
 			Tap(Part<Button>(statistics, "_next"));
 			game.Frames(40);
