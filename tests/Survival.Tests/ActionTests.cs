@@ -20,7 +20,7 @@ namespace Survival.Tests
 	public class ActionTests
 	{
 		/// <summary>The HUD's controls (the game opens on the HUD), which drive the player.</summary>
-		private static UIHudControlsPanel Controls(GameScene game)
+		internal static UIHudControlsPanel Controls(GameScene game)
 		{
 			return game.Container.Resolve<UIHudControlsPanel>();
 		}
@@ -36,7 +36,7 @@ namespace Survival.Tests
 		/// <summary>
 		/// The action button held for some frames and let go (0: a quick blow within one frame).
 		/// </summary>
-		private static void Press(GameScene game, UIHudControlsPanel controls, int frames)
+		internal static void Press(GameScene game, UIHudControlsPanel controls, int frames)
 		{
 			var button = controls.transform.Find("_actionButton").GetComponent<UISimpleButton>();
 			button.OnPointerDown(null);
@@ -56,7 +56,7 @@ namespace Survival.Tests
 		}
 
 		/// <summary>Puts things in the first belt cell and selects it.</summary>
-		private static void Select(GameScene game, string uid, int count)
+		internal static void Select(GameScene game, string uid, int count)
 		{
 			IStorage belt = game.Container.ResolveId<IStorage>("belt");
 			game.Container.Resolve<ContainersFactory>().Cell(belt).Put(0, new ThingType(uid), count);

@@ -1,5 +1,8 @@
 using System.Linq;
+using DamageSystem.HealthBar;
+using DefaultNamespace.Survival.Ai.Enemy;
 using Dublons;
+using Survival.Views;
 using Survival.Views.UIView;
 using Survival.Windows;
 using UnityEngine;
@@ -40,6 +43,32 @@ namespace Survival.Tests
 				game.Frames(1);
 				Assert.False(bank.gameObject.activeInHierarchy);
 				Assert.True(respawn.gameObject.activeInHierarchy);
+			}
+		}
+
+		/// <summary>A zombie in the spear's reach, straight ahead of the player holding a spear.</summary>
+		private static BaseEnemyManager ZombieAhead(GameScene game)
+		{
+			ActionTests.Select(game, "WoodenSpear", 1);
+			var zombie = game.Container.Resolve<EnemyFabric>().Create("ZombieSwimmer", TypeManager.ZombieSwimmer, new Vector3(0f, 0f, 2f));
+			game.Container.Resolve<Movement>().LookAt(zombie.GetObject.transform.position);
+			game.Frames(1);
+			return zombie;
+		}
+
+		[Fact]
+		public void AHitZombieShowsItsHealthBar()
+		{
+			using (var game = new GameScene())
+			{
+				var zombie = ZombieAhead(game);
+				var bar = game.Container.Resolve<UIHealthBarView>().GetComponentsInChildren<UIHealthBarPanel>(true).Single(x => x.Target == zombie.GetObject.transform);
+				Assert.False(bar.transform.Find("_content").gameObject.activeInHierarchy);
+
+				ActionTests.Press(game, ActionTests.Controls(game), 0);
+
+				Assert.True(bar.Value < 1f);
+				Assert.True(bar.transform.Find("_content").gameObject.activeInHierarchy);
 			}
 		}
 	}

@@ -3,7 +3,8 @@ using UnityEngine;
 namespace DamageSystem.HealthBar
 {
 	/// <summary>
-	/// The HUD layer that holds the enemies' health bars, made from the one bar template.
+	/// The HUD layer that holds the enemies' health bars, made from the one bar template. Made
+	/// hidden, as every HUD prefab is, it shows with its first bar.
 	/// </summary>
 	public class UIHealthBarView : MonoBehaviour
 	{
@@ -11,6 +12,7 @@ namespace DamageSystem.HealthBar
 
 		public UIHealthBarPanel Create(Transform target)
 		{
+			gameObject.SetActive(true);
 			UIHealthBarPanel panel = Instantiate(_template, transform, false);
 			panel.gameObject.SetActive(true);
 			panel.Target = target;
