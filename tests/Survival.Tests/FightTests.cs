@@ -1,10 +1,16 @@
+using System.Collections.Generic;
 using System.Linq;
+using Containers;
+using Containers.Controllers;
 using DamageSystem.HealthBar;
 using DefaultNamespace.Survival.Ai.Enemy;
 using Dublons;
+using Survival.Models;
 using Survival.Views;
 using Survival.Views.UIView;
+using Survival.Widgets;
 using Survival.Windows;
+using Things.Models;
 using UnityEngine;
 using Xunit;
 using static Survival.Tests.GameScene;
@@ -69,6 +75,32 @@ namespace Survival.Tests
 
 				Assert.True(bar.Value < 1f);
 				Assert.True(bar.transform.Find("_content").gameObject.activeInHierarchy);
+			}
+		}
+
+		/// <summary>
+		/// Hunger going low while the backpack is open makes its food blink; thirst going low then
+		/// blinks the drinks instead.
+		/// </summary>
+		[Fact]
+		public void LowHungerBlinksTheFoodInTheOpenBackpack()
+		{
+			using (var game = new GameScene())
+			{
+				var backpack = game.Container.Resolve<ContainersFactory>().Cell(game.Container.ResolveId<IStorage>("backpack"));
+				var index = backpack.FindFirstEmpty();
+				backpack.Put(index, new ThingType("FishFresh"), 2);
+				Tap(game.Container.Resolve<UIHudControlsPanel>(), "_backpackButton");
+				var cell = game.Container.Resolve<UIInventoryPanelExtendable>().transform.Find("_inventory").GetComponent<UIDragContainerDisplay>().Cells[index];
+				var blink = cell.transform.Find("_anim").GetComponent<Animator>();
+				var statuses = game.Container.Resolve<List<Status>>();
+
+				statuses.First(x => x.Uid == "Hunger").SetValue(29);
+				game.Frames(1);
+				Assert.True(blink.GetBool("Blink"));
+				statuses.First(x => x.Uid == "Thirst").SetValue(29);
+				game.Frames(1);
+				Assert.False(blink.GetBool("Blink"));
 			}
 		}
 	}

@@ -129,7 +129,8 @@ namespace Survival.Windows {
     /// _bool records that the reset was added, so OnClose removes it only once.
     /// </summary>
     private void SomeMethod(bool cond, string statusUid) {
-      _transitions.Back.Listen(_inventoryManager.ResetBlink);
+      if (!_bool)
+        _transitions.Back.Listen(_inventoryManager.ResetBlink);
       _bool = true;
     }
 

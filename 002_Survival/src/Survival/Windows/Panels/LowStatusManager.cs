@@ -34,6 +34,7 @@ namespace Survival.Windows.Panels
 		private Param[]    _params;
 		private Observer.Interfaces.IObserver<bool> _isUseActivity;
 		private Survival.Signals.ScreenStateChange _screenState;
+		[Inject] private readonly LowStatusSignal _lowStatus;
 
 		private bool _isAlreadyOpenAlert;
 
@@ -120,6 +121,8 @@ namespace Survival.Windows.Panels
 					if (param.EventParam.Status == "Hunger" &&
 					    _statusPlayer.Hunger.Normalized() + (item.OnConsume.Hunger/100f) > param.EventParam.Value)
 					{
+						if (param.IsHappen)
+							_lowStatus.Fire(false, "Hunger");
 						param.IsHappen = false;
 					}
 				}
@@ -135,6 +138,8 @@ namespace Survival.Windows.Panels
 					if (param.EventParam.Status == "Thirst" &&
 					    _statusPlayer.Thirst.Normalized() + (item.OnConsume.Thirst / 100f) > param.EventParam.Value)
 					{
+						if (param.IsHappen)
+							_lowStatus.Fire(false, "Thirst");
 						param.IsHappen = false;
 					}
 				}
@@ -170,6 +175,7 @@ namespace Survival.Windows.Panels
 					if (!param.IsHappen)
 					{
 						_eventMessage.Fire(param.EventParam.Status + param.EventParam.MessageKey, EventMessageType.Timer);
+						_lowStatus.Fire(true, status.Uid);
 						param.IsHappen = true;
 						// Only one warning is sent per status on each step, even if several
 						// thresholds are crossed.
