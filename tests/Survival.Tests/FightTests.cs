@@ -6,12 +6,15 @@ using DamageSystem.HealthBar;
 using DefaultNamespace.Survival.Ai.Enemy;
 using Dublons;
 using Survival.Models;
+using Survival.Signals;
 using Survival.Views;
+using Survival.Views.Panels;
 using Survival.Views.UIView;
 using Survival.Widgets;
 using Survival.Windows;
 using Things.Models;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using static Survival.Tests.GameScene;
 
@@ -101,6 +104,38 @@ namespace Survival.Tests
 				statuses.First(x => x.Uid == "Thirst").SetValue(29);
 				game.Frames(1);
 				Assert.False(blink.GetBool("Blink"));
+			}
+		}
+
+		/// <summary>
+		/// Each step of the first start's overlay shows its hint on the HUD, and the last one done
+		/// hides it; a low vital's warning shows for a few seconds.
+		/// </summary>
+		[Fact]
+		public void TheTutorialHintsAndALowWarningAppearOnTheHud()
+		{
+			using (var game = new GameScene())
+			{
+				var line = game.Container.Resolve<UIHudMessagePanel>().transform.Find("_text").GetComponent<Text>();
+				Assert.Equal("Swipe the screen to look around", line.text);
+				game.Frames(40);
+				Assert.Equal("Use the stick to walk", line.text);
+				game.Container.Resolve<UIHudControlsPanel>().MoveTouchpad.OnPointerDown(null);
+				game.Frames(130);
+				Assert.Equal("Hold the action button to throw the hook", line.text);
+				var steps = game.Container.Resolve<TutorialStepDone>();
+				steps.Fire("HookDrop");
+				Assert.Equal("Tap the action button to pull the hook in", line.text);
+				Assert.True(line.gameObject.activeInHierarchy);
+				steps.Fire("HookPull");
+				Assert.False(line.gameObject.activeInHierarchy);
+
+				game.Container.Resolve<List<Status>>().First(x => x.Uid == "Hunger").SetValue(20);
+				game.Frames(1);
+				Assert.Equal("You are hungry: eat something", line.text);
+				Assert.True(line.gameObject.activeInHierarchy);
+				game.Frames(60 * 4);
+				Assert.False(line.gameObject.activeInHierarchy);
 			}
 		}
 	}

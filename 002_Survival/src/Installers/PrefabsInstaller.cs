@@ -65,6 +65,7 @@ namespace Installers
         [SerializeField] private Survival.Views.Panels.UIHudDamagePanel _hudDamage;
         [SerializeField] private Survival.Views.Panels.UIHudBeltPanel _hudBelt;
         [SerializeField] private Survival.Views.Panels.UIHudStatusBar _statusHealthBar;
+        [SerializeField] private Survival.Views.Panels.UIHudMessagePanel _hudMessage;
 
         [Header("Panels")]
         [SerializeField] private Survival.Views.Panels.UIInventoryPanel _inventory;
@@ -122,6 +123,7 @@ namespace Installers
             BindControllWindow(_hudControls);
             BindControllWindow(_hudDamage);
             BindControllWindow(_hudBelt);
+            BindControllWindow(_hudMessage);
 
             BindInterfaceWindow(_updatesAnounce);
             BindInterfaceWindow(_privacyUpdate);

@@ -218,6 +218,7 @@ namespace Installers
 			Container.Bind<IHud>().FromMethod(c => Container.Resolve<ConsoleManager>());
 			Container.Bind<HudFishingBobber>().AsSingle();
 			Container.Bind<IHud>().FromMethod(c => Container.Resolve<HudFishingBobber>());
+			Container.Bind<IHud>().FromMethod(c => Container.Resolve<Survival.Views.Panels.UIHudMessagePanel>());
 			Container.BindInterfacesAndSelfTo<HudControlsManager>().AsSingle();
 			Container.Bind<HudControlsManager.Transitions>().AsSingle();
 			Container.BindInterfacesAndSelfTo<EnemyNotificationSystem.Static.StaticENSManager>().AsSingle();
