@@ -138,5 +138,26 @@ namespace Survival.Tests
 				Assert.False(line.gameObject.activeInHierarchy);
 			}
 		}
+
+		/// <summary>
+		/// A wave's lone swimmer, spawned where the waves start (in the water, on a ring around the
+		/// raft), swims to the player, climbs aboard to the player's height and strikes.
+		/// </summary>
+		[Fact]
+		public void AWaveZombieBoardsTheRaftAndFights()
+		{
+			using (var game = new GameScene())
+			{
+				game.Frames(1);
+				var health = game.Container.Resolve<PlayerStatus>().Health;
+				var zombie = game.Container.Resolve<EnemyFabric>().Create("ZombieSwimmer", TypeManager.ZombieSwimmer, new Vector3(8f, -1f, 0f), new Vector3(0f, 90f, 0f));
+				for (var i = 0; i < 60 * 20 && health.Value == health.Maximum; i++)
+					game.Frames(1);
+
+				var player = game.Container.Resolve<Movement>().Position;
+				Assert.True(health.Value < health.Maximum);
+				Assert.Equal(player.y, zombie.GetObject.transform.position.y, 3);
+			}
+		}
 	}
 }

@@ -8,9 +8,10 @@ using Zenject;
 namespace DefaultNamespace.Survival.Ai.Enemy
 {
 	/// <summary>
-	/// How a zombie moves: it swims or walks at _speed to the nearest raft piece or after the
-	/// player, and plays numbered animations (trigger "Action"+index) that report their end after
-	/// _animationTime. Paused, it stands still; stopped, it never moves or reports again.
+	/// How a zombie moves: it swims or walks at _speed, at its own height, to the nearest raft piece
+	/// or after the player, whom it reaches by climbing to the player's height (aboard the raft), and
+	/// plays numbered animations (trigger "Action"+index) that report their end after _animationTime.
+	/// Paused, it stands still; stopped, it never moves or reports again.
 	/// </summary>
 	public class ZombieMove : MonoBehaviour, IEnemyMove
 	{
@@ -123,6 +124,7 @@ namespace DefaultNamespace.Survival.Ai.Enemy
 			transform.LookAt(target);
 			if (Vector3.Distance(transform.position, target) > _reach) return;
 			_isMoving = false;
+			if (_toPlayer) transform.position = new Vector3(transform.position.x, _player.GetPosition().y, transform.position.z);
 			Action arrive = _onArrive;
 			_onArrive = null;
 			arrive?.Invoke();

@@ -4,14 +4,14 @@ using Survival.Signals;
 namespace DefaultNamespace.Survival.Ai.Enemy.ZombieSwimmerAI
 {
 	/// <summary>
-	/// A zombie that swims up to the raft on its own and attacks until killed; its remains stay in
-	/// the water as loot.
+	/// A zombie that swims up to the raft on its own, climbs aboard and attacks until killed; its
+	/// remains stay as loot.
 	/// </summary>
 	public class ManagerSwimmer : BaseEnemyManager
 	{
 		/// <summary>
-		/// Step 0 swims to the nearest raft piece, step 1 attacks and repeats on Done; a Fail (the
-		/// target is gone) swims again.
+		/// Step 0 goes for the player, step 1 attacks and repeats on Done; a Fail (the player got
+		/// away) goes after the player again.
 		/// </summary>
 		public override void ActionStart()
 		{
@@ -40,11 +40,11 @@ namespace DefaultNamespace.Survival.Ai.Enemy.ZombieSwimmerAI
 		}
 
 		/// <summary>
-		/// Step 0: swims to the nearest raft piece.
+		/// Step 0: swims to the player and climbs aboard, as the tutorial zombie does.
 		/// </summary>
 		protected virtual void Approach()
 		{
-			_move.MoveToNearObject(1f, OnEndMove);
+			_move.MoveTo(1f, OnEndMove);
 		}
 
 		/// <summary>

@@ -8,7 +8,7 @@ namespace DefaultNamespace.Survival.Ai.Enemy.ZombieSwimmerOnRaft
 {
 	/// <summary>
 	/// A zombie brought by the big raft. It waits aboard until the raft reaches the player's raft,
-	/// then leaves it, swims over and attacks until killed; its remains stay as loot.
+	/// then leaves it, swims over, climbs aboard and attacks until killed; its remains stay as loot.
 	/// </summary>
 	public class ManagerSwimmerOnRaft : ManagerSwimmer
 	{
@@ -17,8 +17,8 @@ namespace DefaultNamespace.Survival.Ai.Enemy.ZombieSwimmerOnRaft
 		[Inject] private VehicleManagement _vehicleManagement;
 
 		/// <summary>
-		/// Step 0 rides the raft, step 1 swims to the nearest raft piece, step 2 attacks and repeats
-		/// on Done; a Fail swims again.
+		/// Step 0 rides the raft, step 1 goes for the player, step 2 attacks and repeats on Done; a
+		/// Fail goes after the player again.
 		/// </summary>
 		public override void ActionStart()
 		{
@@ -41,7 +41,7 @@ namespace DefaultNamespace.Survival.Ai.Enemy.ZombieSwimmerOnRaft
 					_move.Idle();
 					break;
 				case 1:
-					_move.MoveToNearObject(1f, OnEndMove);
+					Approach();
 					break;
 				case 2:
 					_attack.MeleeAttack(_model.AttackRange.ToString(), ScoreDamage().ToString(),
