@@ -4,6 +4,7 @@ using Containers;
 using Containers.Controllers;
 using DamageSystem.HealthBar;
 using DefaultNamespace.Survival.Ai.Enemy;
+using DamageSystem;
 using Dublons;
 using Survival.Models;
 using Survival.Signals;
@@ -11,6 +12,7 @@ using Survival.Views;
 using Survival.Views.Panels;
 using Survival.Views.UIView;
 using Survival.Widgets;
+using Survival.GameOver;
 using Survival.Windows;
 using Things.Models;
 using UnityEngine;
@@ -157,6 +159,22 @@ namespace Survival.Tests
 				var player = game.Container.Resolve<Movement>().Position;
 				Assert.True(health.Value < health.Maximum);
 				Assert.Equal(player.y, zombie.GetObject.transform.position.y, 3);
+			}
+		}
+
+		/// <summary>A shark killed counts one kill on the GameOver statistics.</summary>
+		[Fact]
+		public void OneKilledSharkCountsOneKill()
+		{
+			using (var game = new GameScene())
+			{
+				game.Frames(1);
+				var shark = game.Container.Resolve<EnemyFabric>().GetManagers().Values.Single(m => m.GetTruncateUid == "Shark");
+				game.Container.Resolve<DamageManager>().DoDamage(shark.GetObject, shark.GetModel.MaxHP);
+				game.Frames(2);
+
+				var statistics = GameOverTests.Die(game);
+				Assert.Equal("1", statistics.transform.Find("_sharkKills").GetComponent<Text>().text);
 			}
 		}
 	}

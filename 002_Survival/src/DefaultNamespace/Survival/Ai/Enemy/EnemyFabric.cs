@@ -119,13 +119,13 @@ namespace DefaultNamespace.Survival.Ai.Enemy
             {
                 // Player kills only bump statistics; other removals fire EnemyDestroy with the
                 // manager.
-                if (player)
+                if (player && _enemies.ContainsKey(uid))
                     _statisticsInc.Fire("player.enemyKills");
                 else
                     _enemyDestroy.Fire(_enemies[uid]);
                 
-                // An unknown id throws KeyNotFoundException here and is logged, so a second
-                // Destroy for the same enemy does nothing harmful.
+                // An unknown id (a second Destroy for the same enemy, as its loot container goes
+                // with it) counts no kill, throws KeyNotFoundException and is logged.
                 _barManager.Remove(_enemies[uid].GetObject);
                 if (_enemies[uid].GetObject != null)
                     GameObject.Destroy(_enemies[uid].GetObject);
