@@ -34,15 +34,17 @@ namespace Survival.Tests
 		}
 
 		/// <summary>
-		/// The action button held for some frames and let go (0: a quick blow within one frame).
+		/// The action button held for some frames and let go (0: a quick blow within one frame), once the
+		/// tool in hand is drawn (a clip's length, a quarter second); then a swing (two clips) passes.
 		/// </summary>
 		internal static void Press(GameScene game, UIHudControlsPanel controls, int frames)
 		{
 			var button = controls.transform.Find("_actionButton").GetComponent<UISimpleButton>();
+			game.Frames(16);
 			button.OnPointerDown(null);
 			game.Frames(frames);
 			button.OnPointerUp(null);
-			game.Frames(2);
+			game.Frames(31);
 		}
 
 		/// <summary>A thing with a collider on the layer, ahead of the player's eyes.</summary>

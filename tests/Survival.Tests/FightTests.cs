@@ -177,5 +177,18 @@ namespace Survival.Tests
 				Assert.Equal("1", statistics.transform.Find("_sharkKills").GetComponent<Text>().text);
 			}
 		}
+
+		/// <summary>A spear held on a zombie strikes once a swing (the use clip's length, twice), not every frame.</summary>
+		[Fact]
+		public void AHeldSpearStrikesOnceASwing()
+		{
+			using (var game = new GameScene())
+			{
+				var zombie = ZombieAhead(game);
+				ActionTests.Press(game, ActionTests.Controls(game), 20);
+
+				Assert.InRange(game.Container.Resolve<UIHealthBarView>().GetComponentsInChildren<UIHealthBarPanel>(true).Single(x => x.Target == zombie.GetObject.transform).Value, 0.7f, 0.9f);
+			}
+		}
 	}
 }

@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.Animation (Unity engine, legacy animation): every clip is a placeholder of length 0,
-// so a played clip ends at once.
+// Stand-in for UnityEngine.Animation (Unity engine, legacy animation): every clip is a placeholder lasting a
+// quarter of a second; nothing is played.
 namespace UnityEngine
 {
 	public partial class Animation : Behaviour

@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.AnimationState (Unity engine): one clip of an Animation; placeholder clips last 0 s.
+// Stand-in for UnityEngine.AnimationState (Unity engine): one clip of an Animation; placeholder clips last a
+// quarter of a second.
 namespace UnityEngine
 {
 	public partial class AnimationState
@@ -7,6 +8,6 @@ namespace UnityEngine
 		{
 		}
 
-		public float length => 0f;
+		public float length => 0.25f;
 	}
 }
