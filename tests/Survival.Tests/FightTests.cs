@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using AppodealAds.Unity.Api;
 using Containers;
 using Containers.Controllers;
 using DamageSystem.HealthBar;
@@ -188,6 +189,42 @@ namespace Survival.Tests
 				ActionTests.Press(game, ActionTests.Controls(game), 20);
 
 				Assert.InRange(game.Container.Resolve<UIHealthBarView>().GetComponentsInChildren<UIHealthBarPanel>(true).Single(x => x.Target == zombie.GetObject.transform).Value, 0.7f, 0.9f);
+			}
+		}
+
+		/// <summary>
+		/// A refill whose video fails to load locks the hunger button, and the lock stays while a refill
+		/// would be offered.
+		/// </summary>
+		[Fact]
+		public void AFailedRefillStaysLocked()
+		{
+			Appodeal.TestFailLoading = true;
+			try
+			{
+				using (var game = new GameScene())
+				{
+					var hunger = game.Container.Resolve<List<Status>>().First(x => x.Uid == "Hunger");
+					hunger.SetValue(20);
+					hunger.Timer = hunger.Period;
+					game.Frames(2);
+					var bar = game.Container.Resolve<UIHudStatusBar>();
+					Tap(bar, "_hungerRestore");
+					game.Frames(60);
+
+					Assert.Equal(20, hunger.Value);
+					Assert.False(bar.transform.Find("_hungerRestore").gameObject.activeSelf);
+					Assert.True(bar.transform.Find("_hungerLocked").gameObject.activeSelf);
+
+					// Fed again, no refill is offered and the lock goes.
+					hunger.SetValue(90);
+					game.Frames(1);
+					Assert.False(bar.transform.Find("_hungerLocked").gameObject.activeSelf);
+				}
+			}
+			finally
+			{
+				Appodeal.TestFailLoading = false;
 			}
 		}
 	}

@@ -10,8 +10,8 @@ namespace Survival.Views.Panels
 {
 	/// <summary>
 	/// The status bar: health, hunger and thirst bars with their numbers, the restore buttons of
-	/// hunger and thirst (shown, or locked after a failed video), the player's name, dublons and the
-	/// free crafting processes with their buttons.
+	/// hunger and thirst (shown, or locked after a failed video until no restore is offered), the
+	/// player's name, dublons and the free crafting processes with their buttons.
 	/// </summary>
 	public class UIHudStatusBar : AbstractPanel
 	{
@@ -60,15 +60,15 @@ namespace Survival.Views.Panels
 
 		public void HungerRestoringActive(bool active)
 		{
-			_hungerRestore.gameObject.SetActive(active);
-			if (active)
+			_hungerRestore.gameObject.SetActive(active && !_hungerLocked.activeSelf);
+			if (!active)
 				_hungerLocked.SetActive(false);
 		}
 
 		public void ThirstRestoringActive(bool active)
 		{
-			_thirstRestore.gameObject.SetActive(active);
-			if (active)
+			_thirstRestore.gameObject.SetActive(active && !_thirstLocked.activeSelf);
+			if (!active)
 				_thirstLocked.SetActive(false);
 		}
 
