@@ -157,6 +157,12 @@ namespace Host
 			Field<Component>(prefabs, "_pause").gameObject.AddComponent<CanvasGroup>();
 			Field<Transform>(Field<Component>(prefabs, "_craftingView"), "_top").gameObject.AddComponent<Image>();
 
+			// The bank's video cell (in its panel) hides its show button, the button's own image, when no
+			// video is left.
+			var video = Field<UIRegularIAPsPanel>(prefabs, "_regularIaPsPanel").VideoCell;
+			Object.Destroy(Field<Image>(video, "_button").gameObject);
+			Set(video, "_button", Field<Component>(video, "_showButton").gameObject.AddComponent<Image>());
+
 			// The island trip's fade is an animated image (its times and the boat's speed are set here);
 			// the map's reward window has a cell for each of an event's three rewards.
 			var shading = Field<Component>(prefabs, "_shading");

@@ -5,6 +5,7 @@ using Containers;
 using Containers.Controllers;
 using DamageSystem.HealthBar;
 using DefaultNamespace.Survival.Ai.Enemy;
+using Acme.Market;
 using DamageSystem;
 using Dublons;
 using Survival.Models;
@@ -225,6 +226,39 @@ namespace Survival.Tests
 			finally
 			{
 				Appodeal.TestFailLoading = false;
+			}
+		}
+
+		/// <summary>
+		/// The bank, opened from the status bar, pays three videos a day; then its video button is
+		/// gone and a fourth pays nothing.
+		/// </summary>
+		[Fact]
+		public void TheFourthBankVideoOfADayPaysNothing()
+		{
+			using (var game = new GameScene())
+			{
+				game.Frames(1);
+				Tap(game.Container.Resolve<UIHudStatusBar>(), "_bankButton");
+				game.Frames(1);
+				var cell = game.Container.Resolve<UIRegularIAPsPanel>().VideoCell;
+				var coins = game.Container.Resolve<DublonsManager>();
+				var reward = Engine.Asset<GoodsList>().All.First(x => x.Uid == "coins_video").Reward[0].Amount;
+				var paid = new List<int>();
+				for (var i = 0; i < 4; i++)
+				{
+					var before = coins.GetDublons();
+					if (cell.transform.Find("_showButton").gameObject.activeInHierarchy)
+						Tap(cell, "_showButton");
+					game.Frames(3);
+					paid.Add(coins.GetDublons() - before);
+					var popup = Object.FindObjectOfType<PurchaseDonePopup>();
+					if (popup)
+						Tap(popup, "_ok");
+					game.Frames(1);
+				}
+
+				Assert.Equal(new[] { reward, reward, reward, 0 }, paid);
 			}
 		}
 	}
