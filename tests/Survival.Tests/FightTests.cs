@@ -1,20 +1,20 @@
 using System.Collections.Generic;
 using System.Linq;
+using Acme.Market;
 using AppodealAds.Unity.Api;
 using Containers;
 using Containers.Controllers;
+using DamageSystem;
 using DamageSystem.HealthBar;
 using DefaultNamespace.Survival.Ai.Enemy;
-using Acme.Market;
-using DamageSystem;
 using Dublons;
+using Survival.GameOver;
 using Survival.Models;
 using Survival.Signals;
 using Survival.Views;
 using Survival.Views.Panels;
 using Survival.Views.UIView;
 using Survival.Widgets;
-using Survival.GameOver;
 using Survival.Windows;
 using Things.Models;
 using UnityEngine;
@@ -69,13 +69,19 @@ namespace Survival.Tests
 			return zombie;
 		}
 
+		/// <summary>The enemy's bar on the HUD's health bar layer.</summary>
+		private static UIHealthBarPanel Bar(GameScene game, BaseEnemyManager enemy)
+		{
+			return game.Container.Resolve<UIHealthBarView>().GetComponentsInChildren<UIHealthBarPanel>(true).Single(x => x.Target == enemy.GetObject.transform);
+		}
+
 		[Fact]
 		public void AHitZombieShowsItsHealthBar()
 		{
 			using (var game = new GameScene())
 			{
 				var zombie = ZombieAhead(game);
-				var bar = game.Container.Resolve<UIHealthBarView>().GetComponentsInChildren<UIHealthBarPanel>(true).Single(x => x.Target == zombie.GetObject.transform);
+				var bar = Bar(game, zombie);
 				Assert.False(bar.transform.Find("_content").gameObject.activeInHierarchy);
 
 				ActionTests.Press(game, ActionTests.Controls(game), 0);
@@ -180,7 +186,10 @@ namespace Survival.Tests
 			}
 		}
 
-		/// <summary>A spear held on a zombie strikes once a swing (the use clip's length, twice), not every frame.</summary>
+		/// <summary>
+		/// A spear held on a zombie for less than a swing (twice the use clip's length) strikes once, not
+		/// every frame.
+		/// </summary>
 		[Fact]
 		public void AHeldSpearStrikesOnceASwing()
 		{
@@ -189,7 +198,7 @@ namespace Survival.Tests
 				var zombie = ZombieAhead(game);
 				ActionTests.Press(game, ActionTests.Controls(game), 20);
 
-				Assert.InRange(game.Container.Resolve<UIHealthBarView>().GetComponentsInChildren<UIHealthBarPanel>(true).Single(x => x.Target == zombie.GetObject.transform).Value, 0.7f, 0.9f);
+				Assert.InRange(Bar(game, zombie).Value, 0.7f, 0.9f);
 			}
 		}
 
