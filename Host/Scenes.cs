@@ -168,10 +168,14 @@ namespace Host
 			Field<Transform>(Field<Component>(prefabs, "_craftingView"), "_top").gameObject.AddComponent<Image>();
 
 			// The bank's video cell (in its panel) hides its show button, the button's own image, when no
-			// video is left.
+			// video is left (the prefabs asset, kept through scene loads, is composed again with each).
 			var video = Field<UIRegularIAPsPanel>(prefabs, "_regularIaPsPanel").VideoCell;
-			Object.Destroy(Field<Image>(video, "_button").gameObject);
-			Set(video, "_button", Field<Component>(video, "_showButton").gameObject.AddComponent<Image>());
+			var show = Field<Component>(video, "_showButton").gameObject;
+			if (Field<Image>(video, "_button").gameObject != show)
+			{
+				Object.Destroy(Field<Image>(video, "_button").gameObject);
+				Set(video, "_button", show.AddComponent<Image>());
+			}
 
 			// The island trip's fade is an animated image (its times and the boat's speed are set here);
 			// the map's reward window has a cell for each of an event's three rewards.

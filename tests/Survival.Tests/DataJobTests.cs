@@ -18,9 +18,9 @@ using Survival.Views;
 using Survival.Views.Panels;
 using Survival.Views.UIView;
 using Survival.Widgets;
-using Survival.Widgets.UI.Button;
 using Things.Models;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 using static Survival.Tests.GameScene;
@@ -56,16 +56,25 @@ namespace Survival.Tests
 		{
 			IStorage belt = game.Container.ResolveId<IStorage>("belt");
 			int cell = Array.FindIndex(belt.Cells, c => c.Thing != null && c.Thing.Uid.Uid == uid);
+			if (cell < 0)
+			{
+				// What the player made is in the backpack: the backpack window drags it onto a free belt cell.
+				IStorage backpack = game.Container.ResolveId<IStorage>("backpack");
+				Tap(game.Container.Resolve<UIHudControlsPanel>(), "_backpackButton");
+				var source = game.Container.Resolve<UIInventoryPanelExtendable>().transform.Find("_inventory").GetComponent<UIDragContainerDisplay>()
+					.Cells[Array.FindIndex(backpack.Cells, c => c.Thing != null && c.Thing.Uid.Uid == uid)];
+				cell = Array.FindIndex(belt.Cells, c => c.IsEmpty());
+				source.OnPointerDown(null);
+				source.OnEndDrag(new PointerEventData(null) { pointerEnter = game.Container.Resolve<UIInventoryInfoPanelNEW>().transform.Find("_belt")
+					.GetComponent<UIDragContainerDisplay>().Cells[cell].gameObject });
+				Tap(game.Container.Resolve<UIBackpackView>(), "_close");
+			}
 			game.Container.Resolve<UIHudBeltPanel>().GetComponentInChildren<UIContainerDisplay>()._cells[cell].OnPointerClick(null);
 			var player = game.Container.Resolve<Movement>();
 			player.SetPosition(from);
 			player.LookAt(at);
-			game.Frames(1);
-			var button = game.Container.Resolve<UIHudControlsPanel>().transform.Find("_actionButton").GetComponent<UISimpleButton>();
-			button.OnPointerDown(null);
-			game.Frames(1);
-			button.OnPointerUp(null);
-			game.Frames(60);
+			ActionTests.Press(game, ActionTests.Controls(game), 1);
+			game.Frames(30);
 		}
 
 		/// <summary>

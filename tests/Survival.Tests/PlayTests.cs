@@ -15,7 +15,6 @@ using Survival.Components;
 using Survival.Controllers;
 using Survival.Views;
 using Survival.Views.UIView;
-using Survival.Widgets.UI.Button;
 using Survival.Windows;
 using Things.Models;
 using UnityEngine;
@@ -27,15 +26,6 @@ namespace Survival.Tests
 {
 	public class PlayTests
 	{
-		/// <summary>The action button pressed for a frame and let go.</summary>
-		private static void Press(GameScene game, UISimpleButton action)
-		{
-			action.OnPointerDown(null);
-			game.Frames(1);
-			action.OnPointerUp(null);
-			game.Frames(2);
-		}
-
 		/// <summary>Puts one of the thing in the first belt cell and taps it.</summary>
 		private static void Select(GameScene game, string uid)
 		{
@@ -131,20 +121,19 @@ namespace Survival.Tests
 			{
 				Select(game, "Fishingrod");
 				var controls = game.Container.Resolve<UIHudControlsPanel>();
-				var action = controls.transform.Find("_actionButton").GetComponent<UISimpleButton>();
 				var bobber = game.Container.Resolve<UIFishingBobber>();
 				var bite = bobber.transform.Find("_animator").GetComponent<Animator>();
 				var inventory = game.Container.Resolve<StackContainer>();
 				game.Container.Resolve<Movement>().SetPosition(new Vector3(1f, 0f, 2f));
 				game.Frames(1);
 
-				Press(game, action);
+				ActionTests.Press(game, controls, 1);
 				for (var i = 0; i < 60 * 10 && !bite.GetBool("Bite"); i++)
 					game.Frames(1);
-				Press(game, action);
+				ActionTests.Press(game, controls, 1);
 				Assert.Equal(1, inventory.Count("FishFresh"));
 
-				Press(game, action);
+				ActionTests.Press(game, controls, 1);
 				for (var i = 0; i < 60 && !bobber.gameObject.activeSelf; i++)
 					game.Frames(1);
 				game.Frames(2);

@@ -19,7 +19,6 @@ using Survival.Views.Panels;
 using Survival.Views.UIPanels;
 using Survival.Views.UIView;
 using Survival.Widgets;
-using Survival.Widgets.UI.Button;
 using Survival.Windows;
 using Things.Models;
 using UnityEngine;
@@ -216,13 +215,10 @@ namespace Survival.Tests
 				var fishing = game.Container.Resolve<Survival.Activities.Fishing>();
 				game.Frames(1);
 
-				var button = game.Container.Resolve<UIHudControlsPanel>().transform.Find("_actionButton").GetComponent<UISimpleButton>();
-				button.OnPointerDown(null);
-				button.OnPointerUp(null);
+				ActionTests.Press(game, ActionTests.Controls(game), 0);
 				for (var i = 0; i < 600 && !fishing.Check(); i++)
 					game.Frames(1);
-				button.OnPointerDown(null);
-				button.OnPointerUp(null);
+				ActionTests.Press(game, ActionTests.Controls(game), 0);
 
 				Assert.Contains(game.Container.ResolveId<IStorage>("backpack").Cells, c => !c.IsEmpty() && c.Thing.Uid.Uid == "FishFresh");
 				Assert.DoesNotContain(belt.Cells, c => !c.IsEmpty() && c.Thing.Uid.Uid == "FishFresh");

@@ -20,7 +20,6 @@ using Survival.Views;
 using Survival.Views.Panels;
 using Survival.Views.UIPanels;
 using Survival.Views.UIView;
-using Survival.Widgets.UI.Button;
 using Survival.Widgets.UI.Controll;
 using Survival.Windows;
 using Things.Models;
@@ -71,16 +70,6 @@ namespace Survival.Tests
 			game.Container.Resolve<DamageManager>().DoDamage(zombie.GetObject, zombie.GetModel.MaxHP);
 			game.Frames(1);
 			game.Container.Resolve<Movement>().LookAt(zombie.GetObject.transform.position);
-		}
-
-		/// <summary>The action button tapped (held for a frame).</summary>
-		private static void Press(GameScene game)
-		{
-			var button = game.Container.Resolve<UIHudControlsPanel>().transform.Find("_actionButton").GetComponent<UISimpleButton>();
-			button.OnPointerDown(null);
-			game.Frames(1);
-			button.OnPointerUp(null);
-			game.Frames(2);
 		}
 
 		private static bool Shown(Component view)
@@ -189,7 +178,7 @@ namespace Survival.Tests
 			{
 				Campfire(game);
 
-				Press(game);
+				ActionTests.Press(game, ActionTests.Controls(game), 1);
 
 				Assert.True(Shown(game.Container.Resolve<UIManufacturePanel>()));
 			}
@@ -203,11 +192,11 @@ namespace Survival.Tests
 				BaseEnemyManager zombie = Zombie(game);
 				var loot = game.Container.Resolve<UIDropContainerPanel>();
 
-				Press(game);
+				ActionTests.Press(game, ActionTests.Controls(game), 1);
 				Assert.False(Shown(loot));
 
 				Kill(game, zombie);
-				Press(game);
+				ActionTests.Press(game, ActionTests.Controls(game), 1);
 				Assert.True(Shown(loot));
 			}
 		}
