@@ -6,7 +6,6 @@ using Construct;
 using Construct.Model;
 using Containers;
 using Containers.Controllers;
-using DefaultNamespace.Markers;
 using DefaultNamespace.Survival.Islands;
 using DefaultNamespace.Survival.Islands.View.Windows.View;
 using Dublons;
@@ -93,8 +92,8 @@ namespace Survival.Tests
 				game.Container.Resolve<QuestSignals>().Done.Fire("Tutorial08");
 				island = game.Container.Resolve<IslandsGenerator>().IslandManagers.FirstOrDefault(m => holds(m.GetModel()));
 			}
-			game.Frames(1);
-			game.Container.Resolve<HudMarkerManager>().Markers.Single(m => m.Uid == island.GetModel().id).OnClick();
+			game.Container.Resolve<Movement>().LookAt(island.GetModel().Position);
+			TapTests.Icon(game, m => m.Uid == island.GetModel().id).onClick.Invoke();
 			Tap(game.Container.Resolve<SwimToIslandWindow>(), "_ok");
 			game.Frames(60 * 4);
 			Tap(game.Container.Resolve<SwimIslandWindow>(), "_video");
@@ -113,7 +112,8 @@ namespace Survival.Tests
 				var chest = UnityEngine.Object.FindObjectsOfType<DropContainerComponent>()
 					.First(c => c.Uid == "DublonStatic" && Vector3.Distance(c.transform.position, island.GetModel().Position) < 30f);
 
-				game.Container.Resolve<HudMarkerManager>().Markers.Single(m => m.Uid == chest.gameObject.GetInstanceID().ToString()).OnClick();
+				game.Container.Resolve<Movement>().LookAt(chest.transform.position);
+				TapTests.Icon(game, m => m.Uid == chest.gameObject.GetInstanceID().ToString()).onClick.Invoke();
 				var window = game.Container.Resolve<UIDublonChestOpenView>();
 				Assert.True(window.gameObject.activeInHierarchy);
 				Tap(window, "_video");
@@ -133,8 +133,7 @@ namespace Survival.Tests
 				SailToIslandWith(game, m => m.Trash.Any(t => t.Uid == "Rock"));
 				var rock = UnityEngine.Object.FindObjectsOfType<Survival.Ux.ResourcesId>()
 					.OrderBy(r => Vector3.Distance(r.transform.position, game.Container.Resolve<Movement>().Position)).First();
-				IStorage belt = game.Container.ResolveId<IStorage>("belt");
-				game.Container.Resolve<ContainersFactory>().Cell(belt).Put(0, new ThingType("Pickaxe"), 1);
+				Craft(game, "Pickaxe");
 				UseFromBelt(game, "Pickaxe", rock.transform.position + new Vector3(0f, 0f, -1.5f), rock.transform.position);
 
 				Assert.Equal(1, game.Container.Resolve<StackContainer>().Count("Stone"));
