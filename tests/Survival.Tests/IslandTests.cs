@@ -7,7 +7,6 @@ using DefaultNamespace.Markers;
 using DefaultNamespace.Survival.Ai.Enemy;
 using DefaultNamespace.Survival.Islands;
 using DefaultNamespace.Survival.Islands.View.Windows.View;
-using Markers.Models;
 using Quests;
 using Quests.Signals;
 using Survival.Components;
@@ -43,9 +42,9 @@ namespace Survival.Tests
 			return game.Container.Resolve<IslandsGenerator>();
 		}
 
-		private static Marker Marker(GameScene game, IslandManager island)
+		private static void TapIcon(GameScene game, IslandManager island)
 		{
-			return game.Container.Resolve<HudMarkerManager>().Markers.Single(m => m.Uid == island.GetModel().id);
+			TapTests.TapIcon(game, m => m.Uid == island.GetModel().id);
 		}
 
 		/// <summary>
@@ -54,7 +53,7 @@ namespace Survival.Tests
 		/// </summary>
 		private static void Loot(GameScene game, DropContainerComponent box)
 		{
-			game.Container.Resolve<HudMarkerManager>().Markers.Single(m => m.Uid == box.gameObject.GetInstanceID().ToString()).OnClick();
+			TapTests.TapIcon(game, m => m.Uid == box.gameObject.GetInstanceID().ToString());
 			if (Shown(game.Container.Resolve<UIDublonChestOpenView>()))
 			{
 				Tap(game.Container.Resolve<UIDublonChestOpenView>(), "_video");
@@ -89,7 +88,7 @@ namespace Survival.Tests
 				var fabric = game.Container.Resolve<EnemyFabric>();
 				var markers = game.Container.Resolve<HudMarkerManager>();
 
-				Marker(game, island).OnClick();
+				TapIcon(game, island);
 				var offer = game.Container.Resolve<SwimToIslandWindow>();
 				Assert.True(Shown(offer));
 				Assert.Matches("^(SHOAL|CONTAINER ISLAND) [0-9]+$", offer.transform.Find("_description").GetComponent<Text>().text);
@@ -117,7 +116,7 @@ namespace Survival.Tests
 					string item = resource.Uid == "FloatingPlank" ? "Plank" : "Thatch";
 					var inventory = game.Container.Resolve<StackContainer>();
 					int had = inventory.Count(item);
-					markers.Markers.Single(m => m.Uid == resource.GetInstanceID().ToString()).OnClick();
+					TapTests.TapIcon(game, m => m.Uid == resource.GetInstanceID().ToString());
 					game.Frames(1);
 					Assert.Equal(had + 1, inventory.Count(item));
 					Assert.False(resource);
@@ -132,7 +131,7 @@ namespace Survival.Tests
 				Assert.Equal(boxes.Length - 2, model.Containers.Count);
 				Assert.Empty(looted.Intersect(model.Containers));
 
-				markers.Markers.Single(m => m.SupportUid == "ReturnRaft").OnClick();
+				TapTests.TapIcon(game, m => m.SupportUid == "ReturnRaft");
 				var back = game.Container.Resolve<UIBackToRaftPopup>();
 				Assert.True(Shown(back));
 				Tap(back, "_ok");
@@ -167,7 +166,7 @@ namespace Survival.Tests
 			using (var game = new GameScene())
 			{
 				IslandsGenerator generator = Islands(game, false);
-				Marker(game, generator.IslandManagers[0]).OnClick();
+				TapIcon(game, generator.IslandManagers[0]);
 
 				var popup = game.Container.Resolve<NoBoatWindow>();
 				Assert.True(Shown(popup));
@@ -188,7 +187,7 @@ namespace Survival.Tests
 				IslandManager island = Islands(game, true).IslandManagers[2];
 				Assert.Equal("1.3", island.GetModel().Index.GetUid());
 
-				Marker(game, island).OnClick();
+				TapIcon(game, island);
 				var conditions = game.Container.Resolve<IslandConditionsView>();
 				Assert.True(Shown(conditions));
 				Assert.False(Shown(game.Container.Resolve<SwimToIslandWindow>()));
@@ -197,7 +196,7 @@ namespace Survival.Tests
 				Assert.False(Shown(conditions));
 
 				game.Container.Resolve<StackContainer>().Put(new ThingType("Rope"), 2);
-				Marker(game, island).OnClick();
+				TapIcon(game, island);
 				Assert.True(Shown(game.Container.Resolve<SwimToIslandWindow>()));
 			}
 		}

@@ -49,7 +49,7 @@ namespace Survival.Tests
 				game.Container.Resolve<QuestSignals>().Done.Fire("Tutorial08");
 				game.Container.Resolve<Builder>().Create(game.Container.Resolve<Constructions>().Find("Boat"), Air.Ground, new Vector3(3f, 0f, 0f), Quaternion.identity);
 				IslandManager island = game.Container.Resolve<IslandsGenerator>().IslandManagers[0];
-				game.Container.Resolve<HudMarkerManager>().Markers.Single(m => m.Uid == island.GetModel().id).OnClick();
+				TapTests.TapIcon(game, m => m.Uid == island.GetModel().id);
 				Tap(game.Container.Resolve<SwimToIslandWindow>(), "_ok");
 				game.Frames(60 * 4);
 				var trip = game.Container.Resolve<SwimIslandWindow>();
@@ -107,7 +107,7 @@ namespace Survival.Tests
 				var inventory = game.Container.Resolve<StackContainer>();
 				int had = inventory.Count("Plank") + inventory.Count("Thatch") + inventory.Count("Plastic");
 
-				marker.OnClick();
+				TapTests.TapIcon(game, m => m == marker);
 				game.Frames(60 * 5);
 				Assert.False(item.gameObject.activeSelf);
 				Assert.True(inventory.Count("Plank") + inventory.Count("Thatch") + inventory.Count("Plastic") > had);

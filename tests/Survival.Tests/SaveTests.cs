@@ -6,7 +6,6 @@ using Construct;
 using Construct.Model;
 using Containers;
 using Containers.Controllers;
-using DefaultNamespace.Markers;
 using DefaultNamespace.Survival.Islands;
 using Quests;
 using Quests.Signals;
@@ -41,11 +40,11 @@ namespace Survival.Tests
 			game.Frames(1);
 		}
 
-		/// <summary>The campfire's marker opens its panel.</summary>
+		/// <summary>The campfire's icon on the HUD opens its panel.</summary>
 		private static UIManufacturePanel OpenCampfire(GameScene game)
 		{
 			game.Frames(1);
-			game.Container.Resolve<HudMarkerManager>().Markers.Single(m => m.SupportUid == "Campfire1").OnClick();
+			TapTests.TapIcon(game, m => m.SupportUid == "Campfire1");
 			game.Frames(1);
 			return game.Container.Resolve<UIManufacturePanel>();
 		}

@@ -41,6 +41,13 @@ namespace Survival.Tests
 				.FirstOrDefault(b => b.gameObject.activeInHierarchy && (b.transform.position - point).sqrMagnitude < 1f);
 		}
 
+		/// <summary>The player turns to the marker's point and taps its icon on the HUD.</summary>
+		internal static void TapIcon(GameScene game, Func<Marker, bool> which)
+		{
+			game.Container.Resolve<Movement>().LookAt(game.Container.Resolve<HudMarkerManager>().Markers.Single(which).Position);
+			Icon(game, which).onClick.Invoke();
+		}
+
 		/// <summary>A campfire built on the raft before the player, who faces it.</summary>
 		private static UIStationComponent Campfire(GameScene game)
 		{
