@@ -29,7 +29,7 @@ namespace Survival.Tests
 		/// A player past the tutorial, with the HUD open (the bottom window): Tutorial08 done makes
 		/// the start islands, each with its marker.
 		/// </summary>
-		private static IslandsGenerator Islands(GameScene game, bool boat)
+		internal static IslandsGenerator Islands(GameScene game, bool boat)
 		{
 			var windows = game.Container.Resolve<WindowsController>();
 			if (windows.OpenWindows() == 0)

@@ -26,29 +26,12 @@ namespace Survival.Tests
 {
 	public class PlayTests
 	{
-		/// <summary>Puts one of the thing in the first belt cell and taps it.</summary>
-		private static void Select(GameScene game, string uid)
-		{
-			IStorage belt = game.Container.ResolveId<IStorage>("belt");
-			game.Container.Resolve<ContainersFactory>().Cell(belt).Put(0, new ThingType(uid), 1);
-			var selection = game.Container.Resolve<SelectionManager>();
-			selection.Register(belt);
-			selection.OnClick(0, belt);
-		}
-
 		[Fact]
 		public void ATripPausedFromTheHudGoesOnWhenThePauseCloses()
 		{
 			using (var game = new GameScene())
 			{
-				var windows = game.Container.Resolve<WindowsController>();
-				if (windows.OpenWindows() == 0)
-					windows.Window<HudPanelManager>().Fire();
-				game.Frames(1);
-				game.Container.Resolve<TutorialManager>().SetDone();
-				game.Container.Resolve<QuestSignals>().Done.Fire("Tutorial08");
-				game.Container.Resolve<Builder>().Create(game.Container.Resolve<Constructions>().Find("Boat"), Air.Ground, new Vector3(3f, 0f, 0f), Quaternion.identity);
-				IslandManager island = game.Container.Resolve<IslandsGenerator>().IslandManagers[0];
+				IslandManager island = IslandTests.Islands(game, true).IslandManagers[0];
 				TapTests.TapIcon(game, m => m.Uid == island.GetModel().id);
 				Tap(game.Container.Resolve<SwimToIslandWindow>(), "_ok");
 				game.Frames(60 * 4);
@@ -119,7 +102,7 @@ namespace Survival.Tests
 		{
 			using (var game = new GameScene())
 			{
-				Select(game, "Fishingrod");
+				ActionTests.Select(game, "Fishingrod", 1);
 				var controls = game.Container.Resolve<UIHudControlsPanel>();
 				var bobber = game.Container.Resolve<UIFishingBobber>();
 				var bite = bobber.transform.Find("_animator").GetComponent<Animator>();
@@ -149,7 +132,7 @@ namespace Survival.Tests
 		{
 			using (var game = new GameScene())
 			{
-				Select(game, "ThatchFoundation");
+				ActionTests.Select(game, "ThatchFoundation", 1);
 				var player = game.Container.Resolve<Movement>();
 				var preview = game.Container.Resolve<BuilderPreview>();
 

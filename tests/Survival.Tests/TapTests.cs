@@ -89,13 +89,7 @@ namespace Survival.Tests
 		{
 			using (var game = new GameScene())
 			{
-				var windows = game.Container.Resolve<WindowsController>();
-				if (windows.OpenWindows() == 0)
-					windows.Window<HudPanelManager>().Fire();
-				game.Frames(1);
-				game.Container.Resolve<TutorialManager>().SetDone();
-				game.Container.Resolve<QuestSignals>().Done.Fire("Tutorial08");
-				string island = game.Container.Resolve<IslandsGenerator>().IslandManagers[0].GetModel().id;
+				string island = IslandTests.Islands(game, false).IslandManagers[0].GetModel().id;
 				var player = game.Container.Resolve<Movement>();
 				Vector3 point = game.Container.Resolve<HudMarkerManager>().Markers.Single(m => m.Uid == island).Position;
 
