@@ -51,7 +51,7 @@ namespace Survival.Tests
 		}
 
 		/// <summary>The recipe is picked and the fish dragged from the backpack onto the input; the cook starts.</summary>
-		private static StationInstance Cook(GameScene game, UIManufacturePanel panel, int fish)
+		internal static StationInstance Cook(GameScene game, UIManufacturePanel panel, int fish)
 		{
 			panel.transform.Find("_recipesWindow").GetComponentInChildren<UIRecipeSlot>().OnPointerClick(null);
 			StationInstance station = game.Container.Resolve<StationManager>().Current;

@@ -33,7 +33,7 @@ namespace Survival.Tests
 	public class TapTests
 	{
 		/// <summary>The HUD icon on show at the marker's point on the screen, or null.</summary>
-		private static Button Icon(GameScene game, Func<Marker, bool> which)
+		internal static Button Icon(GameScene game, Func<Marker, bool> which)
 		{
 			game.Frames(1);
 			Vector3 point = Camera.main.WorldToScreenPoint(game.Container.Resolve<HudMarkerManager>().Markers.Single(which).Position);

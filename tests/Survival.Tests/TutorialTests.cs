@@ -1,45 +1,68 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Acme.AbTest;
 using DefaultNamespace.Markers;
+using DefaultNamespace.Survival.Islands.View.Windows.View;
+using Markers.Models;
 using Quests;
 using Quests.Signals;
-using Statistics.Signals;
 using Survival.Components;
 using Survival.Controllers;
 using Survival.Signals;
+using Survival.Views;
+using Survival.Views.Panels;
 using Survival.Views.UIPanels;
 using Survival.Views.UIView;
+using Survival.Widgets;
+using Survival.Widgets.UI.Controll;
 using Tutorial;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
+using Object = UnityEngine.Object;
 
 namespace Survival.Tests
 {
 	public class TutorialTests
 	{
-		/// <summary>
-		/// Each box with a marker opened by its marker and all taken; the locked chest (broken open by a
-		/// video) first, while the player holds no planks.
-		/// </summary>
-		private static void LootMarkedBoxes(GameScene game)
+		/// <summary>Frames pass until the tutorial starts the quest (four seconds after the last), and a second more.</summary>
+		private static void Next(GameScene game, List<string> started, string quest)
 		{
-			var markers = game.Container.Resolve<HudMarkerManager>();
-			foreach (var box in Object.FindObjectsOfType<DropContainerComponent>().OrderBy(b => b.Type != DropContainerManager.Container.ContainerType.StorageClose))
-			{
-				var marker = markers.Markers.FirstOrDefault(m => m.Uid == box.gameObject.GetInstanceID().ToString());
-				if (marker == null)
-					continue;
-				marker.OnClick();
-				var chest = game.Container.Resolve<UIDropContainerClosedPanel>();
-				if (chest.gameObject.activeInHierarchy)
-				{
-					GameScene.Tap(chest, "_onBreak");
-					game.Frames(60);
-				}
-				GameScene.Tap(game.Container.Resolve<UIDropContainerPanel>(), "_onTakeAll");
+			for (var i = 0; i < 600 && !started.Contains(quest); i++)
 				game.Frames(1);
+			Assert.Contains(quest, started);
+			game.Frames(60);
+		}
+
+		/// <summary>The marker's HUD icon tapped, once the player has turned with the look touchpad till it shows.</summary>
+		private static void TapIcon(GameScene game, Func<Marker, bool> which)
+		{
+			var look = ActionTests.Controls(game).LookTouchpad;
+			Button icon;
+			for (var i = 0; (icon = TapTests.Icon(game, which)) == null && i < 40; i++)
+			{
+				look.OnDrag(new PointerEventData(null) { delta = new Vector2(30f, 0f) });
+				game.Frames(2);
+				look.OnEndDrag(null);
 			}
+			icon.onClick.Invoke();
+			game.Frames(1);
+		}
+
+		/// <summary>A loot's icon opens it (a locked chest is broken open by a video) and all is taken.</summary>
+		private static void Loot(GameScene game, string uid)
+		{
+			TapIcon(game, m => m.Uid == uid);
+			var chest = game.Container.Resolve<UIDropContainerClosedPanel>();
+			if (chest.gameObject.activeInHierarchy)
+			{
+				GameScene.Tap(chest, "_onBreak");
+				game.Frames(60);
+			}
+			GameScene.Tap(game.Container.Resolve<UIDropContainerPanel>(), "_onTakeAll");
+			game.Frames(1);
 		}
 
 		[Fact]
@@ -54,67 +77,100 @@ namespace Survival.Tests
 				game.Container.Resolve<ShowTextMessage>().Listen((key, onClose) => hints.Add(key));
 				var started = new List<string>();
 				game.Container.Resolve<QuestSignals>().Awake.Listen(started.Add);
+				var controls = ActionTests.Controls(game);
 				Assert.True(UITutorialView.IsStart);
 
-				// The overlay's steps as the code reports them: "Look" half a second in, "Move" two seconds
-				// after the stick is touched, then the hook's cast and pull.
+				// The overlay's steps: "Look" half a second in, "Move" two seconds after the stick is
+				// touched, then the hook (the belt's first cell) thrown with the held action button and
+				// pulled in.
 				game.Frames(40);
-				game.Container.Resolve<UIHudControlsPanel>().MoveTouchpad.OnPointerDown(null);
+				controls.MoveTouchpad.OnPointerDown(null);
 				game.Frames(130);
-				var steps = game.Container.Resolve<TutorialStepDone>();
-				steps.Fire("HookDrop");
-				steps.Fire("HookPull");
+				game.Container.Resolve<UIHudBeltPanel>().GetComponentInChildren<UIContainerDisplay>()._cells[0].OnPointerClick(null);
+				ActionTests.Press(game, controls, 10);
+				game.Frames(300);
 				Assert.Equal(new[] { "Tutorial.Move", "Tutorial.HookDrop", "Tutorial.HookPull" }, hints);
 				Assert.False(UITutorialView.IsStart);
 
-				// Quest by quest: what the tutorial scene stages is picked up, what a step asks to craft is
-				// crafted in the crafting window (and built on the raft if it is built), the island's boxes
-				// are looted, the other goals are reached.
-				var crafts = new Dictionary<string, string>
+				// The quests, through the HUD alone. The box staged at the player's feet, which he is
+				// turned to, is picked up with the action button. What a recipe needs beyond the box
+				// and the start's backpack is put in the backpack by Craft (nothing floats by during
+				// the tutorial for the hook to bring in).
+				Next(game, started, "Tutorial01");
+				ActionTests.Press(game, controls, 1);
+				Next(game, started, "Tutorial02");
+				DataJobTests.Craft(game, "ThatchFoundation");
+				DataJobTests.UseFromBelt(game, "ThatchFoundation", Vector3.zero, new Vector3(-1f, 0f, 0f));
+				Next(game, started, "Tutorial03");
+				DataJobTests.Craft(game, "WoodenSpear");
+				Next(game, started, "Tutorial04");
+				DataJobTests.Craft(game, "Fishingrod");
+				Next(game, started, "Tutorial05");
+				DataJobTests.Craft(game, "Campfire");
+				DataJobTests.UseFromBelt(game, "Campfire", new Vector3(1f, 0f, 0f), new Vector3(2f, 0f, 0f));
+				// The campfire opened by its icon; a fish (put in the backpack) is cooked.
+				Next(game, started, "Tutorial06");
+				TapIcon(game, m => m.SupportUid == "Campfire1");
+				SaveTests.Cook(game, game.Container.Resolve<UIManufacturePanel>(), 1);
+				GameScene.Tap(game.Container.Resolve<UIBackpackView>(), "_close");
+				Next(game, started, "Tutorial07");
+				DataJobTests.Craft(game, "RainCatcher");
+
+				// The A/B test's group 0 builds the boat and plays the island quests before the tutorial's
+				// end, group 1 does not.
+				var islands = game.Container.Resolve<AbTestManager>().Group == 0;
+				if (islands)
 				{
-					{ "Tutorial03", "WoodenSpear" }, { "Tutorial04", "Fishingrod" }, { "Tutorial05", "Campfire" },
-					{ "Tutorial07", "RainCatcher" }, { "Tutorial33", "Boat" }
-				};
-				var places = new Dictionary<string, Vector3>
-				{
-					{ "Campfire", new Vector3(0f, 0f, 2f) }, { "RainCatcher", new Vector3(2f, 0f, 2f) }, { "Boat", new Vector3(1f, 0f, 3f) }
-				};
-				var tutorial = game.Container.Resolve<TutorialManager>();
-				var quests = game.Container.Resolve<QuestManager>();
-				var data = game.Container.Resolve<QuestsDataBase>();
-				var picked = new List<string>();
-				while (!tutorial.TutorDone() && started.Count < 20)
-				{
-					game.Frames(250);
-					foreach (var pickable in Object.FindObjectsOfType<PickableComponent>().Where(p => p.Uid.StartsWith("Tutorial") && p.gameObject.activeInHierarchy))
+					Next(game, started, "Tutorial33");
+					DataJobTests.Craft(game, "Boat");
+					DataJobTests.UseFromBelt(game, "Boat", new Vector3(1f, 0f, 2f), new Vector3(1f, 0f, 3f));
+					Next(game, started, "Tutorial35_NewIsland");
+					TapIcon(game, m => m.Uid == "Tutorialisland");
+					GameScene.Tap(game.Container.Resolve<SwimToIslandWindow>(), "_ok");
+					game.Frames(60 * 4);
+					GameScene.Tap(game.Container.Resolve<SwimIslandWindow>(), "_video");
+					game.Frames(60 * 2);
+
+					// The spear, taken from the backpack to the belt, strikes the island's zombie; then
+					// its icon aims each blow till it is dead, and its loot is taken.
+					Next(game, started, "Tutorial36_IslandZombie");
+					var markers = game.Container.Resolve<HudMarkerManager>();
+					string zombie = markers.Markers.Single(m => m.Icon == "icon_zombie_soldier").Uid;
+					DataJobTests.UseFromBelt(game, "WoodenSpear", game.Container.Resolve<Movement>().Position, markers.Markers.Single(m => m.Uid == zombie).Position);
+					for (var i = 0; i < 30 && markers.Markers.Single(m => m.Uid == zombie).Icon != "icon_loot_01"; i++)
 					{
-						picked.Add(pickable.Uid);
-						game.Container.Resolve<DoPickup>().Fire(pickable);
+						TapIcon(game, m => m.Uid == zombie);
+						game.Frames(60);
 					}
-					foreach (var quest in quests.Started.ToArray())
-					{
-						if (crafts.ContainsKey(quest.Uid))
-						{
-							var item = crafts[quest.Uid];
-							DataJobTests.Craft(game, item);
-							if (places.ContainsKey(item))
-								DataJobTests.UseFromBelt(game, item, places[item] - Vector3.forward, places[item]);
-						}
-						else if (quest.Uid == "Tutorial37_FindBoxes")
-							LootMarkedBoxes(game);
-						else
-							foreach (var goal in data.Get(quest.Uid).Goals)
-								game.Container.Resolve<StatisticsAdd>().Fire(goal.Key, goal.Count);
-					}
+					Loot(game, zombie);
+
+					// The three boxes by their icons.
+					Next(game, started, "Tutorial37_FindBoxes");
+					for (var i = 1; i <= 3; i++)
+						Loot(game, markers.Markers.Single(m => m.SupportUid == "TutorialDrop" + i).Uid);
+					Next(game, started, "Tutorial38_ReturnToRaft");
+					TapIcon(game, m => m.SupportUid == "ReturnRaft");
+					GameScene.Tap(game.Container.Resolve<UIBackToRaftPopup>(), "_ok");
+					game.Frames(90);
 				}
 
-				// The A/B test's group 0 plays the boat and island quests before the tutorial's end, group 1 does not.
-				var islands = game.Container.Resolve<AbTestManager>().Group == 0;
+				// The staged thatch floats off the raft: a tap on a bundle hooks it in, with any beside it.
+				Next(game, started, "Tutorial08");
+				var world = Object.FindObjectOfType<UIGameWorldRaycast>();
+				for (var i = 0; i < 3; i++)
+				{
+					var thatch = Object.FindObjectsOfType<PickableComponent>().FirstOrDefault(p => p.Uid == "TutorialThatch");
+					if (thatch == null)
+						break;
+					Vector2 point = Camera.main.WorldToScreenPoint(thatch.transform.position);
+					world.OnPointerClick(new PointerEventData(null) { pressPosition = point, position = point });
+					game.Frames(300);
+				}
+
 				var chain = new[] { "Tutorial01", "Tutorial02", "Tutorial03", "Tutorial04", "Tutorial05", "Tutorial06", "Tutorial07" }
 					.Concat(islands ? new[] { "Tutorial33", "Tutorial35_NewIsland", "Tutorial36_IslandZombie", "Tutorial37_FindBoxes", "Tutorial38_ReturnToRaft" } : new string[0]);
 				Assert.Equal(chain.Concat(new[] { "Tutorial08" }), started);
-				Assert.Equal(new[] { "TutorialBox", "TutorialThatch", "TutorialThatch", "TutorialThatch" }, picked);
-				Assert.True(tutorial.TutorDone());
+				Assert.True(game.Container.Resolve<TutorialManager>().TutorDone());
 				next = islands ? "Tutorial11" : "Tutorial09";
 				Application.Quit();
 				game.Frames(1);
