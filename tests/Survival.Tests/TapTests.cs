@@ -41,11 +41,19 @@ namespace Survival.Tests
 				.FirstOrDefault(b => b.gameObject.activeInHierarchy && (b.transform.position - point).sqrMagnitude < 1f);
 		}
 
-		/// <summary>The player turns to the marker's point and taps its icon on the HUD.</summary>
+		/// <summary>The marker's HUD icon tapped, once the player has turned with the look touchpad till it shows.</summary>
 		internal static void TapIcon(GameScene game, Func<Marker, bool> which)
 		{
-			game.Container.Resolve<Movement>().LookAt(game.Container.Resolve<HudMarkerManager>().Markers.Single(which).Position);
-			Icon(game, which).onClick.Invoke();
+			var look = ActionTests.Controls(game).LookTouchpad;
+			Button icon;
+			for (var i = 0; (icon = Icon(game, which)) == null && i < 40; i++)
+			{
+				look.OnDrag(new PointerEventData(null) { delta = new Vector2(30f, 0f) });
+				game.Frames(2);
+				look.OnEndDrag(null);
+			}
+			icon.onClick.Invoke();
+			game.Frames(1);
 		}
 
 		/// <summary>A campfire built on the raft before the player, who faces it.</summary>

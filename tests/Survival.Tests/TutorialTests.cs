@@ -1,10 +1,8 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using Acme.AbTest;
 using DefaultNamespace.Markers;
 using DefaultNamespace.Survival.Islands.View.Windows.View;
-using Markers.Models;
 using Quests;
 using Quests.Signals;
 using Survival.Components;
@@ -36,25 +34,10 @@ namespace Survival.Tests
 			game.Frames(60);
 		}
 
-		/// <summary>The marker's HUD icon tapped, once the player has turned with the look touchpad till it shows.</summary>
-		private static void TapIcon(GameScene game, Func<Marker, bool> which)
-		{
-			var look = ActionTests.Controls(game).LookTouchpad;
-			Button icon;
-			for (var i = 0; (icon = TapTests.Icon(game, which)) == null && i < 40; i++)
-			{
-				look.OnDrag(new PointerEventData(null) { delta = new Vector2(30f, 0f) });
-				game.Frames(2);
-				look.OnEndDrag(null);
-			}
-			icon.onClick.Invoke();
-			game.Frames(1);
-		}
-
 		/// <summary>A loot's icon opens it (a locked chest is broken open by a video) and all is taken.</summary>
 		private static void Loot(GameScene game, string uid)
 		{
-			TapIcon(game, m => m.Uid == uid);
+			TapTests.TapIcon(game, m => m.Uid == uid);
 			var chest = game.Container.Resolve<UIDropContainerClosedPanel>();
 			if (chest.gameObject.activeInHierarchy)
 			{
@@ -110,7 +93,7 @@ namespace Survival.Tests
 				DataJobTests.UseFromBelt(game, "Campfire", new Vector3(1f, 0f, 0f), new Vector3(2f, 0f, 0f));
 				// The campfire opened by its icon; a fish (put in the backpack) is cooked.
 				Next(game, started, "Tutorial06");
-				TapIcon(game, m => m.SupportUid == "Campfire1");
+				TapTests.TapIcon(game, m => m.SupportUid == "Campfire1");
 				SaveTests.Cook(game, game.Container.Resolve<UIManufacturePanel>(), 1);
 				GameScene.Tap(game.Container.Resolve<UIBackpackView>(), "_close");
 				Next(game, started, "Tutorial07");
@@ -125,7 +108,7 @@ namespace Survival.Tests
 					DataJobTests.Craft(game, "Boat");
 					DataJobTests.UseFromBelt(game, "Boat", new Vector3(1f, 0f, 2f), new Vector3(1f, 0f, 3f));
 					Next(game, started, "Tutorial35_NewIsland");
-					TapIcon(game, m => m.Uid == "Tutorialisland");
+					TapTests.TapIcon(game, m => m.Uid == "Tutorialisland");
 					GameScene.Tap(game.Container.Resolve<SwimToIslandWindow>(), "_ok");
 					game.Frames(60 * 4);
 					GameScene.Tap(game.Container.Resolve<SwimIslandWindow>(), "_video");
@@ -139,7 +122,7 @@ namespace Survival.Tests
 					DataJobTests.UseFromBelt(game, "WoodenSpear", game.Container.Resolve<Movement>().Position, markers.Markers.Single(m => m.Uid == zombie).Position);
 					for (var i = 0; i < 30 && markers.Markers.Single(m => m.Uid == zombie).Icon != "icon_loot_01"; i++)
 					{
-						TapIcon(game, m => m.Uid == zombie);
+						TapTests.TapIcon(game, m => m.Uid == zombie);
 						game.Frames(60);
 					}
 					Loot(game, zombie);
@@ -149,7 +132,7 @@ namespace Survival.Tests
 					for (var i = 1; i <= 3; i++)
 						Loot(game, markers.Markers.Single(m => m.SupportUid == "TutorialDrop" + i).Uid);
 					Next(game, started, "Tutorial38_ReturnToRaft");
-					TapIcon(game, m => m.SupportUid == "ReturnRaft");
+					TapTests.TapIcon(game, m => m.SupportUid == "ReturnRaft");
 					GameScene.Tap(game.Container.Resolve<UIBackToRaftPopup>(), "_ok");
 					game.Frames(90);
 				}
