@@ -133,11 +133,15 @@ namespace Survival.Tests
 				game.Container.Resolve<UIHudControlsPanel>().MoveTouchpad.OnPointerDown(null);
 				game.Frames(130);
 				Assert.Equal("Hold the action button to throw the hook", line.text);
-				var steps = game.Container.Resolve<TutorialStepDone>();
-				steps.Fire("HookDrop");
+				// The hook (the belt's first cell) thrown with the held action button, then pulled in.
+				var controls = ActionTests.Controls(game);
+				game.Container.Resolve<UIHudBeltPanel>().GetComponentInChildren<UIContainerDisplay>()._cells[0].OnPointerClick(null);
+				ActionTests.Press(game, controls, 10);
+				for (var i = 0; i < 120 && line.text != "Tap the action button to pull the hook in"; i++)
+					game.Frames(1);
 				Assert.Equal("Tap the action button to pull the hook in", line.text);
 				Assert.True(line.gameObject.activeInHierarchy);
-				steps.Fire("HookPull");
+				game.Frames(300);
 				Assert.False(line.gameObject.activeInHierarchy);
 
 				game.Container.Resolve<List<Status>>().First(x => x.Uid == "Hunger").SetValue(20);
