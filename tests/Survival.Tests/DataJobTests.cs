@@ -82,18 +82,16 @@ namespace Survival.Tests
 		/// </summary>
 		private static IslandManager SailToIslandWith(GameScene game, Func<IslandModel, bool> holds)
 		{
-			game.Container.Resolve<TutorialManager>().SetDone();
-			game.Container.Resolve<Builder>().Create(game.Container.Resolve<Constructions>().Find("Boat"), Air.Ground, new Vector3(3f, 0f, 0f), Quaternion.identity);
+			IslandsGenerator islands = IslandTests.Islands(game, true);
 			game.Container.Resolve<StackContainer>().Put(new ThingType("Plank"), 5);
 			game.Container.Resolve<StackContainer>().Put(new ThingType("Rope"), 2);
-			IslandManager island = null;
+			IslandManager island = islands.IslandManagers.FirstOrDefault(m => holds(m.GetModel()));
 			for (var i = 0; i < 50 && island == null; i++)
 			{
 				game.Container.Resolve<QuestSignals>().Done.Fire("Tutorial08");
-				island = game.Container.Resolve<IslandsGenerator>().IslandManagers.FirstOrDefault(m => holds(m.GetModel()));
+				island = islands.IslandManagers.FirstOrDefault(m => holds(m.GetModel()));
 			}
-			game.Container.Resolve<Movement>().LookAt(island.GetModel().Position);
-			TapTests.Icon(game, m => m.Uid == island.GetModel().id).onClick.Invoke();
+			TapTests.TapIcon(game, m => m.Uid == island.GetModel().id);
 			Tap(game.Container.Resolve<SwimToIslandWindow>(), "_ok");
 			game.Frames(60 * 4);
 			Tap(game.Container.Resolve<SwimIslandWindow>(), "_video");
@@ -112,8 +110,7 @@ namespace Survival.Tests
 				var chest = UnityEngine.Object.FindObjectsOfType<DropContainerComponent>()
 					.First(c => c.Uid == "DublonStatic" && Vector3.Distance(c.transform.position, island.GetModel().Position) < 30f);
 
-				game.Container.Resolve<Movement>().LookAt(chest.transform.position);
-				TapTests.Icon(game, m => m.Uid == chest.gameObject.GetInstanceID().ToString()).onClick.Invoke();
+				TapTests.TapIcon(game, m => m.Uid == chest.gameObject.GetInstanceID().ToString());
 				var window = game.Container.Resolve<UIDublonChestOpenView>();
 				Assert.True(window.gameObject.activeInHierarchy);
 				Tap(window, "_video");
