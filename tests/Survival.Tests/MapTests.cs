@@ -58,7 +58,7 @@ namespace Survival.Tests
 			}
 		}
 
-		private static GameScene PastTheTutorialsStep20()
+		internal static GameScene PastTheTutorialsStep20()
 		{
 			string folder;
 			using (var first = new GameScene())

@@ -75,10 +75,9 @@ namespace Survival.Tests
 		[Fact]
 		public void AFloatingItemPassesWithinTheHooksReachAndATapOnItsMarkerCatchesIt()
 		{
-			using (var game = new GameScene())
+			// A returning player past the tutorial: no staged tutorial box lies in the hook's way.
+			using (var game = MapTests.PastTheTutorialsStep20())
 			{
-				game.Frames(1);
-				game.Container.Resolve<TutorialManager>().SetDone();
 				var markers = game.Container.Resolve<HudMarkerManager>();
 				var player = game.Container.Resolve<Movement>().Position;
 				for (var i = 0; i < 60 * 11 && !markers.Markers.Any(m => m.NewRomb == "icon_hook"); i++)
@@ -92,7 +91,8 @@ namespace Survival.Tests
 
 				TapTests.TapIcon(game, m => m == marker);
 				game.Frames(60 * 5);
-				Assert.False(item.gameObject.activeSelf);
+				// The caught item goes back to the spawner's pool (and may float again): its marker is gone.
+				Assert.DoesNotContain(marker, markers.Markers);
 				Assert.True(inventory.Count("Plank") + inventory.Count("Thatch") + inventory.Count("Plastic") > had);
 			}
 		}
