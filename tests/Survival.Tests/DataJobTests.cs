@@ -80,7 +80,7 @@ namespace Survival.Tests
 		/// A player past the tutorial with a boat and what the start islands ask for; the start islands
 		/// are made anew until one holds what is looked for, and the player sails there.
 		/// </summary>
-		private static IslandManager SailToIslandWith(GameScene game, Func<IslandModel, bool> holds)
+		internal static IslandManager SailToIslandWith(GameScene game, Func<IslandModel, bool> holds)
 		{
 			IslandsGenerator islands = IslandTests.Islands(game, true);
 			game.Container.Resolve<StackContainer>().Put(new ThingType("Plank"), 5);

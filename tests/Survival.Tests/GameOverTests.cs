@@ -1,10 +1,15 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using Acme.Cloud.DataService.Interfaces;
+using Acme.Gui;
 using Containers.Controllers;
+using DefaultNamespace.Survival.Islands.View.Windows.View;
 using Dublons;
 using Survival.GameOver;
 using Survival.Models;
+using Survival.Views;
+using Survival.Views.UIPanels;
 using Survival.Views.UIView;
 using Survival.Windows;
 using Survival.Widgets.UI.Button;
@@ -126,6 +131,51 @@ namespace Survival.Tests
 				Assert.Equal(0, stack.Count("Rope"));
 				Assert.Equal(5, stack.Count("Plank"));
 				Assert.Equal(100, game.Container.Resolve<DublonsManager>().GetDublons());
+			}
+		}
+
+		[Fact]
+		public void AfterAnIslandTripsReturnInterstitialADeathLeavesNoHudOfTheGameBehind()
+		{
+			var exceptions = new List<string>();
+			Application.LogCallback log = (text, trace, type) =>
+			{
+				if (type == LogType.Exception)
+					exceptions.Add(text);
+			};
+			Application.logMessageReceived += log;
+			try
+			{
+				using (var game = new GameScene())
+				{
+					DataJobTests.SailToIslandWith(game, m => true);
+					TapTests.TapIcon(game, m => m.SupportUid == "ReturnRaft");
+					GameScene.Tap(game.Container.Resolve<UIBackToRaftPopup>(), "_ok");
+					game.Frames(90);
+
+					// Past the tutorial's 20th step, from which the map button works.
+					game.Container.Resolve<IDataService>().SetInt("Tutorial.Await.Index", 20);
+					StatisticsWindowView statistics = Die(game);
+					game.Frames(10);
+					Assert.Empty(Object.FindObjectsOfType<UIHudController>());
+					Assert.Empty(exceptions);
+
+					// Respawned for coins, the player goes to the map and back: one HUD.
+					Tap(Part<UISimpleButton>(Respawn(game, statistics), "_respawnByDublon"));
+					game.Frames(3);
+					GameScene.Tap(game.Container.Resolve<UIHudControlsPanel>(), "_mapButton");
+					game.Frames(2);
+					Assert.Equal("Map", SceneManager.GetActiveScene().name);
+					Input.ReleaseKey(KeyCode.Escape);
+					game.Frames(3);
+					Assert.Equal("Game", SceneManager.GetActiveScene().name);
+					Assert.Single(Object.FindObjectsOfType<UIHudController>());
+					Assert.Empty(exceptions);
+				}
+			}
+			finally
+			{
+				Application.logMessageReceived -= log;
 			}
 		}
 	}

@@ -81,8 +81,10 @@ namespace UnityEngine
 			if (IsNull(target))
 				return;
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
-			if (go != null)
-				go.transform.root.gameObject._scene = SceneManagement.SceneManager.DontDestroyScene;
+			if (go != null && go.transform.parent == null)
+				go._scene = SceneManagement.SceneManager.DontDestroyScene;
+			else if (go != null)
+				Debug.LogWarning("DontDestroyOnLoad only works for root GameObjects or components on root GameObjects.");
 		}
 
 		public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
