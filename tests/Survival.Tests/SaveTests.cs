@@ -113,6 +113,24 @@ namespace Survival.Tests
 		}
 
 		[Fact]
+		public void ARenameIsKeptWhenTheAppIsPausedAndThenKilled()
+		{
+			string folder;
+			using (var game = new GameScene())
+			{
+				folder = game.SaveFolder;
+				Tap(game.Container.Resolve<UIHudControlsPanel>(), "_backpackButton");
+				Tap(game.Container.Resolve<UIInventoryInfoPanelNEW>(), "_change");
+				var popup = game.Container.Resolve<ChangeNamePopup>();
+				popup.transform.Find("_name").GetComponent<InputField>().text = "Robinson";
+				Tap(popup, "_accept");
+				Engine.Pause(true);
+			}
+			using (var game = new GameScene(folder))
+				Assert.Equal("Robinson", game.Container.Resolve<UIHudStatusBar>().transform.Find("_name").GetComponent<Text>().text);
+		}
+
+		[Fact]
 		public void AShortCookHoldsItsProcessSlotOnlyWhileItCooks()
 		{
 			using (var game = new GameScene())

@@ -62,7 +62,7 @@ namespace Installers
 {
 	/// <summary>
 	/// The Game scene's main installer. OnQuit is fired when the application quits (the save
-	/// listens to it).
+	/// listens to it), Pause when it is sent to the background and brought back.
 	/// </summary>
 	public class SurvivalInstaller : MonoInstaller, IInitializable
 	{
@@ -454,6 +454,11 @@ namespace Installers
 		{
 			if (OnQuit != null)
 				OnQuit();
+		}
+
+		private void OnApplicationPause(bool pause)
+		{
+			Container.Resolve<Pause>().Fire(pause);
 		}
 
 		private void OnDestroy()

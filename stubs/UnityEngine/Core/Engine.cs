@@ -1,6 +1,6 @@
 // Host-facing driver of the engine stand-in (not in Unity): runs one player-loop frame at a time, makes prefab
 // assets, ScriptableObject assets and scene objects (with their serialized references filled by placeholders),
-// holds the scene table and resets everything between tests.
+// holds the scene table, sends the app's pause and resets everything between tests.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,6 +11,7 @@ namespace UnityEngine
 	public static partial class Engine
 	{
 		private static readonly Dictionary<Type, ScriptableObject> _assets = new Dictionary<Type, ScriptableObject>();
+		private static bool? _pause;
 
 		/// <summary>Where ScriptableObject assets are read from, as `TypeName.json`.</summary>
 		public static string AssetsFolder { get; set; } = Path.Combine(AppContext.BaseDirectory, "Assets");
@@ -42,6 +43,9 @@ namespace UnityEngine
 			StepCoroutines(true, false);
 			RunDestroys();
 			SceneManager.RunPendingLoad();
+			if (_pause.HasValue)
+				SendAll("OnApplicationPause", _pause.Value, true);
+			_pause = null;
 			Time.time += Time.deltaTime;
 			Time.unscaledTime += deltaTime;
 		}
@@ -150,15 +154,30 @@ namespace UnityEngine
 				JsonUtility.FromJsonOverwrite(File.ReadAllText(path), target);
 		}
 
+		/// <summary>The app sent to the background (true) or brought back (false), as Unity reports it: the frame
+		/// where it is seen ends with OnApplicationPause to the scene's behaviours; a pause gets one more frame.</summary>
+		public static void Pause(bool paused)
+		{
+			_pause = paused;
+			Frame();
+			if (paused)
+				Frame();
+		}
+
 		internal static void Quit()
+		{
+			SendAll("OnApplicationQuit", null, false);
+			foreach (ScriptableObject so in _scriptables.ToArray())
+				Message(so, "OnApplicationQuit", null, false);
+			QuitRequested = true;
+		}
+
+		private static void SendAll(string message, object value, bool hasValue)
 		{
 			foreach (GameObject go in LiveGameObjects())
 				foreach (Component c in go._components.ToArray())
 					if (c is MonoBehaviour && !c._destroyed)
-						Message(c, "OnApplicationQuit", null, false);
-			foreach (ScriptableObject so in _scriptables.ToArray())
-				Message(so, "OnApplicationQuit", null, false);
-			QuitRequested = true;
+						Message(c, message, value, hasValue);
 		}
 	}
 }
