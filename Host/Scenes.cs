@@ -6,12 +6,15 @@ using Dublons;
 using Installers;
 using Survival.Components;
 using Survival.Controllers;
+using Survival.Controllers.Processes.Windows.BuyMore;
+using Survival.Controllers.Windows;
 using Survival.Components.Tags;
 using Survival.Drawers;
 using Survival.GameOver;
 using Survival.Views;
 using Survival.Views.UIView;
 using Survival.Widgets;
+using Survival.Widgets.UI.Button;
 using Survival.Widgets.UI.Controll;
 using UnityEngine;
 using UnityEngine.UI;
@@ -178,20 +181,41 @@ namespace Host
 			}
 
 			// The island trip's fade is an animated image (its times and the boat's speed are set here);
-			// the map's reward window has a cell for each of an event's three rewards.
+			// the map's reward window has a cell for each of an event's three rewards, the coin chest's
+			// window a close button, the window buying more process slots a button for each offer, and the
+			// process slot windows' cancel button a label.
 			var shading = Field<Component>(prefabs, "_shading");
 			shading.gameObject.AddComponent<Image>();
 			shading.gameObject.AddComponent<Animator>();
 			JsonUtility.FromJsonOverwrite("{\"_timeToCreateBoat\":1,\"_timeToEnd\":2}", shading);
 			JsonUtility.FromJsonOverwrite("{\"Speed\":30}", Field<Component>(prefabs, "_boat"));
-			var reward = Field<Component>(prefabs, "_rewardView");
-			var cells = new UIIslandRewardCell[3];
-			for (var i = 0; i < cells.Length; i++)
+			Parts<UIIslandRewardCell>(Field<Component>(prefabs, "_rewardView"), "_rewards", 3);
+			Parts<UISimpleButton>(Field<Component>(prefabs, "_dublonChestOpen"), "_close", 1);
+			Parts<BuyMoreButton>(Field<Component>(prefabs, "_buyMoreView"), "_buttons", Field<ProcessesSettings>(survival, "_processes").GetCosts().Length);
+			foreach (var slots in new[] { "_needMoreProcesses", "_needMoreProcesses2" })
 			{
-				cells[i] = Engine.Prefab<UIIslandRewardCell>();
-				cells[i].transform.SetParent(reward.transform, false);
+				var cancel = Field<Component>(Field<Component>(prefabs, slots), "_cancel");
+				if (cancel.GetComponentInChildren<Text>() == null)
+					Engine.Prefab<Text>().transform.SetParent(cancel.transform, false);
 			}
-			FieldInfo(reward, "_rewards").SetValue(reward, cells);
+		}
+
+		/// <summary>
+		/// A view's array of parts, each a child named after the array (once: the prefabs asset is kept
+		/// through scene loads).
+		/// </summary>
+		private static void Parts<T>(Component view, string name, int count) where T : Component
+		{
+			if (Field<T[]>(view, name).Length > 0)
+				return;
+			var parts = new T[count];
+			for (var i = 0; i < parts.Length; i++)
+			{
+				parts[i] = Engine.Prefab<T>();
+				parts[i].name = name;
+				parts[i].transform.SetParent(view.transform, false);
+			}
+			Set(view, name, parts);
 		}
 
 		private static void Set(object owner, string name, object value)

@@ -100,7 +100,7 @@ namespace Survival.Tests
 		}
 
 		[Fact]
-		public void AnIslandsCoinChestGivesItsCoinsForAVideo()
+		public void AnIslandsCoinChestIsLeftByItsCloseButtonAndGivesItsCoinsForAVideo()
 		{
 			using (var game = new GameScene())
 			{
@@ -112,6 +112,13 @@ namespace Survival.Tests
 
 				TapTests.TapIcon(game, m => m.Uid == chest.gameObject.GetInstanceID().ToString());
 				var window = game.Container.Resolve<UIDublonChestOpenView>();
+				Assert.True(window.gameObject.activeInHierarchy);
+				Tap(window, "_close");
+				game.Frames(2);
+				Assert.False(window.gameObject.activeInHierarchy);
+				Assert.Equal(coins, game.Container.Resolve<DublonsManager>().GetDublons());
+
+				TapTests.TapIcon(game, m => m.Uid == chest.gameObject.GetInstanceID().ToString());
 				Assert.True(window.gameObject.activeInHierarchy);
 				Tap(window, "_video");
 				game.Frames(2);

@@ -5,13 +5,17 @@ using Containers.Controllers;
 using Dublons;
 using Dublons.Signals;
 using Survival.Controllers;
+using Survival.Controllers.Processes.Windows.BuyMore;
+using Survival.Controllers.Windows.NeedMore;
 using Survival.Models;
+using Survival.Views.Panels;
 using Survival.Views.UIView;
 using Survival.Windows;
 using Things.Models;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Survival.Tests.GameScene;
 
 namespace Survival.Tests
 {
@@ -139,7 +143,12 @@ namespace Survival.Tests
 				var processes = game.Container.Resolve<ProcessesManager>();
 				Assert.Equal(3, processes.GetMax());
 
-				processes.BuyProcess(1);
+				// The status bar's slots button, the offer to buy more, and the second offer's button.
+				Tap(game.Container.Resolve<UIHudStatusBar>(), "_processesButton");
+				Tap(game.Container.Resolve<NeedMoreProcessesView>(), "_ok");
+				var offers = game.Container.Resolve<BuyMoreView>();
+				offers.GetComponentsInChildren<BuyMoreButton>()[1].GetComponent<Button>().onClick.Invoke();
+				Assert.False(offers.gameObject.activeSelf);
 
 				Assert.Equal(4, processes.GetMax());
 				Assert.Equal(80, game.Container.Resolve<DublonsManager>().GetDublons());
