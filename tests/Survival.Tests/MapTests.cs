@@ -82,6 +82,30 @@ namespace Survival.Tests
 		}
 
 		[Fact]
+		public void TheBackKeyOnTheMapOffersToQuitAndCancelStaysOnTheMap()
+		{
+			using (var game = PastTheTutorialsStep20())
+			{
+				Map(game);
+				var exit = game.Container.Resolve<UIExitFromGameView>();
+				Input.ReleaseKey(KeyCode.Escape);
+				game.Frames(2);
+				Assert.True(exit.gameObject.activeSelf);
+
+				Tap(exit, "_cancel");
+				game.Frames(2);
+				Assert.False(exit.gameObject.activeSelf);
+				Assert.Equal("Map", SceneManager.GetActiveScene().name);
+
+				Input.ReleaseKey(KeyCode.Escape);
+				game.Frames(2);
+				Assert.True(exit.gameObject.activeSelf);
+				Tap(exit, "_ok");
+				Assert.True(Engine.QuitRequested);
+			}
+		}
+
+		[Fact]
 		public void AJourneyFromTheGameIsPaidSpedUpAndBringsItsRewardBack()
 		{
 			using (var game = PastTheTutorialsStep20())
@@ -109,8 +133,8 @@ namespace Survival.Tests
 				Tap(reward, "_take");
 				Assert.False(events.IsEventStarted());
 
-				// The back key on the map goes back to the game, the reward in the backpack.
-				Input.ReleaseKey(KeyCode.Escape);
+				// The boat's pin on the map goes back to the game, the reward in the backpack.
+				Tap(game.Container.ResolveId<LocationView>("BoatIsland"), "_button");
 				game.Frames(3);
 				Assert.Equal("Game", SceneManager.GetActiveScene().name);
 				var inventory = game.Container.Resolve<StackContainer>();

@@ -12,7 +12,8 @@ namespace Installers
 	/// <summary>
 	/// The Map scene's own part, next to the installers every scene shares: its scene views (the
 	/// event card, the boat island's pin, the panning map and its focus point), the locations, the
-	/// event panel and reward window, the islands panel, the panning and the update announcement.
+	/// event panel and reward window, the islands panel, the panning, the update announcement and the
+	/// exit prompt.
 	/// When the scene starts, the boat's pin and the card of the current journey go on the interface.
 	/// </summary>
 	public class MapInstaller : MonoInstaller, IInitializable
@@ -39,6 +40,7 @@ namespace Installers
 			Container.Bind<AnnounceManager.Transitions>().AsSingle();
 			Container.Bind<AnnounceManager>().AsSingle();
 			Container.Bind<UpdatesAnnounceManager>().AsSingle();
+			Container.Bind<ExitFromGameManagerForMap>().AsSingle();
 			Container.Bind<IInitializable>().FromInstance(this);
 		}
 

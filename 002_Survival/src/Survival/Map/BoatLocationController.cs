@@ -3,6 +3,7 @@ using Acme.Gui.Controllers;
 using Acme.Gui.Interfaces;
 using Acme.Gui.Signals;
 using Dublons.Signals;
+using LoadLevelManager;
 using Survival.Controllers;
 using Survival.Map;
 using Survival.Windows.Panels;
@@ -23,13 +24,15 @@ namespace Survival.Map
     {
         
         private readonly LocationView _view;
+        private readonly LevelManager _levelManager;
 
         /// <summary>
         /// The binding id must match the Uid below, "BoatIsland".
         /// </summary>
-        public BoatLocationController([Inject(Id = "BoatIsland")] LocationView view)
+        public BoatLocationController([Inject(Id = "BoatIsland")] LocationView view, LevelManager levelManager)
         {
             _view = view;
+            _levelManager = levelManager;
         }
      
         public String Uid => "BoatIsland";
@@ -67,9 +70,12 @@ namespace Survival.Map
 
 
 
+        /// <summary>
+        /// The player's boat: back to the game.
+        /// </summary>
         public void OnButton()
         {
-            
+            _levelManager.LoadScene("Game");
         }
         
         

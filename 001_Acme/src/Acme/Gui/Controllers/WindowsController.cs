@@ -66,6 +66,9 @@ namespace Acme.Gui.Controllers
 
 		public void Tick()
 		{
+			// A window on top that hid itself (the map's exit prompt) is closed: the one below comes back.
+			if (_stack.Count > 1 && !Top.Window.View.gameObject.activeSelf)
+				CloseTop();
 			// The device back key runs the close hook of the window on top in the frame after its release,
 			// so the HUD, which offers to exit on a release when it is alone, lets that release pass.
 			if (_back && _stack.Count > 1)

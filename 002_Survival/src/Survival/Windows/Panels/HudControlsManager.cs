@@ -50,6 +50,7 @@ namespace Survival.Windows.Panels
             public readonly OpenSignal<CraftingManager, string> Crafting;
             public readonly OpenSignal<BackpackManager, string> Backpack;
             public readonly OpenSignal<ExitFromGameManager> ExitFromGame;
+            public readonly OpenSignal<ExitFromGameManagerForMap> ExitFromMap;
             public readonly OpenSignal<BackToRaftPopupManager> BackToRaft;
 
             public Transitions(WindowsController window)
@@ -58,6 +59,7 @@ namespace Survival.Windows.Panels
                 Crafting = window.Window<CraftingManager, string>();
                 Backpack = window.Window<BackpackManager, string>();
                 ExitFromGame = window.Window<ExitFromGameManager>();
+                ExitFromMap = window.Window<ExitFromGameManagerForMap>();
                 BackToRaft = window.Window<BackToRaftPopupManager>();
             }
         }
@@ -599,10 +601,10 @@ namespace Survival.Windows.Panels
             if (_state != ScreenState.None) 
                 return;
             
-            // On the map the back key goes back to the game.
+            // The map has its own exit prompt (the boat's pin goes back to the game).
             if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Map")
             {
-                _levelManager.LoadScene("Game");
+                _transitions.ExitFromMap.Fire();
                 return;
             }
 
