@@ -7,6 +7,7 @@ using Containers.Controllers;
 using DefaultNamespace.Survival.Islands.View.Windows.View;
 using Dublons;
 using Survival.GameOver;
+using Survival.Map;
 using Survival.Models;
 using Survival.Views;
 using Survival.Views.UIPanels;
@@ -166,7 +167,7 @@ namespace Survival.Tests
 					GameScene.Tap(game.Container.Resolve<UIHudControlsPanel>(), "_mapButton");
 					game.Frames(2);
 					Assert.Equal("Map", SceneManager.GetActiveScene().name);
-					Input.ReleaseKey(KeyCode.Escape);
+					GameScene.Tap(game.Container.ResolveId<LocationView>("BoatIsland"), "_button");
 					game.Frames(3);
 					Assert.Equal("Game", SceneManager.GetActiveScene().name);
 					Assert.Single(Object.FindObjectsOfType<UIHudController>());
