@@ -266,21 +266,18 @@ namespace Survival.Tests
 		}
 
 		[Fact]
-		public void TheThirdAxeBlowDismantlesARaftPieceForHalfItsRecipe()
+		public void TheCraftedAxesThirdBlowDismantlesARaftPieceForHalfItsRecipe()
 		{
 			using (var game = new GameScene())
 			{
 				var controls = Controls(game);
-				Select(game, "Axe", 1);
+				DataJobTests.Craft(game, "Axe");
 				var inventory = game.Container.Resolve<StackContainer>();
 				var planks = inventory.Count("Plank");
 				var thatch = inventory.Count("Thatch");
 				var pieces = Object.FindObjectsOfType<ConstructionInstance>().Length;
-				game.Container.Resolve<Movement>().SetPosition(new Vector3(1f, 0f, 1f));
-				game.Container.Resolve<Movement>().LookAt(new Vector3(0f, 0f, 0f));
-				game.Frames(1);
 
-				Press(game, controls, 0);
+				DataJobTests.UseFromBelt(game, "Axe", new Vector3(1f, 0f, 1f), new Vector3(0f, 0f, 0f));
 				Press(game, controls, 0);
 				Assert.Equal(pieces, Object.FindObjectsOfType<ConstructionInstance>().Length);
 				Press(game, controls, 0);
