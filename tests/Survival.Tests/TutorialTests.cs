@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Acme.AbTest;
+using Containers.Controllers;
 using DefaultNamespace.Markers;
 using DefaultNamespace.Survival.Islands.View.Windows.View;
 using Quests;
@@ -14,6 +15,7 @@ using Survival.Views.UIPanels;
 using Survival.Views.UIView;
 using Survival.Widgets;
 using Survival.Widgets.UI.Controll;
+using Things.Models;
 using Tutorial;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -32,6 +34,15 @@ namespace Survival.Tests
 				game.Frames(1);
 			Assert.Contains(quest, started);
 			game.Frames(60);
+		}
+
+		/// <summary>The recipe crafted through the HUD, paid for by what the player holds (the start kit and the staged box).</summary>
+		private static void Craft(GameScene game, string uid)
+		{
+			var inventory = game.Container.Resolve<StackContainer>();
+			foreach (var ingredient in game.Container.Resolve<Items>().Recipes.Single(r => r.Uid == uid).Consume)
+				Assert.True(inventory.Count(ingredient.Thing.Uid) >= ingredient.Amount, uid + ": " + ingredient.Thing.Uid);
+			DataJobTests.Craft(game, uid);
 		}
 
 		/// <summary>A loot's icon opens it (a locked chest is broken open by a video) and all is taken.</summary>
@@ -171,7 +182,7 @@ namespace Survival.Tests
 		}
 
 		[Fact]
-		public void AReturningPlayerResumesTheQuestChainWithoutTheOverlay()
+		public void AReturningPlayerResumesTheQuestChainWithoutTheOverlayAndARespawnDoesNotStartADoneStepAgain()
 		{
 			string folder;
 			using (var game = new GameScene())
@@ -191,6 +202,23 @@ namespace Survival.Tests
 				Assert.False(UITutorialView.IsStart);
 				Assert.Equal(new[] { "Tutorial01" }, started);
 				Assert.Contains(Object.FindObjectsOfType<PickableComponent>(), p => p.Uid == "TutorialBox" && p.gameObject.activeInHierarchy);
+
+				// The box picked up, the next step starts; the player dies and pays the respawn with coins.
+				// The respawn resumes the step four seconds in, and he builds its floor piece before that:
+				// the step stays done and the chain goes on.
+				game.Frames(60);
+				ActionTests.Press(game, ActionTests.Controls(game), 1);
+				Next(game, started, "Tutorial02");
+				GameScene.Tap(GameOverTests.Respawn(game, GameOverTests.Die(game)), "_respawnByDublon");
+				game.Frames(3);
+				started.Clear();
+				game.Container.Resolve<QuestSignals>().Awake.Listen(started.Add);
+				Craft(game, "ThatchFoundation");
+				DataJobTests.UseFromBelt(game, "ThatchFoundation", Vector3.zero, new Vector3(-1f, 0f, 0f));
+				Next(game, started, "Tutorial03");
+				game.Frames(120);
+				Assert.Equal(new[] { "Tutorial03" }, started);
+				Assert.DoesNotContain(game.Container.Resolve<QuestManager>().Started, q => q.Uid == "Tutorial02");
 			}
 		}
 	}

@@ -233,8 +233,9 @@ namespace Quests
             // in Load.
             _service.SetInt("Tutorial.Await.Index", index);
 
-            // Only the newest tween is kept in _delayCall, so Dispose kills only the most recent
-            // pending start.
+            // A start still waiting is killed: the chain has moved on from it (a resumed quest done
+            // within its 4 seconds would be started again), so one start waits and Dispose kills it.
+            if (_delayCall != null) _delayCall.Kill();
             _delayCall = DOVirtual.DelayedCall(4f, () =>
                 {
                     Debug.Log("Start quest!");
