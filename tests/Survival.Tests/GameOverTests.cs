@@ -76,12 +76,12 @@ namespace Survival.Tests
 				game.Frames(1);
 				CloseBoxes(game, 0);
 
-				// The backpack starts again (Plank 5, Thatch 5) with the free box (Plank or Thatch 3) and
-				// the video's spear; the Rope is lost.
+				// The backpack starts again (Plank 13, Thatch 4, Rope 3) with the free box (Plank or Thatch 3)
+				// and the video's spear; the Rope beyond is lost.
 				var stack = game.Container.Resolve<StackContainer>();
-				Assert.Equal(13, stack.Count("Plank") + stack.Count("Thatch"));
+				Assert.Equal(13 + 4 + 3, stack.Count("Plank") + stack.Count("Thatch"));
 				Assert.Equal(1, stack.Count("WoodenSpear"));
-				Assert.Equal(0, stack.Count("Rope"));
+				Assert.Equal(3, stack.Count("Rope"));
 				Assert.Equal(100, game.Container.Resolve<List<Status>>().First(x => x.Uid == "Health").Value);
 			}
 		}
@@ -97,7 +97,7 @@ namespace Survival.Tests
 				game.Frames(2);
 				Assert.Equal("Game", SceneManager.GetActiveScene().name);
 				game.Frames(1);
-				Assert.Equal(7, game.Container.Resolve<StackContainer>().Count("Rope"));
+				Assert.Equal(3 + 7, game.Container.Resolve<StackContainer>().Count("Rope"));
 				var coins = game.Container.Resolve<DublonsManager>();
 				Assert.Equal(75, coins.GetDublons());
 
@@ -123,8 +123,8 @@ namespace Survival.Tests
 				CloseBoxes(game, -1);
 
 				var stack = game.Container.Resolve<StackContainer>();
-				Assert.Equal(0, stack.Count("Rope"));
-				Assert.Equal(5, stack.Count("Plank"));
+				Assert.Equal(3, stack.Count("Rope"));
+				Assert.Equal(13, stack.Count("Plank"));
 				Assert.Equal(100, game.Container.Resolve<DublonsManager>().GetDublons());
 			}
 		}

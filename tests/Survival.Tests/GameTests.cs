@@ -82,7 +82,7 @@ namespace Survival.Tests
 				game.Frames(1);
 				Assert.False(game.Container.Resolve<PlayerManager>().IsNewPlayer);
 				Assert.True(game.Container.Resolve<Survival.Views.HudPanelView>().gameObject.activeSelf);
-				Assert.Equal(7, game.Container.Resolve<StackContainer>().Count("Rope"));
+				Assert.Equal(3 + 7, game.Container.Resolve<StackContainer>().Count("Rope"));
 				Assert.Equal(40, game.Container.Resolve<System.Collections.Generic.List<Status>>().First(x => x.Uid == "Hunger").Value);
 			}
 		}
@@ -105,7 +105,7 @@ namespace Survival.Tests
 
 			using (var game = new GameScene(folder))
 			{
-				Assert.Equal(5, game.Container.Resolve<StackContainer>().Count("Rope"));
+				Assert.Equal(3 + 5, game.Container.Resolve<StackContainer>().Count("Rope"));
 				Assert.InRange(game.Container.Resolve<Observer.ObserverManager>().GetObserver<float>("WorldTime").Value, 16f, 17f);
 			}
 		}

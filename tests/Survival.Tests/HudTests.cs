@@ -134,7 +134,7 @@ namespace Survival.Tests
 			{
 				game.Container.Resolve<AddItem>().Fire("Rope", 2);
 
-				Assert.Equal(2, game.Container.Resolve<StackContainer>().Count("Rope"));
+				Assert.Equal(3 + 2, game.Container.Resolve<StackContainer>().Count("Rope"));
 				var console = game.Container.Resolve<UIConsoleView>();
 				Assert.Equal("Gained Rope x2", console.transform.Find("_text").GetComponent<Text>().text);
 				Assert.True(console.transform.Find("_line").gameObject.activeSelf);

@@ -186,6 +186,8 @@ namespace Survival.Tests
 			{
 				IslandManager island = Islands(game, true).IslandManagers[2];
 				Assert.Equal("1.3", island.GetModel().Index.GetUid());
+				// Two of the start kit's three ropes go into a fishing rod.
+				DataJobTests.Craft(game, "Fishingrod");
 
 				TapIcon(game, island);
 				var conditions = game.Container.Resolve<IslandConditionsView>();

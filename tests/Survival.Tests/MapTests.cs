@@ -114,8 +114,8 @@ namespace Survival.Tests
 				game.Frames(3);
 				Assert.Equal("Game", SceneManager.GetActiveScene().name);
 				var inventory = game.Container.Resolve<StackContainer>();
-				Assert.InRange(inventory.Count("Rope"), 1, 3);
-				Assert.InRange(inventory.Count("Plank"), 6, 8);
+				Assert.InRange(inventory.Count("Rope"), 3 + 1, 3 + 3);
+				Assert.InRange(inventory.Count("Plank"), 13 + 1, 13 + 3);
 
 				// The next journey costs 40: 39 coins start nothing and the bank is offered.
 				Assert.True(game.Container.Resolve<DublonsManager>().Buy(41));

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Acme.AbTest;
 using Containers.Controllers;
@@ -59,14 +61,18 @@ namespace Survival.Tests
 			game.Frames(1);
 		}
 
-		[Fact]
-		public void ANewGameRunsTheTutorialToItsEndOnce()
+		[Theory]
+		[InlineData(0)]
+		[InlineData(1)]
+		public void ANewGameRunsTheTutorialToItsEndOnceOnTheStartKitInEitherGroup(int group)
 		{
-			string folder;
+			// The A/B test's group, which the first start draws, is drawn beforehand.
+			string folder = Path.Combine(Path.GetTempPath(), "survival-tests", Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(folder);
+			File.WriteAllText(Path.Combine(folder, "PlayerPrefs.json"), "{ \"AbTest.Group\": " + group + " }");
 			string next;
-			using (var game = new GameScene())
+			using (var game = new GameScene(folder))
 			{
-				folder = game.SaveFolder;
 				var hints = new List<string>();
 				game.Container.Resolve<ShowTextMessage>().Listen((key, onClose) => hints.Add(key));
 				var started = new List<string>();
@@ -87,20 +93,19 @@ namespace Survival.Tests
 				Assert.False(UITutorialView.IsStart);
 
 				// The quests, through the HUD alone. The box staged at the player's feet, which he is
-				// turned to, is picked up with the action button. What a recipe needs beyond the box
-				// and the start's backpack is put in the backpack by Craft (nothing floats by during
-				// the tutorial for the hook to bring in).
+				// turned to, is picked up with the action button. The box and the start's backpack pay
+				// for every recipe (nothing floats by during the tutorial for the hook to bring in).
 				Next(game, started, "Tutorial01");
 				ActionTests.Press(game, controls, 1);
 				Next(game, started, "Tutorial02");
-				DataJobTests.Craft(game, "ThatchFoundation");
+				Craft(game, "ThatchFoundation");
 				DataJobTests.UseFromBelt(game, "ThatchFoundation", Vector3.zero, new Vector3(-1f, 0f, 0f));
 				Next(game, started, "Tutorial03");
-				DataJobTests.Craft(game, "WoodenSpear");
+				Craft(game, "WoodenSpear");
 				Next(game, started, "Tutorial04");
-				DataJobTests.Craft(game, "Fishingrod");
+				Craft(game, "Fishingrod");
 				Next(game, started, "Tutorial05");
-				DataJobTests.Craft(game, "Campfire");
+				Craft(game, "Campfire");
 				DataJobTests.UseFromBelt(game, "Campfire", new Vector3(1f, 0f, 0f), new Vector3(2f, 0f, 0f));
 				// The campfire opened by its icon; a fish (put in the backpack) is cooked.
 				Next(game, started, "Tutorial06");
@@ -108,15 +113,16 @@ namespace Survival.Tests
 				SaveTests.Cook(game, game.Container.Resolve<UIManufacturePanel>(), 1);
 				GameScene.Tap(game.Container.Resolve<UIBackpackView>(), "_close");
 				Next(game, started, "Tutorial07");
-				DataJobTests.Craft(game, "RainCatcher");
+				Craft(game, "RainCatcher");
 
 				// The A/B test's group 0 builds the boat and plays the island quests before the tutorial's
 				// end, group 1 does not.
-				var islands = game.Container.Resolve<AbTestManager>().Group == 0;
+				Assert.Equal(group, game.Container.Resolve<AbTestManager>().Group);
+				var islands = group == 0;
 				if (islands)
 				{
 					Next(game, started, "Tutorial33");
-					DataJobTests.Craft(game, "Boat");
+					Craft(game, "Boat");
 					DataJobTests.UseFromBelt(game, "Boat", new Vector3(1f, 0f, 2f), new Vector3(1f, 0f, 3f));
 					Next(game, started, "Tutorial35_NewIsland");
 					TapTests.TapIcon(game, m => m.Uid == "Tutorialisland");
