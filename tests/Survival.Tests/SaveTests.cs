@@ -49,14 +49,14 @@ namespace Survival.Tests
 			return game.Container.Resolve<UIManufacturePanel>();
 		}
 
-		/// <summary>The recipe is picked and the fish dragged from the backpack onto the input; the cook starts.</summary>
-		internal static StationInstance Cook(GameScene game, UIManufacturePanel panel, int fish)
+		/// <summary>The recipe is picked and the fish (or the thing given) dragged from the backpack onto the input; the cook starts.</summary>
+		internal static StationInstance Cook(GameScene game, UIManufacturePanel panel, int fish, string thing = "FishFresh")
 		{
 			panel.transform.Find("_recipesWindow").GetComponentInChildren<UIRecipeSlot>().OnPointerClick(null);
 			StationInstance station = game.Container.Resolve<StationManager>().Current;
 			IStorage backpack = game.Container.ResolveId<IStorage>("backpack");
 			var index = System.Array.FindIndex(backpack.Cells, c => c.IsEmpty());
-			game.Container.Resolve<ContainersFactory>().Cell(backpack).Put(index, new ThingType("FishFresh"), fish);
+			game.Container.Resolve<ContainersFactory>().Cell(backpack).Put(index, new ThingType(thing), fish);
 			var selection = game.Container.Resolve<SelectionManager>();
 			selection.OnClick(index, backpack);
 			selection.OnDrag(0, station.StorageInput);

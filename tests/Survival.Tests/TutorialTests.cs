@@ -10,6 +10,7 @@ using Quests;
 using Quests.Signals;
 using Survival.Components;
 using Survival.Controllers;
+using Survival.Models;
 using Survival.Signals;
 using Survival.Views;
 using Survival.Views.Panels;
@@ -45,6 +46,13 @@ namespace Survival.Tests
 			foreach (var ingredient in game.Container.Resolve<Items>().Recipes.Single(r => r.Uid == uid).Consume)
 				Assert.True(inventory.Count(ingredient.Thing.Uid) >= ingredient.Amount, uid + ": " + ingredient.Thing.Uid);
 			DataJobTests.Craft(game, uid);
+		}
+
+		/// <summary>Taps the button the view shows as the child of that name.</summary>
+		private static void TapShown(Component view, string button)
+		{
+			Assert.True(view.transform.Find(button).gameObject.activeInHierarchy, button);
+			GameScene.Tap(view, button);
 		}
 
 		/// <summary>A loot's icon opens it (a locked chest is broken open by a video) and all is taken.</summary>
@@ -114,6 +122,21 @@ namespace Survival.Tests
 				GameScene.Tap(game.Container.Resolve<UIBackpackView>(), "_close");
 				Next(game, started, "Tutorial07");
 				Craft(game, "RainCatcher");
+				// The rain catcher, built, fills a cup (loot of the islands' boxes and soldiers, put in the
+				// backpack) for a video, and the thirsty player drinks it.
+				DataJobTests.UseFromBelt(game, "RainCatcher", new Vector3(1f, 0f, 1f), new Vector3(2f, 0f, 1f));
+				TapTests.TapIcon(game, m => m.SupportUid == "RainCatcher1");
+				var catcher = game.Container.Resolve<UIManufacturePanel>();
+				SaveTests.Cook(game, catcher, 1, "Cup");
+				TapShown(catcher, "_speedUp");
+				game.Frames(90);
+				TapShown(catcher, "_collect");
+				GameScene.Tap(game.Container.Resolve<UIBackpackView>(), "_close");
+				var thirst = game.Container.Resolve<List<Status>>().First(x => x.Uid == "Thirst");
+				Assert.InRange(thirst.Value, 70, 99);
+				DataJobTests.UseFromBelt(game, "CupWater", new Vector3(1f, 0f, 1f), new Vector3(1f, 0f, -5f));
+				Assert.Equal(100, thirst.Value);
+				Assert.Equal(1, game.Container.Resolve<StackContainer>().Count("Cup"));
 
 				// The A/B test's group 0 builds the boat and plays the island quests before the tutorial's
 				// end, group 1 does not.
