@@ -1,12 +1,16 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Acme.AbTest;
+using Containers.Controllers;
 using DefaultNamespace.Markers;
 using DefaultNamespace.Survival.Islands.View.Windows.View;
 using Quests;
 using Quests.Signals;
 using Survival.Components;
 using Survival.Controllers;
+using Survival.Models;
 using Survival.Signals;
 using Survival.Views;
 using Survival.Views.Panels;
@@ -14,6 +18,7 @@ using Survival.Views.UIPanels;
 using Survival.Views.UIView;
 using Survival.Widgets;
 using Survival.Widgets.UI.Controll;
+using Things.Models;
 using Tutorial;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -34,6 +39,22 @@ namespace Survival.Tests
 			game.Frames(60);
 		}
 
+		/// <summary>The recipe crafted through the HUD, paid for by what the player holds (the start kit and the staged box).</summary>
+		private static void Craft(GameScene game, string uid)
+		{
+			var inventory = game.Container.Resolve<StackContainer>();
+			foreach (var ingredient in game.Container.Resolve<Items>().Recipes.Single(r => r.Uid == uid).Consume)
+				Assert.True(inventory.Count(ingredient.Thing.Uid) >= ingredient.Amount, uid + ": " + ingredient.Thing.Uid);
+			DataJobTests.Craft(game, uid);
+		}
+
+		/// <summary>Taps the button the view shows as the child of that name.</summary>
+		private static void TapShown(Component view, string button)
+		{
+			Assert.True(view.transform.Find(button).gameObject.activeInHierarchy, button);
+			GameScene.Tap(view, button);
+		}
+
 		/// <summary>A loot's icon opens it (a locked chest is broken open by a video) and all is taken.</summary>
 		private static void Loot(GameScene game, string uid)
 		{
@@ -48,14 +69,18 @@ namespace Survival.Tests
 			game.Frames(1);
 		}
 
-		[Fact]
-		public void ANewGameRunsTheTutorialToItsEndOnce()
+		[Theory]
+		[InlineData(0)]
+		[InlineData(1)]
+		public void ANewGameRunsTheTutorialToItsEndOnceOnTheStartKitInEitherGroup(int group)
 		{
-			string folder;
+			// The A/B test's group, which the first start draws, is drawn beforehand.
+			string folder = Path.Combine(Path.GetTempPath(), "survival-tests", Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(folder);
+			File.WriteAllText(Path.Combine(folder, "PlayerPrefs.json"), "{ \"AbTest.Group\": " + group + " }");
 			string next;
-			using (var game = new GameScene())
+			using (var game = new GameScene(folder))
 			{
-				folder = game.SaveFolder;
 				var hints = new List<string>();
 				game.Container.Resolve<ShowTextMessage>().Listen((key, onClose) => hints.Add(key));
 				var started = new List<string>();
@@ -76,20 +101,19 @@ namespace Survival.Tests
 				Assert.False(UITutorialView.IsStart);
 
 				// The quests, through the HUD alone. The box staged at the player's feet, which he is
-				// turned to, is picked up with the action button. What a recipe needs beyond the box
-				// and the start's backpack is put in the backpack by Craft (nothing floats by during
-				// the tutorial for the hook to bring in).
+				// turned to, is picked up with the action button. The box and the start's backpack pay
+				// for every recipe (nothing floats by during the tutorial for the hook to bring in).
 				Next(game, started, "Tutorial01");
 				ActionTests.Press(game, controls, 1);
 				Next(game, started, "Tutorial02");
-				DataJobTests.Craft(game, "ThatchFoundation");
+				Craft(game, "ThatchFoundation");
 				DataJobTests.UseFromBelt(game, "ThatchFoundation", Vector3.zero, new Vector3(-1f, 0f, 0f));
 				Next(game, started, "Tutorial03");
-				DataJobTests.Craft(game, "WoodenSpear");
+				Craft(game, "WoodenSpear");
 				Next(game, started, "Tutorial04");
-				DataJobTests.Craft(game, "Fishingrod");
+				Craft(game, "Fishingrod");
 				Next(game, started, "Tutorial05");
-				DataJobTests.Craft(game, "Campfire");
+				Craft(game, "Campfire");
 				DataJobTests.UseFromBelt(game, "Campfire", new Vector3(1f, 0f, 0f), new Vector3(2f, 0f, 0f));
 				// The campfire opened by its icon; a fish (put in the backpack) is cooked.
 				Next(game, started, "Tutorial06");
@@ -97,15 +121,31 @@ namespace Survival.Tests
 				SaveTests.Cook(game, game.Container.Resolve<UIManufacturePanel>(), 1);
 				GameScene.Tap(game.Container.Resolve<UIBackpackView>(), "_close");
 				Next(game, started, "Tutorial07");
-				DataJobTests.Craft(game, "RainCatcher");
+				Craft(game, "RainCatcher");
+				// The rain catcher, built, fills a cup (loot of the islands' boxes and soldiers, put in the
+				// backpack) for a video, and the thirsty player drinks it.
+				DataJobTests.UseFromBelt(game, "RainCatcher", new Vector3(1f, 0f, 1f), new Vector3(2f, 0f, 1f));
+				TapTests.TapIcon(game, m => m.SupportUid == "RainCatcher1");
+				var catcher = game.Container.Resolve<UIManufacturePanel>();
+				SaveTests.Cook(game, catcher, 1, "Cup");
+				TapShown(catcher, "_speedUp");
+				game.Frames(90);
+				TapShown(catcher, "_collect");
+				GameScene.Tap(game.Container.Resolve<UIBackpackView>(), "_close");
+				var thirst = game.Container.Resolve<List<Status>>().First(x => x.Uid == "Thirst");
+				Assert.InRange(thirst.Value, 70, 99);
+				DataJobTests.UseFromBelt(game, "CupWater", new Vector3(1f, 0f, 1f), new Vector3(1f, 0f, -5f));
+				Assert.Equal(100, thirst.Value);
+				Assert.Equal(1, game.Container.Resolve<StackContainer>().Count("Cup"));
 
 				// The A/B test's group 0 builds the boat and plays the island quests before the tutorial's
 				// end, group 1 does not.
-				var islands = game.Container.Resolve<AbTestManager>().Group == 0;
+				Assert.Equal(group, game.Container.Resolve<AbTestManager>().Group);
+				var islands = group == 0;
 				if (islands)
 				{
 					Next(game, started, "Tutorial33");
-					DataJobTests.Craft(game, "Boat");
+					Craft(game, "Boat");
 					DataJobTests.UseFromBelt(game, "Boat", new Vector3(1f, 0f, 2f), new Vector3(1f, 0f, 3f));
 					Next(game, started, "Tutorial35_NewIsland");
 					TapTests.TapIcon(game, m => m.Uid == "Tutorialisland");
@@ -171,7 +211,7 @@ namespace Survival.Tests
 		}
 
 		[Fact]
-		public void AReturningPlayerResumesTheQuestChainWithoutTheOverlay()
+		public void AReturningPlayerResumesTheQuestChainWithoutTheOverlayAndARespawnDoesNotStartADoneStepAgain()
 		{
 			string folder;
 			using (var game = new GameScene())
@@ -191,6 +231,23 @@ namespace Survival.Tests
 				Assert.False(UITutorialView.IsStart);
 				Assert.Equal(new[] { "Tutorial01" }, started);
 				Assert.Contains(Object.FindObjectsOfType<PickableComponent>(), p => p.Uid == "TutorialBox" && p.gameObject.activeInHierarchy);
+
+				// The box picked up, the next step starts; the player dies and pays the respawn with coins.
+				// The respawn resumes the step four seconds in, and he builds its floor piece before that:
+				// the step stays done and the chain goes on.
+				game.Frames(60);
+				ActionTests.Press(game, ActionTests.Controls(game), 1);
+				Next(game, started, "Tutorial02");
+				GameScene.Tap(GameOverTests.Respawn(game, GameOverTests.Die(game)), "_respawnByDublon");
+				game.Frames(3);
+				started.Clear();
+				game.Container.Resolve<QuestSignals>().Awake.Listen(started.Add);
+				Craft(game, "ThatchFoundation");
+				DataJobTests.UseFromBelt(game, "ThatchFoundation", Vector3.zero, new Vector3(-1f, 0f, 0f));
+				Next(game, started, "Tutorial03");
+				game.Frames(120);
+				Assert.Equal(new[] { "Tutorial03" }, started);
+				Assert.DoesNotContain(game.Container.Resolve<QuestManager>().Started, q => q.Uid == "Tutorial02");
 			}
 		}
 	}
