@@ -12,6 +12,7 @@ using Survival.Components.Tags;
 using Survival.Drawers;
 using Survival.GameOver;
 using Survival.Views;
+using Survival.Views.Other;
 using Survival.Views.UIView;
 using Survival.Widgets;
 using Survival.Widgets.UI.Button;
@@ -182,8 +183,9 @@ namespace Host
 
 			// The island trip's fade is an animated image (its times and the boat's speed are set here);
 			// the map's reward window has a cell for each of an event's three rewards, the coin chest's
-			// window a close button, the window buying more process slots a button for each offer, and the
-			// process slot windows' cancel button a label.
+			// window a close button, the window buying more process slots a button for each offer, the
+			// character panel a figure that takes the clothes dropped on it, and the process slot windows'
+			// cancel button a label.
 			var shading = Field<Component>(prefabs, "_shading");
 			shading.gameObject.AddComponent<Image>();
 			shading.gameObject.AddComponent<Animator>();
@@ -192,6 +194,9 @@ namespace Host
 			Parts<UIIslandRewardCell>(Field<Component>(prefabs, "_rewardView"), "_rewards", 3);
 			Parts<UISimpleButton>(Field<Component>(prefabs, "_dublonChestOpen"), "_close", 1);
 			Parts<BuyMoreButton>(Field<Component>(prefabs, "_buyMoreView"), "_buttons", Field<ProcessesSettings>(survival, "_processes").GetCosts().Length);
+			var character = Field<Component>(prefabs, "_inventoryInfoNEW");
+			if (character.GetComponentInChildren<ClothDragRelease>(true) == null)
+				new GameObject("Figure", typeof(ClothDragRelease)).transform.SetParent(character.transform, false);
 			foreach (var slots in new[] { "_needMoreProcesses", "_needMoreProcesses2" })
 			{
 				var cancel = Field<Component>(Field<Component>(prefabs, slots), "_cancel");

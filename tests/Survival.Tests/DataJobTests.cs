@@ -48,6 +48,20 @@ namespace Survival.Tests
 		}
 
 		/// <summary>
+		/// The backpack window, opened on the HUD, drags an item of the backpack onto a part of its character panel.
+		/// </summary>
+		internal static void DragFromBackpack(GameScene game, string uid, Func<UIInventoryInfoPanelNEW, GameObject> onto)
+		{
+			IStorage backpack = game.Container.ResolveId<IStorage>("backpack");
+			Tap(game.Container.Resolve<UIHudControlsPanel>(), "_backpackButton");
+			var source = game.Container.Resolve<UIInventoryPanelExtendable>().transform.Find("_inventory").GetComponent<UIDragContainerDisplay>()
+				.Cells[Array.FindIndex(backpack.Cells, c => c.Thing != null && c.Thing.Uid.Uid == uid)];
+			source.OnPointerDown(null);
+			source.OnEndDrag(new PointerEventData(null) { pointerEnter = onto(game.Container.Resolve<UIInventoryInfoPanelNEW>()) });
+			Tap(game.Container.Resolve<UIBackpackView>(), "_close");
+		}
+
+		/// <summary>
 		/// The item picked on the HUD's belt and used with the action button where the player looks (a
 		/// second for the player's turn to a built station).
 		/// </summary>
@@ -58,15 +72,8 @@ namespace Survival.Tests
 			if (cell < 0)
 			{
 				// What the player made is in the backpack: the backpack window drags it onto a free belt cell.
-				IStorage backpack = game.Container.ResolveId<IStorage>("backpack");
-				Tap(game.Container.Resolve<UIHudControlsPanel>(), "_backpackButton");
-				var source = game.Container.Resolve<UIInventoryPanelExtendable>().transform.Find("_inventory").GetComponent<UIDragContainerDisplay>()
-					.Cells[Array.FindIndex(backpack.Cells, c => c.Thing != null && c.Thing.Uid.Uid == uid)];
 				cell = Array.FindIndex(belt.Cells, c => c.IsEmpty());
-				source.OnPointerDown(null);
-				source.OnEndDrag(new PointerEventData(null) { pointerEnter = game.Container.Resolve<UIInventoryInfoPanelNEW>().transform.Find("_belt")
-					.GetComponent<UIDragContainerDisplay>().Cells[cell].gameObject });
-				Tap(game.Container.Resolve<UIBackpackView>(), "_close");
+				DragFromBackpack(game, uid, panel => panel.transform.Find("_belt").GetComponent<UIDragContainerDisplay>().Cells[cell].gameObject);
 			}
 			game.Container.Resolve<UIHudBeltPanel>().GetComponentInChildren<UIContainerDisplay>()._cells[cell].OnPointerClick(null);
 			var player = game.Container.Resolve<Movement>();

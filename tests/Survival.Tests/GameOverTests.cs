@@ -42,16 +42,36 @@ namespace Survival.Tests
 			return Object.FindObjectOfType<RespawnWindowView>();
 		}
 
-		/// <summary>After the boxes window closes (1.25 s), the Game scene starts again.</summary>
-		private static void CloseBoxes(GameScene game, int box)
+		/// <summary>The first boxes opened in their order; after the boxes window closes (1.25 s), the Game scene starts again.</summary>
+		private static void CloseBoxes(GameScene game, int opened)
 		{
 			var buttons = Part<OpenButtonForBox[]>(Object.FindObjectOfType<BoxesWindowView>(), "_buttons");
-			if (box >= 0)
+			for (int box = 0; box < opened; box++)
+			{
 				Tap(buttons[box]);
+				game.Frames(1);
+			}
 			Tap(buttons[buttons.Length - 1]);
 			game.Frames(90);
 			Assert.Equal("Game", SceneManager.GetActiveScene().name);
 			game.Frames(1);
+		}
+
+		/// <summary>What the engine logs while the play runs, each line after its type ("Exception: …").</summary>
+		private static List<string> Logged(System.Action play)
+		{
+			var logs = new List<string>();
+			Application.LogCallback log = (text, trace, type) => logs.Add(type + ": " + text);
+			Application.logMessageReceived += log;
+			try
+			{
+				play();
+			}
+			finally
+			{
+				Application.logMessageReceived -= log;
+			}
+			return logs;
 		}
 
 		private static T Part<T>(object owner, string name)
@@ -80,7 +100,7 @@ namespace Survival.Tests
 				Assert.Equal("100", Part<Text>(respawn, "_dublonPlayer").text);
 				Tap(Part<UISimpleButton>(respawn, "_respawnByVideo"));
 				game.Frames(1);
-				CloseBoxes(game, 0);
+				CloseBoxes(game, 1);
 
 				// The backpack starts again (Plank 13, Thatch 4, Rope 3) with the free box (Plank or Thatch 3)
 				// and the video's spear; the Rope beyond is lost.
@@ -118,36 +138,36 @@ namespace Survival.Tests
 		}
 
 		[Fact]
-		public void ANewGameWipesTheSaveButKeepsTheCoins()
+		public void ANewGameWipesTheSaveButKeepsTheCoinsAsTheFirstDeathsTopUpAndTheBoxesLeftThem()
 		{
 			using (var game = new GameScene())
 			{
 				game.Frames(1);
 				game.Container.Resolve<StackContainer>().Put(new ThingType("Rope"), 7);
-				Tap(Part<UISimpleButton>(Respawn(game, Die(game)), "_newGame"));
-				game.Frames(1);
-				CloseBoxes(game, -1);
+				Assert.True(game.Container.Resolve<DublonsManager>().Buy(60));
+				List<string> logs = Logged(() =>
+				{
+					Tap(Part<UISimpleButton>(Respawn(game, Die(game)), "_newGame"));
+					game.Frames(1);
+					// The free box, the video box and the box for 30 coins.
+					CloseBoxes(game, 3);
+				});
 
 				var stack = game.Container.Resolve<StackContainer>();
-				Assert.Equal(3, stack.Count("Rope"));
-				Assert.Equal(13, stack.Count("Plank"));
-				Assert.Equal(100, game.Container.Resolve<DublonsManager>().GetDublons());
+				Assert.InRange(stack.Count("Rope"), 3, 3 + 3);
+				Assert.InRange(stack.Count("Plank"), 13, 13 + 3 + 6);
+				Assert.Equal(100 - 30, game.Container.Resolve<DublonsManager>().GetDublons());
+				Assert.Single(logs, x => x.StartsWith("Log: [Analytics] player.dublon.bonus"));
+				Assert.DoesNotContain(logs, x => x.StartsWith("Exception") || x.Contains("tween failed"));
 			}
 		}
 
 		[Fact]
 		public void AfterAnIslandTripsReturnInterstitialADeathLeavesNoHudOfTheGameBehind()
 		{
-			var exceptions = new List<string>();
-			Application.LogCallback log = (text, trace, type) =>
+			using (var game = new GameScene())
 			{
-				if (type == LogType.Exception)
-					exceptions.Add(text);
-			};
-			Application.logMessageReceived += log;
-			try
-			{
-				using (var game = new GameScene())
+				List<string> logs = Logged(() =>
 				{
 					DataJobTests.SailToIslandWith(game, m => true);
 					TapTests.TapIcon(game, m => m.SupportUid == "ReturnRaft");
@@ -159,7 +179,6 @@ namespace Survival.Tests
 					StatisticsWindowView statistics = Die(game);
 					game.Frames(10);
 					Assert.Empty(Object.FindObjectsOfType<UIHudController>());
-					Assert.Empty(exceptions);
 
 					// Respawned for coins, the player goes to the map and back: one HUD.
 					Tap(Part<UISimpleButton>(Respawn(game, statistics), "_respawnByDublon"));
@@ -169,14 +188,10 @@ namespace Survival.Tests
 					Assert.Equal("Map", SceneManager.GetActiveScene().name);
 					GameScene.Tap(game.Container.ResolveId<LocationView>("BoatIsland"), "_button");
 					game.Frames(3);
-					Assert.Equal("Game", SceneManager.GetActiveScene().name);
-					Assert.Single(Object.FindObjectsOfType<UIHudController>());
-					Assert.Empty(exceptions);
-				}
-			}
-			finally
-			{
-				Application.logMessageReceived -= log;
+				});
+				Assert.Equal("Game", SceneManager.GetActiveScene().name);
+				Assert.Single(Object.FindObjectsOfType<UIHudController>());
+				Assert.DoesNotContain(logs, x => x.StartsWith("Exception") || x.Contains("tween failed"));
 			}
 		}
 	}

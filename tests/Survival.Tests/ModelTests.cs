@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Construct;
@@ -13,6 +14,9 @@ using Statistics.Signals;
 using Survival.Controllers;
 using Survival.Models;
 using Survival.Signals;
+using Survival.Views.Other;
+using Survival.Views.Panels;
+using Survival.Widgets;
 using Things.Models;
 using UnityEngine;
 using Xunit;
@@ -96,22 +100,27 @@ namespace Survival.Tests
 		}
 
 		[Fact]
-		public void ASelectedHatIsPutOnInTheCharacterPanel()
+		public void ACraftedStrawHatIsWornFromItsSlotOrTheFigureButRefusedOnThePants()
 		{
-			using (var game = EmptyInventory())
+			using (var game = new GameScene())
 			{
-				game.Container.Resolve<Acme.Gui.Controllers.WindowsController>()
-					.Window<Survival.Windows.BackpackManager, string>().Fire("InventoryInfoNEW");
-				var selection = game.Container.Resolve<SelectionManager>();
-				IStorage backpack = game.Container.ResolveId<IStorage>("backpack");
+				game.Frames(1);
 				IStorage equipment = game.Container.ResolveId<IStorage>("equipment");
-				game.Container.Resolve<ContainersFactory>().Cell(backpack).Put(4, new ThingType("StrawHat"), 1);
+				Func<UIInventoryInfoPanelNEW, GameObject> slot(int index) =>
+					panel => panel.transform.Find("_itemsRight").GetComponent<UIDragContainerDisplay>().Cells[index].gameObject;
+				DataJobTests.Craft(game, "StrawHat");
 
-				selection.OnClick(4, backpack);
-				game.Container.Resolve<Survival.Views.Other.ClothDragRelease.PutCloth>().Fire();
-
+				DataJobTests.DragFromBackpack(game, "StrawHat", slot(2));
+				Assert.True(equipment.Cells[2].IsEmpty());
+				DataJobTests.DragFromBackpack(game, "StrawHat", slot(0));
 				Assert.Equal("StrawHat", equipment.Cells[0].Thing.Uid.Uid);
-				Assert.True(backpack.Cells[4].IsEmpty());
+				Assert.Equal(0, game.Container.Resolve<StackContainer>().Count("StrawHat"));
+
+				// A second hat dropped on the character's figure takes the first one's place.
+				DataJobTests.Craft(game, "StrawHat");
+				DataJobTests.DragFromBackpack(game, "StrawHat", panel => panel.GetComponentInChildren<ClothDragRelease>().gameObject);
+				Assert.Equal("StrawHat", equipment.Cells[0].Thing.Uid.Uid);
+				Assert.Equal(1, game.Container.Resolve<StackContainer>().Count("StrawHat"));
 			}
 		}
 

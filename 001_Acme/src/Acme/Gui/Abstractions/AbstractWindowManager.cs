@@ -35,7 +35,8 @@ namespace Acme.Gui.Abstractions
 		public virtual void Hide(Action onComplete)
 		{
 			Unlisten();
-			_view.Hide(onComplete);
+			// A view may call back when it is hidden, so a window hidden without one gets a callback that does nothing.
+			_view.Hide(onComplete ?? delegate { });
 		}
 	}
 }

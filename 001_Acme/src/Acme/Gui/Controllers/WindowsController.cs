@@ -66,8 +66,9 @@ namespace Acme.Gui.Controllers
 
 		public void Tick()
 		{
-			// A window on top that hid itself (the map's exit prompt) is closed: the one below comes back.
-			if (_stack.Count > 1 && !Top.Window.View.gameObject.activeSelf)
+			// A popup on top that hid itself (the map's exit prompt) is closed: the one below comes back.
+			// A root window that hides itself on its way out of the scene is left to go.
+			if (_stack.Count > 1 && Top.Window is IPopUp && !Top.Window.View.gameObject.activeSelf)
 				CloseTop();
 			// The device back key runs the close hook of the window on top in the frame after its release,
 			// so the HUD, which offers to exit on a release when it is alone, lets that release pass.
