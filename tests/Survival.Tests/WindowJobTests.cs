@@ -196,6 +196,39 @@ namespace Survival.Tests
 		}
 
 		[Fact]
+		public void AnUnlockedGiftWithNoRoomWaitsInTheTree()
+		{
+			using (var game = Started())
+			{
+				var inventory = game.Container.Resolve<StackContainer>();
+				UIStationComponent station = BuildStation(game, "ChristmasTree");
+				game.Container.Resolve<OpenStation>().Fire(station);
+				var panel = game.Container.Resolve<UIChristmasPanel>();
+				StationInstance tree = game.Container.Resolve<StationManager>().Current;
+				PutFromBackpack(game, "ChristmasToyStar", 1, tree.StorageInput);
+				PutFromBackpack(game, "ChristmasToyRed", 1, tree.StorageInput, 1);
+				Tap(panel, "_collect");
+				var first = tree.StorageOutput.Cells[0].Quantity;
+				var second = tree.StorageOutput.Cells[1].Quantity;
+				Lock(panel, 1).GetComponent<Button>().onClick.Invoke();
+				game.Frames(2);
+				// The backpack has room for the first gift only; the second waits for room.
+				var rope = new ThingType("Rope");
+				while (inventory.IsEnoughSpace(rope, first + 1))
+					inventory.Put(rope, 1);
+				var ropes = inventory.Count("Rope");
+				Tap(panel, "_take");
+				Assert.Equal(ropes + first, inventory.Count("Rope"));
+
+				inventory.Remove(rope, second);
+				game.Container.Resolve<OpenStation>().Fire(station);
+				Assert.True(panel.transform.Find("_giftsWindow").gameObject.activeSelf);
+				Tap(panel, "_take");
+				Assert.Equal(ropes + first, inventory.Count("Rope"));
+			}
+		}
+
+		[Fact]
 		public void ALootContainerIsDoubledByAVideoAndTakenAll()
 		{
 			using (var game = Started())

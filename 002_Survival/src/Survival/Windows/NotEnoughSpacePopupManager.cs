@@ -102,9 +102,7 @@ namespace Survival.Windows
             }
 
             _onExtend();
-            // After a purchase OnClose also runs, so the decline callback fires as well as the
-            // extend one.
-            OnClose();
+            _onBack.Fire();
         }
 
         /// <summary>

@@ -37,13 +37,12 @@ namespace Survival.Views.UIView {
             _cost.text = cost.ToString();
         }
 
-        /// <summary>
-        /// The close button is left listening here.
-        /// </summary>
         public override void Unlisten() {
+            base.Unlisten();
             _okButton.Unlisten();
             _cancelButton.Unlisten();
             _extendButton.Unlisten();
+            _closeButton.Unlisten();
         }
     }
 }

@@ -112,9 +112,10 @@ namespace Survival.Windows.Panels
             // The panel always uses the first recipe, and both filters depend on it being set.
             _instance.Manufacture.Recipe = _instance.Recipes[0];
 
-            // A gift still waiting in the first output cell reopens the take-gifts view, so a
-            // reward survives closing the panel.
-            if (_instance.StorageOutput.Cells.First().Thing != null)
+            // A gift still waiting in the first output cell, or an unlocked second gift, reopens
+            // the take-gifts view, so a reward survives closing the panel.
+            if (_instance.StorageOutput.Cells.First().Thing != null ||
+                _instance.StorageOutput.Cells[1].Thing != null && _instance.Data.First(x => x.Key == "Cell1").Value == 1)
             {
                 int dublon = (int)_instance.Data.First(x => x.Key == "Dublons").Value;
                 _view.OpenTakeGiftsWindow(_instance.StorageOutput.Cells, dublon);
@@ -252,7 +253,7 @@ namespace Survival.Windows.Panels
         {
             Cell cell = _instance.StorageOutput.Cells[0];
 
-            if (_container.IsEnoughSpace(cell.Thing.Uid, cell.Quantity))
+            if (cell.Thing != null && _container.IsEnoughSpace(cell.Thing.Uid, cell.Quantity))
             {
                 _container.Put(cell.Thing.Uid, cell.Quantity);
                 cell.Reset();
@@ -262,7 +263,7 @@ namespace Survival.Windows.Panels
             // The second gift and the coins are handed over only once their video buttons are
             // gone, meaning those rewards were unlocked; a gift that does not fit stays in the
             // output cell.
-            if (!_view.IsVideoButtonEnable(1) && _container.IsEnoughSpace(cell.Thing.Uid, cell.Quantity))
+            if (!_view.IsVideoButtonEnable(1) && cell.Thing != null && _container.IsEnoughSpace(cell.Thing.Uid, cell.Quantity))
             {
                 _container.Put(cell.Thing.Uid, cell.Quantity);
                 cell.Reset();
@@ -271,14 +272,16 @@ namespace Survival.Windows.Panels
             if (!_view.IsVideoButtonEnable(0))
             {
                 _save.GetPlayer().Dublon += (int)_instance.Data.First(x => x.Key == "Dublons").Value;
+                _instance.Data.First(x => x.Key == "Dublons").Value = 0;
             }
             
             for (int i = 0; i < 2; i++)
             {
                 var id = "Cell" + i;
                 // Unlock flags reset after every take, so each new reward has to be unlocked
-                // again.
-                _instance.Data.First(x => x.Key == id).Value = 0;
+                // again; an unlocked second gift that did not fit keeps them.
+                if (cell.Thing == null || _view.IsVideoButtonEnable(1))
+                    _instance.Data.First(x => x.Key == id).Value = 0;
             }
             _selection.Refresh();
 

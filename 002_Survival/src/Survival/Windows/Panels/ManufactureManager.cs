@@ -266,7 +266,7 @@ namespace Survival.Windows.Panels
 			foreach (var cell in _instance.StorageOutput.Cells)
 			{
 				if (cell.Thing == null)
-					return;
+					break;
 				if (!_container.IsEnoughSpace(cell.Thing.Uid, cell.Quantity))
 					continue;
 

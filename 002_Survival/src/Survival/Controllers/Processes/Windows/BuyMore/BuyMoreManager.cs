@@ -60,10 +60,10 @@ namespace Survival.Controllers.Processes.Windows.BuyMore
 
         private void OnCompleteVideo(Result result)
         {
-            // Only a completed video grants the slot; skipped or failed results do nothing.
+            // Only a completed video grants the slot; skipped or failed results do nothing. The
+            // granted slot closes the popup.
             if (result != Result.Completed) return;
             _processesManager.BuyProcess(_advertiseIndex);
-            OnClose();
         }
     }
 }
