@@ -154,11 +154,36 @@ namespace Survival.Tests
 				});
 
 				var stack = game.Container.Resolve<StackContainer>();
-				Assert.InRange(stack.Count("Rope"), 3, 3 + 3);
-				Assert.InRange(stack.Count("Plank"), 13, 13 + 3 + 6);
+				Assert.InRange(stack.Count("Rope"), 3, 3 + 4);
+				Assert.InRange(stack.Count("Plank"), 13, 13 + 3 + 7);
 				Assert.Equal(100 - 30, game.Container.Resolve<DublonsManager>().GetDublons());
 				Assert.Single(logs, x => x.StartsWith("Log: [Analytics] player.dublon.bonus"));
 				Assert.DoesNotContain(logs, x => x.StartsWith("Exception") || x.Contains("tween failed"));
+			}
+		}
+
+		/// <summary>A video ending after a new game or a paid respawn is chosen respawns nothing by video (a wiped backpack, the spear).</summary>
+		[Theory]
+		[InlineData("_newGame")]
+		[InlineData("_respawnByDublon")]
+		public void AVideoEndingAfterTheChoiceIsMadeChangesNothing(string choice)
+		{
+			using (var game = new GameScene())
+			{
+				game.Frames(1);
+				game.Container.Resolve<StackContainer>().Put(new ThingType("Rope"), 7);
+				var respawn = Respawn(game, Die(game));
+				Tap(Part<UISimpleButton>(respawn, "_respawnByVideo"));
+				Tap(Part<UISimpleButton>(respawn, choice));
+				game.Frames(1);
+				if (choice == "_newGame")
+					CloseBoxes(game, 0);
+				else
+					game.Frames(2);
+				Assert.Equal("Game", SceneManager.GetActiveScene().name);
+				var stack = game.Container.Resolve<StackContainer>();
+				Assert.Equal(choice == "_newGame" ? 3 : 10, stack.Count("Rope"));
+				Assert.Equal(0, stack.Count("WoodenSpear"));
 			}
 		}
 

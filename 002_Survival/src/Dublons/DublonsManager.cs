@@ -110,12 +110,10 @@ namespace Dublons
 			}
 
 			// The balance is not charged yet. onEnough gets a callback, and only when it is
-			// invoked does onYes run and the stored delta get written and saved.
+			// invoked does onYes run and the value get subtracted from the balance then and saved.
 			onEnough(() => {
 				onYes();
-				// Writes the delta computed when the signal arrived, so any balance change made
-				// before the callback runs is overwritten.
-				_player.Dublon = delta;
+				_player.Dublon = _player.Dublon - value;
 				_playerManager.SaveData();
 			});
 		}

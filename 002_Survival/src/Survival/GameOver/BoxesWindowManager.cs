@@ -64,7 +64,7 @@ namespace Survival.GameOver
                 {
                     ingredients[i] = new Ingredient()
                     {
-                        Thing = Rewards[i].Ingredient, Amount = Random.Range(Rewards[i].minValue, Rewards[i].maxValue)
+                        Thing = Rewards[i].Ingredient, Amount = Random.Range(Rewards[i].minValue, Rewards[i].maxValue + 1)
                     };
                 }
 
@@ -195,7 +195,7 @@ namespace Survival.GameOver
                 {
                     case BoxKind.Free:
                         // проверяем количество предметов в вещах, в коробках игрока
-                        if (cells.Cells.Count > 1)
+                        if (cells.Cells.Count > 1 && cells.Cells.Any(c => c.U != "Hook"))
                         {
                             ingredients = GetRandomItemInInventory(cells);
                         }
@@ -263,7 +263,7 @@ namespace Survival.GameOver
 
         /// <summary>
         /// Removes the chosen cell, so later Free boxes cannot draw it again. The loop never ends
-        /// if every cell holds Hook.
+        /// if every cell holds Hook, so the caller passes cells with something else too.
         /// </summary>
         private Ingredient GetRandomItemInInventory(Cells cells)
         {

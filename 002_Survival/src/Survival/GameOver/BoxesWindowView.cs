@@ -56,9 +56,6 @@ namespace Survival.GameOver
             _bank.Listen(onBank);
         }
 
-        /// <summary>
-        /// _skip is not unlistened here, so its close handler stays attached after Unlisten.
-        /// </summary>
         public override void Unlisten()
         {
             foreach (var button in _buttons)
@@ -67,6 +64,7 @@ namespace Survival.GameOver
             }
 
             _close.Unlisten();
+            _skip.Unlisten();
 
             _bank.Unlisten();
         }
@@ -158,6 +156,7 @@ namespace Survival.GameOver
         
         public void ShakeButton(int index)
         {
+            _buttons[index].transform.DOKill(true);
             _buttons[index].transform.DOShakePosition(1, 5f, 10, 90, false, true);
         }
 

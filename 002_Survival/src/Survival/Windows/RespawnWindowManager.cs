@@ -136,7 +136,7 @@ namespace Survival.Windows
             // Calls made outside the GameOver scene are ignored, for example a video callback that
             // arrives late.
             if (SceneManager.GetActiveScene().name != "GameOver") return;
-            // This flag stops a late video completion from running Next a second time.
+            // This flag stops a late video completion from respawning by video after the choice.
             _noNeedVideoEnd = true;
             _view.Unlisten();
             Debug.Log("Hide banner in Next");
@@ -155,6 +155,7 @@ namespace Survival.Windows
             Debug.Log("Hide banner in OnDublon");
             _advertise.HideBanner();
             _player.RespawnType = RespawnType.Dublon;
+            _noNeedVideoEnd = true;
             _analytics.Event("player.respawn", new System.Collections.Generic.Dictionary<string, object>
             {
                 {"type", "Dublon"}
@@ -175,6 +176,8 @@ namespace Survival.Windows
             }
             else
             {
+                // A video that ends after the player chose changes nothing.
+                if (_noNeedVideoEnd) return;
                 _player.RespawnType = RespawnType.Video;
                 // The video respawn wipes the containers just as NewGame does.
                 _playerManager.RemoveAllContainers();
@@ -184,7 +187,6 @@ namespace Survival.Windows
                     {"type", "Video"}
                 });
 
-                if (_noNeedVideoEnd) return;
                 Next();
             }
         }

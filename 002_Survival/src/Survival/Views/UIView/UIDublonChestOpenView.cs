@@ -26,13 +26,11 @@ namespace Survival.Views.UIView {
             _text.text = text;
         }
 
-        /// <summary>
-        /// Only the close buttons are released here; the video button keeps its listener.
-        /// </summary>
         public override void Unlisten() {
             foreach (var close in _close) {
                 close.Unlisten();
             }
+            _video.Unlisten();
         }
         
     }
