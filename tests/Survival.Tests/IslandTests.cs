@@ -161,6 +161,19 @@ namespace Survival.Tests
 		}
 
 		[Fact]
+		public void TheReturnToRaftQuestStartedOnTheRaftRemovesTheTutorialIslandForGood()
+		{
+			using (var game = new GameScene())
+			{
+				var start = game.Container.Resolve<Survival.Signals.TutorialQuestStart>();
+				start.Fire("Tutorial35_NewIsland");
+				start.Fire("Tutorial38_ReturnToRaft");
+				Assert.Empty(game.Container.Resolve<IslandsGenerator>().IslandManagers);
+				Assert.Empty(game.Container.Resolve<Acme.Cloud.DataService.Interfaces.IDataService>().GetObject<IslandsGenerator.IslandModels>(IslandsGenerator.ISLANDS_SAVE_KEY).Models);
+			}
+		}
+
+		[Fact]
 		public void WithoutABoatTheIslandOffersToBuildOne()
 		{
 			using (var game = new GameScene())

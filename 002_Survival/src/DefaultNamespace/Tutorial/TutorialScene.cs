@@ -43,8 +43,7 @@ namespace DefaultNamespace.Tutorial
 
         private void Awake()
         {
-            // Only the unload listener is removed in Dispose; the quest listeners registered here
-            // stay attached.
+            // Dispose removes these listeners when the level unloads.
             _unloadLevel.Listen(Dispose);
             _questSignals.Awake.Listen(OnQuestStart);
             _questSignals.Done.Listen(OnQuestDone);
@@ -235,6 +234,8 @@ namespace DefaultNamespace.Tutorial
         private void Dispose()
         {
             _unloadLevel.Unlisten(Dispose);
+            _questSignals.Awake.Unlisten(OnQuestStart);
+            _questSignals.Done.Unlisten(OnQuestDone);
         }
     }
 }

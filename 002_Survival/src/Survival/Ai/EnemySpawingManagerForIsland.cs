@@ -68,12 +68,14 @@ namespace Survival.Ai
 
             Debug.Log($"enemy destroy {_enemies.Count}");
             
-            // Each enemy is destroyed through the fabric by its GameObject instance id. The list
-            // itself is not cleared here.
+            // Each enemy is destroyed through the fabric by its GameObject instance id, then the
+            // list is cleared.
             foreach (var enemy in _enemies)
             {
                 _enemyFabric.Destroy(enemy.GetObject.GetInstanceID(), false );
             }
+
+            _enemies.Clear();
         }
     }
 }

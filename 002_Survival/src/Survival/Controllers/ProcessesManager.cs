@@ -138,13 +138,15 @@ namespace Survival.Controllers
 
         public void RemoveAllProcesses()
         {
-            // Stops timers and empties the id list but leaves Count and the save as they are.
+            // Stops timers, empties the id list and frees their slots in Count, then saves.
             for (int i = 0; i < _data.ProcessesIds.Count; i++)
             {
                 _gameTimer.StopTimer(_data.ProcessesIds[i]);
             }
 
+            _data.Count = 0;
             _data.ProcessesIds.Clear();
+            Save();
         }
 
         /// <summary>
@@ -239,7 +241,7 @@ namespace Survival.Controllers
             if (_dataService.Has(SAVE_CURRENT))
             {
                 _data = _dataService.GetObject<Data>(SAVE_CURRENT);
-                ShowProcesses();
+                if (_data != null) ShowProcesses();
                 if (_data != null) return;
             }
             _data = new Data(_settings.MaxStart);

@@ -136,17 +136,18 @@ namespace Survival.Controllers
 
         private void OnPause(bool paus)
         {
-            // Backdating the timer by a full period makes the next Tick save at once, so both
-            // pausing and resuming trigger a save.
-            _previous = Time.realtimeSinceStartup - PeriodAutonomousSave;
+            // Both pausing and resuming save at once, without counting an unplayed period of
+            // game time.
+            Save();
         }
 
         private void Dispose()
         {
             Save();
-            // Unlistening after the save stops a second unload from saving again through this
-            // instance.
+            // Unlistening after the save stops a second unload or the quit from saving again
+            // through this instance.
             _unLoadLevel.Unlisten(Dispose);
+            SurvivalInstaller.OnQuit -= SurvivalInstallerOnOnQuit;
         }
 
         private void SurvivalInstallerOnOnQuit()
@@ -167,6 +168,8 @@ namespace Survival.Controllers
 
         public void Save() {
             Debug.Log("Save");
+            // The timer restarts first, so a save that stops early also waits a full period.
+            _previous = Time.realtimeSinceStartup;
             _builder.Save();
             if (SceneManager.GetActiveScene().name == SurvivalSceneName)
                 {
@@ -194,7 +197,6 @@ namespace Survival.Controllers
             _playerManager.Save();
             _statisticsManager.SaveLocal();
             _dataService.SetString("Save.Version", Application.version);
-            _previous = Time.realtimeSinceStartup;
         }
         public void Load()
         {
@@ -314,8 +316,8 @@ namespace Survival.Controllers
         {
             var belt = _containers.Cell(new Settings { Uid = "Belt", Size = 5 });
             _inventory = _containers.Cell(new Settings { Uid = "Backpack", Size = 20 });
-            // Index of the first empty backpack cell; stays 0 when none is empty, so later items
-            // start writing from cell 0.
+            // Index of the first empty backpack cell; stays 0 when none is empty. Each item below
+            // goes into the next empty cell from it; past the last cell it is not put.
             int i = 0;
             for (int index = 0; index < _inventory.Storage.Cells.Length; index++)
             {
@@ -328,8 +330,7 @@ namespace Survival.Controllers
             }
             foreach (var ingredient in _startIngredients.Backpack)
             {
-                // Items go into consecutive cells from i without checking each cell or the
-                // backpack size of 20.
+                while (i < _inventory.Storage.Cells.Length && _inventory.Storage.Cells[i].Thing != null) i++;
                 _inventory.Put(i++, ingredient.Thing, ingredient.Amount);
             }
             for (int index = 0; index < _startIngredients.Belt.Length; index++)
@@ -351,6 +352,7 @@ namespace Survival.Controllers
                 {
                     // These items are dropped instead of carried over to the new inventory.
                     if (UnnecessaryThing(ingredient.Thing.Uid)) continue;
+                    while (i < _inventory.Storage.Cells.Length && _inventory.Storage.Cells[i].Thing != null) i++;
                     _inventory.Put(i++, new ThingType(ingredient.Thing.Uid), ingredient.Amount);
                 }
             }

@@ -103,8 +103,10 @@ namespace DefaultNamespace.Survival.Islands
                     countContainerClose++;
                 }
 
-                if (countContainerClose > 2)
-
+                // Past two closed storages a closed one is drawn again until another kind comes up.
+                while (countContainerClose > 2 && availableDropContainers[random].Type ==
+                       DropContainerManager.Container.ContainerType.StorageClose &&
+                       availableDropContainers.Exists(x => x.Type != DropContainerManager.Container.ContainerType.StorageClose))
                 {
                     random = UnityEngine.Random.Range(0, availableDropContainers.Count);
                 }

@@ -304,6 +304,7 @@ namespace DefaultNamespace.Survival.Islands
                 if (_islandManagers.Count > 0)
                 {
                     _islandManagers[0].DestroyIsland();
+                    _islandManagers.RemoveAt(0);
                     Save();
                 }
 

@@ -157,9 +157,9 @@ namespace DefaultNamespace.Survival.Islands
         {
             Unlisten();
 
-            // With no containers the enemies are left in place; RemoveAllEnemies runs only after
-            // at least one container was created.
-            if (_objects == null || _objects.IsEmpty())
+            // Nothing was created before the first Create; otherwise the containers and the
+            // enemies are removed, even when no container was created.
+            if (_objects == null)
             {
                 return;
             }
@@ -437,11 +437,10 @@ namespace DefaultNamespace.Survival.Islands
 
             foreach (var container in _model.Containers)
             {
-                // A missing prefab stops creation of this and every following container, and the
-                // steps after the loop are skipped too.
+                // A container with a missing prefab is skipped; the others are still created.
                 if (container.Container == null)
                 {
-                    return;
+                    continue;
                 }
 
                 try
