@@ -5,6 +5,7 @@ using Construct.Model;
 using DamageSystem;
 using DefaultNamespace.Survival.Ai.Enemy;
 using DefaultNamespace.Survival.Islands;
+using DefaultNamespace.Survival.Islands.View.Windows.View;
 using EnemyNotificationSystem.Static;
 using Quests;
 using Quests.Signals;
@@ -146,6 +147,30 @@ namespace Survival.Tests
 				Assert.InRange(health.Maximum - health.Value, shark.GetModel.MinDamage, shark.GetModel.MaxDamage);
 				var indicators = game.Container.Resolve<UIHudDamagePanel>().GetComponentsInChildren<UIAlphaDecaying>();
 				Assert.Equal(2, indicators.Length);
+			}
+		}
+
+		[Fact]
+		public void SharkBitingTheRaftAsAVoyageStartsStaysStillTillItEndsThenSwimsOn()
+		{
+			using (var game = new GameScene())
+			{
+				IslandsGenerator islands = IslandTests.Islands(game, true);
+				Transform shark = game.Container.Resolve<EnemyFabric>().GetManagers().Values.Single().GetObject.transform;
+				game.Frames(60 * 65);
+				Assert.True(Camera.main.GetComponent<Animator>().GetBool("Shaking"));
+				TapTests.TapIcon(game, m => m.Uid == islands.IslandManagers[0].GetModel().id);
+				GameScene.Tap(game.Container.Resolve<SwimToIslandWindow>(), "_ok");
+				game.Frames(60);
+				Vector3 at = shark.position;
+				game.Frames(60 * 3);
+				Assert.Equal(at, shark.position);
+
+				GameScene.Tap(game.Container.Resolve<SwimIslandWindow>(), "_video");
+				game.Frames(60 * 3);
+				at = shark.position;
+				game.Frames(60);
+				Assert.NotEqual(at, shark.position);
 			}
 		}
 

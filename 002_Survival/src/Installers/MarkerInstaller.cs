@@ -14,7 +14,7 @@ namespace Installers
     /// <summary>
     /// Puts map markers on loot drops and removes each marker when its drop is destroyed.
     /// </summary>
-    public class MarkerInstaller : IInitializable
+    public class MarkerInstaller : IInitializable, IDisposable
     {
         private readonly ListenMarker _listenMarker;
         private readonly UnlistenMarker _unlistenMarker;
@@ -93,7 +93,7 @@ namespace Installers
             return _markers.IndexOf(marker);
         }
 
-        private void Dispose()
+        public void Dispose()
         {
             for (int i = 0; i < _markers.Count; i++)
             {

@@ -93,7 +93,7 @@ namespace Tutorial
             }
 
             _currentElement.Deactivate();
-            _analytics.Event("tutorial.event.start", new Dictionary<string, object>() {{"name", _currentElement.Uid}});
+            _analytics.Event("tutorial.event.done", new Dictionary<string, object>() {{"name", _currentElement.Uid}});
             _currentElement = null;
             _textMessage.Hide.Fire();
 

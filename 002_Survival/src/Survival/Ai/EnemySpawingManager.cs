@@ -318,8 +318,8 @@ public class EnemySpawingManager : IInitializable, IStepable
 	    if (amount == 2)
 	    {
 		    return pos == 0 
-			    ? new Vector3(Random.Range(-0.7f, 0.7f), 0.086f, -0.8f + Random.RandomRange(0, 1))
-			    : new Vector3(Random.Range(-0.7f, 0.7f), 0.086f, 1f + Random.RandomRange(0, 1));
+			    ? new Vector3(Random.Range(-0.7f, 0.7f), 0.086f, -0.8f + Random.RandomRange(0, 1f))
+			    : new Vector3(Random.Range(-0.7f, 0.7f), 0.086f, 1f + Random.RandomRange(0, 1f));
 	    }
 	    
 	    if (amount == 3)

@@ -264,11 +264,10 @@ namespace Survival.Controllers
                 pos += new Vector3(side * (_settings.Width + UnityEngine.Random.Range(0, _settings.Width)), 0, 0);
             }
             pos += new Vector3(0, 0,_builder.GetRaftLengthByCoordZ() + 1);
-            // This clamp always sets x to the positive side, even when the item was placed on the
-            // negative side.
+            // This clamp keeps x at least the raft's x length plus 2 out, on the chosen side.
             if (Math.Abs(pos.x) < _builder.GetRaftLengthByCoordX() + 2)
             {
-                pos = new Vector3(_builder.GetRaftLengthByCoordX() + 2, pos.y, pos.z);
+                pos = new Vector3(side * (_builder.GetRaftLengthByCoordX() + 2), pos.y, pos.z);
             }
             
             return pos;
@@ -315,15 +314,14 @@ namespace Survival.Controllers
         {
             for (int i = 0; i < 100; i++)
             {
-                // Special offsets are drawn from -0.1..0.1, but the fallback uses the wider
-                // -0.5..0.5 range.
+                // Special offsets are drawn from -0.1..0.1, as is the fallback.
                 float f = UnityEngine.Random.Range(-0.1f, 0.1f);
                 if (UnityEngine.Random.value < _settings.SpecialCurve.Evaluate(f))
                 {
                     return f;
                 }
             }
-            return UnityEngine.Random.Range(-0.5f, 0.5f);
+            return UnityEngine.Random.Range(-0.1f, 0.1f);
         }
         
         private Action<GameObject> _onSpawn;

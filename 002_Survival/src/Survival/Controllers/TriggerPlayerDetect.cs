@@ -30,8 +30,8 @@ namespace Survival.Controllers
 
         private void OnTriggerExit(Collider other)
         {
-            // No null check here, unlike enter: if _object has no IPlayerDetect, an exit by the
-            // player throws.
+            // As on enter, an _object without IPlayerDetect is told nothing.
+            if (_detect == null) return;
             if (other.CompareTag("Player"))
             {
                 _detect.PlayerDetect(false);

@@ -59,7 +59,7 @@ namespace Plugins.Extensions.CrossPromoModule
 
             if (GetCount() > 0)
             {
-                for (var x = 0; x < GetCount(); x++)
+                for (var x = 0; x < _crossPromoArray.GetLength(); x++)
                 {
                     _crossPromoArray.SetEnabled(x, _crossPromoArray.IsEnabled(x) && !IsAppInstalled(_crossPromoArray.GetPackage(x)));
                 }

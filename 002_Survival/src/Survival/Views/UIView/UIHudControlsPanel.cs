@@ -268,13 +268,13 @@ namespace Survival.Views.UIView {
 
 
         public void ShowButtons(bool showMap, bool showHome) {
-            // SetActive is called only when the state differs from activeInHierarchy.
-            if (_mapButton.gameObject.activeInHierarchy != showMap) {
+            // SetActive is called only when the state differs from activeSelf.
+            if (_mapButton.gameObject.activeSelf != showMap) {
                 _mapButton.gameObject.SetActive(showMap);
             }
 
             
-            if (_homeButton.gameObject.activeInHierarchy != showHome) {
+            if (_homeButton.gameObject.activeSelf != showHome) {
                 _homeButton.gameObject.SetActive(showHome);
             }
         }

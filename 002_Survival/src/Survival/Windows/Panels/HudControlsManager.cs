@@ -260,6 +260,7 @@ namespace Survival.Windows.Panels
         {
             _unloadLevel.Unlisten(UnloadLevel);
             _pauseInGame.Unlisten(PauseInGame);
+            _addItemToScreen.Unlisten(_view.ShowItemGet);
         }
 
         private void PauseInGame(bool pause)
@@ -299,12 +300,12 @@ namespace Survival.Windows.Panels
 
         /// <summary>
         /// Input is removed while the camera looks at a point and is restored after the given time
-        /// by a DOTween delayed call.
+        /// by a DOTween delayed call, if the HUD still listens by then (else its next Listen does).
         /// </summary>
         private void OnPlayerLookAt(Vector3 position, float time)
         {
             _view.Unlisten();
-            DOVirtual.DelayedCall(time, EnableMovement);
+            DOVirtual.DelayedCall(time, () => { if (_listen) EnableMovement(); });
         }
 
         private void EnableMovement()

@@ -175,7 +175,7 @@ namespace Survival.Windows.Panels
 			_timer += (DateTime.Now.Ticks - lostTime) / 10000000;
 			if (_timer > VIDEO_TIME_FULL_RESTORE)
 				_timer = VIDEO_TIME_FULL_RESTORE;
-			_videoTimerFinish = (int) (_timer / VIDEO_MAX_SHOW);
+			_videoTimerFinish = (int) ((_timer / VIDEO_TIME_FULL_RESTORE) * VIDEO_MAX_SHOW);
 			
 		}
 		

@@ -136,9 +136,9 @@ namespace DefaultNamespace.Survival.Ai.EnemyShark
         private void Update()
         {
             if (_isPause) return;
-            // The obstacle check runs during patrol and chase but not during a raft approach,
-            // which steers straight at its target.
-            if (_patrol || _moveToPlayer )
+            // The obstacle check (a dive toward the patrol waypoint) runs during patrol only; a
+            // chase and a raft approach steer straight at their target.
+            if (_patrol)
             {
                 CheckObjectsBeforeUs();
             }
@@ -320,6 +320,8 @@ namespace DefaultNamespace.Survival.Ai.EnemyShark
             float time = GetTime(_nextPoint);
             transform.DOLookAt(_nextPoint, 2).OnComplete(OnEndRotation);
             transform.DOMove(_nextPoint, time).SetEase(Ease.Linear).OnComplete(NextPoint);
+            // A patrol started while paused (the raft piece bitten through on the pause) waits for Resume.
+            if (_isPause) transform.DOPause();
             _patrolWayPoints.SetSizeArea(_builder.GetRecommenedDistance());
         }
 
