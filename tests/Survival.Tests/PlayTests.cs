@@ -147,6 +147,15 @@ namespace Survival.Tests
 				Assert.True(preview.gameObject.activeSelf);
 				Assert.False(preview.transform.Find("_right").gameObject.activeSelf);
 				Assert.True(preview.transform.Find("_wrong").gameObject.activeSelf);
+
+				// Seen from aside, the free spot is wrong behind a door.
+				player.SetPosition(new Vector3(0f, 0f, 1f));
+				player.LookAt(new Vector3(-1f, 0f, 0f));
+				game.Frames(2);
+				Assert.True(preview.transform.Find("_right").gameObject.activeSelf);
+				new GameObject("Door").AddComponent<BoxCollider>().transform.position = new Vector3(-0.5f, 0.9f, 0.5f);
+				game.Frames(2);
+				Assert.True(preview.transform.Find("_wrong").gameObject.activeSelf);
 			}
 		}
 

@@ -215,7 +215,20 @@ namespace Survival.Tests
 				Assert.Equal(fish + 6, inventory.Count("FishFresh"));
 				Assert.False(panel.gameObject.activeInHierarchy);
 				Assert.Null(box.GetComponent<DropContainerComponent>());
+
+				// Opened again, its row keeps one description.
+				Loot(game, "SharkContainer", DropContainerManager.Container.ContainerType.StorageOpen);
+				Assert.Single(panel.GetComponentsInChildren<InteractableDescription.Views.ItemObjectFindDescription>());
 			}
+		}
+
+		[Fact]
+		public void ALootPoolSmallerThanItsDrawsGivesAllItHolds()
+		{
+			var crate = new DropContainerModel.ContainerOpened { MinCommon = 3, MaxCommon = 3, Items = new System.Collections.Generic.List<ItemEntry> { new ItemEntry { Uid = "Plank" }, new ItemEntry { Uid = "Trash" } } };
+			var draw = System.Threading.Tasks.Task.Run(crate.GetEntries);
+			Assert.True(draw.Wait(5000));
+			Assert.Equal("Plank", Assert.Single(draw.Result).Uid);
 		}
 
 		[Fact]

@@ -181,12 +181,10 @@ namespace Survival.Controllers
                 _screenState.Fire(ScreenState.Station);
                 Current = instance;
                 _transitions.Backpack.Fire(instance.Kind);
-                return;
             }
             else
             {
-                _screenState.Fire(ScreenState.Station);
-                _transitions.Backpack.Fire(instance.Kind);
+                return;
             }
             var eventData = new Dictionary<string, object>
             {

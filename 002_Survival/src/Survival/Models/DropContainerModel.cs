@@ -60,8 +60,8 @@ namespace Survival.Models
             {
                 var total = 0f;
                 var o = 0;
-                // The array is sized by attempts. If the pool runs out first, unused slots stay
-                // null.
+                // The array is sized by attempts. If the pool runs out first, it is cut to the
+                // draws made.
                 var entries = new ItemEntry[attempts];
                 
                 for (int i = 0, lenght = items.Count; i < lenght; i++)
@@ -71,7 +71,7 @@ namespace Survival.Models
 
                 if (items.Count > 0)
                 {
-                    while (attempts > 0)
+                    while (attempts > 0 && items.Exists(x => x.Uid != "Trash"))
                     {
                         // The float Range is inclusive of total, so rand may equal total and match
                         // no item. That pass then redraws.
@@ -98,6 +98,7 @@ namespace Survival.Models
                     }
                 }
                 
+                Array.Resize(ref entries, o);
                 return entries;
             }
         }

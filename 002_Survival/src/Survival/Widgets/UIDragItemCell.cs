@@ -140,13 +140,13 @@ namespace Survival.Widgets
 
         /// <summary>
         /// An empty icon clears the cell; otherwise sprite and label are rewritten, and _onSet
-        /// raised, only when they differ from what is shown.
+        /// raised, only when they differ from what is shown or the cell shows no item.
         /// </summary>
         public void Set(string icon, string label = "", float durability = 0, bool isAvailable = true)
         {
             if (!string.IsNullOrEmpty(icon))
             {
-                if (_icon.sprite == null || _icon.sprite.name != icon || _label.text != label)
+                if (!_active || _icon.sprite == null || _icon.sprite.name != icon || _label.text != label)
                 {
                     _icon.enabled = true;
                     _icon.SetSprite(icon);

@@ -104,7 +104,7 @@ namespace Survival.Windows
             }
             var doorAround = false;
             // A door between the player and the point blocks placement.
-            if (Physics.Raycast(position, hit, out var raycastHit, magnitude))
+            if (Physics.Raycast(position, hit - position, out var raycastHit, magnitude))
             {
                 var gameObjectName = raycastHit.transform.gameObject.name;
                 doorAround = gameObjectName != null && gameObjectName.Contains("Door");

@@ -122,7 +122,7 @@ namespace Survival.Views.Panels {
                 var interactable = cell.gameObject.AddComponent<InteractableInterface.StandartView.InteractableComponentInventory>();
                 // Belt ids are "inventory" plus the index and never change. RefreshInteractable
                 // does not reset them.
-                interactable.Set("inventory" + i, _belt.Cells[1].transform);
+                interactable.Set("inventory" + i, _inventory.Cells[1].transform);
 
                 _di.Inject(interactable);
 

@@ -37,10 +37,12 @@ namespace Survival.Views.UIPanels
         {
             _inventory.Initialize(storage);
             
-            // Adds a description component on each open, so reused rows collect more than one.
+            // A reused row keeps its description component; a new row gets one.
             for (int i = 0; i < storage.Cells.Length; i++)
             {
-                var descriptionComp = _inventory.Cells[i].gameObject.AddComponent<ItemObjectFindDescription>();
+                var descriptionComp = _inventory.Cells[i].gameObject.GetComponent<ItemObjectFindDescription>();
+                if (descriptionComp == null)
+                    descriptionComp = _inventory.Cells[i].gameObject.AddComponent<ItemObjectFindDescription>();
                 descriptionComp.SetItem(storage.Cells[i].Thing);
                 _di.Inject(descriptionComp);
             }
