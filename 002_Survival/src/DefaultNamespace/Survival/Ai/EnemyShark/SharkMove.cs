@@ -136,9 +136,9 @@ namespace DefaultNamespace.Survival.Ai.EnemyShark
         private void Update()
         {
             if (_isPause) return;
-            // The obstacle check (a dive toward the patrol waypoint) runs during patrol only; a
-            // chase and a raft approach steer straight at their target.
-            if (_patrol)
+            // The obstacle check runs during patrol and chase but not during a raft approach,
+            // which steers straight at its target.
+            if (_patrol || _moveToPlayer )
             {
                 CheckObjectsBeforeUs();
             }
@@ -195,7 +195,7 @@ namespace DefaultNamespace.Survival.Ai.EnemyShark
                     // second hit while already deep does nothing until the area is clear and the
                     // depth resets.
                     _deep = _deep * 1.4f;
-                    transform.DOLookAt(_patrolWayPoints.GetCurrentPoint() + Vector3.down * _deep,0.8f);
+                    transform.DOLookAt((_moveToPlayer ? _target : _patrolWayPoints.GetCurrentPoint()) + Vector3.down * _deep,0.8f);
                     _needDeep = true;
                     transform.DOMoveY(-_deep, 0.8f).OnComplete(delegate  { _needDeep = false;});
                 }
