@@ -166,6 +166,14 @@ namespace Survival.Tests
 				Press(game, controls, 1);
 
 				Assert.Equal(2, game.Container.Resolve<StackContainer>().Count("Stone"));
+
+				// The backpack opened as the next swing goes: its blow still mines.
+				var button = controls.transform.Find("_actionButton").GetComponent<UISimpleButton>();
+				button.OnPointerDown(null);
+				button.OnPointerUp(null);
+				GameScene.Tap(controls, "_backpackButton");
+				game.Frames(31);
+				Assert.Equal(4, game.Container.Resolve<StackContainer>().Count("Stone"));
 			}
 		}
 
@@ -220,6 +228,35 @@ namespace Survival.Tests
 
 				Assert.False(item.gameObject.activeSelf);
 				Assert.Equal(planks + 1, inventory.Count("Plank"));
+			}
+		}
+
+		[Fact]
+		public void AHookCastCutShortByALootWindowLeavesTheHookFreeForTheNext()
+		{
+			using (var game = MapTests.PastTheTutorialsStep20())
+			{
+				var controls = Controls(game);
+				Select(game, "Hook", 1);
+				var zombie = game.Container.Resolve<EnemyFabric>().Create("ZombieSwimmer", TypeManager.ZombieSwimmer, new Vector3(-1f, 0f, 3f));
+				game.Container.Resolve<DamageSystem.DamageManager>().DoDamage(zombie.GetObject, 1000);
+				game.Frames(17);
+				var button = controls.transform.Find("_actionButton").GetComponent<UISimpleButton>();
+
+				// The slain zombie's loot window, opened by its icon as the hook is thrown, then as it flies, and
+				// left open till the hook is back, takes the hook out of hand.
+				foreach (var wait in new[] { 0, 60 })
+				{
+					button.OnPointerDown(null);
+					game.Frames(wait);
+					TapTests.Icon(game, m => m.Icon == "icon_loot_01").onClick.Invoke();
+					button.OnPointerUp(null);
+					game.Frames(400);
+					GameScene.Tap(game.Container.Resolve<UIBackpackView>(), "_close");
+				}
+				Press(game, controls, 10);
+
+				Assert.True(game.Container.Resolve<Survival.Drawers.HookDrawer>().gameObject.activeSelf);
 			}
 		}
 

@@ -169,15 +169,15 @@ namespace Survival.Activities
         }
 
         /// <summary>
-        /// Resets the cycle to None and redraws the held item; relies on _selected being set, since
-        /// it reads _selected.Thing.
+        /// Resets the cycle to None and redraws the held item, if one is still selected.
         /// </summary>
         public void OnMiss()
         {
             _state = State.None;
             _use = false;
             DisableHook();
-            _arms.Draw(_selected.Thing.Uid, _selected.Thing.Use);
+            if (_selected != null)
+                _arms.Draw(_selected.Thing.Uid, _selected.Thing.Use);
             _hook.Take();
             _isMiss = true;
         }
@@ -189,9 +189,8 @@ namespace Survival.Activities
             if (_selected == null)
                 return false;
 
-            // Only the plain Hook use triggers the miss reset here; a MetalHook selection is just
-            // cleared.
-            if (_selected.Thing != null && _selected.Thing.Use == Things.Enums.ThingUse.Hook)
+            // Either hook's cast is reset as a miss before the selection is cleared.
+            if (_selected.Thing != null && (_selected.Thing.Use == Things.Enums.ThingUse.Hook || _selected.Thing.Use == Things.Enums.ThingUse.MetalHook))
             {   
                 OnMiss();
             }
@@ -304,7 +303,8 @@ namespace Survival.Activities
                   Take();
                   PlayRandomOutAudio();
                   DisableHook();
-                  _arms.Draw(_selected.Thing.Uid, _selected.Thing.Use);
+                  if (_selected != null)
+                      _arms.Draw(_selected.Thing.Uid, _selected.Thing.Use);
                   _state = State.PullDone;
                   Release();
               }
@@ -344,7 +344,9 @@ namespace Survival.Activities
             }
             catch (NullReferenceException ex)
             {
+                // No item selected to throw the hook with: the cast ends as a miss.
                 Debug.LogError("[Hook.Release] " + ex.Message);
+                OnMiss();
             }
         }
 

@@ -87,10 +87,11 @@ namespace Survival.Activities
                 if (collider == null)
                     return;
 
-                // Only objects tagged Resources yield anything; enemies are logged without taking
+                // Only objects tagged Resources yield anything, to the pickaxe that swung even if a
+                // window opened since has dropped the selection; enemies are logged without taking
                 // damage.
                 if (collider.CompareTag("Resources"))
-                    _resourcesManager.Take(collider.GetComponent<ResourcesId>(), _selected.Thing.Use);
+                    _resourcesManager.Take(collider.GetComponent<ResourcesId>(), Things.Enums.ThingUse.Pickaxe);
                 else if (collider.CompareTag("Enemy"))
                     Debug.Log("Damege " + _damage + " " + collider.name);
             }
