@@ -83,7 +83,10 @@ namespace Survival.Activities
                         // A buildable item with no element has nothing to preview, so the action
                         // is not offered.
                         if (cell.Thing.OnBuild.Element == string.Empty)
+                        {
+                            _preview.Hide();
                             return false;
+                        }
 
                         _construction = _constructions.Find(cell.Thing.OnBuild.Element);
                         Vector3 point;

@@ -73,7 +73,9 @@ namespace Survival.Drawers {
 
                 // Gravity reduces only the vertical speed, once per frame after the move.
                 _velocity.y -= _gravity * Time.deltaTime;
-                transform.rotation = Quaternion.LookRotation(path);
+                if (distance > 0) {
+                    transform.rotation = Quaternion.LookRotation(path);
+                }
             }
         }
 

@@ -76,8 +76,8 @@ namespace Survival.Drawers
                 _position += _velocity * Time.deltaTime;
                 Vector3 move = _position - _previous;
                 float d = move.magnitude;
-                // If d is zero this division gives NaN components; the d > 0 check only skips the
-                // raycast, and move still reaches LookRotation below.
+                // If d is zero this division gives NaN components; the d > 0 checks skip the
+                // raycast and the LookRotation below.
                 move /= d;
                 if (d > 0f)
                 {
@@ -115,7 +115,8 @@ namespace Survival.Drawers
                 transform.position = _position;
                 _velocity.y -= _gravity * Time.deltaTime;
 
-                transform.rotation = Quaternion.LookRotation(move);
+                if (d > 0f)
+                    transform.rotation = Quaternion.LookRotation(move);
             }
             else
             {
