@@ -48,9 +48,11 @@ namespace Survival.Views.UIView {
                 for (int i = 0; i < storage.Cells.Length; i++) {
                     var cell = uiDragContainerDisplay.Cells[i];
                     // The plain description component is disabled and a find-description component
-                    // is added in its place; calling this twice adds a second one per cell.
+                    // is added in its place, once per cell.
                     cell.gameObject.GetComponent<ItemObjectDescription>().enabled=false;
-                    var item = cell.gameObject.AddComponent<ItemObjectFindDescription>();
+                    var item = cell.gameObject.GetComponent<ItemObjectFindDescription>();
+                    if (item == null)
+                        item = cell.gameObject.AddComponent<ItemObjectFindDescription>();
                     item.SetItem(storage.Cells[i].Thing);
                     // The component is created at runtime with AddComponent, so Zenject has not
                     // filled its fields; inject it by hand.
