@@ -17,7 +17,7 @@ namespace Plugins.Extensions.Acme.Utils
 				return 1;
 			
 			if (seconds <= 3600)
-				return 53672.316f * 0.0000001f * (seconds - 60) + 1;
+				return 0.0053672316f * (seconds - 60) + 1;
 				
 			if (seconds <= 86400)
 				return 0.0028985508f * (seconds - 3600) + 20;
