@@ -209,11 +209,11 @@ namespace Quests
             _service.SetObject("Tutorial.Data", _tutorialJson);
         }
 
-        private void OnStepDone(string obj)
+        private void OnStepDone(string step)
         {
             // Only a "Look" step resumes the chain; it restarts the current quest rather than
             // moving to the next.
-            if (obj == "Look")
+            if (step == "Look")
             {
                 Debug.Log("Start quest from OnStepDone " + _currentQuest);
                 Start(_currentQuest);
@@ -240,7 +240,7 @@ namespace Quests
                 {
                     Debug.Log("Start quest!");
                     _questSignals.Awake.Fire(_tutorialQuests[index]);
-                    _service.SetInt("Tutorial.Await.Index", -1);
+                    _service.SetInt("Tutorial.Await.Index", TutorialNoData);
                     _delayCall = null;
 
                     // Stops a repeat start of the same quest (for example after "Look") from
@@ -270,7 +270,7 @@ namespace Quests
                 if (_currentQuest < _tutorialQuests.Count)
                     Start(_currentQuest);
                 else
-                    _service.SetInt("Tutorial.Await.Index", -2);
+                    _service.SetInt("Tutorial.Await.Index", TutorialEnd);
             }
         }
 
@@ -317,10 +317,10 @@ namespace Quests
             foreach (var entry in entries)
             {
                 // The first started quest decides: a tutorial quest resumes at its position.
-                var tut = _tutorialQuests.FindIndex(f => f == entry.Uid);
-                if (tut != -1)
+                var tutorialIndex = _tutorialQuests.FindIndex(f => f == entry.Uid);
+                if (tutorialIndex != -1)
                 {
-                    _currentQuest = tut;
+                    _currentQuest = tutorialIndex;
                     Start(_currentQuest);
                     return;
                 }
