@@ -135,7 +135,7 @@ namespace Installers
 			InstallWorld();
 			InstallGame();
 
-			// Ads (helper ads): AdvertiseShow over the app-wide AdvertiseManager (AdvertiseInstaller),
+			// Ads: AdvertiseShow over the app-wide AdvertiseManager (AdvertiseInstaller),
 			// its attention popup and the audio mixer whose volume it sets; interstitials on window close.
 			Container.DeclareSignal<TestAdvSwitch>();
 			Container.BindInstance(new AudioMixer());
@@ -146,7 +146,7 @@ namespace Installers
 		}
 
 		/// <summary>
-		/// Views (helper views): the managers of the windows and of their panels; their views are
+		/// Views: the managers of the windows and of their panels; their views are
 		/// bound by PrefabsInstaller. Bound on demand: a window's manager is made when it first opens.
 		/// </summary>
 		private void InstallWindows()
@@ -398,7 +398,7 @@ namespace Installers
 		}
 
 		/// <summary>
-		/// The game (helper game): the save, the timed-process slots and their windows, the stations,
+		/// The game: the save, the timed-process slots and their windows, the stations,
 		/// the loot containers, and the action button's activities (List&lt;IActivity&gt;, each
 		/// also bound as itself). The coins are DublonsInstaller's; the views are PrefabsInstaller's.
 		/// </summary>
