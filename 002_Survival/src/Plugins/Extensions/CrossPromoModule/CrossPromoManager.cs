@@ -144,9 +144,9 @@ namespace Plugins.Extensions.CrossPromoModule
 
         public bool IsAppInstalled(string bundleID)
         {
-            AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject ca = up.GetStatic<AndroidJavaObject>("currentActivity");
-            AndroidJavaObject packageManager = ca.Call<AndroidJavaObject>("getPackageManager");
+            AndroidJavaClass player = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            AndroidJavaObject activity = player.GetStatic<AndroidJavaObject>("currentActivity");
+            AndroidJavaObject packageManager = activity.Call<AndroidJavaObject>("getPackageManager");
             Debug.Log(" ********LaunchOtherApp ");
             AndroidJavaObject launchIntent = null;
             try

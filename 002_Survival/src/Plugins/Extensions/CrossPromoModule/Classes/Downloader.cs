@@ -31,23 +31,23 @@ namespace Plugins.Extensions.CrossPromoModule.Classes
             }
         }
 
-        public IEnumerator LoadingResource(string url, Action<Texture2D> completeText)
+        public IEnumerator LoadingResource(string url, Action<Texture2D> completeTexture)
         {
             WWW www = new WWW(url);
             yield return www;
             if (www.error == null)
             {
-                completeText.Invoke(www.texture);
+                completeTexture.Invoke(www.texture);
             }
         }
 
-        public IEnumerator LoadingResource(string url, int number, Action<Texture2D, int> completeText)
+        public IEnumerator LoadingResource(string url, int number, Action<Texture2D, int> completeTexture)
         {
             WWW www = new WWW(url);
             yield return www;
             if (www.error == null)
             {
-                completeText.Invoke(www.texture, number);
+                completeTexture.Invoke(www.texture, number);
             }
         }
     }
