@@ -103,8 +103,8 @@ namespace Dublons
 		/// </summary>
 		private void OnDelayedSubstractDublons(int value, Action<Action> onEnough, Action onYes)
 		{
-			var delta = _player.Dublon- value;
-			if (delta < 0) {
+			var count = _player.Dublon- value;
+			if (count < 0) {
 				_transitions.YesNoPopup.Fire(new System.Collections.Generic.KeyValuePair<string, System.Action[]>("NotEnoughDublons", new Action[] {OpenBank}));
 				return;
 			}
