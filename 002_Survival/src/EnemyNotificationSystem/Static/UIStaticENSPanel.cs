@@ -39,10 +39,10 @@ namespace EnemyNotificationSystem.Static
 			Other.UISupport.UISupport.SetSprite(_icon, icon);
 		}
 
-		public void Show(bool cond)
+		public void Show(bool show)
 		{
 			// Visibility is the game object's active flag, which IsActive reads back.
-			gameObject.SetActive(cond);
+			gameObject.SetActive(show);
 		}
 	}
 }
