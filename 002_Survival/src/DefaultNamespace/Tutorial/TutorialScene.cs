@@ -60,9 +60,9 @@ namespace DefaultNamespace.Tutorial
         /// Quest ids not listed here are ignored; "Tutorial33" removes the boat instead of starting
         /// a step.
         /// </summary>
-        private void OnQuestStart(string obj)
+        private void OnQuestStart(string questId)
         {
-            switch (obj)
+            switch (questId)
             {
                 case "Tutorial01":
                     OnTutorial01();
@@ -91,9 +91,9 @@ namespace DefaultNamespace.Tutorial
             }
         }
 
-        private void OnQuestDone(string obj)
+        private void OnQuestDone(string questId)
         {
-            switch (obj)
+            switch (questId)
             {
                 // Both steps spawn into _go, so finishing either destroys whatever is stored
                 // there.
@@ -167,9 +167,9 @@ namespace DefaultNamespace.Tutorial
                 var straightRay = new Ray(transform.position, direct);
                 // RaycastAll returns hits in no guaranteed order, so every hit is checked rather
                 // than only the first.
-                var hitPickables = Physics.RaycastAll(straightRay);
+                var hits = Physics.RaycastAll(straightRay);
                 var lookAt = true;
-                foreach (var hit in hitPickables)
+                foreach (var hit in hits)
                 {
                     if (hit.transform.CompareTag("Build"))
                     {
@@ -226,9 +226,9 @@ namespace DefaultNamespace.Tutorial
 
             // The boat is removed through the builder by its construction uid rather than
             // destroyed directly, so the builder's records stay consistent.
-            var jackUid = boat.GetComponent<ConstructionInstance>().Uid;
+            var boatUid = boat.GetComponent<ConstructionInstance>().Uid;
 
-            _builder.RemoveObject(jackUid);
+            _builder.RemoveObject(boatUid);
         }
         
         private void Dispose()
