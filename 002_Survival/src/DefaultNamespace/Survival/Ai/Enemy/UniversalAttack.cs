@@ -73,12 +73,12 @@ namespace DefaultNamespace.Survival.Ai.Enemy
         {
         }
 
-        public void SetUid(string uidl)
+        public void SetUid(string uid)
         {
-            _uid = uidl;
+            _uid = uid;
         }
 
-        public void StartAnimation(string uid, Action endAnimation = null)
+        public void StartAnimation(string trigger, Action endAnimation = null)
         {
             // After Stop, nothing is triggered and the old callback is kept but never called.
             if (_isStop) return;
@@ -88,7 +88,7 @@ namespace DefaultNamespace.Survival.Ai.Enemy
 
             if (animator != null)
             {
-                animator.SetTrigger(uid);
+                animator.SetTrigger(trigger);
             }
         }
 

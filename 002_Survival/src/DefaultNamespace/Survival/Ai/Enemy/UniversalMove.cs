@@ -74,7 +74,7 @@ namespace DefaultNamespace.Survival.Ai.Enemy
             _uid = uid;
         }
 
-        public void StartAnimation(string uid, Action endAnimation = null)
+        public void StartAnimation(string trigger, Action endAnimation = null)
         {
             if (_isStop) return;
             _endAnimation = endAnimation;
@@ -83,7 +83,7 @@ namespace DefaultNamespace.Survival.Ai.Enemy
             // Guards against the object being destroyed between GetAnimator and the trigger.
             if (this != null && gameObject != null && animator != null)
             {
-                animator.SetTrigger(uid);
+                animator.SetTrigger(trigger);
             }
         }
 

@@ -66,13 +66,13 @@ namespace DefaultNamespace.Survival.Ai.Enemy
 			_nextBlow = Time.time;
 		}
 
-		private void StartAnimation(string uid)
+		private void StartAnimation(string trigger)
 		{
 			if (_isStop) return;
 			var animator = GetComponent<Animator>();
 			if (animator != null)
 			{
-				animator.SetTrigger(uid);
+				animator.SetTrigger(trigger);
 			}
 		}
 
