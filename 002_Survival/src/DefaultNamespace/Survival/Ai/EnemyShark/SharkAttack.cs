@@ -197,7 +197,7 @@ namespace DefaultNamespace.Survival.Ai.EnemyShark
             _uid = uid;
         }
 
-        public void StartAnimation(string uid, Action endAnimation = null)
+        public void StartAnimation(string trigger, Action endAnimation = null)
         {
             
         }
@@ -273,8 +273,7 @@ namespace DefaultNamespace.Survival.Ai.EnemyShark
 
         private bool TutorDone()
         {
-            bool isDone = _tutorialManager.GetJson() != null && _tutorialManager.GetJson().IsTutorialDone;
-            return isDone;
+            return _tutorialManager.GetJson() != null && _tutorialManager.GetJson().IsTutorialDone;
         }
 
         private void RaftDestroy()
@@ -288,19 +287,19 @@ namespace DefaultNamespace.Survival.Ai.EnemyShark
         public ConstructionInstance GetNearObject()
         {
             
-            Collider[] obj = Physics.OverlapSphere(transform.position, 1.8f, _layerForAttack);
-            if (obj.Length > 0)
+            Collider[] hits = Physics.OverlapSphere(transform.position, 1.8f, _layerForAttack);
+            if (hits.Length > 0)
             {
                 // Only colliders whose y is exactly 0 count as raft pieces. The exact float
                 // comparison depends on pieces being placed at y = 0. The nearest of these within
                 // 1.8 units is returned.
-                List<Collider> col = obj.ToList().FindAll(f => f.transform.position.y == 0);
-                var orderedEnumerable = col.OrderBy(f => Vector3.Distance(f.transform.position, transform.position));
-                Collider colliders = orderedEnumerable.FirstOrDefault();
+                List<Collider> pieces = hits.ToList().FindAll(f => f.transform.position.y == 0);
+                var orderedEnumerable = pieces.OrderBy(f => Vector3.Distance(f.transform.position, transform.position));
+                Collider nearest = orderedEnumerable.FirstOrDefault();
 
-                if (colliders != null)
+                if (nearest != null)
                 {
-                    return colliders.GetComponent<ConstructionInstance>();
+                    return nearest.GetComponent<ConstructionInstance>();
                 }
             }
             
