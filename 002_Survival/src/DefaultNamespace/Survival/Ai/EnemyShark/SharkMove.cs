@@ -89,7 +89,7 @@ namespace DefaultNamespace.Survival.Ai.EnemyShark
             }
         }
 
-        public void StartAnimation(string uid, Action endAnimation = null)
+        public void StartAnimation(string trigger, Action endAnimation = null)
         {
             
         }
@@ -186,8 +186,8 @@ namespace DefaultNamespace.Survival.Ai.EnemyShark
             if (_missFrames < 3) return;
             _missFrames = 0;
             LayerMask layer = LayerMask.GetMask("Foundation", "Item");
-            bool on = Physics.CheckSphere(transform.position, 1.5f, layer);
-            if (on)
+            bool blocked = Physics.CheckSphere(transform.position, 1.5f, layer);
+            if (blocked)
             {
                 if (_deep == _normalDeep)
                 {
@@ -237,8 +237,8 @@ namespace DefaultNamespace.Survival.Ai.EnemyShark
             transform.LookAt(_target);
             // The approach ends either on touching any attack-layer collider within 1.1 units or
             // on reaching the exact target point.
-            Collider[] obj = Physics.OverlapSphere(transform.position, 1.1f, _layerForAttack);
-            if (obj.Length > 0)
+            Collider[] hits = Physics.OverlapSphere(transform.position, 1.1f, _layerForAttack);
+            if (hits.Length > 0)
             {
                 OnEndMove();
                 return;
@@ -263,42 +263,42 @@ namespace DefaultNamespace.Survival.Ai.EnemyShark
             try
             {
                 if ((this.gameObject == null) || (this.transform == null)) return Vector3.negativeInfinity;
-                Collider[] col = Physics.OverlapSphere(transform.position, 1000, _layerForAttack);
-                if (col == null) return Vector3.negativeInfinity;
-                if (col.Length > 0)
+                Collider[] hits = Physics.OverlapSphere(transform.position, 1000, _layerForAttack);
+                if (hits == null) return Vector3.negativeInfinity;
+                if (hits.Length > 0)
                 {
                     // Only one collider with "Boat" in its name is removed. The loop breaks right
                     // after Remove, so the list is not changed further while it is being iterated.
-                    List<Collider> obj = col.ToList().FindAll(f => f != null && f.transform.position.y == 0);
-                    if (obj == null || obj.Count == 0)
+                    List<Collider> pieces = hits.ToList().FindAll(f => f != null && f.transform.position.y == 0);
+                    if (pieces == null || pieces.Count == 0)
                     {
                         Debug.Log("[SharkMove] Error find object for attack");
                         return Vector3.negativeInfinity;
                     }
 
-                    if (obj.Count > 0)
+                    if (pieces.Count > 0)
                     {
-                        foreach (var o in obj)
+                        foreach (var piece in pieces)
                         {
-                            if (o.gameObject != null && o.gameObject.name.Contains("Boat"))
+                            if (piece.gameObject != null && piece.gameObject.name.Contains("Boat"))
                             {
-                                obj.Remove(o);
+                                pieces.Remove(piece);
                                 break;
                             }
                                 
                         }
                     }
 
-                    var orderedEnumerable = obj.OrderBy(f => Vector3.Distance(f.transform.position, transform.position));
+                    var orderedEnumerable = pieces.OrderBy(f => Vector3.Distance(f.transform.position, transform.position));
                     if (orderedEnumerable.IsEmpty()) return Vector3.negativeInfinity;
-                    Collider colliders = orderedEnumerable.FirstOrDefault();
-                    if (colliders == null)
+                    Collider nearest = orderedEnumerable.FirstOrDefault();
+                    if (nearest == null)
                     {
                         Debug.Log("[SharkMove] Error find object for attack");
                         return Vector3.negativeInfinity;
                     }
 
-                    return colliders.transform.position;
+                    return nearest.transform.position;
                 }
 
                 Debug.Log("[SharkMove] Error find object for attack");
