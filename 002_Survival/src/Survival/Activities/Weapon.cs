@@ -19,8 +19,7 @@ namespace Survival.Activities
         /// </summary>
         protected WeaponModel GetWeapon(string uid)
         {
-            var model = _weaponsDB.Get(uid).Clone();
-            return model;
+            return _weaponsDB.Get(uid).Clone();
         }
     }
 }

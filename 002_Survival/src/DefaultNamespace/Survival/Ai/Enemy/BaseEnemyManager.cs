@@ -115,8 +115,7 @@ namespace DefaultNamespace.Survival.Ai.Enemy
         {
             // Float range is widened by one and then truncated. For example, min 2 and max 4 give
             // whole numbers from 2 up.
-            int damage = (int) Random.Range(_model.MinDamage, _model.MaxDamage + 1);
-            return damage;
+            return (int) Random.Range(_model.MinDamage, _model.MaxDamage + 1);
         }
 
         private void OnActionDone(string uid, TypeEndAction type)

@@ -48,7 +48,7 @@ namespace DefaultNamespace.Survival.Ai.Enemy
         /// </summary>
         public EnemyModel Clone()
         {
-            EnemyModel model = new EnemyModel()
+            return new EnemyModel()
             {
                 Uid = Uid,
                 Icon = Icon,
@@ -63,7 +63,6 @@ namespace DefaultNamespace.Survival.Ai.Enemy
                 Exp = Exp,
                 ContainerId = ContainerId
             };
-            return model;
         }
     }
 }
