@@ -199,11 +199,11 @@ namespace Survival.Ai.Enemy
             ShowMarker(_markerForPickUp, new Vector3(0f, _pickupMarkerRiseUnderCorpse, 0f));
             if (_timeForRestoreHP > 0)
             {
-                float milis = Time.time - _startTimeRestoreHP;
+                float elapsed = Time.time - _startTimeRestoreHP;
 
                 // Ticks are at least one second apart, so frame rate does not change how often
                 // restore is called.
-                if (milis >= 1)
+                if (elapsed >= 1)
                 {
                     _startTimeRestoreHP = Time.time;
                     if (_startTimeRestoreHP >= _timeForRestoreHP)
@@ -258,12 +258,12 @@ namespace Survival.Ai.Enemy
         /// The end callback is matched by the timer id returned from _gameTimer. With no callback,
         /// only the animator trigger fires.
         /// </summary>
-        public void StartDieAnimation(string uid, float delay, Action endAnimation = null)
+        public void StartDieAnimation(string trigger, float delay, Action endAnimation = null)
         {
             Animator animator = GetComponent<Animator>();
             if (animator != null)
             {
-                animator.SetTrigger(uid);
+                animator.SetTrigger(trigger);
             }
 
             if (endAnimation != null)
@@ -286,9 +286,9 @@ namespace Survival.Ai.Enemy
             _endGameTimer.Unlisten(OnEndDieAnimation);
         }
 
-        private void OnEndDieAnimation(int index)
+        private void OnEndDieAnimation(int timerId)
         {
-            if (index == _idDie)
+            if (timerId == _idDie)
             {
                 _dieAnimation();
             }
