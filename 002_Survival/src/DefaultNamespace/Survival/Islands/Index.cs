@@ -42,9 +42,9 @@ namespace DefaultNamespace.Survival.Islands
 
         public string GetUid() => Arcipelago + "." + Island;
 
-        private static bool OverIslands(int index)
+        private static bool OverIslands(int island)
         {
-            return index > Index.MAX_ISLANDS_IN_ARCIPELAGO;
+            return island > Index.MAX_ISLANDS_IN_ARCIPELAGO;
         }
     }
 }

@@ -16,9 +16,9 @@ namespace DefaultNamespace.Survival.Islands
         /// <summary>
         /// Returns null when the island has no requirements entry.
         /// </summary>
-        public IslandRequiredModel GetRequirements(Index number)
+        public IslandRequiredModel GetRequirements(Index index)
         {
-            return _requirements.Find(r => r.Archipelago == number.Arcipelago && r.Island == number.Island);
+            return _requirements.Find(r => r.Archipelago == index.Arcipelago && r.Island == index.Island);
         }
 
         public override void Clear()
