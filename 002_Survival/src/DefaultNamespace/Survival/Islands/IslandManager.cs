@@ -73,14 +73,14 @@ namespace DefaultNamespace.Survival.Islands
         private IslandGameObject _islandGameObject;
 
 
-        private float _isStart;
+        private float _startTime;
 
         private OpenSignal<SwimToIslandWindowManager> _swimIsland;
 
         public void CreateIsland(IslandModel model, Transform parent)
         {
             // Reset for each new island.
-            _isStart = 0; //Новый остро, новый отсчет времени :)
+            _startTime = 0; //Новый остро, новый отсчет времени :)
             _model = model;
 
             _islandGameObject = _islandPrefabs.GetPrefab(model.IslandType);
@@ -121,28 +121,28 @@ namespace DefaultNamespace.Survival.Islands
         /// the marker is not yet registered; later calls must go through the HUD manager to change
         /// a marker already shown.
         /// </summary>
-        void SetMarker(bool on)
+        void SetMarker(bool available)
         {
             if (_marker == null) return;
-            string url = string.Empty;
-            if (on)
+            string sprite = string.Empty;
+            if (available)
             {
                 // Archipelago 2 has its own available-marker sprite.
-                url = _model.Index.Arcipelago == 2 ? "island_marker3" : "island_marker";
+                sprite = _model.Index.Arcipelago == 2 ? "island_marker3" : "island_marker";
             }
 
             else
             {
-                url = "island_marker2";
+                sprite = "island_marker2";
             }
 
             if (string.IsNullOrEmpty(_marker.NewRomb))
             {
-                _marker.NewRomb= url;
+                _marker.NewRomb= sprite;
             }
             else
             {
-                _hudMarkerManager.ChangeMarker(_marker.Uid, url);
+                _hudMarkerManager.ChangeMarker(_marker.Uid, sprite);
             }
         }
 
@@ -323,15 +323,15 @@ namespace DefaultNamespace.Survival.Islands
         /// Hides and pauses the voyage while a pause screen is shown, and restores it when the
         /// state changes to Win.
         /// </summary>
-        private void OnScreenStateChange(ScreenState obj)
+        private void OnScreenStateChange(ScreenState state)
         {
-            if(_swimWindow.gameObject.activeSelf && obj == ScreenState.Pause)
+            if(_swimWindow.gameObject.activeSelf && state == ScreenState.Pause)
             {
                 _swimWindow.Pause();
                 _boat.Pause();
                 _swimWindow.gameObject.SetActive(false);
             }
-            if(!_swimWindow.gameObject.activeSelf && obj == ScreenState.Win)
+            if(!_swimWindow.gameObject.activeSelf && state == ScreenState.Win)
             {
                 _swimWindow.gameObject.SetActive(true);
                 _boat.Resume();
