@@ -157,14 +157,14 @@ namespace DefaultNamespace.Survival.Islands
 
             // Angles in degrees on the circle of radius 400: 120..359 normally, 0..119 for
             // archipelago 2.
-            int minDist = 120;
-            int maxDist = 360;
+            int minAngle = 120;
+            int maxAngle = 360;
 
 
             if (archipelago == 2)
             {
-                minDist = 0;
-                maxDist = 120;
+                minAngle = 0;
+                maxAngle = 120;
             }
 
 
@@ -173,7 +173,7 @@ namespace DefaultNamespace.Survival.Islands
             for (int k = 0; k < 200; k++)
             {
                 // Calculate sector position for angle ran
-                float angle = UnityEngine.Random.Range(minDist, maxDist);
+                float angle = UnityEngine.Random.Range(minAngle, maxAngle);
                 res = new Vector3(RADIUS_EARTH * Mathf.Cos(angle * degreeToRadian), 0.0f,
                     RADIUS_EARTH * Mathf.Sin(angle * degreeToRadian));
 
@@ -286,9 +286,7 @@ namespace DefaultNamespace.Survival.Islands
         private List<Enemy> CreateTutorialEnemyForIsland(List<Enemy> availableEnemies)
         {
             List<Enemy> enemies = new List<Enemy>();
-            Enemy enemy = new Enemy();
-
-            enemy = availableEnemies[1];
+            Enemy enemy = availableEnemies[1];
             enemies.Add(enemy);
             return enemies;
         }
