@@ -324,14 +324,14 @@ namespace DefaultNamespace.Survival.Islands
 
             // The log lists each island as archipelago.island.timerId, matching the footer printed
             // after it.
-            var string2Log = "Save Islands Numbers !!!\n";
+            var log = "Save Islands Numbers !!!\n";
             foreach (var manager in _islandManagers )
             {
-                string2Log += " " + manager.GetModel().Index.GetUid() + "." + manager.GetModel().TimerId;
+                log += " " + manager.GetModel().Index.GetUid() + "." + manager.GetModel().TimerId;
                 models.Models.Add(manager.GetModel());
             }
 
-            Debug.Log(string2Log + "\n[archipelagoNumber.islandNumber.timerId]");
+            Debug.Log(log + "\n[archipelagoNumber.islandNumber.timerId]");
 
             // The whole list is written and flushed each time; the save holds exactly the current
             // managers.
