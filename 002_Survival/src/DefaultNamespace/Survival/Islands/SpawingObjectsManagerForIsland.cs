@@ -72,7 +72,7 @@ namespace DefaultNamespace.Survival.Islands
                                               PlayerManager player,
                                               global::Survival.Signals.TutorialQuestStart tutorialQuestStart,
                                               StatisticsInc statisticsInc,
-                                              TutorialManager tutorialManager, TrashPrefabs trashPrefabs, LoadLevelManager.Signals.UnloadLevel _unloadLevel,
+                                              TutorialManager tutorialManager, TrashPrefabs trashPrefabs, LoadLevelManager.Signals.UnloadLevel unloadLevel,
                                               IslandsEnvironmentObjects environmentObjects, global::Survival.Signals.GetPickable getPickable, ListenMarker listenMarker, UnlistenMarker unlistenMarker, DoPickup doPickup)
         {
             _dataService = dataService;
@@ -87,7 +87,7 @@ namespace DefaultNamespace.Survival.Islands
             _tutorialQuestStart = tutorialQuestStart;
             _statisticsInc = statisticsInc;
             _trashPrefabs = trashPrefabs;
-            this._unloadLevel = _unloadLevel;
+            _unloadLevel = unloadLevel;
             _environmentObjects = environmentObjects;
             _getPickable = getPickable;
             _listenMarker = listenMarker;
@@ -249,12 +249,12 @@ namespace DefaultNamespace.Survival.Islands
         {
             // Trash for an island id is created only once; a second call is ignored until
             // DestroyTrash removes it.
-            if (_trashes.TryGetValue(model.id, out var prefabs))
+            if (_trashes.TryGetValue(model.id, out var pieces))
             {
                 return;
             }
 
-            prefabs = new List<GameObject>();
+            pieces = new List<GameObject>();
             foreach (var trash in model.Trash)
             {
                 if (trash == null)
@@ -273,20 +273,20 @@ namespace DefaultNamespace.Survival.Islands
                     obj.transform.position = hit.point + Vector3.down * 0.1f;
                 }
 
-                prefabs.Add(obj);
+                pieces.Add(obj);
             }
 
-            _trashes.Add(model.id, prefabs);
+            _trashes.Add(model.id, pieces);
         }
 
         public void DestroyTrash(string id)
         {
-            if (!_trashes.TryGetValue(id, out var prefabs))
+            if (!_trashes.TryGetValue(id, out var pieces))
             {
                 return;
             }
 
-            foreach (var obj in prefabs)
+            foreach (var obj in pieces)
             {
                 UnityEngine.Object.Destroy(obj);
             }
