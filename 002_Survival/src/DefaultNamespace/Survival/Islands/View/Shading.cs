@@ -26,8 +26,8 @@ namespace DefaultNamespace.Survival.Islands.View
         /// <summary>
         /// Both fields are real-time deadlines, with 0 meaning none pending.
         /// </summary>
-        private float _isStart;
-        private float _isEnd;
+        private float _startDeadline;
+        private float _endDeadline;
         private bool _showOnStart;
 
         private void Start()
@@ -51,10 +51,10 @@ namespace DefaultNamespace.Survival.Islands.View
             transform.SetAsLastSibling();
             _action = action;
             // Real time is used so the deadlines still pass when game time is paused or scaled.
-            _isStart = Time.realtimeSinceStartup + _timeToCreateBoat;
+            _startDeadline = Time.realtimeSinceStartup + _timeToCreateBoat;
             if (onStart)
             {
-                _isEnd = Time.realtimeSinceStartup + _timeToEnd;
+                _endDeadline = Time.realtimeSinceStartup + _timeToEnd;
             }
             _showOnStart = onStart;
             // ShowShading can run before Unity calls Start on an inactive object, so Start is
@@ -68,20 +68,20 @@ namespace DefaultNamespace.Survival.Islands.View
 
         private void Update()
         {
-            if (_isStart != 0 && _isStart < Time.realtimeSinceStartup)
+            if (_startDeadline != 0 && _startDeadline < Time.realtimeSinceStartup)
             {
-                _isStart = 0;
+                _startDeadline = 0;
                 // With onStart false the fade hides right when the action runs; with true it stays
-                // until _isEnd, then the swim window opens.
+                // until _endDeadline, then the swim window opens.
                 if (!_showOnStart)
                 {
                     gameObject.SetActive(false);
                 }
                 EndAction();
             }
-            else if(_isEnd != 0 && _isEnd < Time.realtimeSinceStartup)
+            else if(_endDeadline != 0 && _endDeadline < Time.realtimeSinceStartup)
             {
-                _isEnd = 0;
+                _endDeadline = 0;
                 gameObject.SetActive(false);
                 _swimWindow.gameObject.SetActive(true);
             }
