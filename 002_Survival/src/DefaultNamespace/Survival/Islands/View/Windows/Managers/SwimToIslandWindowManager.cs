@@ -126,19 +126,19 @@ namespace DefaultNamespace.Survival.Islands.View.Windows.Managers
             string[] itemsArray = new string[4];
             Dictionary<string, int> dictionaryItems = new Dictionary<string, int>();
             
-            foreach (var containers in dropContainersForIsland)
+            foreach (var drop in dropContainersForIsland)
             {
-                if (containers == null || containers.Container == null ) continue;
+                if (drop == null || drop.Container == null ) continue;
                 
                 // A DublonStatic container adds a fixed 25 to "Coins"; two of them give Coins =
                 // 50.
-                if (containers.Container.Uid == "DublonStatic")
+                if (drop.Container.Uid == "DublonStatic")
                 {
                     AddItem(dictionaryItems,"Coins",25);
                 }
                 else
                 {
-                    var container = _dropContainers.Get(containers.Container.Uid);
+                    var container = _dropContainers.Get(drop.Container.Uid);
                 
                     foreach (var item in container.OpenedContainer.Items)
                     {

@@ -42,11 +42,11 @@ namespace DefaultNamespace.Survival.Islands.View.Windows.View
         private float _pauseTime;
         int _costAcceleration;
         
-        public void SetTxtParameters(float dist, int startTime)
+        public void SetTxtParameters(float dist, int duration)
         {
             
             // Stores the absolute end time in Time.time seconds, not the duration.
-            _timeSwim = startTime + Time.time;
+            _timeSwim = duration + Time.time;
 
         }
 

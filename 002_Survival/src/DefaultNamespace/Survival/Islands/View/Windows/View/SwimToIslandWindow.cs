@@ -62,11 +62,11 @@ namespace DefaultNamespace.Survival.Islands.View.Windows.View
         {
             _timerId = id;
 
-            bool IsReady = (id == 0 );
-            _standartView.SetActive(IsReady);
-            _waitingView.SetActive(!IsReady);
-            _buttonSwim.SetActive(IsReady);
-            _buttonWait.SetActive(!IsReady);
+            bool isReady = (id == 0 );
+            _standartView.SetActive(isReady);
+            _waitingView.SetActive(!isReady);
+            _buttonSwim.SetActive(isReady);
+            _buttonWait.SetActive(!isReady);
 
         }
 
