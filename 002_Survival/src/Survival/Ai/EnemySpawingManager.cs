@@ -313,18 +313,18 @@ public class EnemySpawingManager : IInitializable, IStepable
     /// and a z band that moves back seat by seat. For example, with 4 passengers, seat 2 has z in
     /// [1.2, 1.4]. Counts outside 2 to 5 all share one fixed seat.
     /// </summary>
-    private Vector3 GetPosition(int pos, int amount)
+    private Vector3 GetPosition(int seat, int amount)
     {
 	    if (amount == 2)
 	    {
-		    return pos == 0 
+		    return seat == 0 
 			    ? new Vector3(Random.Range(-0.7f, 0.7f), 0.086f, -0.8f + Random.RandomRange(0, 1f))
 			    : new Vector3(Random.Range(-0.7f, 0.7f), 0.086f, 1f + Random.RandomRange(0, 1f));
 	    }
 	    
 	    if (amount == 3)
 	    {
-		    return pos switch
+		    return seat switch
 		    {
 			    0 => new Vector3(Random.Range(-0.7f, 0.7f), 0.086f, -0.8f + Random.RandomRange(0, 0.3f)),
 			    1 => new Vector3(Random.Range(-0.7f, 0.7f), 0.086f, 0.4f + Random.RandomRange(0, 0.3f)),
@@ -334,7 +334,7 @@ public class EnemySpawingManager : IInitializable, IStepable
 	    
 	    if (amount == 4)
 	    {
-		    return pos switch
+		    return seat switch
 		    {
 			    0 => new Vector3(Random.Range(-0.7f, 0.7f), 0.086f, -0.8f + Random.RandomRange(0, 0.2f)),
 			    1 => new Vector3(Random.Range(-0.7f, 0.7f), 0.086f, 0.2f + Random.RandomRange(0, 0.2f)),
@@ -345,7 +345,7 @@ public class EnemySpawingManager : IInitializable, IStepable
 
 	    if (amount == 5)
 	    {
-		    return pos switch
+		    return seat switch
 		    {
 			    0 => new Vector3(Random.Range(-0.7f, 0.7f), 0.086f, -0.8f + Random.RandomRange(0, 0.1f)),
 			    1 => new Vector3(Random.Range(-0.7f, 0.7f), 0.086f, -0.1f + Random.RandomRange(0, 0.1f)),
