@@ -98,8 +98,8 @@ namespace Survival.Activities
                             // m ahead and 1 m below the eye gives 2, which is allowed. Under 0.4
                             // or over 4 hides the preview.
                             origin.y = point.y;
-                            var lscale = Vector3.Distance(origin, point);
-                            if (lscale < 0.4f || lscale > 4f)
+                            var distance = Vector3.Distance(origin, point);
+                            if (distance < 0.4f || distance > 4f)
                             {
                                 _preview.Hide();
                                 return false;
