@@ -101,19 +101,19 @@ namespace Survival.Activities
             
             _selected = _container.Selected();
 
-            var isTrue = _selected != null && 
+            var isHook = _selected != null && 
                          _selected.Thing != null &&
                          (
                              _selected.Thing.Use == Things.Enums.ThingUse.Hook || 
                              _selected.Thing.Use == Things.Enums.ThingUse.MetalHook);
             
-            if (isTrue)
+            if (isHook)
             {
                 _arms.Draw(_selected.Thing.Uid, _selected.Thing.Use);
                 UpdateAudioData(_selected.Thing.Uid.Uid);
             }
             
-            return isTrue;
+            return isHook;
         }
         
         /// <summary>
@@ -144,13 +144,13 @@ namespace Survival.Activities
 
         private void Take()
         {
-            var container = _hook.Take();
+            var caught = _hook.Take();
 
             // Empty result means the hook caught nothing; no pickables are taken.
-            if (container.Length == 0)
+            if (caught.Length == 0)
                 return;
             
-            foreach (var uid in container)
+            foreach (var uid in caught)
             {
                 _pickables.Take(uid, true);
             }

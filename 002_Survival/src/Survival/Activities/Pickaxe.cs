@@ -48,11 +48,11 @@ namespace Survival.Activities
             
             _selected = _container.Selected();
 
-            var isTrue = _selected != null && 
+            var isPickaxe = _selected != null && 
                 _selected.Thing != null &&
                 _selected.Thing.Use == Things.Enums.ThingUse.Pickaxe;
 
-            if (isTrue)
+            if (isPickaxe)
             {
                 _arms.Draw(_selected.Thing.Uid, _selected.Thing.Use);
                 // Range and damage come from arms data keyed by the thing uid, refreshed every
@@ -61,7 +61,7 @@ namespace Survival.Activities
                 _damage = _armsData.Get(_selected.Thing.Uid.ToString()).Damage;
             }
             
-            return isTrue;
+            return isPickaxe;
         }
         
         public void Act()

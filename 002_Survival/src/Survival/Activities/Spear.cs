@@ -66,11 +66,11 @@ namespace Survival.Activities
             
             _selected = _container.Selected();
 
-            var isTrue = _selected != null && 
+            var isSpear = _selected != null && 
                          _selected.Thing != null &&
                          _selected.Thing.Use == Things.Enums.ThingUse.Spear;
 
-            if (isTrue)
+            if (isSpear)
             {
                 _arms.Draw(_selected.Thing.Uid, _selected.Thing.Use);
                 UpdateAudioData(_selected.Thing.Uid.Uid);
@@ -91,7 +91,7 @@ namespace Survival.Activities
             // Updated even when the spear is not selected, so reselecting it counts again.
             _alreadySelected = _selected;
             
-            return isTrue;
+            return isSpear;
         }
 
         public void Act()
