@@ -30,12 +30,12 @@ namespace Survival.Controllers.Processes.Windows.BuyMore
                 _printTime2[i].Set(time[i], hours, days);
             }
         }
-        public void Listen(System.Action<int> onClick, System.Action onClose, int[] _costs)
+        public void Listen(System.Action<int> onClick, System.Action onClose, int[] costs)
         {
             // The costs array must have at least as many entries as there are buttons.
             for (int i = 0; i < _buttons.Length; i++)
             {
-                _buttons[i].Set(_costs[i]);
+                _buttons[i].Set(costs[i]);
                 _buttons[i].Listen(onClick, i);
             }
             _close.Listen(onClose);
@@ -64,13 +64,13 @@ namespace Survival.Controllers.Processes.Windows.BuyMore
 
         private string[] GetStringDays()
         {
-            string[] hours = new string[3];
-            for (int i = 0; i < hours.Length; i++)
+            string[] days = new string[3];
+            for (int i = 0; i < days.Length; i++)
             {
-                hours[i] = _localization.Get("BuyProcessWindow", "Day"+(i+1));
+                days[i] = _localization.Get("BuyProcessWindow", "Day"+(i+1));
             }
 
-            return hours;
+            return days;
         }
         public void Show()
         {

@@ -58,13 +58,13 @@ namespace Survival.Controllers.Processes.Windows.NeedMore
 
         private string[] GetStringDays()
         {
-            string[] hours = new string[3];
-            for (int i = 0; i < hours.Length; i++)
+            string[] days = new string[3];
+            for (int i = 0; i < days.Length; i++)
             {
-                hours[i] = _localization.Get("BuyProcessWindow", "Day"+(i+1));
+                days[i] = _localization.Get("BuyProcessWindow", "Day"+(i+1));
             }
 
-            return hours;
+            return days;
         }
         public bool IsPaused { get; private set; }
         public void Step()
