@@ -27,9 +27,9 @@ namespace Survival.Controllers.Windows.NeedMore
             ClearList();
             for (int i = 0; i < data.Count; i++)
             {
-                var t = Object.Instantiate(_prefab, _icons, false);
-                t.Set(data[i].Id, time[i], hours, days);
-                _list.Add(t);
+                var icon = Object.Instantiate(_prefab, _icons, false);
+                icon.Set(data[i].Id, time[i], hours, days);
+                _list.Add(icon);
             }
         }
 
