@@ -59,7 +59,7 @@ namespace Survival.Models
             private ItemEntry[] SetEntries(List<ItemEntry> items, int attempts)
             {
                 var total = 0f;
-                var o = 0;
+                var drawn = 0;
                 // The array is sized by attempts. If the pool runs out first, it is cut to the
                 // draws made.
                 var entries = new ItemEntry[attempts];
@@ -84,12 +84,12 @@ namespace Survival.Models
                             {
                                 if (items[i].Uid == "Trash") break;
 
-                                entries[o] = items[i];
+                                entries[drawn] = items[i];
                                 // Removes the item from the list passed in. That list is a new
                                 // per-call pool, so the model's Items is unchanged.
                                 items.RemoveAt(i);
                                 attempts--;
-                                o++;
+                                drawn++;
                                 break;
                             }
 
@@ -98,7 +98,7 @@ namespace Survival.Models
                     }
                 }
                 
-                Array.Resize(ref entries, o);
+                Array.Resize(ref entries, drawn);
                 return entries;
             }
         }
