@@ -125,10 +125,10 @@ namespace Survival.Controllers
         {
             foreach (StorageUid storage in storages)
             {
-                CellContainer local = Get(storage);
-                if (local == null) continue;
-                local.Deselect();
-                _containers.Remove(local);
+                CellContainer container = Get(storage);
+                if (container == null) continue;
+                container.Deselect();
+                _containers.Remove(container);
             }
         }
 
