@@ -60,7 +60,7 @@ namespace Survival.Controllers
         private readonly EventMessage _eventMessage;
 
         private Vector3 _velocity; // Вектор скорости
-        private float _last;
+        private float _nextFootstep;
         private bool _swimming; // Состояние плавания
         private bool _jump; // Состояние прыжка
         private bool _isPause;
@@ -75,18 +75,18 @@ namespace Survival.Controllers
             // Input is ignored unless the game view itself is active.
             if (_opened != ScreenState.Object) return;
             
-            float current = _swimming && !_view.UseLadder ? _settings.Swiming : _settings.Walk;
+            float speed = _swimming && !_view.UseLadder ? _settings.Swiming : _settings.Walk;
             // Beyond 200 units from the origin, walking becomes running; swimming speed is never
             // raised.
-            if (_view.Position.magnitude > 200f && current == _settings.Walk)
+            if (_view.Position.magnitude > 200f && speed == _settings.Walk)
             {
-                current = _settings.Run;
+                speed = _settings.Run;
             }
 
             if (!_view.UseLadder) // Если не лестница
             {
-                _velocity.x = _player.Sideways.Value * current;
-                _velocity.z = _player.Straight.Value * current;
+                _velocity.x = _player.Sideways.Value * speed;
+                _velocity.z = _player.Straight.Value * speed;
             
                 if (_view.Grounded)
                 {
@@ -105,13 +105,13 @@ namespace Survival.Controllers
                                 // Вычисление на плоскости, расстояние между игроком и барьером
                                 var viewPosition = new Vector2(_view.Position.x, _view.Position.z);
                                 var colPosition = new Vector2(col.transform.position.x, col.transform.position.z);
-                                var a = colPosition - viewPosition;
+                                var toBarrier = colPosition - viewPosition;
                                 
                                 // Вычисление на плоскости, направление игрока
                                 var velocityNow = new Vector2(_velocity.x, _velocity.z);
                                 
                                 // Вычисление угла между данными векторами, вектор направления и вектор нахождения забора от игрока
-                                float angle = Vector2.Angle(a, velocityNow);
+                                float angle = Vector2.Angle(toBarrier, velocityNow);
                                 if (velocityNow.sqrMagnitude > 0.0f)
                                 {
                                     // A jump happens when the movement direction is within 30
@@ -138,15 +138,15 @@ namespace Survival.Controllers
                 // instead of climbing down into the ground.
                 if (_view.UseLadder && _view.GroundDistance < 0.4 && _player.Straight.Value < 0)
                 {
-                    _velocity.z = _player.Straight.Value * current;
+                    _velocity.z = _player.Straight.Value * speed;
                     _velocity.y = 0;
                 }
                 else
                 {
-                    _velocity.y = _player.Straight.Value * current;
+                    _velocity.y = _player.Straight.Value * speed;
                     _velocity.z = 0;
                 }
-                _velocity.x = _player.Sideways.Value * current;
+                _velocity.x = _player.Sideways.Value * speed;
             }
             
             _view.Move(ref _velocity);
@@ -154,14 +154,14 @@ namespace Survival.Controllers
 
         private void Footstep() // Метод шага
         {
-            // _last holds the earliest time of the next sound, so footsteps are spaced by the
+            // _nextFootstep holds the earliest time of the next sound, so footsteps are spaced by the
             // Footstep or Splash interval.
-            if (_view.Grounded && Time.realtimeSinceStartup - _last > 0.0f)
+            if (_view.Grounded && Time.realtimeSinceStartup - _nextFootstep > 0.0f)
             {
                 if (_view.Velocity.sqrMagnitude > 0.0)
                 {
                     AudioClip clip = _swimming ? _settings.GetSwimming() : _settings.GetGround();
-                    _last = Time.realtimeSinceStartup + (_swimming ? _settings.Splash : _settings.Footstep);
+                    _nextFootstep = Time.realtimeSinceStartup + (_swimming ? _settings.Splash : _settings.Footstep);
                     _view.Play(clip);
                 }
             }
