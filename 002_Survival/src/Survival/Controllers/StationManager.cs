@@ -93,8 +93,8 @@ namespace Survival.Controllers
             // The component Uid is appended to each container and entry key, so two placed
             // stations of the same type get separate storages.
             IStorage[] storages = data.Containers.Select(c => _factory.Container(c.Uid + component.Uid, c.Size)).ToArray();
-            LongEntry[] entry = data.Entries.Select(e => _factory.Entry(e.Key + component.Uid, e)).ToArray();
-            var newInstance = new StationInstance(component.Uid, data, storages, entry, _analitics, _collectItems, _statisticsAdd, _processesManager, _addItem);
+            LongEntry[] entries = data.Entries.Select(e => _factory.Entry(e.Key + component.Uid, e)).ToArray();
+            var newInstance = new StationInstance(component.Uid, data, storages, entries, _analitics, _collectItems, _statisticsAdd, _processesManager, _addItem);
             _instances.Add(newInstance);
 
             // Outside the "Game" scene the instance is registered but no marker is created, and no
@@ -143,11 +143,11 @@ namespace Survival.Controllers
         {
             foreach (var item in _stationMarkers)
             {
-                int newIter = 1;
+                int number = 1;
                 foreach (var marker in item.Value)
                 {
-                    marker.SupportUid = item.Key + newIter.ToString();
-                    newIter++;
+                    marker.SupportUid = item.Key + number.ToString();
+                    number++;
                 }
             }
             _updateInterfaceTree.Fire();
