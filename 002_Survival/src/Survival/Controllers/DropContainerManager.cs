@@ -210,15 +210,15 @@ namespace Survival.Controllers
         /// <summary>
         /// The loot is rolled here, at registration, not when the container is opened.
         /// </summary>
-        public void CreateContainer(DropContainerComponent cont)
+        public void CreateContainer(DropContainerComponent component)
         {
-            var model = _dropContainers.Get(cont.Uid);
+            var model = _dropContainers.Get(component.Uid);
             
             var opened = model.OpenedContainer.GetEntries();
             var closed = model.ClosedContainer.Items;
             // The icon comes from the opened-container data even for closed containers.
-            var container = new Container(opened, closed, _items, cont.Uid, model.OpenedContainer.Icon, model.Name, cont.Type);
-            _containers.Add(cont.gameObject, container);
+            var container = new Container(opened, closed, _items, component.Uid, model.OpenedContainer.Icon, model.Name, component.Type);
+            _containers.Add(component.gameObject, container);
         }
 
         private void OnUnloadLevel()
