@@ -73,10 +73,10 @@ namespace Survival.Controllers
 
         private Widgets.UI.Controll.UIGameWorldRaycast _caster;
 
-        private void OnPause(bool b)
+        private void OnPause(bool isPause)
         {
-            _isPause = b;
-            if (b)
+            _isPause = isPause;
+            if (isPause)
             {
                 // The time left until the next spawn is stored while paused, so pausing delays the
                 // spawn instead of firing it on resume.
@@ -97,22 +97,22 @@ namespace Survival.Controllers
             _removeSpecial.Listen(OnUseSpecial);
         }
 
-        private void OnUseSpecial(string obj)
+        private void OnUseSpecial(string uid)
         {
-            _specialItems.Remove(obj);
+            _specialItems.Remove(uid);
         }
 
-        private void OnGetSpecial(string obj)
+        private void OnGetSpecial(string uid)
         {
-            if (!_specialItems.Contains(obj))
+            if (!_specialItems.Contains(uid))
             {
-                _specialItems.Add(obj);
+                _specialItems.Add(uid);
             }
         }
 
-        private void OnTestSpawn(string obj)
+        private void OnTestSpawn(string uid)
         {
-            InstantiateItem(_generator.Get(obj), true);
+            InstantiateItem(_generator.Get(uid), true);
         }
 
         public void Unlisten()
