@@ -91,8 +91,8 @@ namespace Survival.Controllers
             // Count and ProcessesIds grow together here; RemoveProcess shrinks them together when
             // the timer ends.
             _data.Count++;
-            var startProcess = _gameTimer.Start(time, false, false);
-            _data.ProcessesIds.Add(startProcess);
+            var timerId = _gameTimer.Start(time, false, false);
+            _data.ProcessesIds.Add(timerId);
             Save();
 
             for (int i = 0; i < _data.ProcessesIds.Count; i++)
@@ -157,8 +157,8 @@ namespace Survival.Controllers
         {
             RemoveProcessByTime(remainingTime);
             _data.Count++;
-            var startProcess = _gameTimer.Start(newTime, false, false);
-            _data.ProcessesIds.Add(startProcess);
+            var timerId = _gameTimer.Start(newTime, false, false);
+            _data.ProcessesIds.Add(timerId);
             Save();
         }
 
