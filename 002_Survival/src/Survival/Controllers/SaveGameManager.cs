@@ -377,7 +377,7 @@ namespace Survival.Controllers
             if (Time.realtimeSinceStartup - _previous <= PeriodAutonomousSave) return;
             // Adds the full period to play time on each autosave, so any excess over 15 seconds is
             // not counted.
-            _statisticsAdd.Fire("player.gameTime", (double)PeriodAutonomousSave);
+            _statisticsAdd.Fire("player.gameTime", PeriodAutonomousSave);
 
             Save();
         }
@@ -389,19 +389,19 @@ namespace Survival.Controllers
         /// Grid coordinates sit at 15 plus twice the offset, e.g. xPos 2 gives X 19, which places
         /// the 3 by 3 raft near the grid middle.
         /// </summary>
-        private void CreateThatchFoundation(Construction f, int xPos, int zPos)
+        private void CreateThatchFoundation(Construction foundation, int xPos, int zPos)
         {
             _builder.Create(new Section
                 {
                     Uid = Guid.NewGuid().ToString(),
-                    Element = f.Uid,
+                    Element = foundation.Uid,
                     X = 15 + 2 * xPos,
                     Y = 15 + 2 * zPos,
                     Z = 0,
                     Position = new Vector3(xPos, 0, zPos),
                     Orientation = Air.Ground
                 },
-                f);
+                foundation);
         }
 
         private void CreateStartingRaft()
