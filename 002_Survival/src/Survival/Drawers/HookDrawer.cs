@@ -75,13 +75,13 @@ namespace Survival.Drawers
                 // colliders.
                 _position += _velocity * Time.deltaTime;
                 Vector3 move = _position - _previous;
-                float d = move.magnitude;
-                // If d is zero this division gives NaN components; the d > 0 checks skip the
+                float distance = move.magnitude;
+                // If distance is zero this division gives NaN components; the distance > 0 checks skip the
                 // raycast and the LookRotation below.
-                move /= d;
-                if (d > 0f)
+                move /= distance;
+                if (distance > 0f)
                 {
-                    if (Physics.Raycast(_previous, move, out _hit, d, _maskHit))
+                    if (Physics.Raycast(_previous, move, out _hit, distance, _maskHit))
                     {
                         _flying = false;
                         DropSpeed = 1f;
@@ -115,7 +115,7 @@ namespace Survival.Drawers
                 transform.position = _position;
                 _velocity.y -= _gravity * Time.deltaTime;
 
-                if (d > 0f)
+                if (distance > 0f)
                     transform.rotation = Quaternion.LookRotation(move);
             }
             else
@@ -130,16 +130,16 @@ namespace Survival.Drawers
                     D.Log("Overlap", obj.name);
                     if (obj.GetComponent<FloatingItemComponent>())
                         obj.GetComponent<FloatingItemComponent>().IsFloating = false;
-                    var p = obj.GetComponent<PickableComponent>();
-                    p.Disable();
-                    p.IsPickable = false;
+                    var pickable = obj.GetComponent<PickableComponent>();
+                    pickable.Disable();
+                    pickable.IsPickable = false;
                     // Parenting to the hook drags the item along while it is reeled; DOLocalMove
                     // then snaps it onto the hook point over 0.4 s.
                     obj.transform.SetParent(transform);
                     obj.transform.DOLocalMove(Vector3.zero, 0.4f);
                     // Nothing here checks for duplicates, so an item still inside the sphere on a
                     // later frame is added again.
-                    _pickable.Add(p);
+                    _pickable.Add(pickable);
                 }
             }
 
@@ -182,8 +182,7 @@ namespace Survival.Drawers
             _previous = _position;
             // The 0.25 upward component gives every throw an upward arc; DropSpeed and the press
             // force scale only the forward part.
-            Vector3 temp = transform.TransformDirection(new Vector3(0, 0.25f, DropSpeed) * _force);
-            _velocity = _speed * temp;
+            _velocity = _speed * transform.TransformDirection(new Vector3(0, 0.25f, DropSpeed) * _force);
             _flying = true;
         }
 
@@ -274,8 +273,8 @@ namespace Survival.Drawers
             // share a name reuse the old mesh.
             if (currentObj == null || _objectName == currentObj.name) return;
             
-            MeshFilter mF = currentObj.GetComponentInChildren<MeshFilter>();
-            _mesh.mesh = mF.mesh;
+            MeshFilter meshFilter = currentObj.GetComponentInChildren<MeshFilter>();
+            _mesh.mesh = meshFilter.mesh;
             _objectName = currentObj.name;
         }
         
