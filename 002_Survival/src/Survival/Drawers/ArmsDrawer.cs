@@ -116,7 +116,7 @@ namespace Survival.Drawers {
             }
         }
 
-        private IEnumerator CompleteAction(Action action, float timeBefore, bool enabled, Action actionStart) {
+        private IEnumerator CompleteAction(Action action, float timeBefore, bool showMesh, Action actionStart) {
             // IsDrawing is checked only on entry. After the wait, _current is used without
             // checking it again.
             if (IsDrawing) {
@@ -124,7 +124,7 @@ namespace Survival.Drawers {
                     actionStart.Invoke();
                 }
                 yield return new WaitForSeconds(timeBefore);
-                _current.ObjectMesh.SetActive(enabled);
+                _current.ObjectMesh.SetActive(showMesh);
                 action.Invoke();
             }
         }
