@@ -7,20 +7,20 @@ namespace Survival.Controllers
 {
     public class PickablesManager
     {
-        private readonly ItemGenerator _generators;
+        private readonly ItemGenerator _generator;
         private readonly Pickables _pickables;
         private readonly AddItem _addItem;
         private readonly StatisticsAdd _statisticsAdd;
         private readonly AddExpirience _addExpirience;
 
         public PickablesManager(
-            ItemGenerator generators, 
+            ItemGenerator generator, 
             Pickables pickables, 
             AddItem addItem, 
             StatisticsAdd statisticsAdd, 
             AddExpirience addExpirience)
         {
-            _generators = generators;
+            _generator = generator;
             _pickables = pickables;
             _addItem = addItem;
             _statisticsAdd = statisticsAdd;
@@ -33,7 +33,7 @@ namespace Survival.Controllers
         /// </summary>
         public IPickable Get(string uid)
         {
-            return _pickables.Get(uid) ?? _generators.Get(uid);
+            return _pickables.Get(uid) ?? _generator.Get(uid);
         }
         
         /// <summary>
