@@ -67,14 +67,14 @@ namespace Survival.Controllers
         {
             // Keys are collected first and removed afterwards because removing from a dictionary
             // while enumerating it throws.
-            List<string> list = new List<string>();
+            List<string> keys = new List<string>();
             foreach (KeyValuePair<string, int> pair in _bufferedItems)
             {
                 _container.Put(new ThingType(pair.Key), pair.Value);
-                list.Add(pair.Key);
+                keys.Add(pair.Key);
             }
 
-            foreach (string s in list)
+            foreach (string s in keys)
             {
                 _bufferedItems.Remove(s);
             }
