@@ -49,14 +49,14 @@ namespace Survival.Controllers.Windows.NeedMore
             }
         }
         
-        public void ShowNoProcessesText(bool show, int current)
+        public void ShowNoProcessesText(bool show, int free)
         {
             // When at the limit the plain description is shown; otherwise the free slot count is
             // appended.
             _noProcesses.text = _localization.Get("ProcessesWindow", show? "Description": "Description2");
             if (!show)
             {
-                _noProcesses.text += " " + current;
+                _noProcesses.text += " " + free;
             }
         }
 
