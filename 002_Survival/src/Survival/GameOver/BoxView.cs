@@ -24,7 +24,7 @@ namespace Survival.GameOver
 
         [SerializeField] private Animator _animator;
 
-        private int    _uid;
+        private int    _index;
         private Action _onComplete;
 
         public BoxesWindowManager.BoxKind Kind;
@@ -38,7 +38,7 @@ namespace Survival.GameOver
         /// </summary>
         public void Set(int index, BoxesWindowManager.BoxKind kind, int cost, string icon, string amount)
         {
-            _uid = index;
+            _index = index;
             _top.Deactivate();
             UISupport.SetSprite(_item, icon);
             _label.text = amount;
@@ -47,11 +47,11 @@ namespace Survival.GameOver
         }
 
         /// <summary>
-        /// Call after Set, since the click is bound to the _uid stored there.
+        /// Call after Set, since the click is bound to the _index stored there.
         /// </summary>
         public void Listen(Action<int> callback, Action onComplete)
         {
-            _button.ListenClick(callback, _uid);
+            _button.ListenClick(callback, _index);
             _onComplete = onComplete;
         }
 
