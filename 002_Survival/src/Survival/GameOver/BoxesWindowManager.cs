@@ -169,8 +169,8 @@ namespace Survival.GameOver
 
             // Only non-empty cells are kept, so the Free box draws only from cells that actually
             // hold an item.
-            var cellsMaxCount = cells.Cells.FindAll((cell) => cell.U != string.Empty);
-            cells.Cells = cellsMaxCount.ToList();
+            var nonEmptyCells = cells.Cells.FindAll((cell) => cell.U != string.Empty);
+            cells.Cells = nonEmptyCells.ToList();
             _player.SavedItems = new List<Ingredient>();
             
             // Hook and WoodenHammer are always saved, one each, if the player owned any; the
@@ -189,7 +189,7 @@ namespace Survival.GameOver
             foreach (var b in _settings.Boxes)
             {
                 var box = _view.Create(_prefab);
-                Ingredient ingredients = null;
+                Ingredient ingredient = null;
                 
                 switch (b.Kind)
                 {
@@ -197,19 +197,19 @@ namespace Survival.GameOver
                         // проверяем количество предметов в вещах, в коробках игрока
                         if (cells.Cells.Count > 1 && cells.Cells.Any(c => c.U != "Hook"))
                         {
-                            ingredients = GetRandomItemInInventory(cells);
+                            ingredient = GetRandomItemInInventory(cells);
                         }
                         // если его нет, значит у игрока первый раз (или только одна вещь из расчески)
                         else
                         {
-                            ingredients = GetRandomItem(new Cells(_settings.Ingredients));
+                            ingredient = GetRandomItem(new Cells(_settings.Ingredients));
                         }
                         break;
                     
                     case BoxKind.Video:
                     case BoxKind.Dublon:
                         var newCells = new Cells(b.SetIngredients());
-                        ingredients = GetRandomItem(newCells);
+                        ingredient = GetRandomItem(newCells);
                         break;
                     
                     default:
@@ -218,12 +218,12 @@ namespace Survival.GameOver
 
                 // Rewards are resolved when the window opens, so opening a box only reveals an
                 // ingredient that was already rolled.
-                ingredients.Item = _db.Get(ingredients.Thing);
+                ingredient.Item = _db.Get(ingredient.Thing);
 
-                _ingredientsList[i] = ingredients;
+                _ingredientsList[i] = ingredient;
 
                 // это визуальная часть: установка позиций, размеров и подстановка ресурсов в коробку
-                box.Set(i, b.Kind, b.Cost, ingredients.Item.Icon, ingredients.Amount.ToString());
+                box.Set(i, b.Kind, b.Cost, ingredient.Item.Icon, ingredient.Amount.ToString());
                 
                 // если интернета нет, коробка дублонов ставится, а когда не готово видео, коробка дублонов ставится
                 if (b.Kind == BoxKind.Video)
@@ -241,13 +241,13 @@ namespace Survival.GameOver
             }
 
             _view.SetButtons(_boxes, OnClick);
-            var anim = 1f;
+            var delay = 1f;
 
             // Boxes appear one after another, the first after 1 s and each next 0.2 s later.
             foreach (var box in _boxes)
             {
-                DOVirtual.DelayedCall(anim, () => box.gameObject.SetActive(true));
-                anim += 0.2f;
+                DOVirtual.DelayedCall(delay, () => box.gameObject.SetActive(true));
+                delay += 0.2f;
             }
             
             // On NewGame the saved world is wiped here; SavedItems is persisted later by
@@ -277,8 +277,7 @@ namespace Survival.GameOver
             } while (ingredient.U == "Hook");
 
             cells.Cells.RemoveAt(index);
-            var result = new Ingredient() { Thing = new ThingType(ingredient.U), Amount = ingredient.Q};
-            return result;
+            return new Ingredient() { Thing = new ThingType(ingredient.U), Amount = ingredient.Q};
         }
         
         /// <summary>
@@ -295,8 +294,7 @@ namespace Survival.GameOver
                 ingredient = cells.Cells[random];
             } while (ingredient.U == "Hook");
 
-            var result = new Ingredient() { Thing = new ThingType(ingredient.U), Amount = ingredient.Q};
-            return result;
+            return new Ingredient() { Thing = new ThingType(ingredient.U), Amount = ingredient.Q};
         }
 
         private void OnClick(int index)
