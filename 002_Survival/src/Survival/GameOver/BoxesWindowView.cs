@@ -90,10 +90,10 @@ namespace Survival.GameOver
         /// </summary>
         public BoxView Create(BoxView prefab)
         {
-            var transf = new GameObject().AddComponent<RectTransform>();
+            var wrapper = new GameObject().AddComponent<RectTransform>();
             
-            transf.SetParent(_container, false);
-            return Instantiate(prefab, transf);
+            wrapper.SetParent(_container, false);
+            return Instantiate(prefab, wrapper);
         }
         
         public void AddButton()
@@ -133,14 +133,14 @@ namespace Survival.GameOver
         /// cost and shifts the arrow by one 210-unit step. Needs index + 1 to be inside _buttons,
         /// otherwise it throws before the null checks can help.
         /// </summary>
-        public void RefreshButton(int index, int count)
+        public void RefreshButton(int index, int cost)
         {
             if (_buttons == null || _buttons[index] == null || _buttons[index + 1] == null) return;
                         
             _buttons[index].gameObject.SetActive(false);
             _buttons[index + 1].gameObject.SetActive(true);
             
-            _buttons[index + 1].SetCost(count);
+            _buttons[index + 1].SetCost(cost);
             
             if(_arrow != null)
                 _arrow.rectTransform.anchoredPosition += new Vector2(210f, 0f);
