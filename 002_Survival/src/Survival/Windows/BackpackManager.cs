@@ -36,7 +36,7 @@ namespace Survival.Windows {
     private readonly DragInventoryManagerExtendable _inventoryManager;
     private readonly LowStatusSignal _lowStatus;
     private readonly InterstitialController _interstitialController;
-    private bool _bool;
+    private bool _isBlinkResetAdded;
 
     private IBackpack _active;
     private DateTime _openTime;
@@ -104,7 +104,7 @@ namespace Survival.Windows {
           _active.Listen();
 
         // A low-status signal sets up a blink reset on the next back transition.
-        _lowStatus.Listen(SomeMethod);
+        _lowStatus.Listen(OnLowStatus);
         _inventory.Listen();
       }
       catch (InvalidProgramException ex)
@@ -121,17 +121,17 @@ namespace Survival.Windows {
         _active.Unlisten();
       }
 
-      _lowStatus.Unlisten(SomeMethod);
+      _lowStatus.Unlisten(OnLowStatus);
       _inventory.Unlisten();
     }
 
     /// <summary>
-    /// _bool records that the reset was added, so OnClose removes it only once.
+    /// _isBlinkResetAdded records that the reset was added, so OnClose removes it only once.
     /// </summary>
-    private void SomeMethod(bool cond, string statusUid) {
-      if (!_bool)
+    private void OnLowStatus(bool isLow, string statusUid) {
+      if (!_isBlinkResetAdded)
         _transitions.Back.Listen(_inventoryManager.ResetBlink);
-      _bool = true;
+      _isBlinkResetAdded = true;
     }
 
     /// <summary>
@@ -172,10 +172,10 @@ namespace Survival.Windows {
       // Back fires before the blink listener is removed, so the pending reset still runs on this
       // close.
       _transitions.Back.Fire();
-      if (_bool)
+      if (_isBlinkResetAdded)
       {
           _transitions.Back.Unlisten(_inventoryManager.ResetBlink);
-          _bool = false;
+          _isBlinkResetAdded = false;
       }
 
       _interstitialController.Show();
