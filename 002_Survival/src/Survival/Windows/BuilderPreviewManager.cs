@@ -94,8 +94,8 @@ namespace Survival.Windows
             var magnitude = Vector3.Distance(position, _position);
             // Placement is refused closer than 0.4 or farther than 4 units; e.g. a point 5 units
             // away hides the preview.
-            var distance = magnitude < 0.4f || magnitude > 4f;
-            if (distance)
+            var isOutOfReach = magnitude < 0.4f || magnitude > 4f;
+            if (isOutOfReach)
             {
                 _view.Hide();
                 icon = "icon-empty";
