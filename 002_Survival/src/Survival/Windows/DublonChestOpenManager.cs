@@ -39,7 +39,7 @@ namespace Survival.Windows
         private readonly RemoveDropContainer _removeDropContainer;
 
         private bool _isAdvEnable;
-        private int _value;
+        private int _dublons;
 
         public DublonChestOpenManager(UIDublonChestOpenView view, AdvertiseShow advertise,
                                       StatisticsInc statisticsInc, InterstitialController interstitialController,
@@ -62,14 +62,13 @@ namespace Survival.Windows
             _containerManager = containerManager;
             _removeDropContainer = removeDropContainer;
             // Each chest is worth 3 dublons.
-            _value = 3;
+            _dublons = 3;
         }
 
         public override void Listen()
         {
           _view.Listen(OnClose, OnVideo);
-          string text = _value.ToString();
-          _view.SetText(text.ToUpper());
+          _view.SetText(_dublons.ToString().ToUpper());
         }
 
         private void OnClose() {
@@ -88,11 +87,11 @@ namespace Survival.Windows
         private void OnComplete(Result advertiseResult) {
             if (advertiseResult == Result.Success) {
                 _removeDropContainer.Fire();
-                // Dublons are added straight to the saved player, and the same _value feeds the
+                // Dublons are added straight to the saved player, and the same _dublons feeds the
                 // HUD and statistics.
-                _saveGame.GetPlayer().Dublon += _value;
-                _uiHud.ShowItemGet(new ItemAdd(UISupport.GetSprite("coins_chest_01"), $"+{_value} {_localization.Get("Dublon", "Name")}"));
-                _statisticsAdd.Fire("player.collected.dublon", _value);
+                _saveGame.GetPlayer().Dublon += _dublons;
+                _uiHud.ShowItemGet(new ItemAdd(UISupport.GetSprite("coins_chest_01"), $"+{_dublons} {_localization.Get("Dublon", "Name")}"));
+                _statisticsAdd.Fire("player.collected.dublon", _dublons);
                 _statisticsInc.Fire("player.loot.Dublons");
                 _stateChange.Fire(ScreenState.None);
                 _containerManager.DestroyCurrent();
