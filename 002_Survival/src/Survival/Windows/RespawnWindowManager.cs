@@ -123,9 +123,9 @@ namespace Survival.Windows
             var tutorialIndex = 0;
             if (_dataService.GetObject<Save.Models.TutorialJson>("Tutorial.Data") != null)
             {
-                var value = _dataService.GetObject<Save.Models.TutorialJson>("Tutorial.Data").IsTutorialDone;
+                var isTutorialDone = _dataService.GetObject<Save.Models.TutorialJson>("Tutorial.Data").IsTutorialDone;
                 // A finished tutorial resumes at index 13; otherwise it starts again from 0.
-                tutorialIndex = value ? 13 : 0;
+                tutorialIndex = isTutorialDone ? 13 : 0;
             }
             _dataService.SetInt("Tutorial.Await.Index", tutorialIndex);
             Next();
