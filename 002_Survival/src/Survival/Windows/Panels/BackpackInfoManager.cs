@@ -48,27 +48,27 @@ namespace Survival.Windows.Panels {
     public override void Show() {
       base.Show();
       
-      string currentizeLevel;
-      string currentizeSize;
+      string levelText;
+      string sizeText;
 
       // At or above the maximum size the panel shows the maxed state; the next size and cost are
       // computed only below it.
       if(_inventory.Cells.Length >= _settings.MaxSize("Backpack")) {
         _view.InventoryFull(true);
-        currentizeLevel = _settings.Maxlevel("Backpack").ToString();
-        currentizeSize = _settings.MaxSize("Backpack").ToString();
+        levelText = _settings.Maxlevel("Backpack").ToString();
+        sizeText = _settings.MaxSize("Backpack").ToString();
       } else {
         RefreshNext();
         _view.InventoryFull(false);
-        currentizeLevel = _settings.CurrentLevel("Backpack", _inventory.Cells.Length).ToString();
-        currentizeSize = _inventory.Cells.Length.ToString();
+        levelText = _settings.CurrentLevel("Backpack", _inventory.Cells.Length).ToString();
+        sizeText = _inventory.Cells.Length.ToString();
       }
 
-      currentizeLevel = currentizeLevel + "/" + _settings.Maxlevel("Backpack");
-      currentizeSize = currentizeSize + "/" + _settings.MaxSize("Backpack");
+      levelText = levelText + "/" + _settings.Maxlevel("Backpack");
+      sizeText = sizeText + "/" + _settings.MaxSize("Backpack");
       
       // When full, _nextCost keeps whatever value it last had, or 0.
-      _view.SetText(currentizeLevel, currentizeSize, _nextCost);
+      _view.SetText(levelText, sizeText, _nextCost);
     }
 
     private void OnClose() {
