@@ -176,8 +176,7 @@ namespace Survival.Windows.Panels
 
         public ChristmasTreeView FindTree()
         {
-            ChristmasTreeView tree = _builder.Find(_instance.Uid.Remove(0, 1)).GetComponent<ChristmasTreeView>();
-            return tree;
+            return _builder.Find(_instance.Uid.Remove(0, 1)).GetComponent<ChristmasTreeView>();
         }
 
         private bool PutFilter(Cell cell, int index, CellContainer storage)
