@@ -94,8 +94,8 @@ namespace Survival.Windows.Panels
                 {
                     // Checks only the first inventory cell holding this thing, not the total
                     // across stacks.
-                    var cell2 = _inventory.Storage.Cells.First(c => c.Thing == cell.Thing);
-                    if (cell2.Quantity >= cell.Quantity)
+                    var inventoryCell = _inventory.Storage.Cells.First(c => c.Thing == cell.Thing);
+                    if (inventoryCell.Quantity >= cell.Quantity)
                     {
                         color = Color.white;
                     }
