@@ -153,9 +153,9 @@ namespace Survival.Windows.Panels
             }
         }
 
-        private void OnPause(bool cond)
+        private void OnPause(bool isPaused)
         {
-            _isPaused = cond;
+            _isPaused = isPaused;
         }
 
         /// <summary>
@@ -168,9 +168,9 @@ namespace Survival.Windows.Panels
             _pause.Unlisten(OnPause);
         }
 
-        public void ShowHealthPanel(bool cond)
+        public void ShowHealthPanel(bool show)
         {
-            _view.ShowHealthPanel(cond);
+            _view.ShowHealthPanel(show);
         }
 
         /// <summary>

@@ -162,9 +162,9 @@ namespace Survival.Windows.Panels
         /// Hiding the belt also stops listening to storage and view input, and showing it re-runs
         /// the Listen selection logic.
         /// </summary>
-        private void OnHideBeltBar(bool obj)
+        private void OnHideBeltBar(bool hide)
         {
-            if (obj)
+            if (hide)
             {
                 Unlisten();
             }
@@ -172,7 +172,7 @@ namespace Survival.Windows.Panels
             {
                 Listen();
             }
-            _view.OnHideBeltBar(obj);
+            _view.OnHideBeltBar(hide);
         }
 
         private void Refresh()

@@ -65,12 +65,12 @@ namespace Survival.Windows.Panels
             _listen = false;
         }
 
-        private void OnDamage(string damage, int amount)
+        private void OnDamage(string source, int amount)
         {
             _view.OnDamage(amount);
         }
 
-        private void OnDamageZone(string damage, int amount, Vector3 position)
+        private void OnDamageZone(string source, int amount, Vector3 position)
         {
             _view.OnDamageZone(amount, position);
         }

@@ -105,9 +105,9 @@ namespace Survival.Windows.Panels
 			}
 		}
 
-		private void OnCatch(bool cond)
+		private void OnCatch(bool isBiting)
 		{
-			OnCatchAction.Invoke(cond);
+			OnCatchAction.Invoke(isBiting);
 		}
 
 		public void Unlisten()
