@@ -125,8 +125,8 @@ namespace Survival.Windows.Panels
             HideBeltBar onHideBeltBar,
             Signals.ScreenStateChange screenState,
             SaveGameManager saveGame, 
-            AddSpecialItem getSpecial, 
-            RemoveSpecialItem useSpecial,
+            AddSpecialItem addSpecial, 
+            RemoveSpecialItem removeSpecial,
             AdvertiseShow advertise,
             LocalizationManager localization,
             StatisticsAdd statisticsAdd,
@@ -148,8 +148,8 @@ namespace Survival.Windows.Panels
             _onHideBeltBar = onHideBeltBar;
             _screenState = screenState;
             _saveGame = saveGame;
-            _addSpecial = getSpecial;
-            _removeSpecial = useSpecial;
+            _addSpecial = addSpecial;
+            _removeSpecial = removeSpecial;
             _advertise = advertise;
             _localization = localization;
             _statisticsAdd = statisticsAdd;
@@ -322,14 +322,14 @@ namespace Survival.Windows.Panels
                 OnExitGame);
         }
 
-        private void OnAddSpecial(string obj)
+        private void OnAddSpecial(string uid)
         {
-            if (obj != "Dublon")
+            if (uid != "Dublon")
             {
                 return;
             }
-            StatisticEntry cgetProperty = _statisticsManager.GetEntry("player.collected.dublon");
-            _firstChest = cgetProperty == null || cgetProperty.Total == 0;
+            StatisticEntry collectedDublons = _statisticsManager.GetEntry("player.collected.dublon");
+            _firstChest = collectedDublons == null || collectedDublons.Total == 0;
             _dublonActive = true;
             // The chest offer lasts two minutes of wall-clock time; a description is shown only if
             // no coins were collected before.
@@ -447,8 +447,8 @@ namespace Survival.Windows.Panels
                 // bar resets.
                 if (_pressed)
                 {
-                    float press = _currentLerp.Press();
-                    _view.SetPower(press);
+                    float power = _currentLerp.Press();
+                    _view.SetPower(power);
                     _lastPressed = true;
                 }
                 else
@@ -537,14 +537,14 @@ namespace Survival.Windows.Panels
         /// Entering or leaving water cancels any lerp activity and clears press state so power does
         /// not carry over.
         /// </summary>
-        private void OnSwimming(bool obj)
+        private void OnSwimming(bool isSwim)
         {
             if (_currentLerp != null)
             {
                 _currentLerp.NotActual();
                 _currentLerp = null;
             }
-            _isSwim = obj;
+            _isSwim = isSwim;
             _lastPressed = false;
             _view.SetPower(0);
         }
