@@ -146,7 +146,7 @@ namespace Survival.Windows.Panels
 			// Called before subscribing so StoragesState is current when it picks between the
 			// recipe list and the craft window below.
 			_instance.IsEmptyStorages(_instance.StorageInput, _instance.StorageOutput);
-			_instance.OnStoregesState += InstanceOnOnStoregesState;
+			_instance.OnStoregesState += OnStoragesStateChanged;
 			if (_instance.StoragesState == StationInstance.StoragesStateEnum.Empty)
 			{
 				_view.OpenRecipiesPanel();
@@ -170,12 +170,12 @@ namespace Survival.Windows.Panels
 			_view.ContainerUnlisten(_instance.StorageOutput);
 			_view.Unlisten();
 			_container.Unlisten(_view.Refresh);
-			_instance.OnStoregesState -= InstanceOnOnStoregesState;
+			_instance.OnStoregesState -= OnStoragesStateChanged;
 		}
 
-		private void InstanceOnOnStoregesState(StationInstance.StoragesStateEnum storagesStateEnum)
+		private void OnStoragesStateChanged(StationInstance.StoragesStateEnum state)
 		{
-			if (storagesStateEnum == StationInstance.StoragesStateEnum.Empty)
+			if (state == StationInstance.StoragesStateEnum.Empty)
 				_view.ShowRecipiesButton();
 		}
 
@@ -216,10 +216,10 @@ namespace Survival.Windows.Panels
 					{
 						if (_instance.Manufacture.Recipe == null)
 							return false;
-						var cell2 = storage.Storage.Selected;
-						if (cell2 == null || cell2.Thing == null || cell2.Thing.Uid.Uid != cell.Thing.Uid.Uid)
+						var selectedCell = storage.Storage.Selected;
+						if (selectedCell == null || selectedCell.Thing == null || selectedCell.Thing.Uid.Uid != cell.Thing.Uid.Uid)
 							return false;
-						if (cell.Quantity + cell2.Quantity > cell2.Thing.StackSize)
+						if (cell.Quantity + selectedCell.Quantity > selectedCell.Thing.StackSize)
 							return false;
 					}
 				}
@@ -242,14 +242,14 @@ namespace Survival.Windows.Panels
 					if (cell != null && cell.Thing != null)
 					{
 						var ingredient = _instance.Manufacture.Recipe.Consume[index];
-						var cell2 = storage.Storage.Cells[index];
+						var storageCell = storage.Storage.Cells[index];
 						if (ingredient.Thing.Uid != cell.Thing.Uid.Uid)
 							return false;
-						if (cell2.Thing == null)
+						if (storageCell.Thing == null)
 							return true;
 						// Example: with a stack size of 20, 15 already in the cell plus 6 more is
 						// refused.
-						if (cell2.Quantity + cell.Quantity > cell.Thing.StackSize)
+						if (storageCell.Quantity + cell.Quantity > cell.Thing.StackSize)
 							return false;
 					}
 				}
@@ -343,14 +343,14 @@ namespace Survival.Windows.Panels
 			_view.Refresh(_instance.StorageInput);
 			_view.Refresh(_instance.StorageOutput);
 
-			var outputRes = _instance.IsEmptyStorages(_instance.StorageOutput);
+			var outputState = _instance.IsEmptyStorages(_instance.StorageOutput);
 			// The collect button is only toggled when the output state changes, not on every
 			// refresh.
-			if (_outputStorageState != outputRes)
+			if (_outputStorageState != outputState)
 			{
-				var state = outputRes == StationInstance.StoragesStateEnum.FilledOut;
-				_view.SetActiveCollect(state);
-				_outputStorageState = outputRes;
+				var isFilledOut = outputState == StationInstance.StoragesStateEnum.FilledOut;
+				_view.SetActiveCollect(isFilledOut);
+				_outputStorageState = outputState;
 			}
 		}
 
@@ -381,12 +381,12 @@ namespace Survival.Windows.Panels
 			}
 
 			// Station time is refreshed at most about once per second of real time.
-			var p = Time.realtimeSinceStartup - _lastTime;
-			if (!(p > 1f))
+			var elapsed = Time.realtimeSinceStartup - _lastTime;
+			if (!(elapsed > 1f))
 				return;
 
-			var d = (int) (Time.realtimeSinceStartup - _lastTime);
-			if (d > 0)
+			var elapsedSeconds = (int) (Time.realtimeSinceStartup - _lastTime);
+			if (elapsedSeconds > 0)
 			{
 				// File time counts 100 ns ticks, so dividing by 10,000,000 gives whole seconds.
 				_seconds = System.DateTime.UtcNow.ToFileTimeUtc() / 10000000;
@@ -402,10 +402,10 @@ namespace Survival.Windows.Panels
 			
 			
 			var duration = _stations.Current.Manufacture.Recipe.Duration;
-			var dura = _stations.Current.Manufacture.Estimaged;
+			var estimated = _stations.Current.Manufacture.Estimaged;
 			// The view gets the estimated seconds and their share of the duration. For example, 45
 			// of 180 gives 0.25.
-			_view.Set(dura, (float) dura / duration);
+			_view.Set(estimated, (float) estimated / duration);
 			Refresh();
 		}
 
@@ -416,9 +416,9 @@ namespace Survival.Windows.Panels
 
 		private void OnDrag(int index, IStorage storage)
 		{
-			var value = _selection.OnDrag(index, storage);
+			var dragged = _selection.OnDrag(index, storage);
 			// Only a successful drag into a filled cell is counted in statistics.
-			if (value == true)
+			if (dragged == true)
 			{
 				if (storage.Cells[index].Thing != null)
 				{					
