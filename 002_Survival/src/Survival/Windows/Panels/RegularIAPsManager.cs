@@ -52,7 +52,7 @@ namespace Survival.Windows.Panels
 
 		private bool _isOpen;
 
-		private int _videoTimerFinish;
+		private int _videoCharges;
 		private float _timer;
 
 		public RegularIAPsManager(UIRegularIAPsPanel view, GoodsList goods, IAPsDataBase iaps,
@@ -152,13 +152,13 @@ namespace Survival.Windows.Panels
 			_timer += Time.deltaTime;
 			if (_timer > VIDEO_TIME_FULL_RESTORE)
 				_timer = VIDEO_TIME_FULL_RESTORE;
-			_videoTimerFinish = (int) ((_timer / VIDEO_TIME_FULL_RESTORE) * VIDEO_MAX_SHOW);
-			_view.VideoCell.SwitchTimer(_videoTimerFinish);
-			_view.VideoCell.Activate(_videoTimerFinish > 0);
+			_videoCharges = (int) ((_timer / VIDEO_TIME_FULL_RESTORE) * VIDEO_MAX_SHOW);
+			_view.VideoCell.SwitchTimer(_videoCharges);
+			_view.VideoCell.Activate(_videoCharges > 0);
 			// Seconds left until the next charge. For example, at 30000 s the next charge comes at
 			// 57600, so 27600 s remain.
-			var t = (_videoTimerFinish+1) * VIDEO_TIME_FULL_RESTORE / VIDEO_MAX_SHOW -_timer;
-			var timeSpan = TimeSpan.FromSeconds((int)t);
+			var secondsToNextCharge = (_videoCharges+1) * VIDEO_TIME_FULL_RESTORE / VIDEO_MAX_SHOW -_timer;
+			var timeSpan = TimeSpan.FromSeconds((int)secondsToNextCharge);
 			_view.VideoCell.SetTime(timeSpan.ToString());
 			// Saved on every step, along with the exit moment, so OnOpen can add the time spent
 			// away.
@@ -169,13 +169,13 @@ namespace Survival.Windows.Panels
 		private void OnOpen()
 		{
 			_timer = _dataService.GetFloat(VIDEO_TIMER_KEY);
-			var lostTime = _dataService.GetLong(EXIT_MANAGER_KEY);
+			var exitTicks = _dataService.GetLong(EXIT_MANAGER_KEY);
 			// Ticks are 100 ns, so dividing by 10,000,000 gives the whole seconds spent away,
 			// which are then capped at a full day.
-			_timer += (DateTime.Now.Ticks - lostTime) / 10000000;
+			_timer += (DateTime.Now.Ticks - exitTicks) / 10000000;
 			if (_timer > VIDEO_TIME_FULL_RESTORE)
 				_timer = VIDEO_TIME_FULL_RESTORE;
-			_videoTimerFinish = (int) ((_timer / VIDEO_TIME_FULL_RESTORE) * VIDEO_MAX_SHOW);
+			_videoCharges = (int) ((_timer / VIDEO_TIME_FULL_RESTORE) * VIDEO_MAX_SHOW);
 			
 		}
 		
