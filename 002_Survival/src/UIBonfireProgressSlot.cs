@@ -146,13 +146,13 @@ public class UIBonfireProgressSlot : MonoBehaviour
     /// The interactable uid is "Output" plus the item uid, so two slots holding the same item get
     /// the same uid.
     /// </summary>
-    public void SetItem(Item sprite, int count = 1)
+    public void SetItem(Item item, int count = 1)
     {
         _image.Activate();
         _count.Activate();
-        _interactable.SetComponentUid("Output" + sprite.Uid.Uid);
+        _interactable.SetComponentUid("Output" + item.Uid.Uid);
 
-        _image.SetSprite(sprite.Icon);
+        _image.SetSprite(item.Icon);
         _count.text = count.ToString();
     }
 

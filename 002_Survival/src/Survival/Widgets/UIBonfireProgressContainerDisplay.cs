@@ -23,8 +23,8 @@ namespace Survival.Widgets {
       _slots[index].SetState(condition);
     }
 
-    public void SetItem(int index, Things.Models.Item sprite, int count) {
-      _slots[index].SetItem(sprite, count);
+    public void SetItem(int index, Things.Models.Item item, int count) {
+      _slots[index].SetItem(item, count);
     }
 
     public void ResetItem(int index) {
