@@ -20,12 +20,12 @@ namespace Survival.Widgets {
     private Vector3 _forward;
     private Vector3 _direction;
 
-    public void Act(float amount, Vector3 damage)
+    public void Act(float amount, Vector3 source)
     {
       _forward = new Vector3(_player.transform.forward.x, 0, _player.transform.forward.z);
 
       // Height is dropped from both vectors so only the horizontal bearing counts.
-      _direction = (damage - _player.transform.position).normalized;
+      _direction = (source - _player.transform.position).normalized;
       _direction.Set(_direction.x, 0, _direction.z);
       _angle = Vector3.Angle(_forward, _direction);
 
