@@ -139,8 +139,8 @@ namespace Survival.Views.UIView {
         /// Step events are broadcast, so only "Look" ends the listening; other step names are
         /// ignored.
         /// </summary>
-        private void OnLookDone(string obj) {
-            if (obj == "Look") {
+        private void OnLookDone(string step) {
+            if (step == "Look") {
                 if (_listenStep) {
                     _stepDone.Unlisten(OnLookDone);
                     _listenStep = false;
@@ -193,12 +193,12 @@ namespace Survival.Views.UIView {
 
         
 
-        public void OnScreenStateChange(ScreenState obj) {
+        public void OnScreenStateChange(ScreenState state) {
             // The damage readout is cleared on every screen change so an old number does not stay
             // visible.
             _damageText.text = string.Empty;
 
-            _opened = obj;
+            _opened = state;
             if (_opened != ScreenState.Game) {
                 // Leaving the game screen stops movement, so the player does not keep walking
                 // under a menu.
