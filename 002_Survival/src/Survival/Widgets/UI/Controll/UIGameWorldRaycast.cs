@@ -31,8 +31,8 @@ namespace Survival.Widgets.UI.Controll {
     private UIHudBeltPanel _belt;
     private UIHudControlsPanel _controls;
     
-    private const float QUICK_TURN_SPEED = 0.1f;
-    private const float COMMON_TURN_SPEED = 0.8f;
+    private const float QUICK_TURN_TIME = 0.1f;
+    private const float COMMON_TURN_TIME = 0.8f;
 
     private void Awake() {
       _cam = Camera.main;
@@ -89,9 +89,9 @@ namespace Survival.Widgets.UI.Controll {
     public void HitEnemy(BaseDamageableView enemy) {
       var pos = enemy.BaseTransform.position;
       if(_belt.PressCellButton(ThingClass.Weapon)) {
-        StartCoroutine(DoAction(pos, QUICK_TURN_SPEED));
+        StartCoroutine(DoAction(pos, QUICK_TURN_TIME));
       } else {
-        _lookAt.Fire(pos, QUICK_TURN_SPEED);
+        _lookAt.Fire(pos, QUICK_TURN_TIME);
       }
     }
 
@@ -106,7 +106,7 @@ namespace Survival.Widgets.UI.Controll {
 
       // The metal hook is tried only when pressing the plain hook cell fails.
       if(_belt.PressCellButton("Hook") || _belt.PressCellButton("MetalHook")) {
-        StartCoroutine(DoAction(pos, COMMON_TURN_SPEED));
+        StartCoroutine(DoAction(pos, COMMON_TURN_TIME));
       }
     }
 
@@ -116,7 +116,7 @@ namespace Survival.Widgets.UI.Controll {
     /// </summary>
     private IEnumerator DoAction(Vector3 position, float pauseTime) {
       _lookAt.Fire(position, pauseTime);
-      yield return new WaitForSeconds(pauseTime + QUICK_TURN_SPEED);
+      yield return new WaitForSeconds(pauseTime + QUICK_TURN_TIME);
       _controls.PressActionButton();
     }
   }
