@@ -51,14 +51,13 @@ namespace Survival.Widgets
         /// </summary>
         private void Awake()
         {
-            var grid = _resourceGrid.transform.childCount;
-            _resources = new Image[grid];
+            var count = _resourceGrid.transform.childCount;
+            _resources = new Image[count];
 
-            for (int i = 0; i < grid; i++)
+            for (int i = 0; i < count; i++)
             {
                 var cell = _resourceGrid.transform.GetChild(i);
-                var img = cell.GetComponent<Image>();
-                _resources[i] = img;
+                _resources[i] = cell.GetComponent<Image>();
             }
 
             _button = GetComponent<UISimpleButton>();
