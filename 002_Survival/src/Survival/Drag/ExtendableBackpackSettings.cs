@@ -49,8 +49,7 @@ namespace Survival.Drag {
         public int Maxlevel(string uid)
         {
             StorageModel model = _models.First(sm => sm.Uid == uid);
-            int size = model.Levels.Length +2;
-            return size;
+            return model.Levels.Length +2;
         }
 
         /// <summary>
