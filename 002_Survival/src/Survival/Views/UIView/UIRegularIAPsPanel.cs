@@ -97,8 +97,7 @@ namespace Survival.Views.UIView {
         private void CreateVideoCell() {
             // The video cell is created once and then re-shown and re-listened on each fill.
             if (VideoCell == null) {
-                var vidCell = _container.InstantiatePrefab(_videoPrefab).GetComponent<UIVideoCell>();
-                VideoCell = vidCell;
+                VideoCell = _container.InstantiatePrefab(_videoPrefab).GetComponent<UIVideoCell>();
                 VideoCell.transform.SetParent(_iapContainer,false);
             }
             VideoCell.gameObject.SetActive(true);
