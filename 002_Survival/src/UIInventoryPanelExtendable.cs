@@ -116,8 +116,7 @@ public class UIInventoryPanelExtendable : AbstractPanel
     {
         _buyCells.gameObject.SetActive(cond);
         // Gives 80 units to the fitter while the buy button is shown and none when it is hidden.
-        float t = cond ? 80 : 0;
-        _fitter.Refresh(t);
+        _fitter.Refresh(cond ? 80 : 0);
     }
 
     private void RefreshInteractable()
