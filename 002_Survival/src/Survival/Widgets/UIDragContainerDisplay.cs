@@ -93,9 +93,8 @@ namespace Survival.Widgets {
     /// </summary>
     public void Listen(Action<int, IStorage> onClick, Action<int, IStorage> onDrag, UIDragItem dragItem) {
       for(int i = 0; i < Cells.Count; i++) {
-        var j = i;
-        Cells[j]
-          .Listen(j, onClick, onDrag, dragItem, _storage);
+        Cells[i]
+          .Listen(i, onClick, onDrag, dragItem, _storage);
       }
     }
 
