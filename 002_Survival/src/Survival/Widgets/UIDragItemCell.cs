@@ -318,8 +318,8 @@ namespace Survival.Widgets
             }
 
             // Dropping on a cloth target fires the injected signal instead of a cell callback.
-            var putCloth = pointerHover.GetComponent<ClothDragRelease>();
-            if (putCloth)
+            var clothRelease = pointerHover.GetComponent<ClothDragRelease>();
+            if (clothRelease)
             {
                 _putCloth.Fire();
                 return;
