@@ -198,14 +198,10 @@ namespace Survival.Controllers
             // Store cell which was dragged to.
             Cell cell = storage.Cells[index];
 
-            // Reads the same target cell as above. It is checked against the put filters together
-            // with the source container.
-            Cell cell2 = storage.Cells[index];
-
 
             if (Selected != null)
             {
-                if (!PutFilter(cell2, index, SelectedContainer))
+                if (!PutFilter(cell, index, SelectedContainer))
                 {
                     Deselect();
                     return false;
