@@ -289,7 +289,7 @@ namespace Survival.Windows.Panels
             {
                 if (_belt.Storage.Cells[i].Thing != item)
                 {
-                    continue;;
+                    continue;
                 }
                 return i;
             }
