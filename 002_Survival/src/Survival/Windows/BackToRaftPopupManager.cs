@@ -45,7 +45,6 @@ namespace Survival.Windows
             _advertise = advertise;
             _renew = renew;
             _updateTree = updateTree;
-            _advertise = advertise;
         }
 
         public override void Listen()
