@@ -44,7 +44,6 @@ namespace Survival.Models
                 var specialAttempts = UnityEngine.Random.Range(MinSpecial, MaxSpecial + 1);
                 var outputSpecialItems = SetEntries(specialItems, specialAttempts);
 
-                var length = commonAttempts + specialAttempts;
                 var resultItems = new List<ItemEntry>();
                 resultItems.AddRange(outputCommonItems);
                 resultItems.AddRange(outputSpecialItems);
