@@ -4,17 +4,17 @@ namespace Plugins.Extensions.CrossPromoModule.Classes
 {
     public class ObjectOnTop : MonoBehaviour
     {
-        private int _paus;
+        private int _frames;
         
         private void Update()
         {
-            _paus++;
-            if (_paus < 10)
+            _frames++;
+            if (_frames < 10)
             {
                 return;
             }
 
-            _paus = 0;
+            _frames = 0;
             transform.SetAsLastSibling();
         }
     }
