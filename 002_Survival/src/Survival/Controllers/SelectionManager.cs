@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Containers;
 using Containers.Controllers;
 using Containers.Models;
 using Survival.Signals;
 using Survival.Windows;
 using UnityEngine;
-using StorageUid = Containers.IStorage;
 using CellFunc = System.Func<Containers.Models.Cell, int, Containers.Controllers.CellContainer, bool>;
 
 namespace Survival.Controllers
@@ -88,9 +88,9 @@ namespace Survival.Controllers
             return -1;
         }
 
-        public void Register(params StorageUid[] storages)
+        public void Register(params IStorage[] storages)
         {
-            foreach (StorageUid storage in storages)
+            foreach (IStorage storage in storages)
                 _containers.Add(_factory.Cell(storage));
         }
 
@@ -121,9 +121,9 @@ namespace Survival.Controllers
         /// <summary>
         /// Deselects before removing, so a container that leaves does not keep a selected cell.
         /// </summary>
-        public void Unregister(params StorageUid[] storages)
+        public void Unregister(params IStorage[] storages)
         {
-            foreach (StorageUid storage in storages)
+            foreach (IStorage storage in storages)
             {
                 CellContainer container = Get(storage);
                 if (container == null) continue;
@@ -143,14 +143,14 @@ namespace Survival.Controllers
                 _listeners.Remove(r);
         }
 
-        private CellContainer Get(StorageUid storage)
+        private CellContainer Get(IStorage storage)
         {
             // Matches by Uid rather than by reference, so another IStorage object with the same
             // Uid resolves to the same container.
             return _containers.Find(x => x.Storage.Uid == storage.Uid);
         }
 
-        public void OnClick(int index, StorageUid storage)
+        public void OnClick(int index, IStorage storage)
         {
             CellContainer current = Get(storage);
             if (current == null) return;
@@ -182,7 +182,7 @@ namespace Survival.Controllers
         /// Returns false when the drop was rejected or the storage is not registered. A true result
         /// does not mean any item moved, because with no selection it only redraws.
         /// </summary>
-        public bool OnDrag(int index, StorageUid storage)
+        public bool OnDrag(int index, IStorage storage)
         {
             CellContainer current = Get(storage);
             if (current == null) return false;
